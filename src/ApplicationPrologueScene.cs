@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Script prologue scene.
+/// </summary>
+public class ApplicationPrologueScene : NormalSceneBehaviour
+{
+}

@@ -1,0 +1,4 @@
+public interface CardPieceExtractManager
+{
+	void CardPieceExtractComplete();
+}

@@ -1,0 +1,108 @@
+using System;
+using UnityEngine;
+
+
+/// <summary>
+/// Popup wrapper for the fusion scene; the source cards are held statically between ComposeSoulCard
+/// and AssignSoulCard.
+/// </summary>
+public class ComposeExtract : GuiPopupBehaviour
+{
+	private static SoulCardData soulCard2;
+	private GameObject objRoot;
+	private GameObject objCutScene;
+	private ComposeCutSceneControl compScene;
+
+
+	public ComposeExtract ()
+	{
+	}
+
+
+	private static SoulCardData soulCard1 = null;
+
+
+	protected override bool GuiPopupCancel ()
+	{
+		// Cancel only closes once the reveal has finished.
+		if (null != this.compScene && this.compScene.IsActiveFinish ()) {
+			this.OnDelegateScreenTouch ();
+		}
+		return true;
+	}
+
+
+	private void Awake ()
+	{
+		if (MonoSingleton<GuiFrame>.Verify () == true) {
+			Camera component = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
+			NsRenderManager component2 = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
+			component.enabled = false;
+			component2.enabled = false;
+		}
+		GameObject gameObject = base.transform.FindChild ("ComposeCameraFront").gameObject;
+		GameObject gameObject2 = base.transform.FindChild ("ComposeCameraBack").gameObject;
+		UICamera component3 = gameObject.GetComponent<UICamera> ();
+		if (null != component3) {
+			component3.eventScreenTouch += this.OnDelegateScreenTouch;
+		}
+		this.objRoot = base.transform.FindChild ("ComposeRoot").gameObject;
+		this.objCutScene = this.objRoot.transform.FindChild ("CutSceneControl").gameObject;
+		this.compScene = this.objCutScene.GetComponent<ComposeCutSceneControl> ();
+		Camera component4 = gameObject.GetComponent<Camera> ();
+		// Both values come from the front object, so only the front camera is adjusted.
+		Camera component5 = gameObject.GetComponent<Camera> ();
+		GlobalUtility.ScreenRateFor4to3 (component4);
+		GlobalUtility.ScreenRateFor4to3 (component5);
+	}
+
+
+	private void Start ()
+	{
+	}
+
+
+	private void Update ()
+	{
+		if (this.compScene.IsDestroyFinish ()) {
+			UnityEngine.Object.Destroy (base.gameObject);
+			if (MonoSingleton<GuiFrame>.Verify () == true) {
+				Camera component = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
+				NsRenderManager component2 = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
+				component.enabled = true;
+				component2.enabled = true;
+			}
+		}
+	}
+
+
+	public void OnDelegateScreenTouch ()
+	{
+		if (null != this.compScene && this.compScene.IsActiveFinish ()) {
+			this.compScene.CmdDiectionDestroy ();
+			// The popup closes at once while the destroy clip plays; Update removes the object
+			// when the clip ends.
+			base.GuiPopupClose ();
+		}
+	}
+
+
+	/// <summary>
+	/// ComposeSoulCard must be called first, otherwise the statics from an earlier fusion, or null,
+	/// are shown.
+	/// </summary>
+	public void AssignSoulCard (SoulCardData newCardData)
+	{
+		this.compScene.AssignSoulCard (ComposeExtract.soulCard1, ComposeExtract.soulCard2, newCardData);
+		base.GuiPopupOpen ();
+	}
+
+
+	public static void ComposeSoulCard (SoulCardData soulCard1, SoulCardData soulCard2)
+	{
+		// The constructor takes copies so later changes to the inventory cards do not alter the
+		// scene.
+		ComposeExtract.soulCard1 = new SoulCardData (soulCard1);
+		ComposeExtract.soulCard2 = new SoulCardData (soulCard2);
+	}
+}

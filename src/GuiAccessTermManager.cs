@@ -1,0 +1,4 @@
+public interface GuiAccessTermManager
+{
+	void PushedOkButton();
+}

@@ -1,0 +1,4 @@
+public interface GuiBattleBossNoticeManager
+{
+	void CloseBossNotice();
+}

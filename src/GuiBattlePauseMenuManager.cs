@@ -1,0 +1,8 @@
+public interface GuiBattlePauseMenuManager
+{
+	void PushedMainLobby();
+
+	void PushedWorldMap();
+
+	void PushedPlay();
+}

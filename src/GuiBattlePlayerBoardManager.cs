@@ -1,0 +1,4 @@
+public interface GuiBattlePlayerBoardManager
+{
+	void EnableFriendButton();
+}

@@ -1,0 +1,4 @@
+public interface GuiCoolTimeManager
+{
+	void EndCoolTime();
+}

@@ -1,0 +1,8 @@
+public interface GuiDashBoardManager
+{
+	void PushedShopButton();
+
+	void PushedOptionButton();
+
+	void PushedChattingButton();
+}

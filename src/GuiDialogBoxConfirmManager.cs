@@ -1,0 +1,4 @@
+public interface GuiDialogBoxConfirmManager
+{
+	void PushedDialogBoxConfirm();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// ok is true when the player confirms expanding the soul inventory.
+/// </summary>
+public interface GuiDialogBoxExpandSoulInvenManager
+{
+	void PushedDialogBoxExpandSoulInven(bool ok);
+}

@@ -1,0 +1,4 @@
+public interface GuiDialogBoxItemUseManager
+{
+	void PushedDialogBoxItemUse(bool ok);
+}

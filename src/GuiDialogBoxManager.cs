@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface GuiDialogBoxManager
+{
+	void PushedDialog(GameObject dialogObject);
+}

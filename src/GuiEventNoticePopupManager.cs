@@ -1,0 +1,4 @@
+public interface GuiEventNoticePopupManager
+{
+	void PushedEventCloseButton();
+}

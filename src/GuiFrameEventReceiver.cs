@@ -1,0 +1,4 @@
+public interface GuiFrameEventReceiver
+{
+	void ReceiveNavigation(bool show);
+}

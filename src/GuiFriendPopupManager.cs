@@ -1,0 +1,4 @@
+public interface GuiFriendPopupManager
+{
+	void PushedFriendCloseButton();
+}

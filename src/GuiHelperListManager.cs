@@ -1,0 +1,4 @@
+public interface GuiHelperListManager
+{
+	void PushedHelperSelectButton(long serial);
+}

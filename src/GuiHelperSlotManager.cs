@@ -1,0 +1,4 @@
+public interface GuiHelperSlotManager
+{
+	void PushedHelperSelectButton(long serial);
+}

@@ -1,0 +1,4 @@
+public interface GuiHungryAppAuthPopupManager
+{
+	void PushedHungryAppCloseButton();
+}

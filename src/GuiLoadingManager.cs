@@ -1,0 +1,4 @@
+public interface GuiLoadingManager
+{
+	void CloseLoadingImage();
+}

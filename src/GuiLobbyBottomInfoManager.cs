@@ -1,0 +1,4 @@
+public interface GuiLobbyBottomInfoManager
+{
+	void PushedLobbyBottomInfoButton(bool enable);
+}

@@ -1,0 +1,4 @@
+public interface GuiLoginBonusPopupManager
+{
+	void PushedAttendancePopupClose();
+}

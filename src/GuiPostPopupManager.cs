@@ -1,0 +1,4 @@
+public interface GuiPostPopupManager
+{
+	void PushedPostCloseButton();
+}

@@ -1,0 +1,4 @@
+public interface GuiRankingWinMessageManager
+{
+	void PushWinMessagePopupClose();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface GuiSkillTreeManager
+{
+	void PushedButton(GameObject touchObject);
+}

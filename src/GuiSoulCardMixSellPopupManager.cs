@@ -1,0 +1,4 @@
+public interface GuiSoulCardMixSellPopupManager
+{
+	void PushMixSellPopupClose();
+}

@@ -1,0 +1,4 @@
+public interface GuiTitlePageManager
+{
+	void OnClickCheckCRC();
+}

@@ -1,0 +1,4 @@
+public interface GuiTowerRewardManager
+{
+	void PushedTowerRewardOK();
+}

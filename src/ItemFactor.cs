@@ -1,0 +1,17 @@
+public interface ItemFactor
+{
+	long CreatedTime
+	{
+		get;
+	}
+
+	int Count
+	{
+		get;
+	}
+
+	bool NewItem
+	{
+		get;
+	}
+}

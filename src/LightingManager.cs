@@ -1,0 +1,7 @@
+/// <summary>
+/// Reports whether a lighting change finished successfully.
+/// </summary>
+public interface LightingManager
+{
+	void LightChanged(bool succeed);
+}

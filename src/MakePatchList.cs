@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares no members, so it carries no data or behaviour of its own.
+/// </summary>
+public class MakePatchList
+{
+
+}

@@ -1,0 +1,4 @@
+public interface NetworkProcessManager
+{
+	void ServerOnLine();
+}

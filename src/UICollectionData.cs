@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class UICollectionData
+{
+	public string name;
+	public GameObject gameObject;
+}

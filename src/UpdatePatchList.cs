@@ -1,0 +1,5 @@
+using System.Security.Cryptography;
+
+public class UpdatePatchList 
+{
+}

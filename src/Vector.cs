@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Vector3 is a struct, so each helper returns a modified copy and leaves the caller's value
+/// unchanged.
+/// </summary>
+public static class Vector {
+    public static Vector3 X(Vector3 target, float x) {
+        Vector3 temp = target;
+        temp.x = x; return temp;
+    }
+    public static Vector3 Y(Vector3 target, float y) {
+        Vector3 temp = target;
+        temp.y = y; return temp;
+    }
+    public static Vector3 Z(Vector3 target, float z) {
+        Vector3 temp = target;
+        temp.z = z; return temp;
+    }
+}
