@@ -870,7 +870,7 @@ public sealed class ApplicationPatchScene : NormalSceneBehaviour, GuiAccessTermM
     {
         switch (actKey)
         {
-            case PatchSystem.CrcAct.CrcAct_Begin :
+            case PatchSystem.CrcAct.CrcAct_Start :
                 if (guiTitlePage != null)
                 {
                     guiTitlePage.HideTouchMeLabel();

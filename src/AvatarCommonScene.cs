@@ -1172,7 +1172,7 @@ public partial class AvatarCommonScene : NormalSceneBehaviour, GuiDialogBoxNotif
 
 	private void OnAutoAddSlot(DLG_EVENT dlg)
 	{
-		if (dlg == DLG_EVENT.YES)
+		if (dlg == DLG_EVENT.MESSAGE_OK)
 		{
 			MonoSingleton<GuiFrame>.Instant.Component<UIBlind>().Lock(0.4f);
 			MonoSingleton<NetworkSession>.Instant.On_rq_open_char_slot(2);

@@ -617,8 +617,8 @@ public sealed class AvatarData : Data<AvatarData>
         PassiveAbility ability = new PassiveAbility();
         foreach (var passive in passiveList)
         {
-            if (passive.PassiveType == SkillPassiveData.PassiveTypes.Effect
-                && passive.PassiveType == SkillPassiveData.PassiveTypes.Effect)
+            if (passive.PassiveType == SkillPassiveData.PassiveTypes.Character
+                && passive.PassiveType == SkillPassiveData.PassiveTypes.Character)
             {
                 ability.maxHealthProportion += passive.Spec.maxHealthProportion;
                 ability.maxHealthValue += passive.Spec.maxHealthValue;

@@ -140,17 +140,17 @@ public class BattleContinueScene : NormalSceneBehaviour
     /// </summary>
     private bool CheckLatestPoint()
     {
-        World_List.WorldData worldData = MonoSingleton<NetworkSession>.Instant.Data.WorldMapData.FindWorldData(MonoSingleton<NetworkSession>.Instant.Data.LatestPoint.worldIndex);
+        WorldData worldData = MonoSingleton<NetworkSession>.Instant.Data.WorldMapData.FindWorldData(MonoSingleton<NetworkSession>.Instant.Data.LatestPoint.worldIndex);
 
         if (worldData == null)
             return false;
 
-        Area_List.AreaData areaData = worldData.FindAreaData(MonoSingleton<NetworkSession>.Instant.Data.LatestPoint.AreaIndex);
+        AreaData areaData = worldData.FindAreaData(MonoSingleton<NetworkSession>.Instant.Data.LatestPoint.AreaIndex);
 
         if (areaData == null)
             return false;
 
-        Spot.SpotData spotData = areaData.FindSpotData(MonoSingleton<NetworkSession>.Instant.Data.LatestPoint.spotIndex);
+        SpotData spotData = areaData.FindSpotData(MonoSingleton<NetworkSession>.Instant.Data.LatestPoint.spotIndex);
 
         if (spotData == null)
             return false;

@@ -850,7 +850,7 @@ public sealed class BattleGUI : AsyncMonoBehaviour, GuiBattleBossNoticeManager, 
 		this.monsterBoard.EnableButtons(enable, monster);
 	}
 
-	public void EnableMonsterBoard(bool enable, bool helper)
+	public void EnableMonsterBoard(bool enable, bool helper = false)
 	{
 		this.monsterBoard.EnableButtons(enable, helper);
 	}

@@ -768,7 +768,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 					}
 					if (flag)
 					{
-						if (skillActiveData.StatusControlType == SkillActiveData.StatusControlTypes.Normal)
+						if (skillActiveData.StatusControlType == SkillActiveData.StatusControlTypes.None)
 						{
 							if (num != 0)
 							{
@@ -1694,7 +1694,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		for (int i = 0; i < statusDataCount; i++)
 		{
 			SkillActiveData.TargetTypes statusTargetType = activeSkill.GetStatusTargetType(i);
-			if (statusTargetType == SkillActiveData.TargetTypes.Normal)
+			if (statusTargetType == SkillActiveData.TargetTypes.None)
 			{
 				SkillStatusData statusData = activeSkill.GetStatusData(i);
 				if (statusData != null)
@@ -1887,7 +1887,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 						num = defender.GetAttackPointStatus() * -1;
 						if (num != 0)
 						{
-							if (defender.GetReflectionType() != SkillStatusData.ReflectionTypes.Normal)
+							if (defender.GetReflectionType() != SkillStatusData.ReflectionTypes.DamageValidate)
 							{
 								if (defender.GetReflectionType() == SkillStatusData.ReflectionTypes.DamageInvalidate)
 								{
@@ -1915,7 +1915,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 						}
 					}
 				}
-				if (activeSkill.DrainType != SkillActiveData.DrainTypes.Normal)
+				if (activeSkill.DrainType != SkillActiveData.DrainTypes.NoUse)
 				{
 					// Drain is a per-mille share of the final damage, always returned to the
 					// attacker as a gain. HealthAndMana applies the same amount to both health and
@@ -2194,7 +2194,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 	private LogicCharacter[] GetTargetCharacters(SkillActiveData.TargetTypes targetType, int attackCount)
 	{
 		List<LogicCharacter> list = new List<LogicCharacter>();
-		if (targetType == SkillActiveData.TargetTypes.Normal)
+		if (targetType == SkillActiveData.TargetTypes.None)
 		{
 			list.Add(this.currentTarget);
 		}

@@ -198,14 +198,14 @@ public sealed class BattlePVEBossScene : BattlePVEScene
     }
 
     /// <summary>
-    /// Only the Ready and Battle states forward touches to the base combo handling. DropItem
+    /// Only the Standing and Battle states forward touches to the base combo handling. DropItem
     /// touches advance the card sequence, and every other state ignores input.
     /// </summary>
     public override bool TouchScreen(bool autoTouch)
     {
         switch (bossState.CurrentState)
         {
-            case BattleState.StateTypes.Ready:
+            case BattleState.StateTypes.Standing:
                 base.TouchScreen(autoTouch);
                 break;
 
@@ -597,7 +597,7 @@ public sealed class BattlePVEBossScene : BattlePVEScene
     #region BattleScene function
     private void ReceiveGameOutDLG(DLG_EVENT EVENT)
     {
-        if (EVENT == DLG_EVENT.OK)
+        if (EVENT == DLG_EVENT.MESSAGE_OK)
         {
             ExitScene(CinemaData.StateTypes.Break);
         }

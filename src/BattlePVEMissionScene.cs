@@ -19,7 +19,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 	private SimpleTimer		stateTimer			= new SimpleTimer();
     private SimpleTimer		delayTimer			= new SimpleTimer();
 
-	private AvatarData.MonsterSlot	currentSlot	= AvatarData.MonsterSlot.None;
+	private AvatarData.MonsterSlot	currentSlot	= AvatarData.MonsterSlot.Leader;
 
 	private GameObject		petPosition			= null;
 	private GameObject		playerPosition		= null;
@@ -1090,7 +1090,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 	
 	private void ReceiveGameOutDLG( DLG_EVENT EVENT )
 	{
-		if( DLG_EVENT.SINGLE_OK == EVENT )
+		if( DLG_EVENT.MESSAGE_OK == EVENT )
 		{
 			ExitScene( CinemaData.StateTypes.Break );
 		}
@@ -1615,7 +1615,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 			}
 			else
 			{
-				Log.Error( "Not found Spot_Index : " + GetSpotIndex() );
+				Log.Error( "Not found Spot_Index : " + NetworkSession.Instant.Data.LatestPoint.spotIndex );
 			}
 		}
 	}
@@ -1789,7 +1789,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 	
 	private IEnumerator OpenningEventStep1()
 	{
-		ui.ShowMessage( GuiBattleMessageBoard.MessageTypes.Mission, battleText.Mission.StartMainTitle );
+		ui.ShowMessage( GuiBattleMessageBoard.MessageTypes.Mission, battleText.Mission.StartMainTitle, null );
 		
 		yield return new WaitForSeconds( 0.5f );
 
@@ -1820,7 +1820,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
         
         yield return new WaitForSeconds( 1.0f );
         
-		ui.ShowMessage( GuiBattleMessageBoard.MessageTypes.Mission, battleText.Mission.LoseMainTitle );
+		ui.ShowMessage( GuiBattleMessageBoard.MessageTypes.Mission, battleText.Mission.LoseMainTitle, null );
 		
         yield return new WaitForSeconds( 2.2f );
         

@@ -213,9 +213,9 @@ public sealed class BattlePVETowerScene : BattlePVEScene, GuiTowerRewardManager
 
 	public override bool TouchScreen(bool autoTouch)
     {
-		// Only GameReady and Battle pass touches to the base class. DropItem advances the cards.
+		// Only Standing and Battle pass touches to the base class. DropItem advances the cards.
 		// Every other state ignores the touch.
-		if (this.towerState.CurrentState == BattleState.StateTypes.GameReady)
+		if (this.towerState.CurrentState == BattleState.StateTypes.Standing)
 		{
 			base.TouchScreen(autoTouch);
 		}
@@ -587,7 +587,7 @@ public sealed class BattlePVETowerScene : BattlePVEScene, GuiTowerRewardManager
 	
 	private void ReceiveGameOutDLG(DLG_EVENT EVENT)
 	{
-		if (EVENT == DLG_EVENT.OK)
+		if (EVENT == DLG_EVENT.MESSAGE_OK)
 		{
 			this.ExitScene(CinemaData.StateTypes.Break);
 		}
@@ -848,7 +848,7 @@ public sealed class BattlePVETowerScene : BattlePVEScene, GuiTowerRewardManager
 			// places only minions.
 			MonsterData bossMonsterData = monsterDataList[0];
 			this.towerCharacter = AssetObject.CreateComponent<MonsterCharacter>(bossMonsterData.Name);
-			if (bossMonsterData != null && this.towerCharacter != null && this.towerCharacter.CreateMonster(ScaleTypes.Boss, bossMonsterData, this.logic, null, this.logic) == true)
+			if (bossMonsterData != null && this.towerCharacter != null && this.towerCharacter.CreateMonster(ScaleTypes.Boss, bossMonsterData, this.logic, null, this.logic, 0) == true)
 			{
 				Transform parent = GlobalUtility.FindTransformByName(location.transform, locationArray[index++]);
 				this.towerCharacter.transform.parent = parent;
@@ -877,7 +877,7 @@ public sealed class BattlePVETowerScene : BattlePVEScene, GuiTowerRewardManager
 				if (normalMonsterData != null)
 				{
 					MonsterCharacter monsterCharacter = AssetObject.CreateComponent<MonsterCharacter>(normalMonsterData.Name);
-					if (monsterCharacter != null && monsterCharacter.CreateMonster(ScaleTypes.Boss, normalMonsterData, this.logic, null, this.logic) == true)
+					if (monsterCharacter != null && monsterCharacter.CreateMonster(ScaleTypes.Boss, normalMonsterData, this.logic, null, this.logic, 0) == true)
 					{
 						// index continues from the boss, so minions take the pet points in list
 						// order. With three location names, a spot giving more than two valid

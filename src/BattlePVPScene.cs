@@ -343,7 +343,7 @@ public abstract class BattlePVPScene : BattleScene, TutorialManager
     /// </summary>
     public override bool TouchScreen(bool autoTouch)
     {
-        if (this.battleState.CurrentState == BattleState.StateTypes.GameStart)
+        if (this.battleState.CurrentState == BattleState.StateTypes.Standing)
         {
             base.TouchScreen(autoTouch);
         }
@@ -733,7 +733,7 @@ public abstract class BattlePVPScene : BattleScene, TutorialManager
     #region Battle Message
     private void ReceiveGameOutDLG(DLG_EVENT EVENT)
     {
-        if (EVENT == DLG_EVENT.YES)
+        if (EVENT == DLG_EVENT.MESSAGE_OK)
         {  
             MonoSingleton<NetworkSession>.Instant.Data.BattleData.HuntingSceneToArena = true;
             ExitScene(CinemaData.StateTypes.Break, BattleSword.Scene.ArenaSelectScene);
@@ -1049,7 +1049,7 @@ public abstract class BattlePVPScene : BattleScene, TutorialManager
 
                     if (monsterCharacter != null)
                     {
-                        if (monsterCharacter.CreateMonster(slot, LogicCharacter.ScaleTypes.Middle, soulCardData.Data, logic, character, logic, soulCardData.Spec.petClass) == true)
+                        if (monsterCharacter.CreateMonster(slot, ScaleTypes.PVP, soulCardData.Data, logic, character, logic, soulCardData.Spec.petClass) == true)
                         {
                             if (type == LogicCharacterType.Enemy)
                             {

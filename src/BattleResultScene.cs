@@ -16,7 +16,7 @@ public sealed class BattleResultScene : NormalSceneBehaviour, BattleJoinHelperMa
         // replay buttons do nothing.
         if (BattleSword.Initialize(BattleSword.Scene.BattleResultScene))
         {
-			NetworkSessionData sessionData = MonoSingleton<NetworkSession>.Instant.Data;
+			NetworkData sessionData = MonoSingleton<NetworkSession>.Instant.Data;
 			
 			// The spot, area and world are copied here because PushedNextButton overwrites
 			// LatestPoint with the next spot; these copies are what the replay and next buttons

@@ -915,7 +915,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
                     monsterCharacter.PlayRebirthEffect();
                     monsterCharacter.PlayMotion(MotionData.MotionTypes.Stay);
 
-                    character.Reset(healthRatio);
+                    monsterCharacter.Reset(healthRatio);
                     return true;
                 }
             }
@@ -1465,7 +1465,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
     /// <param name="EVENT">DLG_EVENT.</param>
     void ReceiveBattleContinue(DLG_EVENT EVENT)
     {
-        if (EVENT == DLG_EVENT.PositiveButtonClick) // 구매 요청.
+        if (EVENT == DLG_EVENT.MESSAGE_OK) // 구매 요청.
         {
             RequestBattleContinue();
         }
@@ -1538,7 +1538,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
             {
                 ui.InitComboGauge(GuiHUDBottomGage.Types.ArmorBreak, 0, 200);
             }
-            else if (comboType == TouchComboCtrl.ComboTypes.PVE)
+            else if (comboType == TouchComboCtrl.ComboTypes.Mission)
             {
                 ui.InitComboGauge(GuiHUDBottomGage.Types.ComboSkill, 0, 100);
             }

@@ -1,4 +1,4 @@
-using BattleSword;
+using static BattleSword;
 using UnityEngine;
 
 /// <summary>

@@ -44,7 +44,7 @@ public sealed class GuiBattleEnemyBoard : MonoBehaviour
 
 	public bool SetEnemy(PlayerCharacter player, bool healthGauge)
 	{
-		if (player.Type == PlayerTypes.User)
+		if (player.Type == LogicCharacterType.Player)
 		{
 			// this is for Pvp
 			title = player.AvatarData.Name;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using BattleSword;
+using static BattleSword;
 
 /// <summary>
 /// Popup that shows up to two cards side by side, left for the reference card and right for the

@@ -1,5 +1,5 @@
 using UnityEngine;
-using BattleSword;
+using static BattleSword;
 
 /// <summary>
 /// Character-creation screen that draws one row of point icons for each stat.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using BattleSword;
+using static BattleSword;
 
 /// <summary>
 /// Character-selection screen that fills job slot buttons, numbered 1 to 3, with names, levels and

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleSword;
+using static BattleSword;
 public sealed class GuiChattingMini : MonoBehaviour{
     private Vector3 scale;
     

@@ -67,7 +67,7 @@ public class GuiChoicePopup : GuiPopupBehaviour
 		ItemData itemData = target.GetComponent <GuiCardDataSet>().itemData;
 		if (null != itemData) {
 			switch (itemData.ItemType) {
-			case ItemType.GrowthStone:
+			case ItemData.ItemTypes.GrowthStone:
 				ItemGrowthStoneData itemGrowthData = (ItemGrowthStoneData)itemData;
 				choicePopupUI.SetActive ("MaterialSlotObject", true);
 				choicePopupUI.GetUIComponent <GuiCardDataSet>("MaterialSlotObject").AssignItemSlot (itemGrowthData);
@@ -157,7 +157,7 @@ public class GuiChoicePopup : GuiPopupBehaviour
 			
 			if (null != item) {
 				switch (item.ItemType) {
-				case ItemType.GrowthStone:
+				case ItemData.ItemTypes.GrowthStone:
 					itemList.Add (item);
 					break;
 				}
@@ -171,7 +171,7 @@ public class GuiChoicePopup : GuiPopupBehaviour
 			ItemData item = itemList[i];
 			if (null != item) {
 				switch (item.ItemType) {
-				case ItemType.GrowthStone:
+				case ItemData.ItemTypes.GrowthStone:
 					GameObject go = (GameObject)AssetObject.CreateGameObject (DragItemObject);
 					// The name prefix is what OnButtonClick relies on to find and destroy these
 					// slots.
@@ -305,7 +305,7 @@ public class GuiChoicePopup : GuiPopupBehaviour
 			int ret = 0;
 			int AExp=0, BExp=0;
 			int AElement=1, BElement=1;
-			if (A.ItemType == ItemType.GrowthStone && B.ItemType == ItemType.GrowthStone){
+			if (A.ItemType == ItemData.ItemTypes.GrowthStone && B.ItemType == ItemData.ItemTypes.GrowthStone){
 				ItemGrowthStoneData AItem = (ItemGrowthStoneData)A;
 				ItemGrowthStoneData BItem = (ItemGrowthStoneData)B;
 				AExp = AItem.Spec.enchantExpValue;

@@ -218,8 +218,8 @@ public class GuiDashBoard : NetworkBehaviour , GuiFriendPopupManager, NormalBuyP
 		sprite	= dashboardUI.GetSprite(Type.Sprite_DefenseAttr.ToString());
 		if (sprite != null)
 		{
-			// A defence element of Non clears the icon instead of looking one up.
-			if (avatar.DefenceElementType == ElementData.AttributeType.Non)
+			// A defence element of None clears the icon instead of looking one up.
+			if (avatar.DefenceElementType == ElementTypes.None)
 				sprite.spriteName = string.Empty;
 			else
 				sprite.spriteName = ElementData.GetAttributeIconName(avatar.DefenceElementType);
@@ -442,7 +442,7 @@ public class GuiDashBoard : NetworkBehaviour , GuiFriendPopupManager, NormalBuyP
 		if ( target.name.Equals( "ibtn_ButtonOk" ) ){
 			// 상점으로 가기.
 			if( MonoSingleton<GuiFrame>.Verify() ){
-				MonoSingleton<GuiFrame>.Instant.ShowInstantShopButton( ShopCatalog.ButtonMode.StarterPackage );
+				MonoSingleton<GuiFrame>.Instant.ShowInstantShopButton( (int)ShopCatalog.ButtonMode.StarterPackage );
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-using BattleSword;
+using static BattleSword;
 using NetLibSession;
 using NetworkProtocol;
 using System;
@@ -232,10 +232,10 @@ public sealed class GuiFrame : MonoSingleton<GuiFrame>, GuiChattingManager, GuiC
             navigation.ShowMenuButton(show);
     }
 
-    public void EnableNavigationButton(bool show)
+    public void EnableNavigationButton(bool enabled)
     {
         if(navigation != null)
-            navigation.IsMenuButtonEnable = show;
+            navigation.IsMenuButtonEnable = enabled;
     }
     
     public void ShowChatting(bool show)
@@ -564,7 +564,7 @@ public sealed class GuiFrame : MonoSingleton<GuiFrame>, GuiChattingManager, GuiC
     /// </summary>
     private void CallBackReview(DLG_EVENT msg)
     {
-        if(DLG_EVENT.DLG_OK == msg)
+        if(DLG_EVENT.MESSAGE_OK == msg)
         {
             if(Application.platform == RuntimePlatform.IPhonePlayer) // 애플일 때만 아래의 코드가 돌게.
             {
@@ -590,7 +590,7 @@ public sealed class GuiFrame : MonoSingleton<GuiFrame>, GuiChattingManager, GuiC
 
     private void CallBackCheckSkillEquip(DLG_EVENT msg)
     {
-        if(DLG_EVENT.DLG_OK == msg)
+        if(DLG_EVENT.MESSAGE_OK == msg)
         {
             // The shop opens on the Gacha tab when skills are sent to be obtained there.
             if(jumpSceneName == Scene.NewShopScene)
@@ -885,7 +885,7 @@ public sealed class GuiFrame : MonoSingleton<GuiFrame>, GuiChattingManager, GuiC
         return CreateComponent<TComponent>();
     }
 
-    public TComponent LoadComponent<TComponent>(string path, bool clear) where TComponent : Component
+    public TComponent LoadComponent<TComponent>(string path, bool clear = false) where TComponent : Component
     {
         GameObject objectPtr = CreateGameObject(path, clear);
         if(objectPtr != null)
@@ -967,7 +967,7 @@ public sealed class GuiFrame : MonoSingleton<GuiFrame>, GuiChattingManager, GuiC
         return null;
     }
 
-    public GameObject LoadGameObject(string path, bool clear)
+    public GameObject LoadGameObject(string path, bool clear = false)
     {
         return CreateGameObject(path, clear);
     }

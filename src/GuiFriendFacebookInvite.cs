@@ -182,6 +182,16 @@ public partial class GuiFriendFacebookInvite : MonoBehaviour
 		}
 		SaveInviteTimerData();
 	}
+
+	void SaveInviteTimerData()
+	{
+		string timerData = string.Empty;
+		foreach(var data in inviteTimerList)
+		{
+			timerData += (timerData.Length > 0 ? "," : string.Empty) + data.FBSerial + "=" + data.tick;
+		}
+		ScriptSingleton<PlayerSetting>.Instant.SetString("FacebookSlotInviteTimer", timerData);
+	}
 	
 	bool IsTimer(string FBSerial)
 	{

@@ -71,7 +71,7 @@ public class GuiFriendGameSlot : MonoBehaviour
     }
     private void OnDeleteCallback( DLG_EVENT msg )
     {
-        if ( msg == DLG_EVENT.Ok )
+        if ( msg == DLG_EVENT.MESSAGE_OK )
         {
             NetworkSession.Instant.On_rq_remove_friend( this.UserSerial );
             GuiFrame.Instant.Component< UIBlind >().Lock();

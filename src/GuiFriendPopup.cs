@@ -107,7 +107,7 @@ public class GuiFriendPopup : GuiPopupBehaviour
         
     private void InitTimerCallBack( DLG_EVENT msg )
     {
-        if ( msg == DLG_EVENT.Ok )
+        if ( msg == DLG_EVENT.MESSAGE_OK )
         { 
             this.StartCoroutine(InitReTry());
         }

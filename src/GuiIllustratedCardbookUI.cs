@@ -84,7 +84,7 @@ public class GuiIllustratedCardbookUI : GuiPopupBehaviour
 			ItemEquipmentData equipItem = data as ItemEquipmentData;
 			// The max-level card is requested at levelMaxValue + 1, while the soul card path uses
 			// maxLevel unchanged; the level base differs between the two specs.
-			ItemData equipItemMax = MonoSingleton<NetworkSession>.Instant.Data.CreateLocalItem(equipItem.TableIndex, ElementData.GetElementIndex(equipItem.ElementType), equipItem.Spec.levelMaxValue+1); // 만렙
+			ItemData equipItemMax = MonoSingleton<NetworkSession>.Instant.Data.CreateLocalItem(equipItem.TableIndex, ElementData.GetElementIndex(equipItem.ElementType), equipItem.Spec.levelMaxValue+1, 0); // 만렙
 			
 			GuiCardControl firstCard = cardObject[0].GetComponent<GuiCardDataSet>().AssignItemCard(data, true);
 			GuiCardControl lastCard = cardObject[1].GetComponent<GuiCardDataSet>().AssignItemCard(equipItemMax, true);
@@ -133,7 +133,7 @@ public class GuiIllustratedCardbookUI : GuiPopupBehaviour
 			cardObject[0].GetComponent<UIButtonMessage>().functionName = "OnSoulCardClose";
 			cardObject[1].GetComponent<UIButtonMessage>().functionName = "OnSoulCardClose";
 			
-			SoulCardData equipItemMax = MonoSingleton<NetworkSession>.Instant.Data.CreateLocalSoulCard(data.TableIndex, ElementData.GetElementIndex(data.Data.ElementType), data.Spec.maxLevel); // 만렙
+			SoulCardData equipItemMax = MonoSingleton<NetworkSession>.Instant.Data.CreateLocalSoulCard(data.TableIndex, ElementData.GetElementIndex(data.Data.ElementType), data.Spec.maxLevel, 0); // 만렙
 
 			cardObject[0].GetComponent<GuiCardDataSet>().AssignMonsterCard(data, true);
 			cardObject[1].GetComponent<GuiCardDataSet>().AssignMonsterCard(equipItemMax, true);

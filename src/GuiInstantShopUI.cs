@@ -102,7 +102,7 @@ public class GuiInstantShopUI : GuiPopupBehaviour, UIGlobalTimerManager
 			// goods go straight to the server, while other goods open the confirm popup first.
 			MonoSingleton<GuiFrame>.Instant.Component<UIBlind>().Lock();
 
-			MonoSingleton<NetworkSession>.Instant.On_rq_purchase_item(data.index);
+			MonoSingleton<NetworkSession>.Instant.On_rq_purchase_item(data.index, 0, 0, 0, 0L);
 		}
 		else
 		{

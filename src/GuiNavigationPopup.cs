@@ -212,7 +212,7 @@ public sealed class GuiNavigationPopup : GuiPopupBehaviour
 		
 		// Keys are button object names; each value is the scene whose button is disabled while
 		// that scene is current.
-		Dictionary<string, object> buttons = new Dictionary<string, object>();
+		Dictionary<string, BattleSword.Scene> buttons = new Dictionary<string, BattleSword.Scene>();
 		buttons.Add("ibtn_NaviButton_Inventory", BattleSword.Scene.ItemInventoryScene);
 		buttons.Add("ibtn_NaviButton_Mission", BattleSword.Scene.WorldMapScene);
 		buttons.Add("ibtn_NaviButton_MonsterCard", BattleSword.Scene.SoulCardScene);

@@ -516,7 +516,7 @@ public class GuiNormalBuyPopup : GuiPopupBehaviour
 	/// </summary>
 	private void CallBackMsg(DLG_EVENT msg)
 	{
-		if (msg == DLG_EVENT.EVENT_OK)
+		if (msg == DLG_EVENT.MESSAGE_OK)
 		{
 			this.OpenMiniShop(this.paymentTypeForDlg);
 		}

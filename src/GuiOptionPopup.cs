@@ -460,7 +460,7 @@ public class GuiOptionPopup : GuiPopupBehaviour, GuiHungryAppAuthPopupManager
     {
         switch (msg)
         {
-            case DLG_EVENT.YES:
+            case DLG_EVENT.MESSAGE_OK:
                 {
                     StartCoroutine(InitReTry());
                 }
@@ -497,7 +497,7 @@ public class GuiOptionPopup : GuiPopupBehaviour, GuiHungryAppAuthPopupManager
 
 	void OnFacebookPopupCallback( DLG_EVENT dlgEvent )
 	{
-		if( dlgEvent == DLG_EVENT.YES )
+		if( dlgEvent == DLG_EVENT.MESSAGE_OK )
 		{
 			// Logout is skipped when init has not completed, so the button stays enabled.
 			if( FacebookWrapApi.IsInitComplete )

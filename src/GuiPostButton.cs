@@ -273,7 +273,7 @@ public class GuiPostButton : MonoBehaviour, GuiPostPopupManager
         // The upgrade effect plays only when the item's previous spec was not synced, the item is
         // not new, and auto reinforce is allowed.
         bool isEnchanceDir = autoReinforceItem.isSyncPrevSpec ? false : true;
-        card.GetComponent<GuiCardDataSet>().AssignItemCard(autoReinforceItem);
+        card.GetComponent<GuiCardDataSet>().AssignItemCard(autoReinforceItem, true);
         if (!autoReinforceItem.NewItemInstant && isEnchanceDir && !autoReinforceItem.NotAutoReinforce)
         {
             card.GetComponent<GuiCardControlAux>().SetActiveAutoReinforceTitle(true);
@@ -289,7 +289,7 @@ public class GuiPostButton : MonoBehaviour, GuiPostPopupManager
     {
         MonoSingleton<JukeBox>.Instant.Play("INVEN_SUCCESS_01");
         GameObject card = ShowDirectionCommon();
-        card.GetComponent<GuiCardDataSet>().AssignItemCard(growthStoneItem);
+        card.GetComponent<GuiCardDataSet>().AssignItemCard(growthStoneItem, true);
         // refresh inventory HaveNew
         GuiLobbyMain lobbyMain = AssetObject.FindComponent<GuiLobbyMain>(MonoSingleton<GuiFrame>.Instant.Anchor);
         if (lobbyMain != null) lobbyMain.DisableNew("Button_Inventory", MonoSingleton<NetworkSession>.Instant.Data.Account.ItemInventory.HaveNewItem);

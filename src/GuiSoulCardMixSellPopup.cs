@@ -281,7 +281,7 @@ public class GuiSoulCardMixSellPopup : GuiPopupBehaviour
     
     private void ReceiveSellMessage(DLG_EVENT msg)
     {
-        if(msg == DLG_EVENT.RESULT_OK)
+        if(msg == DLG_EVENT.MESSAGE_OK)
         {
             SendSellPacket();
         }

@@ -152,7 +152,7 @@ public class GuiSpatiotemporalTower : MonoBehaviour
              GuiNoticePopup noticePopup = Popup.GetComponent<GuiNoticePopup>();
              noticePopup.eventButtonClick += OnClickedPopupButton;
 
-             noticePopup.CallNoticePopup(Localization.instance.Get("10438"), Localization.instance.Get("10439"), GuiNoticePopup.BtnCount.One, Localization.instance.Get("10049"));
+             noticePopup.CallNoticePopup(Localization.instance.Get("10438"), Localization.instance.Get("10439"), GuiNoticePopup.BtnCount.One, Localization.instance.Get("10049"), null);
          }
      }
 

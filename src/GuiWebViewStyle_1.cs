@@ -16,7 +16,7 @@ public class GuiWebViewStyle_1 : MonoBehaviour
         // The bottom bar height is scaled by the GUI rate so the web view's bottom inset matches
         // the bar on screen.
         UniWebViewEdgeInsets insets = GlobalUtility.GetWebViewInsets(MonoSingleton<GuiFrame>.Instant.GetManualHeight(), new Vector3(Screen.width, Screen.height - height * guiRate.y), new Vector2(0, height * guiRate.y));
-		UniWebView view = this.gameObject.OpenWebView(url, insets);
+		UniWebView view = GlobalUtility.OpenWebView(this.gameObject, url, insets);
         view.OnWebViewShouldClose += this.OnCloseUniWebView;
         view.OnLoadComplete += this.OnCompleteLoadUniWebView;
     }

@@ -13,6 +13,7 @@ public abstract class ItemData : Data<ItemData>
 		Equipment	= 1,
 		Potion		= 2,
 		Money		= 3,
+		Etc			= 4,
 	}
 
 	public enum UserTypes

@@ -205,7 +205,7 @@ public class MainLobbyScene : NetworkSceneBehaviour
 		if(null != world)
 		{
 			world.Create("WORLD/Lobby/LobbyMesh.prefab", "WORLD/Lobby/LobbyMap.exr",
-			             "WORLD/SKYBOX/intro_sky.prefab");
+			             "WORLD/SKYBOX/intro_sky.prefab", null);
 			world.SettingLightMap();
 			world.Show(true);
 		}

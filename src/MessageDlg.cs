@@ -127,7 +127,7 @@ public class MessageDlg : MonoSingleton<MessageDlg>
 			label		= labelBase.transform.FindChild("Label_BtnPopup_Notice").GetComponent<UILabel>();
 			label.text	= message;
 		} 
-		else if( type == MESSAGE_TYPE.TYPE_CANCEL )
+		else if( type == MESSAGE_TYPE.TYPE_OK_CANCLE )
 		{
 			MonoSingleton<JukeBox>.Instant.Play("UI_16");
 

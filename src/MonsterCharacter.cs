@@ -480,7 +480,7 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 				// Normal monsters draw pattern skills only when they have an owner. For
 				// player-owned monsters this also requires the pattern to be running. Unowned
 				// normal monsters always fall back to the basic skill.
-				if(MonsterData.MonsterType == MonsterTypes.Normal)
+				if(MonsterData.MonsterType == MonsterData.MonsterTypes.Normal)
 				{
 					if(Owner != null)
 					{
@@ -691,7 +691,7 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 		if(skillActiveData != null)
 		{
 			float ratio = skillActiveData.Spec.damageProportion;
-			if(skillActiveData.ConditionType == SkillActiveData.ConditionTypes.None)
+			if(skillActiveData.ConditionType == SkillActiveData.ConditionTypes.NoCheck)
 			{
 			}
 			else if(skillActiveData.ConditionType == SkillActiveData.ConditionTypes.EnemyHealthCheckDown)
@@ -743,7 +743,7 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 				}
 			}
 
-			if(skillActiveData.SkillPowerType == SkillActiveData.SkillPowerTypes.None)
+			if(skillActiveData.SkillPowerType == SkillActiveData.SkillPowerTypes.NoUse)
 			{
 			}
 			else if(skillActiveData.SkillPowerType == SkillActiveData.SkillPowerTypes.MyHealth)
@@ -1165,7 +1165,7 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 							SkillActiveData skillActiveData = skillData as SkillActiveData;
 							if(skillActiveData != null)
 							{
-								if(MonsterData.MonsterType == MonsterTypes.Normal)
+								if(MonsterData.MonsterType == MonsterData.MonsterTypes.Normal)
 								{
 									characterPattern.InsertSkill(skillActiveData);
 								}

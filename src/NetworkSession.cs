@@ -4187,7 +4187,7 @@ public sealed class NetworkSession : MonoSingleton<NetworkSession>, GuiDialogBox
         MDPacket Packet = new MDPacket();
 
         packet.towerIndex = floorIndex;
-        packet.towerType = (sbyte)(isLoopRoom ? BattleData.BattleTowerType.Loop : BattleData.BattleTowerType.Normal);
+        packet.towerType = (sbyte)(isLoopRoom ? E_Floor_Type.Loop : E_Floor_Type.Normal);
         Data.BattleData.IsGoldRoom = isLoopRoom;
         packet.ProcessPacket(Packet);
 

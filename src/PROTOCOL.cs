@@ -3,7 +3,7 @@
 /// value must fit in a short (-32768 to 32767). Two names sharing a value would make a switch over
 /// both fail to compile.
 /// </summary>
-public struct PROTOCOL
+public struct EProtocol
 {
 	// ========= RS, RQ =========
 	public const short RS_ERROR						= -27135;

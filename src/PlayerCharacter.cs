@@ -1011,7 +1011,7 @@ public class PlayerCharacter : BaseCharacter, LogicCharacter
             float value;
 
             value = activeSkill.Spec.damageProportion;
-            if (activeSkill.ConditionType == SkillActiveData.ConditionTypes.None)
+            if (activeSkill.ConditionType == SkillActiveData.ConditionTypes.NoCheck)
             {
             }
             else if (activeSkill.ConditionType == SkillActiveData.ConditionTypes.EnemyHealthCheckDown)
@@ -1087,7 +1087,7 @@ public class PlayerCharacter : BaseCharacter, LogicCharacter
 
             // The power multiplier always runs after the condition, so it scales whichever base
             // value was picked.
-            if (activeSkill.SkillPowerType == SkillActiveData.SkillPowerTypes.None)
+            if (activeSkill.SkillPowerType == SkillActiveData.SkillPowerTypes.NoUse)
             {
             }
             else if (activeSkill.SkillPowerType == SkillActiveData.SkillPowerTypes.MyHealth)

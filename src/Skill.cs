@@ -665,6 +665,7 @@ public sealed class SkillStatusData
       Deathblow,
       Death,
       Bait,
+      None,
     }
 
     public enum StatusTypes

@@ -17,15 +17,15 @@ public class SkillTreeEvent : MonoBehaviour
 		switch (name)
 		{
 		case "CommonSkillTreePanel":
-			skillTree.curSelectTreeType = (int)BS_SKILLTREE_INFO.Types.Common;
+			skillTree.curSelectTreeType = (int)TREE_TYPE.COMMON_SKILL_TREE;
 			break;
 
 		case "FirstSkillTreePanel":
-			skillTree.curSelectTreeType = (int)BS_SKILLTREE_INFO.Types.First;
+			skillTree.curSelectTreeType = (int)TREE_TYPE.FIRST_SKILL_TREE;
 			break;
 
 		case "SecondSkillTreePanel":
-			skillTree.curSelectTreeType = (int)BS_SKILLTREE_INFO.Types.Second;
+			skillTree.curSelectTreeType = (int)TREE_TYPE.SECOND_SKILL_TREE;
 			break;
 		}
 

@@ -35,7 +35,7 @@ public class SoulCardDragDropSurface : MonoBehaviour
 					int monsterID = itemInventoryItem.GetComponent<GuiCardDataSet>().monsterData.ID;
 
 
-					MonsterData monsterData = MonoSingleton<NetworkSession>.Instant.Data.Account.MonsterInventory.FindDataByID(monsterID);
+					SoulCardData monsterData = MonoSingleton<NetworkSession>.Instant.Data.Account.MonsterInventory.FindDataByID(monsterID);
 					// A card already equipped elsewhere is rejected with a message instead of a
 					// request.
 					if (monsterData.EquipSlot > 0)
@@ -79,7 +79,7 @@ public class SoulCardDragDropSurface : MonoBehaviour
 						// the card currently in this slot, sent as the one to replace.
 						int changeSlot = itemInventoryItem.GetComponent<GuiCardDataSet>().monsterData.ID;
 
-						MonsterData monsterData = MonoSingleton<NetworkSession>.Instant.Data.Account.MonsterInventory.FindDataByID(changeSlot);
+						SoulCardData monsterData = MonoSingleton<NetworkSession>.Instant.Data.Account.MonsterInventory.FindDataByID(changeSlot);
 						if (monsterData.EquipSlot > 0)
 						{
 							MessageDlg.Instant.OpneMessageDlg(gameObject, string.Empty, Localization.instance.Get("50038"), Localization.instance.Get("50060"), MESSAGE_TYPE.TYPE_OK);
@@ -102,7 +102,7 @@ public class SoulCardDragDropSurface : MonoBehaviour
 					// card sent for equipping.
 					int equipSlot = this.GetComponent<GuiCardDataSet>().monsterData.ID;
 
-					MonsterData monsterData = MonoSingleton<NetworkSession>.Instant.Data.Account.MonsterInventory.FindDataByID(equipSlot);
+					SoulCardData monsterData = MonoSingleton<NetworkSession>.Instant.Data.Account.MonsterInventory.FindDataByID(equipSlot);
 					if (monsterData.EquipSlot > 0)
 					{
 						MessageDlg.Instant.OpneMessageDlg(gameObject, string.Empty, Localization.instance.Get("50038"), Localization.instance.Get("50060"), MESSAGE_TYPE.TYPE_OK);

@@ -601,7 +601,7 @@ public class Tutorial : MonoSingleton<Tutorial>, GuiDialogBoxQuestionManager, Tu
                 SoulCardData petCard = MonoSingleton<NetworkSession>.Instant.Data.Account.MonsterInventory.GetData(i);
                 // Only cards that sit in an equip slot are collected for removal. Unequipped cards
                 // stay in the inventory.
-                if (petCard != null && petCard.EquipSlot != AvatarData.MonsterSlot.None)
+                if (petCard != null && petCard.EquipSlot != 0)
                 {
                     list.Add(petCard.ID);
                 }

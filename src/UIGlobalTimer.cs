@@ -76,7 +76,7 @@ public sealed class UIGlobalTimer : MonoSingleton<UIGlobalTimer>
     /// </summary>
     /// <param name="name">Name.</param>
     /// <param name="tick">Tick.</param>
-    public void RegisterTimer(string name, int defaultTick, bool repeat, int interval)
+    public void RegisterTimer(string name, int defaultTick, bool repeat = false, int interval = 1)
     {
         if (registerTimer.ContainsKey(name)) {
             // Registering an existing name replaces it, dropping its target and current tick.

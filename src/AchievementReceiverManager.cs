@@ -1,0 +1,4 @@
+public interface AchievementReceiverManager
+{
+	void ReceiveAchievement(AchievementData achievementData);
+}

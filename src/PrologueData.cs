@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The texts and voices shown before login, when the tables are not loaded yet. They come from
+/// the language file (Language/&lt;device language&gt;.txt, "key = value" lines): the keys the
+/// screens ask for, "Prologue_Text1".. for the pages, voice n is Sound/Prologue/Prologue_n.wav.
+/// </summary>
+public sealed class PrologueData : MonoSingleton<PrologueData>
+{
+	private Dictionary<string, string> dataList = new Dictionary<string, string>();
+	private List<string> textList = new List<string>();
+	private List<AudioClip> soundList = new List<AudioClip>();
+
+	public int AllTextCount { get { return textList.Count; } }
+
+	public string ButtonText { get { return GetData("Prologue_Button"); } }
+	public string CopyRight { get { return GetData("Prologue_CopyRight"); } }
+	public string DownloadNoticeTitle { get { return GetData("Prologue_DownloadNoticeTitle"); } }
+	public string DownloadNotice { get { return GetData("Prologue_DownloadNotice"); } }
+	public string EnterComment { get { return GetData("Prologue_EnterComment"); } }
+	public string MaintanceText { get { return GetData("Prologue_Maintenance"); } }
+	public string OkLabel { get { return GetData("Prologue_Ok"); } }
+	public string WebCheckFailText { get { return GetData("Prologue_WebCheckFail"); } }
+
+	public void Initialize()
+	{
+		dataList.Clear();
+		TextAsset language = ScriptSingleton<AssetFiles>.Instant.LoadAsset("Language/" + ScriptSingleton<PlayerSetting>.Instant.GetSystemLanguage() + ".txt") as TextAsset;
+		if (language == null)
+		{
+			language = ScriptSingleton<AssetFiles>.Instant.LoadAsset("Language/English.txt") as TextAsset;
+		}
+		if (language == null)
+		{
+			return;
+		}
+		foreach (string line in language.text.Split('\n'))
+		{
+			int index = line.IndexOf('=');
+			if (index > 0)
+			{
+				dataList[line.Substring(0, index).Trim()] = line.Substring(index + 1).Trim().Replace("\\n", "\n");
+			}
+		}
+	}
+
+	/// <summary>
+	/// The text of the key, or the key itself when the file has none.
+	/// </summary>
+	public string GetData(string key)
+	{
+		string value;
+		return dataList.TryGetValue(key, out value) ? value : key;
+	}
+
+	public void LoadText()
+	{
+		textList.Clear();
+		string text;
+		while (dataList.TryGetValue("Prologue_Text" + (textList.Count + 1), out text))
+		{
+			textList.Add(text);
+		}
+	}
+
+	public void LoadSound()
+	{
+		soundList.Clear();
+		for (int i = 1; i <= textList.Count; ++i)
+		{
+			soundList.Add(ScriptSingleton<AssetFiles>.Instant.LoadAsset("Sound/Prologue/Prologue_" + i + ".wav") as AudioClip);
+		}
+	}
+
+	public string GetText(int index)
+	{
+		return index >= 0 && index < textList.Count ? textList[index] : null;
+	}
+
+	public AudioClip GetSound(int index)
+	{
+		return index >= 0 && index < soundList.Count ? soundList[index] : null;
+	}
+
+	public void PlayMusic()
+	{
+		MonoSingleton<JukeBox>.Instant.PlayBgm("BGM_Prologue", true);
+	}
+
+	public void StopMusic()
+	{
+		MonoSingleton<JukeBox>.Instant.StopBgm();
+	}
+}

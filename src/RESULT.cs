@@ -1,0 +1,7 @@
+/// <summary>
+/// Reply result codes.
+/// </summary>
+public enum RESULT
+{
+	SUCCEED = 1,
+}

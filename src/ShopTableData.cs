@@ -1,0 +1,10 @@
+/// <summary>
+/// ShopItem rows the code names directly.
+/// </summary>
+public static class ShopTableData
+{
+	public enum ShopIndexes
+	{
+		BUY_BATTLE_REBIRTH	= 5,
+	}
+}

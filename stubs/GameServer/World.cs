@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	/// <summary>
+	/// An owned thing as the client's views list it: view 1 items, 2 skills, 3 soul cards, 4 soul
+	/// pieces, 5 cleared spots, 8 cleared tower floors. Skills and spots belong to one character.
+	/// </summary>
+	public sealed class Item
+	{
+		public int Id, View, Index, Amount = 1, Slot, Element, Level = 1, CharId;
+		public long Exp, Created = World.Now;
+	}
+
+	public sealed class Character
+	{
+		public int Id, Level = 1, SkillPoint, Energy, Slot;
+		public sbyte ClassType, Gender;
+		public long Exp, EnergyTime;
+		public int AddAtk, AddDef, AddHp, AddMp;
+	}
+
+	public sealed class Post
+	{
+		public long Serial, FromSerial, Expire = World.Now + 7 * 86400;
+		public string FromName = string.Empty, Message = string.Empty;
+		public int Type, ItemType, ItemIndex, Amount, Element, Leader;
+	}
+
+	public sealed class Account
+	{
+		public long Serial;
+		public List<sbyte> PublicId, PrivateId;
+		public string Login, Password, Nickname = string.Empty, Country = string.Empty, Token;
+		public long Gold = World.StartGold, LastLogin = World.Now, FacebookId;
+		public int Dia = World.StartDia, Ruby = World.StartRuby, FriendPoint, MaxInven = 50, MaxPet = 50, MaxChar = 1;
+		public int EventMask, HungryAuth, TutorialStep, NextId, Selected;
+		public int AttendMonth, AttendCount;
+		public DateTime AttendDay;
+		public string BackupKey, BackupPassword;
+		public long BackupExpire;
+		public int RankPlay, RankWin, RankPoint = 1000, RankChallenges = Rules.RankChallenges, TowerEnter, HelperUses, HuntPiece;
+		public long HelperPoints, HuntReady, PvpEnemy;
+		public string PushId;
+		public readonly List<Character> Characters = new List<Character>();
+		public readonly List<Item> Items = new List<Item>();
+		public readonly List<Post> Posts = new List<Post>();
+		/// <summary>Other accounts by serial: Relations Request (asked to be our friend) or Accept.</summary>
+		public readonly Dictionary<long, int> Friends = new Dictionary<long, int>();
+		public readonly Dictionary<long, long> PresentTime = new Dictionary<long, long>();
+		public readonly Dictionary<long, long> HelperTime = new Dictionary<long, long>();
+		public readonly List<int> Battle = new List<int>();
+		public readonly List<Buff> Buffs = new List<Buff>();
+		public readonly List<long> Revenge = new List<long>();
+		/// <summary>Open store transactions: id to shop index.</summary>
+		public readonly Dictionary<int, int> Transactions = new Dictionary<int, int>();
+		public int Spot, Waves, Tower, PvpBattle;
+		public long Helper;
+
+		public Character Char { get { return Characters.Find(c => c.Id == Selected); } }
+
+		public Item Find(int view, int id) { return Items.Find(i => i.View == view && i.Id == id); }
+
+		public Item Add(int view, int index, int amount, int element, int charId)
+		{
+			Item item = Rules.Stacks(view, index) ? Items.Find(i => i.View == view && i.Index == index && i.Element == element) : null;
+			if (item != null)
+			{
+				item.Amount += amount;
+				return item;
+			}
+			item = new Item { Id = ++NextId, View = view, Index = index, Amount = amount, Element = element, CharId = charId };
+			Items.Add(item);
+			return item;
+		}
+
+		/// <summary>Leader soul card (slot 1): index, element, level.</summary>
+		public Item Leader { get { return Items.Find(i => i.View == 3 && i.Slot == 1) ?? new Item { Level = 0 }; } }
+	}
+
+	/// <summary>
+	/// Everything the server was told during the run; sessions lock it around each request.
+	/// </summary>
+	public sealed class World
+	{
+		public const long StartGold = 10000;
+		public const int StartDia = 100, StartRuby = 10;
+
+		public readonly List<Account> Accounts = new List<Account>();
+		public readonly List<Session> Sessions = new List<Session>();
+		public readonly Random Random = new Random();
+		private long nextSerial = 10000, nextPost = 1, nextInstall;
+		private int nextBattle = 1;
+
+		/// <summary>The ranking round: the week of the year.</summary>
+		public static int Round { get { return DateTime.Today.DayOfYear / 7 + 1; } }
+
+		/// <summary>Seconds as the client counts them (from 1970-01-01 09:00, local clock).</summary>
+		public static long Now { get { return (long)(DateTime.Now - new DateTime(1970, 1, 1, 9, 0, 0)).TotalSeconds; } }
+
+		public Account Create()
+		{
+			Account account = new Account { Serial = ++nextSerial };
+			Accounts.Add(account);
+			return account;
+		}
+
+		public Account Find(long serial) { return Accounts.Find(a => a.Serial == serial); }
+
+		public Account FindByName(string nickname) { return Accounts.Find(a => a.Nickname.Length > 0 && a.Nickname == nickname); }
+
+		public long PostSerial() { return nextPost++; }
+
+		public long Install() { return ++nextInstall; }
+
+		public int BattleId() { return nextBattle++; }
+
+		public List<sbyte> RandomBytes(int count)
+		{
+			byte[] bytes = new byte[count];
+			Random.NextBytes(bytes);
+			return bytes.Select(b => (sbyte)b).ToList();
+		}
+
+		public void Leave(Session session) { Sessions.Remove(session); }
+	}
+}

@@ -1,0 +1,189 @@
+// Stands in for Unity's asset loading: Resources (files under the project's Assets folder, else blank placeholders), WWW, AssetBundle.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static readonly string[] textKinds = { ".bytes", ".txt", ".csv", ".xml", ".json", ".tsv", ".html", ".htm", ".yaml" };
+
+		public static Object LoadAssetAtPath(string assetPath, Type type)
+		{
+			if (string.IsNullOrEmpty(assetPath)) return null;
+			string key = assetPath + "|" + type;
+			if (cache.TryGetValue(key, out Object hit) && hit) return hit;
+			string full = Path.Combine(EngineHost.ProjectRoot, assetPath);
+			Object asset = File.Exists(full) ? FromFile(full, File.ReadAllBytes(full), type) : Placeholder(assetPath, type);
+			if (asset != null) cache[key] = asset;
+			return asset;
+		}
+
+		// Unity's Resources folders: "name" is looked for as Assets/**/Resources/name.*; an "Assets/..." path is taken as is.
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static Object Load(string path, Type type)
+		{
+			if (path.StartsWith("Assets/")) return LoadAssetAtPath(path, type);
+			string assets = Path.Combine(EngineHost.ProjectRoot, "Assets");
+			if (Directory.Exists(assets))
+				foreach (string dir in Directory.GetDirectories(assets, "Resources", SearchOption.AllDirectories))
+				{
+					string folder = Path.GetDirectoryName(Path.Combine(dir, path));
+					if (!Directory.Exists(folder)) continue;
+					string file = Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault(f => !f.EndsWith(".meta"));
+					if (file != null) return LoadAssetAtPath(Path.GetRelativePath(EngineHost.ProjectRoot, file).Replace('\\', '/'), type);
+				}
+			return null;
+		}
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
+		public static void UnloadAsset(Object assetToUnload) { }
+
+		internal static Object FromFile(string path, byte[] data, Type type)
+		{
+			string ext = Path.GetExtension(path).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(path);
+			if (type == typeof(TextAsset) || ((type == null || type == typeof(Object)) && textKinds.Contains(ext))) return new TextAsset(data, name);
+			if (typeof(Texture).IsAssignableFrom(type ?? typeof(Object)) || ((type == null || type == typeof(Object)) && Kind(ext) == typeof(Texture2D)))
+			{
+				Texture2D tex = new Texture2D(0, 0) { name = name };
+				tex.LoadImage(data);
+				return tex;
+			}
+			return Placeholder(path, type);
+		}
+
+		static Type Kind(string ext)
+		{
+			switch (ext)
+			{
+				case ".png": case ".jpg": case ".jpeg": case ".tga": case ".exr": case ".psd": return typeof(Texture2D);
+				case ".wav": case ".mp3": case ".ogg": return typeof(AudioClip);
+				case ".mat": return typeof(Material);
+				case ".anim": return typeof(AnimationClip);
+				case ".prefab": case ".fbx": return typeof(GameObject);
+			}
+			return null;
+		}
+
+		// A blank asset of the type asked for (or of the file's kind), standing for an asset the project doesn't have.
+		internal static Object Placeholder(string path, Type type)
+		{
+			if (type == null || type == typeof(Object)) type = Kind(Path.GetExtension(path).ToLowerInvariant());
+			string name = Path.GetFileNameWithoutExtension(path);
+			if (type == null || type == typeof(TextAsset)) return null;
+			if (type == typeof(GameObject)) return new GameObject(name, true) { placeholder = true };
+			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(8, 8) { name = name };
+			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = new GameObject(name, true) { placeholder = true };
+				return go.GetComponent(type);
+			}
+			Object o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+	}
+
+	// http(s) through HttpClient on a background task; anything else (a path or file://) is read from disk.
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient http = new HttpClient();
+		volatile bool finished;
+		byte[] data;
+		string err, cacheKey;
+		AssetBundle bundle;
+		Texture2D tex;
+
+		public WWW(string url) : this(url, null) { }
+		WWW(string url, string key)
+		{
+			this.url = url;
+			cacheKey = key;
+			if (string.IsNullOrEmpty(url)) Done(null, "Empty URL");
+			else if (url.StartsWith("http://") || url.StartsWith("https://")) Task.Run(Fetch);
+			else
+			{
+				string path = url.StartsWith("file://") ? url.Substring(7) : url;
+				if (File.Exists(path)) Done(File.ReadAllBytes(path), null);
+				else Done(null, "Couldn't open file " + path);
+			}
+		}
+		async Task Fetch()
+		{
+			try
+			{
+				using (HttpResponseMessage r = await http.GetAsync(url))
+				{
+					byte[] body = await r.Content.ReadAsByteArrayAsync();
+					Done(body, r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase);
+				}
+			}
+			catch (Exception e) { Done(null, e.InnerException?.Message ?? e.Message); }
+		}
+		void Done(byte[] body, string error)
+		{
+			data = body ?? new byte[0];
+			err = error;
+			if (error == null && cacheKey != null) lock (Caching.cached) Caching.cached.Add(cacheKey);
+			finished = true;
+		}
+
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, url + "#" + version); }
+
+		public string url { get; private set; }
+		public bool isDone { get { return finished; } }
+		public float progress { get { return finished ? 1f : 0f; } }
+		public string error { get { return finished ? err : null; } }
+		public byte[] bytes { get { return finished ? data : new byte[0]; } }
+		public string text { get { return finished ? new TextAsset(data, "").text : ""; } }
+		public Texture2D texture
+		{
+			get
+			{
+				if (tex == null) { tex = new Texture2D(8, 8) { name = Path.GetFileNameWithoutExtension(url ?? "") }; if (finished) tex.LoadImage(data); }
+				return tex;
+			}
+		}
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (bundle == null && finished && err == null) bundle = new AssetBundle(url, data);
+				return bundle;
+			}
+		}
+		public void Dispose() { }
+	}
+
+	// The bundle format isn't read: a bundle whose bytes are plain text gives that text as its main TextAsset, any other
+	// gives placeholder assets named after what is asked for (the main one of the kind its name tells: "x.png.asb" a texture).
+	public sealed class AssetBundle : Object
+	{
+		readonly Object main;
+
+		internal AssetBundle(string url, byte[] data)
+		{
+			name = Path.GetFileNameWithoutExtension((url ?? "").Split('?')[0]);
+			bool text = data.Length > 0 && Array.IndexOf(data, (byte)0) < 0 && !Encoding.ASCII.GetString(data, 0, Math.Min(8, data.Length)).StartsWith("Unity");
+			main = text ? new TextAsset(data, Path.GetFileNameWithoutExtension(name)) : Resources.Placeholder(name, null) ?? Resources.Placeholder(name, typeof(GameObject));
+		}
+		public Object mainAsset { get { return main; } }
+		public bool Contains(string name) { return true; }
+		public Object Load(string name) { return Load(name, typeof(Object)); }
+		public Object Load(string name, Type type)
+		{
+			if (name == this.name && type.IsInstanceOfType(main)) return main;
+			return Resources.Placeholder(name, type == typeof(Object) ? typeof(GameObject) : type);
+		}
+		public Object[] LoadAll() { return new[] { main }; }
+		public Object[] LoadAll(Type type) { return type.IsInstanceOfType(main) ? new[] { main } : new Object[0]; }
+		public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) main.destroyed = true; destroyed = true; }
+	}
+}
