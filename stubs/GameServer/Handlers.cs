@@ -26,14 +26,8 @@ namespace GameServer
 				key[1] = (uint)world.Random.Next(1, 65536);
 				Send(new rs_handshake { key = new List<ushort> { (ushort)key[0], (ushort)key[1] } });
 			});
-			On<rq_regist_account2>(rq =>
-			{
-				Account a = world.Create();
-				a.PublicId = world.RandomBytes(32);
-				a.PrivateId = world.RandomBytes(32);
-				a.Country = rq.country ?? string.Empty;
-				Send(new rs_regist_account { result = 1, publicId = Crypt(a.PublicId, true), privateId = Crypt(a.PrivateId, true) });
-			});
+			On<rq_regist_account2>(rq => Regist(rq.country));
+			On<rq_regist_account>(rq => Regist(rq.country));
 			On<rq_uid_login>(rq =>
 			{
 				List<sbyte> publicId = Crypt(rq.publicId, false), privateId = Crypt(rq.privateId, false);
@@ -153,6 +147,10 @@ namespace GameServer
 					elementType = given.Select(i => i.Element).ToList(), itemCreateTime = given.Select(i => i.Created).ToList()
 				});
 			});
+			On<rq_char_update>(rq => PushChar(account.Characters.Find(c => c.Id == rq.charID)));
+			On<rq_user_update>(rq => PushUser());
+			On<rq_stat_load>(rq => Send(new rs_stat_load { formal = Rules.Formals() }));
+			On<rq_formal_load>(rq => Send(new rs_formal_load()));
 			On<rq_char_select>(rq =>
 			{
 				bool found = account.Characters.Exists(c => c.Id == rq.charID);
@@ -746,9 +744,21 @@ namespace GameServer
 			});
 			On<rq_register_push>(rq => { account.PushId = rq.registeredId; Send(new rs_register_push { result = 1 }); });
 			On<rq_unregister_push>(rq => { account.PushId = null; Send(new rs_unregister_push { result = 1 }); });
+			On<rq_get_backupkey>(rq => Send(new rs_get_backupkey { backupkey = account.BackupKey ?? string.Empty, expiresec = (int)Math.Max(0, account.BackupExpire - World.Now) }));
+			On<rq_logout>(rq => { account = null; Send(new rs_logout()); });
 			On<rq_hungryapp_auth_check>(rq => Send(new rs_hungryapp_auth_check { result = account.HungryAuth }));
 		}
 	
+		/// <summary>A new guest account: its ids are random bytes, handed out enciphered.</summary>
+		private void Regist(string country)
+		{
+			Account a = world.Create();
+			a.PublicId = world.RandomBytes(32);
+			a.PrivateId = world.RandomBytes(32);
+			a.Country = country ?? string.Empty;
+			Send(new rs_regist_account { result = 1, publicId = Crypt(a.PublicId, true), privateId = Crypt(a.PrivateId, true) });
+		}
+
 		private void Login(Account found, int failure)
 		{
 			if (found == null)
@@ -855,7 +865,7 @@ namespace GameServer
 		private void Upgrade(rq_item_upgrade rq)
 		{
 			Item target = account.Find(rq.upgradeItemView, rq.upgradeItemID);
-			Item material = rq.upgradeItemView == 2 ? null : account.Find(rq.upgradeItemView == 3 ? 1 : rq.materialItemView, rq.materialItemID);
+			Item material = rq.upgradeItemView == 2 ? null : account.Find(rq.materialItemView, rq.materialItemID);
 			Character ch = account.Characters.Find(c => c.Id == rq.charID) ?? account.Char;
 			int count = Math.Max(1, (int)rq.materialItemCount);
 			if (target == null || rq.upgradeItemView != 2 && (material == null || material == target || material.Amount < count))

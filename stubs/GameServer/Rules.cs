@@ -61,6 +61,14 @@ namespace GameServer
 			return grants;
 		}
 
+		public static List<string> Formals()
+		{
+			List<string> formals = new List<string>();
+			for (int i = 0; Table != null && i < Table.GetDataCount<BS_FORMAL>(); i++)
+				formals.Add(Table.GetData<BS_FORMAL>(i).formal);
+			return formals;
+		}
+
 		public static int SpotEnergy(int spot)
 		{
 			BS_SPOT_INFO info = Find<BS_SPOT_INFO>(spot);

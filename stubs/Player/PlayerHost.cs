@@ -44,20 +44,22 @@ public static class PlayerHost
 				return "";
 			case "click":
 				{
-					string error = null, method = null;
+					// PATH, or PATH METHOD when the whole line names no object; no PATH is a touch on empty screen.
+					string error = null, method = null, path = rest;
 					GameObject go = rest.Length == 0 ? null : Find(rest, out error);
 					int last = rest.LastIndexOf(' ');
 					if (go == null && last > 0 && Find(rest.Substring(0, last), out _) != null)
 					{
+						path = rest.Substring(0, last);
 						method = rest.Substring(last + 1);
-						go = Find(rest.Substring(0, last), out error);
+						go = Find(path, out error);
 					}
 					if (go == null && rest.Length > 0) return error;
-					if (!UICamera.Tap(go)) return "not clickable: " + rest;
+					if (!UICamera.Tap(go)) return "not clickable: " + path;
 					if (method != null && !go.GetComponents<UIButtonMessage>().Any(b => b.enabled && b.functionName == method))
 					{
 						Component r = UICamera.FindReceiver(go, method);
-						if (r == null) return "no " + method + " on " + rest + " or above it";
+						if (r == null) return "no " + method + " on " + path + " or above it";
 						r.gameObject.SendMessage(method, go, SendMessageOptions.DontRequireReceiver);
 					}
 					break;

@@ -90,7 +90,7 @@ public class iTween : MonoBehaviour
 		if (args["z"] != null) to.z = Get(args, "z", 0f);
 		if (args["isamount"] is bool amount && amount) to += from;
 		if (kind == "rotate")
-			for (int i = 0; i < 3; i++) to[i] = from[i] + Mathf.DeltaAngle(from[i], to[i]);
+			for (int i = 0; i < 3; i++) to[i] = from[i] + (((to[i] - from[i]) % 360f + 540f) % 360f - 180f);
 	}
 
 	void Update()

@@ -47,6 +47,7 @@ namespace UnityEngine
 		internal static Object FromFile(string path, byte[] data, Type type)
 		{
 			string ext = Path.GetExtension(path).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(path);
+			if (ext == ".prefab" && (type == null || type == typeof(Object) || type == typeof(GameObject))) return View(name, data);
 			if (type == typeof(TextAsset) || ((type == null || type == typeof(Object)) && textKinds.Contains(ext))) return new TextAsset(data, name);
 			if (typeof(Texture).IsAssignableFrom(type ?? typeof(Object)) || ((type == null || type == typeof(Object)) && Kind(ext) == typeof(Texture2D)))
 			{
@@ -55,6 +56,58 @@ namespace UnityEngine
 				return tex;
 			}
 			return Placeholder(path, type);
+		}
+
+		// A prefab the project ships is a plain view, on a placeholder root (what it doesn't name is still made blank on
+		// lookup): a line "path: Component, Component" an object ("." the root); an indented line "field: value, value"
+		// sets a serialized field of the line's last component (objects are children looked up by name).
+		static GameObject View(string name, byte[] data)
+		{
+			GameObject root = new GameObject(name, true) { placeholder = true };
+			Transform t = root.transform;
+			Component last = null;
+			foreach (string line in Encoding.UTF8.GetString(data).Replace("\r", "").Split('\n'))
+			{
+				int colon = line.IndexOf(':');
+				string key = colon < 0 ? line.Trim() : line.Substring(0, colon).Trim();
+				string[] values = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(',').Select(v => v.Trim()).Where(v => v.Length > 0).ToArray();
+				if (key.Length == 0 || key.StartsWith("#")) continue;
+				if (char.IsWhiteSpace(line[0]) && last != null) { SetField(last, key, values); continue; }
+				t = key == "." ? root.transform : root.transform.Find(key);
+				foreach (string c in values)
+					last = t.gameObject.GetComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c, false) ?? a.GetType("UnityEngine." + c, false)).First(x => x != null));
+			}
+			return root;
+		}
+
+		static void SetField(Component c, string field, string[] values)
+		{
+			System.Reflection.FieldInfo f = null;
+			for (Type type = c.GetType(); f == null && type != null; type = type.BaseType)
+				f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+			if (element == null) { f.SetValue(c, Value(c, f.FieldType, values.FirstOrDefault() ?? "")); return; }
+			System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+			foreach (string v in values) list.Add(Value(c, element, v));
+			if (f.FieldType.IsArray) { Array array = Array.CreateInstance(element, list.Count); list.CopyTo(array, 0); f.SetValue(c, array); }
+			else f.SetValue(c, list);
+		}
+
+		// A value of a view's field: an object is the child of that name; a plain serializable class gets the name in its
+		// first string field and the child in its first object field.
+		static object Value(Component c, Type type, string v)
+		{
+			if (type == typeof(GameObject)) return c.transform.Find(v).gameObject;
+			if (typeof(Component).IsAssignableFrom(type)) return c.transform.Find(v).GetComponent(type);
+			if (type == typeof(string)) return v;
+			if (type.IsEnum) return Enum.Parse(type, v);
+			if (type.IsPrimitive) return Convert.ChangeType(v, type, System.Globalization.CultureInfo.InvariantCulture);
+			object o = Activator.CreateInstance(type);
+			System.Reflection.FieldInfo[] fields = type.GetFields();
+			fields.FirstOrDefault(x => x.FieldType == typeof(string))?.SetValue(o, v);
+			System.Reflection.FieldInfo obj = fields.FirstOrDefault(x => typeof(Object).IsAssignableFrom(x.FieldType));
+			if (obj != null) obj.SetValue(o, Value(c, obj.FieldType, v));
+			return o;
 		}
 
 		static Type Kind(string ext)
