@@ -11,7 +11,12 @@ public sealed class AssetFiles : ScriptSingleton<AssetFiles>
 	private string assetBundlePath = string.Empty;
 	private string address = string.Empty;
 
-	public bool UseAssetBundle { get; private set; }
+	private bool useAssetBundle = false;
+
+	/// <summary>
+	/// Bundles come from the patch address, so with none the assets folder is used.
+	/// </summary>
+	public bool UseAssetBundle { get { return useAssetBundle && !string.IsNullOrEmpty(address); } }
 
 	public void SetProjectName(string projectName)
 	{
@@ -30,7 +35,7 @@ public sealed class AssetFiles : ScriptSingleton<AssetFiles>
 
 	public void SetUseAssetBundle(bool use)
 	{
-		UseAssetBundle = use;
+		useAssetBundle = use;
 	}
 
 	public void SetAddress(string address)

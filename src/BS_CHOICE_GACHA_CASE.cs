@@ -1,6 +1,6 @@
 /// <summary>
 /// Choice gacha record (ChoiceGachaCase.bytes): what a choice gacha costs for one set of options.
-/// The index is the item index the purchase names.
+/// The index is the choice index the purchase names.
 /// </summary>
 public sealed class BS_CHOICE_GACHA_CASE : BS_BASE_DATA
 {
@@ -13,6 +13,7 @@ public sealed class BS_CHOICE_GACHA_CASE : BS_BASE_DATA
 	public int			elementIndex				{ get ; private set ; }
 	public int[]		paymentType					{ get ; private set ; }
 	public int[]		useCost						{ get ; private set ; }
+	public int[]		candidates					{ get ; private set ; }	// items or soul cards one draw picks from
 
 	public BS_CHOICE_GACHA_CASE()
 	{
@@ -31,6 +32,7 @@ public sealed class BS_CHOICE_GACHA_CASE : BS_BASE_DATA
 			paymentType[i]			= ReadInt(reader) ;
 		for (int i = 0; i < BS_DATA.MAX_SHOP_PAYMENT_TYPE; ++i)
 			useCost[i]				= ReadInt(reader) ;
+		candidates					= GetArrayInt(ReadString(reader)) ;
 
 		return true ;
 	}

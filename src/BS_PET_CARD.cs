@@ -10,7 +10,7 @@ public sealed class BS_PET_CARD : BS_BASE_DATA
 	public string		petNoteName					{ get ; private set ; }
 	public int			mobIndex					{ get ; private set ; }
 	public int			resPetcard					{ get ; private set ; }
-	public int			petClassType				{ get ; private set ; }	// 1 tanker, 2 dealer, 3 healer, 4 supporter
+	public int			petClassType				{ get ; private set ; }	// 1 tanker, 2 dealer, 3 supporter, 4 healer
 	public int			petGrade					{ get ; private set ; }
 	public int			cardFrame					{ get ; private set ; }
 	public int			cardExp						{ get ; private set ; }	// experience given when used as material

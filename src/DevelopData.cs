@@ -29,10 +29,10 @@ public sealed class DevelopData : ScriptSingleton<DevelopData>
 	}
 
 	/// <summary>
-	/// Assets are downloaded only on a device build that has a patch address.
+	/// A device build goes through the patch scene (prologue, terms, title).
 	/// </summary>
 	public bool IsDownload()
 	{
-		return Type == Types.MobileDevice && !string.IsNullOrEmpty(ScriptSingleton<PlayerSetting>.Instant.GetPatchAddress());
+		return Type == Types.MobileDevice;
 	}
 }

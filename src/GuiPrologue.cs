@@ -103,6 +103,7 @@ public class GuiPrologue : MonoBehaviour
 			SetActiveNextButton(true);
 		} else if ( currentTextCount >= allTextCount ) {
 			SetActivePrevButton(true);
+			SetFinishButton();
 		} else {
 			SetActivePrevButton(true);
 			SetActiveNextButton(true);

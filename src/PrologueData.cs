@@ -12,7 +12,7 @@ public sealed class PrologueData : MonoSingleton<PrologueData>
 	private List<string> textList = new List<string>();
 	private List<AudioClip> soundList = new List<AudioClip>();
 
-	public int AllTextCount { get { return textList.Count; } }
+	public int AllTextCount { get { int count = 0; while (dataList.ContainsKey("Prologue_Text" + (count + 1))) { ++count; } return count; } }
 
 	public string ButtonText { get { return GetData("Prologue_Button"); } }
 	public string CopyRight { get { return GetData("Prologue_CopyRight"); } }

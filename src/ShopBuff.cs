@@ -1,5 +1,5 @@
 /// <summary>
-/// A timed boost a shop product grants: its kind, size and length in seconds.
+/// A timed boost a shop product grants: its kind and size.
 /// </summary>
 public sealed class ShopBuff
 {
@@ -10,11 +10,10 @@ public sealed class ShopBuff
 		ExpUp,
 	}
 
-	public ShopBuff(Types type, int percentage, int time)
+	public ShopBuff(Types type, int percentage)
 	{
 		this.type = type;
 		this.percentage = percentage;
-		this.time = time;
 	}
 
 	public Types type { get; private set; }
@@ -23,8 +22,6 @@ public sealed class ShopBuff
 	/// The boost in percent, e.g. 50 for half again as much gold.
 	/// </summary>
 	public int percentage { get; private set; }
-
-	public int time { get; private set; }
 
 	/// <summary>
 	/// Buff codes of the table and the server: 1 speed, 2 gold, 3 experience; others give SpeedUp.

@@ -56,15 +56,14 @@ public sealed class ShopItem
 			if (data.eventSalePaymentType[i] != 0)
 				eventPaymentList.Add(new ShopPayment(ShopPayment.GetTypes(data.eventSalePaymentType[i]), data.eventSaleUseCost[i]));
 		}
-		// Buff columns are "//"-separated lists, one entry per buff: type code, value, seconds.
+		// Buff columns are "//"-separated lists, one entry per buff: type code, percentage.
 		string[] buffTypes = Split(data.buyBuffType);
 		string[] buffValues = Split(data.buyBuffValue);
-		string[] buffTimes = Split(data.buyBuffTime);
 		for (int i = 0; i < buffTypes.Length; ++i)
 		{
-			buffList.Add(new ShopBuff(ShopBuff.GetTypes(ToInt(buffTypes, i)), ToInt(buffValues, i), ToInt(buffTimes, i)));
+			buffList.Add(new ShopBuff(ShopBuff.GetTypes(ToInt(buffTypes, i)), ToInt(buffValues, i)));
 		}
-		directBuy = new ShopDirectBuy(data.directBuyType, data.directBuyParam1, data.directBuyParam2);
+		directBuy = new ShopDirectBuy(data.directBuyType);
 	}
 
 	public int					index				{ get; private set; }

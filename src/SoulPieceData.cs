@@ -17,7 +17,6 @@ public sealed class SoulPieceData : Data<SoulPieceData>
 		{
 			Name = information.GetName(information.pieceNameLoc);
 			PieceNumber = information.pieceNumber;
-			PieceGroupIndex = information.pieceGroupIndex;
 			SoulCardIndex = information.petCardIndex;
 			BS_RES_PET_CARD_PIECE resource = MonoSingleton<Document>.Instant.Table.FindData<BS_RES_PET_CARD_PIECE>(information.resPieceIndex);
 			if (resource != null)
@@ -33,7 +32,6 @@ public sealed class SoulPieceData : Data<SoulPieceData>
 	public int					Amount				{ get; private set; }
 	public long					CreatedTime			{ get; private set; }
 	public int					PieceNumber			{ get; private set; }
-	public int					PieceGroupIndex		{ get; private set; }
 	public int					SoulCardIndex		{ get; private set; }
 	public SoulPieceResource	Resource			{ get; private set; }
 

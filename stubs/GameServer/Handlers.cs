@@ -127,7 +127,7 @@ namespace GameServer
 					Error(ERROR_CMD.ERROR_CHAR_CLASSTYPE_CREATE_FAIL);
 					return;
 				}
-				Character ch = new Character { Id = ++account.NextId, ClassType = (sbyte)rq.classType, Gender = rq.gender, Slot = account.Characters.Count + 1 };
+				Character ch = new Character { Id = ++Account.NextId, ClassType = (sbyte)rq.classType, Gender = rq.gender, Slot = account.Characters.Count + 1 };
 				ch.Energy = Rules.MaxEnergy(1);
 				ch.SkillPoint = Rules.SkillPoint(1);
 				account.Characters.Add(ch);
@@ -357,6 +357,7 @@ namespace GameServer
 			{
 				int spot = Rules.TowerSpot(rq.towerIndex);
 				account.Tower = rq.towerIndex;
+				account.TowerEnter++;
 				account.Spot = spot;
 				account.Battle.Clear();
 				account.Battle.Add(world.BattleId());
@@ -392,36 +393,39 @@ namespace GameServer
 			});
 			On<rq_pvp_spot_join>(rq =>
 			{
-				Account enemy = world.Accounts.Find(a => a.Characters.Exists(c => c.Id == rq.enemyCharID) && (a != account || rq.battleType != 2));
+				Account enemy = world.Accounts.Find(a => a != account && a.Characters.Exists(c => c.Id == rq.enemyCharID));
 				if (enemy == null)
-				{
 					Error(ERROR_CMD.ERROR_CHAR_NOT_EXIST);
-					return;
-				}
-				account.PvpBattle = world.BattleId();
-				account.PvpEnemy = enemy.Serial;
-				Send(PvpJoin(enemy, enemy.Characters.Find(c => c.Id == rq.enemyCharID), rq.battleType));
+				else
+					StartPvp(enemy, enemy.Characters.Find(c => c.Id == rq.enemyCharID), rq.battleType);
 			});
 			On<rq_pvp_result>(rq =>
 			{
+				// Hunting (battle type 2) wins a piece of the hunted card from its owner; a ranking fight moves the ranks.
 				rs_combine_piece reply = new rs_combine_piece { usePieceItemID = new List<int>(), usePieceItemAmount = new List<int>() };
 				Account enemy = world.Find(account.PvpEnemy);
-				Item stolen = enemy == null ? null : enemy.Items.Find(i => i.View == 4 && i.Index == account.HuntPiece && i.Amount > 0);
-				if (rq.result == 1 && rq.battleID == account.PvpBattle && stolen != null)
+				bool current = rq.battleID == account.PvpBattle && enemy != null;
+				Item stolen = current && account.PvpType == 2 ? enemy.Items.Find(i => i.View == 4 && i.Index == account.HuntPiece && i.Amount > 0) : null;
+				if (rq.result == 1 && stolen != null)
 				{
 					Take(enemy, stolen, 1);
 					Item piece = account.Add(4, stolen.Index, 1, stolen.Element, 0);
 					SendCreated(piece);
 					reply.getPieceItemID = piece.Id;
 				}
+				if (current && account.PvpType == 2)
+					account.HuntReady = World.Now + Rules.HuntCoolTime;
+				if (current && account.PvpType == 3)
+					RankResult(enemy, rq.result == 1);
 				account.PvpBattle = 0;
 				Send(reply);
 			});
 			On<rq_pvp_battle_search>(rq =>
 			{
+				// With nobody waiting the answer is 1 (no partner yet) and this player waits for the next searcher.
 				Session other = world.Sessions.Find(s => s != this && s.searching);
 				searching = other == null;
-				Send(new rs_pvp_battle_search { result = 1 });
+				Send(new rs_pvp_battle_search { result = (byte)(other == null ? 1 : 0) });
 				if (other != null)
 				{
 					other.searching = false;
@@ -459,14 +463,15 @@ namespace GameServer
 			On<rq_rb_revenge_list>(rq => SendRanks(2, account.Revenge.Select(world.Find).Where(a => a != null).ToList(), 0));
 			On<rq_rb_startmatch>(rq =>
 			{
+				// 0 matched (the opponent follows as rs_pvp_spot_join), 1 no opponent, 2 no challenge left.
 				List<Account> ranked = Ranked();
 				Account opp = ranked.Where(a => a != account && a.Char != null).OrderBy(a => Math.Abs(a.RankPoint - account.RankPoint)).FirstOrDefault();
-				account.PvpEnemy = opp == null ? 0 : opp.Serial;
-				Send(new rs_rb_startmatch { result = (byte)(opp == null ? 0 : 1), oppUserSerial = account.PvpEnemy, rank = opp == null ? 0 : ranked.IndexOf(opp) + 1 });
-				if (opp != null)
+				byte result = (byte)(account.RankChallenges < 1 ? 2 : opp == null ? 1 : 0);
+				Send(new rs_rb_startmatch { result = result, oppUserSerial = opp == null ? 0 : opp.Serial, rank = opp == null ? 0 : ranked.IndexOf(opp) + 1 });
+				if (result == 0)
 				{
-					account.PvpBattle = world.BattleId();
-					Send(PvpJoin(opp, opp.Char, 3));
+					account.RankChallenges--;
+					StartPvp(opp, opp.Char, 3);
 				}
 			});
 			On<rq_rb_revenge_result>(rq =>
@@ -731,7 +736,7 @@ namespace GameServer
 			{
 				Account from;
 				byte result = MoveCheck(rq.backupkey, rq.password, out from);
-				if (result == 0)
+				if (result == 0 && from != account)
 				{
 					// The restored account takes over this device's credentials; the device's own account goes.
 					from.PublicId = account.PublicId;
@@ -1174,6 +1179,14 @@ namespace GameServer
 			account.Spot = 0;
 			account.Helper = 0;
 			Send(reply);
+		}
+
+		private void StartPvp(Account enemy, Character ch, int battleType)
+		{
+			account.PvpBattle = world.BattleId();
+			account.PvpEnemy = enemy.Serial;
+			account.PvpType = battleType;
+			Send(PvpJoin(enemy, ch, battleType));
 		}
 
 		private rs_pvp_spot_join PvpJoin(Account owner, Character ch, int battleType)

@@ -23,7 +23,7 @@ namespace GameServer
 	public static class Rules
 	{
 		public const int MaxFriends = 30, PresentPoint = 10, HelperPoint = 10, MaxCharacters = 3, SlotStep = 5, RankChallenges = 5, RankStep = 10;
-		public const long HelperCoolTime = 3600, EnergyPeriod = 100;
+		public const long HelperCoolTime = 3600, HuntCoolTime = 600, EnergyPeriod = 100;
 
 		/// <summary>Set once before serving; sessions only read it.</summary>
 		public static DocumentTable Table;

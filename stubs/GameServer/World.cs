@@ -36,7 +36,7 @@ namespace GameServer
 		public string Login, Password, Nickname = string.Empty, Country = string.Empty, Token;
 		public long Gold = World.StartGold, LastLogin = World.Now, FacebookId;
 		public int Dia = World.StartDia, Ruby = World.StartRuby, FriendPoint, MaxInven = 50, MaxPet = 50, MaxChar = 1;
-		public int EventMask, HungryAuth, TutorialStep, NextId, Selected;
+		public int EventMask, HungryAuth, TutorialStep, Selected;
 		public int AttendMonth, AttendCount;
 		public DateTime AttendDay;
 		public string BackupKey, BackupPassword;
@@ -56,8 +56,11 @@ namespace GameServer
 		public readonly List<long> Revenge = new List<long>();
 		/// <summary>Open store transactions: id to shop index.</summary>
 		public readonly Dictionary<int, int> Transactions = new Dictionary<int, int>();
-		public int Spot, Waves, Tower, PvpBattle;
+		public int Spot, Waves, Tower, PvpBattle, PvpType;
 		public long Helper;
+
+		/// <summary>Character and item ids are unique across accounts, as opponents are found by them.</summary>
+		public static int NextId;
 
 		public Character Char { get { return Characters.Find(c => c.Id == Selected); } }
 

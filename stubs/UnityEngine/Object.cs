@@ -124,10 +124,22 @@ namespace UnityEngine
 				}
 			dst.AfterClone(src);
 		}
+		// Elements that are [Serializable] plain classes are copied too, with their references re-pointed.
 		static object Remap(object list, Dictionary<Object, Object> map)
 		{
 			IList l = (IList)list;
-			for (int i = 0; i < l.Count; i++) if (l[i] is Object o && map.TryGetValue(o, out Object m)) l[i] = m;
+			for (int i = 0; i < l.Count; i++)
+				if (l[i] is Object o) { if (map.TryGetValue(o, out Object m)) l[i] = m; }
+				else if (l[i] != null && l[i].GetType().IsClass && l[i].GetType().IsSerializable && !(l[i] is string))
+				{
+					object e = Activator.CreateInstance(l[i].GetType(), true);
+					foreach (FieldInfo f in e.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						object v = f.GetValue(l[i]);
+						f.SetValue(e, v is Object fo && map.TryGetValue(fo, out Object fm) ? fm : v);
+					}
+					l[i] = e;
+				}
 			return list;
 		}
 	}

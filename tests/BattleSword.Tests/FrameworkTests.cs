@@ -38,7 +38,7 @@ public class FrameworkTests
 		Assert.Equal((short)9100, setting.GetServerPort());
 		Assert.Equal(new[] { "", "", "", "", "", "" }, new[] { setting.GetPatchAddress(), setting.GetVersionAndPatchAddress(),
 			setting.GetCheckPageAddress(), setting.GetBannerAddress(), setting.GetCafeAddress(), setting.GetBBSAddress("help") });
-		Assert.False(ScriptSingleton<DevelopData>.Instant.IsDownload());
+		Assert.False(ScriptSingleton<AssetFiles>.Instant.UseAssetBundle);
 		Assert.True(BattleSword.IsPrologue());
 
 		setting.SetInt("ServerPort", 9200);

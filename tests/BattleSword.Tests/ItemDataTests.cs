@@ -117,20 +117,20 @@ public class ItemDataTests
 		Assert.Equal(5, revive.normalPaymentList.Single().cost);
 		Assert.Null(catalog.GetShopItemByIndex(999));
 
-		Assert.Equal(new[] { 101, 102, 103, 104, 107 }, catalog.GetShopItem(ShopCategory.Gacha).Select(item => item.index));
+		Assert.Equal(new[] { 101, 102, 1, 2, 4 }, catalog.GetShopItem(ShopCategory.Gacha).Select(item => item.index));
 		Assert.True(catalog.GetShopItem(ShopCategory.Gacha).All(item => item.isDirectGacha || item.isChoiceGacha));
 		Assert.Equal(ShopBuff.Types.GoldUp, catalog.GetShopItemByIndex(106).buffList[0].type);
 		Assert.True(catalog.GetShopItemByIndex(401).isInAppGoods);
 
 		// A sale keeps the currency and replaces the price; 80 paid of 100 is 20% off.
-		catalog.UpdateEventSalePayment(3, 80, 8, 0);
-		ShopItem expansion = catalog.GetShopItemByIndex(3);
+		catalog.UpdateEventSalePayment(13, 80, 8, 0);
+		ShopItem expansion = catalog.GetShopItemByIndex(13);
 		Assert.Equal(20, expansion.eventPercentage);
 		Assert.Equal(8, expansion.eventPaymentList.Single().cost);
 		Assert.Equal(ShopPayment.Types.Ruby, expansion.eventPaymentList.Single().type);
 
 		ShopGachaItem gacha = new ShopChoiceGacha().GetGachaItem(new ShopEquipmentGachaOption { jobType = ShopEquipmentGachaOption.JobTypes.Knight, elementType = ElementTypes.Fire });
-		Assert.Equal(1012, gacha.index);
+		Assert.Equal(2112, gacha.index);
 		Assert.Equal(new[] { ShopPayment.Types.Ruby, ShopPayment.Types.Diamond }, gacha.paymentList.Select(p => p.type));
 		Assert.Equal(new[] { 70, 7 }, gacha.paymentList.Select(p => p.cost));
 	}

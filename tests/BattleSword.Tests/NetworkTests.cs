@@ -140,6 +140,7 @@ public class NetworkTests
 		Server server = new Server(new World());
 		server.Start(port);
 		ScriptSingleton<PlayerSetting>.Instant.SetInt("ServerPort", server.Port);
+		BattleSword.InitializeAssetFiles();
 		MonoSingleton<GuiFrame>.Instant.Initialize();
 		NetworkSession session = MonoSingleton<NetworkSession>.Instant;
 		session.Initialize(false, false);

@@ -3,12 +3,14 @@
 Column layouts follow the records' Read in src (BS_ITEM_INFO.cs, BS_MOB_INFO.cs, FullOptBase.cs ...).
 Index scheme, for the other tables that point here:
   items      JPGGG job J (1 knight, 2 assassin, 3 wizard), part P (1 right hand .. 8 foot, 9 underwear),
-             serial GGG (001-003 grades 1-3, 007 grade 4); 70001-70003 gold/ruby/diamond,
-             80001-80006 potions and energy packs, 90001-90003 growth stones
-  soul cards 8001-8006, 8013 (PetCard); monsters MOBS (MobInfo); monster groups 101-103 (BatchMob)
+             serial GGG (001-003 grades 1-3, 007 grade 4, 011 underwear grade 2); 1 and 70001-70003
+             gold/ruby/diamond, 80001-80006 potions and energy packs, 90001-90003 and 710E1 (element E)
+             growth stones
+  soul cards 8001-8006, 8013, 8026 (PetCard); monsters MOBS (MobInfo); monster groups 101-103 (BatchMob)
   skills     active J01 basic, J02 critical, J11-J13 (J = 1, 2, 3), combo 81-94, monsters 5xx;
              passive 6xx; skill tree 801-808 knight, 901-919 assassin, 1001-1008 wizard
-  shop       1-9 direct buys (5 battle revive), 101-104/107 gacha, 105 exp and 106 gold buff
+  shop       1, 2, 4 choice gachas (soul card, equipment, growth stone; the client sends these
+             indexes), 11-19 direct buys (15 battle revive), 101-102 gachas, 105 exp and 106 gold buff
 Names and texts are Localization keys 3000000-3999999 of Language/English.txt (LANG).
 Stat formulas use Formal row FORMAL_LINEAR, "A/3/V/1/B" (A * level + B).
 """
@@ -67,8 +69,9 @@ for job, job_name in JOBS.items():
                           'CHARACTER/ITEM', icon, 'CHARACTER/ITEM', icon + 'W', 0, 0, 1, 1]
                          + [0xFFFFFF, 0x4080FF, 0xFF6040, 0xA08040, 0x60E060] * 2 + [1, 1, 1, 2, 2, 2, 3, 3, 3, 4])
         if part == 9:
-            items.append(item(job * 10000 + 9000, '%s %s' % (job_name, part_name), A['Equipment'], job, part, 1,
-                              res=res, start=1, maxup=9, stats=EQUIP_BASE[part]))
+            for serial, grade in ((0, 1), (11, 2)):
+                items.append(item(job * 10000 + 9000 + serial, '%s %s' % (job_name, part_name), A['Equipment'], job, part,
+                                  grade, res=res, start=1, maxup=9, stats=EQUIP_BASE[part]))
             continue
         for grade, serial in GRADE_SERIAL.items():
             index = job * 10000 + part * 1000 + serial
@@ -78,14 +81,15 @@ for job, job_name in JOBS.items():
                               stats=EQUIP_BASE[part]))
 
 res_items.append([900, 'ICON/ITEM', 'Goods', '', '', 'CARD/ITEM', 'Goods', '', '', '', '', '', '', 0, 0, 1, 1] + [0xFFFFFF] * 10 + [1] * 10)
-MONEY = [(70001, 'Gold', A['Gold'], 103, 1000), (70002, 'Ruby', A['Ruby'], 103, 10), (70003, 'Diamond', A['Diamond'], 103, 1)]
+MONEY = [(1, 'Gold', A['Gold'], 103, 1), (70001, 'Gold', A['Gold'], 103, 1000), (70002, 'Ruby', A['Ruby'], 103, 10), (70003, 'Diamond', A['Diamond'], 103, 1)]
 for index, name, attr, option, value in MONEY:
     items.append(item(index, name, attr | A['NoSale'], res=900, option=option, values=(value, 0), sell=0))
 POTIONS = [(80001, 'Health Potion', 104, 300), (80002, 'Mana Potion', 105, 300), (80003, 'Energy Drink', 106, 10),
            (80004, 'Great Health Potion', 104, 500), (80005, 'Great Mana Potion', 105, 500), (80006, 'Energy Pack', 106, 50)]
 for index, name, option, value in POTIONS:
     items.append(item(index, name, A['Potion'], res=900, option=option, values=(value, 0), sell=5))
-STONES = [(90001, 'Growth Stone', 1, 101), (90002, 'Fine Growth Stone', 2, 101), (90003, 'Rare Growth Stone', 3, 102)]
+STONES = [(90001, 'Growth Stone', 1, 101), (90002, 'Fine Growth Stone', 2, 101), (90003, 'Rare Growth Stone', 3, 102)] + [
+    (71001 + 10 * e, '%s Growth Stone' % n, 1, 101) for e, n in enumerate(('Water', 'Fire', 'Earth', 'Wind'), 1)]
 for index, name, grade, option in STONES:
     items.append(item(index, name, A['GrowthStone'], grade=grade, res=900, option=option, sell=20 * grade,
                       enchant='%d//0' % (100 * grade)))
@@ -248,7 +252,7 @@ write('BatchMob', 'i iiiii', [[i] + list(m) + [0] * (5 - len(m)) for i, m in BAT
 # PetCard: index, note, mobIndex, resPetcard, class (1 tanker 2 dealer 3 supporter 4 healer),
 # grade, frame, cardExp, startLevel, maxLevel, expType, goldType, sellType, combineGroup
 PET_CARDS = [(8001, 2001, 1, 1, 1, 0), (8002, 2002, 2, 2, 1, 1), (8003, 2003, 3, 4, 1, 1), (8004, 2004, 4, 1, 2, 1),
-             (8005, 2005, 5, 2, 3, 2), (8006, 2002, 2, 2, 2, 2), (8013, 2013, 6, 1, 4, 0)]
+             (8005, 2005, 5, 2, 3, 2), (8006, 2002, 2, 2, 2, 2), (8013, 2013, 6, 1, 4, 0), (8026, 2003, 3, 4, 2, 0)]
 write('PetCard', 'i s i' + 'i' * 11, [[i, 'pet %d' % i, mob, res, cls, grade, grade, 100 * grade, 1, 10 * grade, 1, 1, 1, combine]
                                       for i, mob, res, cls, grade, combine in PET_CARDS])
 write('ResPetcard', 'i ssssss', [[r, 'ICON/PET', 'Pet%02d' % r, 'Pet%02dF' % r, 'CARD/PET', 'Pet%02d' % r, 'Pet%02dF' % r]
@@ -293,21 +297,25 @@ def shop(index, name, tab, order, prices, attr=0, desc='', amount='', buy='', co
             + list(buff) + list(direct) + ['ICON/SHOP', icon, 'bg_' + icon, 0, ''])
 
 
-DIRECT = [(1, 'Character Slot', 1, 'diamond', 100), (2, 'Third Character Slot', 2, 'diamond', 200),
-          (3, 'Inventory Expansion', 3, 'ruby', 10), (4, 'Soul Card Slot Expansion', 4, 'ruby', 10),
-          (5, 'Battle Revive', 5, 'ruby', 5), (7, 'Skill Tree Reset', 7, 'gold', 100),
-          (8, 'Ranking Challenge Reset', 8, 'ruby', 5), (9, 'Hunting Cool Time Reset', 9, 'ruby', 3)]
-shops = [shop(i, n, 0, i, [(p, c)], desc=n + (' x{0}' if t in (3, 4) else ''), direct=(t, 0, 0), use='Applied at once.')
+DIRECT = [(11, 'Character Slot', 1, 'diamond', 100), (12, 'Third Character Slot', 2, 'diamond', 200),
+          (13, 'Inventory Expansion', 3, 'ruby', 10), (14, 'Soul Card Slot Expansion', 4, 'ruby', 10),
+          (15, 'Battle Revive', 5, 'ruby', 5), (17, 'Skill Tree Reset', 7, 'gold', 100),
+          (18, 'Ranking Challenge Reset', 8, 'ruby', 5), (19, 'Hunting Cool Time Reset', 9, 'ruby', 3)]
+shops = [shop(i, n, 0, t, [(p, c)], desc=n + (' x{0}' if t in (3, 4) else ''), direct=(t, 0, 0), use='Applied at once.')
          for i, n, t, p, c in DIRECT]
+PET_GACHA = '/'.join(str(p[0]) for p in PET_CARDS[:6])
+EQUIP_GACHA = '/'.join(str(r[0]) for r in items if r[0] < 40000 and r[0] % 1000 in (1, 2))
 shops += [
-    shop(6, 'Gender Change', 2, 9, [('diamond', 50)], S['SexChange'], 'Change your character\'s gender.', direct=(6, 0, 0)),
-    shop(101, 'Soul Card Box', 1, 1, [('ruby', 30)], S['DirectGacha'] | S['SoulCardGacha'], 'One random soul card.', '1 card'),
-    shop(102, 'Equipment Box', 1, 2, [('ruby', 30)], S['DirectGacha'] | S['EquipmentGacha'], 'One random equipment.', '1 item'),
-    shop(103, 'Premium Soul Card Box', 1, 3, [('ruby', 50), ('diamond', 5)], S['ChoiceGacha'] | S['SoulCardGacha'],
+    shop(16, 'Gender Change', 2, 9, [('diamond', 50)], S['SexChange'], 'Change your character\'s gender.', direct=(6, 0, 0)),
+    shop(101, 'Soul Card Box', 1, 4, [('ruby', 30)], S['DirectGacha'] | S['SoulCardGacha'], 'One random soul card.', '1 card',
+         PET_GACHA),
+    shop(102, 'Equipment Box', 1, 5, [('ruby', 30)], S['DirectGacha'] | S['EquipmentGacha'], 'One random equipment.', '1 item',
+         EQUIP_GACHA),
+    shop(1, 'Premium Soul Card Box', 1, 1, [('ruby', 50), ('diamond', 5)], S['ChoiceGacha'] | S['SoulCardGacha'],
          'Choose role and element.', '1 card'),
-    shop(104, 'Premium Equipment Box', 1, 4, [('ruby', 50), ('diamond', 5)], S['ChoiceGacha'] | S['EquipmentGacha'],
+    shop(2, 'Premium Equipment Box', 1, 2, [('ruby', 50), ('diamond', 5)], S['ChoiceGacha'] | S['EquipmentGacha'],
          'Choose job and element.', '1 item'),
-    shop(107, 'Growth Stone Box', 1, 5, [('gold', 2000)], S['ChoiceGacha'] | S['GrowthStone'], 'Choose the world.', '1 stone'),
+    shop(4, 'Growth Stone Box', 1, 3, [('ruby', 50), ('diamond', 5)], S['ChoiceGacha'] | S['GrowthStone'], 'Choose the world.', '1 stone'),
     shop(105, 'Experience Booster', 2, 1, [('ruby', 20)], S['BuffItem'], 'Battle experience +50% for an hour.',
          buff=('3', '50', '3600')),
     shop(106, 'Gold Booster', 2, 2, [('ruby', 20)], S['BuffItem'], 'Battle gold +50% for an hour.', buff=('2', '50', '3600')),
@@ -320,15 +328,24 @@ shops += [
 ]
 write('ShopItem', SHOP_FMT, shops)
 
-# ChoiceGachaCase: index (the purchase's item index), kind (1 equipment, 2 soul card, 3 growth stone),
-# option (job / role / world), element index, paymentType x2, cost x2; a chosen option costs more.
+# ChoiceGachaCase: index (the purchase's choice index: shop * 1000 + 100 + option * 10 + element),
+# kind (1 equipment, 2 soul card, 3 growth stone), option (job / role / world), element index,
+# paymentType x2, cost x2 (a chosen option costs more), candidates ("/"-separated items or cards).
+ROLE = {0: (1, 2, 3, 4), 1: (1, 3), 2: (2, 4)}      # None, tanker and supporter, dealer and healer
 cases = []
-for kind, options, elements in [(1, range(4), range(5)), (2, range(3), range(5)), (3, range(1, 10), [0])]:
+for kind, shop_index, options, elements in [(1, 2, range(4), range(5)), (2, 1, range(3), range(5)), (3, 4, range(1, 10), [0])]:
     for option in options:
         for element in elements:
             extra = 10 * (bool(option) + bool(element))
-            cases.append([kind * 1000 + option * 10 + element, kind, option, element, 2, 3, 50 + extra, 5 + extra // 10])
-write('ChoiceGachaCase', 'i iii ii ii', cases)
+            if kind == 1:
+                pool = [r[0] for r in items if r[0] < 40000 and r[0] % 1000 in (1, 2) and option in (0, r[0] // 10000)]
+            elif kind == 2:
+                pool = [p[0] for p in PET_CARDS if p[3] in ROLE[option]]
+            else:
+                pool = [71001 + 10 * e for e in range(1, 5)]
+            cases.append([shop_index * 1000 + 100 + option * 10 + element, kind, option, element, 2, 3, 50 + extra,
+                          5 + extra // 10, '/'.join(map(str, pool))])
+write('ChoiceGachaCase', 'i iii ii ii s', cases)
 
 set_texts(LANG, 3000000, 3999999)
 
