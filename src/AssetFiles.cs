@@ -60,7 +60,7 @@ public sealed class AssetFiles : ScriptSingleton<AssetFiles>
 				return asset;
 			}
 		}
-		return Resources.LoadAssetAtPath(assetFilesPath + "/" + path, typeof(Object));
+		return Resources.LoadAssetAtPath(path.StartsWith("Assets/") ? path : assetFilesPath + "/" + path, typeof(Object));
 	}
 
 	/// <summary>

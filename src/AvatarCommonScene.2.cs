@@ -15,6 +15,18 @@ public partial class AvatarCommonScene
 	}
 
 	/// <summary>
+	/// Leaving the scene unhooks its events and removes its interface from the frame.
+	/// </summary>
+	private void OnDestroy()
+	{
+		this.DettachEvent();
+		if (MonoSingleton<GuiFrame>.Verify())
+		{
+			MonoSingleton<GuiFrame>.Instant.Clear();
+		}
+	}
+
+	/// <summary>
 	/// After a character is created: the lobby models are built again from the account, so that
 	/// the new one is among them, and the screen turns to character selection.
 	/// </summary>

@@ -19,7 +19,10 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(assetPath)) return null;
 			string key = assetPath + "|" + type;
 			if (cache.TryGetValue(key, out Object hit) && hit) return hit;
-			string full = Path.Combine(EngineHost.ProjectRoot, assetPath);
+			string full = Path.Combine(EngineHost.ProjectRoot, assetPath), dir = Path.GetDirectoryName(full);
+			// A name without extension (as bundles name assets) is the file of that name with any extension.
+			if (!File.Exists(full) && !Path.HasExtension(full) && Directory.Exists(dir))
+				full = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").FirstOrDefault(f => !f.EndsWith(".meta")) ?? full;
 			Object asset = File.Exists(full) ? FromFile(full, File.ReadAllBytes(full), type) : Placeholder(assetPath, type);
 			if (asset != null) cache[key] = asset;
 			return asset;
@@ -60,7 +63,7 @@ namespace UnityEngine
 
 		// A prefab the project ships is a plain view, on a placeholder root (what it doesn't name is still made blank on
 		// lookup): a line "path: Component, Component" an object ("." the root); an indented line "field: value, value"
-		// sets a serialized field of the line's last component (objects are children looked up by name).
+		// sets a serialized field of the line's last component (objects are children looked up by name); "-path" starts inactive.
 		static GameObject View(string name, byte[] data)
 		{
 			GameObject root = new GameObject(name, true) { placeholder = true };
@@ -73,7 +76,8 @@ namespace UnityEngine
 				string[] values = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(',').Select(v => v.Trim()).Where(v => v.Length > 0).ToArray();
 				if (key.Length == 0 || key.StartsWith("#")) continue;
 				if (char.IsWhiteSpace(line[0]) && last != null) { SetField(last, key, values); continue; }
-				t = key == "." ? root.transform : root.transform.Find(key);
+				t = key == "." ? root.transform : root.transform.Find(key.TrimStart('-'));
+				if (key.StartsWith("-")) t.gameObject.activeSelf = false;
 				foreach (string c in values)
 					last = t.gameObject.GetComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c, false) ?? a.GetType("UnityEngine." + c, false)).First(x => x != null));
 			}
@@ -93,20 +97,25 @@ namespace UnityEngine
 			else f.SetValue(c, list);
 		}
 
-		// A value of a view's field: an object is the child of that name; a plain serializable class gets the name in its
-		// first string field and the child in its first object field.
+		// A value of a view's field: an object is the child of that name (a path, from the view's root if it starts with
+		// "/"); a plain serializable class gets the name
+		// in its first string field (the path's last part, or KEY in "KEY=path") and the child in its first object field.
 		static object Value(Component c, Type type, string v)
 		{
-			if (type == typeof(GameObject)) return c.transform.Find(v).gameObject;
-			if (typeof(Component).IsAssignableFrom(type)) return c.transform.Find(v).GetComponent(type);
+			int eq = v.IndexOf('=');
+			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				Transform at = v == "/" ? c.transform.root : v.StartsWith("/") ? c.transform.root.Find(v.Substring(1)) : c.transform.Find(v);
+				return type == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(type);
+			}
 			if (type == typeof(string)) return v;
 			if (type.IsEnum) return Enum.Parse(type, v);
 			if (type.IsPrimitive) return Convert.ChangeType(v, type, System.Globalization.CultureInfo.InvariantCulture);
 			object o = Activator.CreateInstance(type);
 			System.Reflection.FieldInfo[] fields = type.GetFields();
-			fields.FirstOrDefault(x => x.FieldType == typeof(string))?.SetValue(o, v);
+			fields.FirstOrDefault(x => x.FieldType == typeof(string))?.SetValue(o, eq < 0 ? v.Substring(v.LastIndexOf('/') + 1) : v.Substring(0, eq));
 			System.Reflection.FieldInfo obj = fields.FirstOrDefault(x => typeof(Object).IsAssignableFrom(x.FieldType));
-			if (obj != null) obj.SetValue(o, Value(c, obj.FieldType, v));
+			if (obj != null) obj.SetValue(o, Value(c, obj.FieldType, v.Substring(eq + 1)));
 			return o;
 		}
 

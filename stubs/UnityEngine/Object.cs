@@ -95,7 +95,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject g = new GameObject(src.name, false);
-			g.activeSelf = src.activeSelf; g.layer = src.layer; g.tag = src.tag; g.placeholder = src.placeholder;
+			g.activeSelf = src.activeSelf; g.layer = src.layer; g.tag = src.tag; g.placeholder = src.IsPlaceholder;
 			Transform st = src.transform, t = g.transform;
 			t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
 			if (parent != null) t.Attach(parent);
@@ -118,8 +118,8 @@ namespace UnityEngine
 					if (v is Array a) v = Remap(a.Clone(), map);
 					else if (v is IList && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 						v = Remap(Activator.CreateInstance(v.GetType(), v), map);
+					else if (v is Object o) { if (map.TryGetValue(o, out Object mapped)) v = mapped; }
 					else if (v is IEnumerable && !(v is string)) continue;
-					else if (v is Object o && map.TryGetValue(o, out Object mapped)) v = mapped;
 					f.SetValue(dst, v);
 				}
 			dst.AfterClone(src);

@@ -40,9 +40,10 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static string inputString { get { return ""; } }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		// A touch (UICamera.Tap) is mouse button 0, pressed like a key.
+		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { return new Touch(); }

@@ -95,14 +95,14 @@ public class DataTests
 			map.FindSpotDataToTableIndex(index).OpenType = OpenData.OpenTypes.Clear;
 		Assert.Equal(OpenData.OpenTypes.Clear, area.GetOpenTypes());
 		Assert.Equal(3, world.GetClearSpotCount());
-		Assert.Equal(7, world.GetAllSpotCount());
+		Assert.Equal(8, world.GetAllSpotCount());
 		Assert.Equal(OpenData.OpenTypes.New, world.GetOpenTypes());
 		Assert.False(map.IsBossClear(0));
 		map.FindSpotDataToTableIndex(1021).OpenType = OpenData.OpenTypes.Clear;
 		Assert.True(map.IsBossClear(0));
 
 		int areaIndex = 0, worldIndex = 0;
-		Assert.True(map.GetCurrentSpotAreaWorld(90003, ref areaIndex, ref worldIndex));
+		Assert.True(map.GetCurrentSpotAreaWorld(20003, ref areaIndex, ref worldIndex));
 		Assert.Equal(WorldMapData.SpatiotemporalTowerIndex, areaIndex);
 		Assert.Equal(WorldMapData.SpatiotemporalTowerIndex, worldIndex);
 		Assert.Equal(AreaData.AreaTypes.Tower, map.GetSpatiotemporalTowerData().GetAreaData(0).AreaType);

@@ -7,12 +7,10 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	// The first T on the object or up its parents; when there is none, GetComponent on the object itself (on a missing
-	// prefab's object that adds a blank one, as the engine's lookups do there).
+	// The first T on the object or up its parents, or null.
 	public static T FindInParents<T>(GameObject go) where T : Component
 	{
-		T found = FindUp<T>(go);
-		return found != null || go == null ? found : go.GetComponent<T>();
+		return FindUp<T>(go);
 	}
 	internal static T FindUp<T>(GameObject go) where T : Component
 	{

@@ -68,6 +68,7 @@ public class UICamera : MonoBehaviour
 	public static bool Tap(GameObject target)
 	{
 		if (target != null && !IsTappable(target)) return false;
+		EngineHost.PressKey(KeyCode.Mouse0);
 		UICamera[] cams = Live();
 		current = cams.Length > 0 ? cams[0] : null;
 		currentCamera = current != null ? current.GetComponent<Camera>() : null;
@@ -75,13 +76,14 @@ public class UICamera : MonoBehaviour
 		lastHit = new RaycastHit();
 		try
 		{
-			foreach (UICamera c in cams) if (c.eventScreenTouch != null) c.eventScreenTouch();
+			// As in Unity, an exception in a handler is logged and the input goes on.
+			foreach (UICamera c in cams) if (c.eventScreenTouch != null) try { c.eventScreenTouch(); } catch (System.Exception e) { Debug.LogException(e); }
 			if (target == null) return true;
 			selectedObject = target;
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			if (target.activeInHierarchy) target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			foreach (UICamera c in cams) if (c.eventScreenClick != null) c.eventScreenClick(target);
+			foreach (UICamera c in cams) if (c.eventScreenClick != null) try { c.eventScreenClick(target); } catch (System.Exception e) { Debug.LogException(e); }
 			return true;
 		}
 		finally { current = null; }

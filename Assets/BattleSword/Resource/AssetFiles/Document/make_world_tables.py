@@ -36,6 +36,7 @@ write('WorldInfo', 'iii', [
     (2, text(700102, 'Ashen Wastes'), 0),
     (90, text(700103, 'Training Grounds'), 1),
     (900, text(700104, 'Spatiotemporal Tower'), 2),
+    (5, text(700105, 'Test Grounds'), 3),          # simulation starts only: no world map button
 ])
 
 AREAS = [  # index, world, name, type, spots
@@ -45,7 +46,10 @@ AREAS = [  # index, world, name, type, spots
     (201, 2, 'Cinder Road', DUNGEON, [2001, 2002]),
     (202, 2, 'Dragon Nest', BOSS_AREA, [2021]),
     (9000, 90, 'Training Field', DUNGEON, [9001, 9002, 9003, 9004]),
-    (900, 900, 'Tower', TOWER_AREA, [90001, 90002, 90003, 90004, 90005]),
+    (900, 900, 'Tower', TOWER_AREA, [20001, 20002, 20003, 20004, 20005]),
+    (1110, 1, 'Proving Field', DUNGEON, [113]),           # the fixed spots of the simulation starts
+    (1530, 5, 'Monster Test', DUNGEON, [531]),
+    (1535, 5, 'Boss Test', BOSS_AREA, [9005]),
 ]
 write('AreaInfo', 'iiiis', [(a, w, text(700200 + i, n), t, '/'.join(map(str, s)))
                             for i, (a, w, n, t, s) in enumerate(AREAS)])
@@ -68,8 +72,12 @@ SPOTS = [
     (9003, 'Third Battle', OPEN | MISSION | TUTORIAL, 3, [0, 0], 9000, 90, 4, 1, 0, (2, 2), (4, 4), 1, ELITE[1], 3, [EARTH], (0, 0, 0)),
     (9004, 'Card Hunt', OPEN | TUTORIAL, 3, [0, 0], 9000, 90, 4, 1, 0, (2, 2), (1, 1), 1, ELITE[1], 0, [WIND], (0, 0, 0)),
 ] + [
-    (90000 + f, 'Floor %d' % f, OPEN | TOWER, 2, [0, 0], 900, 900, 3, 1, 0, (4 + 2 * f, 4 + 2 * f), (3, 3), 1, TOWER_MOB, 0,
+    (20000 + f, 'Floor %d' % f, OPEN | TOWER, 2, [0, 0], 900, 900, 3, 1, 0, (4 + 2 * f, 4 + 2 * f), (3, 3), 1, TOWER_MOB, 0,
      [WATER, FIRE, EARTH, WIND], (0, 0, 0)) for f in range(1, 6)
+] + [
+    (113, 'Proving Field', MISSION, 1, [0, 0], 1110, 1, 1, 1, 0, (1, 2), (3, 3), 1, ELITE[1], 3, [WATER, EARTH], (0, 0, 0)),
+    (531, 'Monster Test', MISSION, 1, [0, 0], 1530, 5, 1, 1, 0, (1, 1), (1, 1), 1, ELITE[1], 0, [WATER], (0, 0, 0)),
+    (9005, 'Boss Test', BOSS_SPOT, 2, [0, 0], 1535, 5, 2, 1, 0, (9, 9), (1, 1), 2, BOSS[1021], 4, [EARTH], (0, 0, 0)),
 ]
 rows = []
 for n, (i, name, attr, step, opened, area, world, res, lv, energy, mob, battles, grp, clear, rewards, elem, cine) in enumerate(SPOTS):
@@ -124,19 +132,19 @@ NOW, WAIT = 1, 2
 STATIC, TOP, BOTTOM = 0, 1, 2
 ENTRIES = [  # scene, spot, steps (type, action type, location, message, action, target)
     ('BattleMissionScene', 9001, [(MESSAGE, NOW, STATIC, 'Monsters! Your soul cards fight beside you.', '', ''),
-                                  (MESSAGE, WAIT, STATIC, 'Defeat them all.', 'end1', '')]),
+                                  (MESSAGE, WAIT, STATIC, 'Defeat them all.', 'gamewin', '')]),
     ('MainLobbyScene', 0, [(MESSAGE, NOW, STATIC, 'You got a soul card. Let us look at it.', '', ''),
                            (TOUCH, NOW, BOTTOM, '', '', 'ibtn_MainButton_MonsterCard')]),
     ('SoulCardScene', 0, [(MESSAGE, WAIT, STATIC, 'Soul cards in your deck fight with you.', 'end1', '')]),
     ('MainLobbyScene', 0, [(MESSAGE, NOW, STATIC, 'New equipment! Open the inventory.', '', ''),
                            (TOUCH, NOW, BOTTOM, '', '', 'ibtn_MainButton_Inventory')]),
     ('ItemInventoryScene', 0, [(MESSAGE, WAIT, STATIC, 'Drag equipment onto your character to wear it.', 'end', '')]),
-    ('BattleMissionScene', 9002, [(MESSAGE, WAIT, STATIC, 'Use your skills in battle.', 'end1', '')]),
+    ('BattleMissionScene', 9002, [(MESSAGE, WAIT, STATIC, 'Use your skills in battle.', 'gamewin', '')]),
     ('MainLobbyScene', 0, [(TOUCH, NOW, BOTTOM, 'Reinforce your weapon.', '', 'ibtn_MainButton_Inventory')]),
     ('ItemInventoryScene', 0, [(MESSAGE, WAIT, STATIC, 'Feed spare equipment to reinforce your weapon.', 'end', '')]),
     ('MainLobbyScene', 0, [(TOUCH, NOW, BOTTOM, 'Go out on a mission.', '', 'ibtn_MainButton_Mission')]),
     ('WorldMapScene', 9003, [(MESSAGE, WAIT, STATIC, 'Pick a spot and a helper.', 'end', '')]),
-    ('BattleMissionScene', 9003, [(MESSAGE, WAIT, STATIC, 'Build up combos to strike harder.', 'end1', '')]),
+    ('BattleMissionScene', 9003, [(MESSAGE, WAIT, STATIC, 'Build up combos to strike harder.', 'gamewin', '')]),
     ('BattleHuntingScene', 9004, [(MESSAGE, WAIT, STATIC, 'Hunt other heroes for soul card pieces.', 'end1', '')]),
     ('MainLobbyScene', 0, [(TOUCH, NOW, BOTTOM, 'Visit the shop.', '', 'ibtn_MainButton_Shop')]),
     ('NewShopScene', 0, [(MESSAGE, WAIT, STATIC, 'Here is a soul card to start with.', 'end', '')]),
@@ -189,7 +197,7 @@ for name, shift in (('AttendenceRewardOdd', 0), ('AttendenceRewardEven', 3)):
                           'Attendance_%d' % ODD[(day + shift) % 7][0]) for day in range(1, 29)])
 
 write('TowerSet', 'ii' + 'ii' * 5 + 'ii' * 3, [
-    [f, 90000 + f, 20, 500 * f, 21, f, 0, 0, 0, 0, 0, 0, 20, 1000 * f, 22, 1, 0, 0] for f in range(1, 6)])
+    [f, 20000 + f, 20, 500 * f, 21, f, 0, 0, 0, 0, 0, 0, 20, 1000 * f, 22, 1, 0, 0] for f in range(1, 6)])
 
 write('RankBattleMsg', 'ii', [(i, text(701300 + i, m)) for i, m in enumerate(
     ['Good game!', 'Too easy!', 'Better luck next time.', 'My soul cards are unstoppable!', 'See you at the top!'], 1)])
