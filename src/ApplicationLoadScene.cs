@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Loads the game's data behind the loading screen when no asset bundles are patched, then goes
-/// to the login, or in a simulation back to the scene the run started from.
+/// to the login, or back to the scene the run started from when that came after this one.
 /// </summary>
 public sealed class ApplicationLoadScene : NormalSceneBehaviour, ResourceLoaderManager
 {
@@ -33,7 +33,7 @@ public sealed class ApplicationLoadScene : NormalSceneBehaviour, ResourceLoaderM
 	public void LoadFinish()
 	{
 		MonoSingleton<GuiFrame>.Instant.Component<GuiLoading>().Clear();
-		if (BattleSword.IsSimulation && ScriptSingleton<SceneGuide>.Instant.StartScene != BattleSword.Scene.ApplicationLoadScene)
+		if (ScriptSingleton<SceneGuide>.Instant.StartScene > BattleSword.Scene.ApplicationLoadScene)
 		{
 			ScriptSingleton<SceneGuide>.Instant.ChangeScene(ScriptSingleton<SceneGuide>.Instant.StartScene);
 		}

@@ -76,10 +76,10 @@ public static class BattleSword
     static public bool Initialize(BattleSword.Scene scene) {
         lock (BattleSword.key) {
             if (BattleSword.once) {
-                // Starting from any scene other than MobileScene or ApplicationStartScene marks
-                // the run as a simulation and uses local develop data.
+                // Starting from any scene other than MobileScene, ApplicationStartScene or the
+                // developer login marks the run as a simulation and uses local develop data.
                 if (scene != BattleSword.Scene.MobileScene) {
-                    if (scene != BattleSword.Scene.ApplicationStartScene) {
+                    if (scene != BattleSword.Scene.ApplicationStartScene && scene != BattleSword.Scene.LoginEditorScene) {
                         BattleSword.IsSimulation = true;
                         ScriptSingleton<DevelopData>.Instant.Type = DevelopData.Types.MobileLocal;
                     }

@@ -19,6 +19,9 @@ public class LoginEditorScene : NormalSceneBehaviour
 
 	void Awake()
 	{
+		if( BattleSword.Initialize(BattleSword.Scene.LoginEditorScene) == false )
+			return;
+
 		if( MonoSingleton<NetworkSession>.Verify() == true )
 		{
 			MonoSingleton<NetworkSession>.Instant.Event.rs_account_create_event += On_rs_account_create_event;

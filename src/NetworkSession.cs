@@ -1368,9 +1368,17 @@ public sealed class NetworkSession : MonoSingleton<NetworkSession>, GuiDialogBox
 
         packet.ProcessPacket(Packet);
 
-        if (SendPacket(Packet))
+        // Sent before any login, so it connects first when needed, as the other pre-login requests do.
+        if (IsConnected())
         {
-            StartTimeOut(packet.ProtocolID);
+            if (SendPacket(Packet))
+            {
+                StartTimeOut(packet.ProtocolID);
+            }
+        }
+        else
+        {
+            ConnectSendPacket(Packet, false);
         }
     }
 

@@ -25,27 +25,27 @@ namespace GameServer
 		public const int MaxFriends = 30, PresentPoint = 10, HelperPoint = 10, MaxCharacters = 3, SlotStep = 5, RankChallenges = 5, RankStep = 10;
 		public const long HelperCoolTime = 3600, HuntCoolTime = 600, EnergyPeriod = 100;
 
-		/// <summary>Set once before serving; sessions only read it.</summary>
+		/// <summary>Set once before serving; sessions only read it (tested by reference: a client world reset in the same process leaves its rows).</summary>
 		public static DocumentTable Table;
 
 		private static T Find<T>(int index) where T : BS_BASE_DATA
 		{
-			return Table == null ? null : Table.FindData<T>(index);
+			return Table is null ? null : Table.FindData<T>(index);
 		}
 
-		public static int MaxEnergy(int level) { return Table == null ? 0 : Table.GetCharacterLevelEnergy(level); }
+		public static int MaxEnergy(int level) { return Table is null ? 0 : Table.GetCharacterLevelEnergy(level); }
 
-		public static int SkillPoint(int level) { return Table == null || level < 1 ? 0 : Table.GetCharacterSkillPoint(level); }
+		public static int SkillPoint(int level) { return Table is null || level < 1 ? 0 : Table.GetCharacterSkillPoint(level); }
 
-		public static long CharExpCapacity(int level) { return Table == null ? 0 : Table.GetCharacterLevelExperienceCapacity(level); }
+		public static long CharExpCapacity(int level) { return Table is null ? 0 : Table.GetCharacterLevelExperienceCapacity(level); }
 
-		public static int MaxCharLevel { get { return Table == null ? 1 : Math.Max(1, Table.GetDataCount<BS_LEVELUP>()); } }
+		public static int MaxCharLevel { get { return Table is null ? 1 : Math.Max(1, Table.GetDataCount<BS_LEVELUP>()); } }
 
 		/// <summary>Starting equipment (equipped) and soul cards (leader, second, third) of a job and sex.</summary>
 		public static List<Grant> Starter(int job, int sex)
 		{
 			List<Grant> grants = new List<Grant>();
-			BS_CHARACTER_CREATE_DATA data = Table == null ? null : Table.FindCharacterCreateData(sex, job);
+			BS_CHARACTER_CREATE_DATA data = Table is null ? null : Table.FindCharacterCreateData(sex, job);
 			if (data == null)
 				return grants;
 			int element = ElementData.GetElementIndex(ElementTypes.Water);
@@ -64,7 +64,7 @@ namespace GameServer
 		public static List<string> Formals()
 		{
 			List<string> formals = new List<string>();
-			for (int i = 0; Table != null && i < Table.GetDataCount<BS_FORMAL>(); i++)
+			for (int i = 0; Table is not null && i < Table.GetDataCount<BS_FORMAL>(); i++)
 				formals.Add(Table.GetData<BS_FORMAL>(i).formal);
 			return formals;
 		}
@@ -205,7 +205,7 @@ namespace GameServer
 		/// <summary>The day's reward of the month's attendance table (odd or even month).</summary>
 		public static List<Grant> AttendanceReward(int month, int day)
 		{
-			BS_BASE_DATA row = Table == null ? null : month % 2 == 1 ? (BS_BASE_DATA)Table.GetData<BS_ATTENDANCE_REWARD_ODD>(day - 1) : Table.GetData<BS_ATTENDANCE_REWARD_EVEN>(day - 1);
+			BS_BASE_DATA row = Table is null ? null : month % 2 == 1 ? (BS_BASE_DATA)Table.GetData<BS_ATTENDANCE_REWARD_ODD>(day - 1) : Table.GetData<BS_ATTENDANCE_REWARD_EVEN>(day - 1);
 			BS_ATTENDANCE_REWARD_ODD odd = row as BS_ATTENDANCE_REWARD_ODD;
 			BS_ATTENDANCE_REWARD_EVEN even = row as BS_ATTENDANCE_REWARD_EVEN;
 			if (row == null)

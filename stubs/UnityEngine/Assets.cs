@@ -97,9 +97,9 @@ namespace UnityEngine
 			else f.SetValue(c, list);
 		}
 
-		// A value of a view's field: an object is the child of that name (a path, from the view's root if it starts with
-		// "/"); a plain serializable class gets the name
-		// in its first string field (the path's last part, or KEY in "KEY=path") and the child in its first object field.
+		// A value of a view's field: an object is the child at that path (from the view's root if it starts with "/"); a
+		// plain serializable class gets the path's last part (or KEY in "KEY=path") in its first string field and the
+		// child in its first object field.
 		static object Value(Component c, Type type, string v)
 		{
 			int eq = v.IndexOf('=');

@@ -1,0 +1,299 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The jobs from the start to the lobby as a user runs them in the Player, against the server stand-in started here.
+/// </summary>
+public class StartJobsTests : IDisposable
+{
+	private readonly World world = new World();
+	private readonly Server server;
+
+	/// <summary>A server stand-in of its own on a free port the client can name (its port setting is a short).</summary>
+	public StartJobsTests()
+	{
+		if (Rules.Table is null)
+			Rules.Table = GameServer.Program.LoadTables();
+		server = new Server(world);
+		for (int port = 20000 + new System.Random().Next(10000); ; port++)
+			try { server.Start(port); break; } catch (SocketException) { }
+	}
+
+	public void Dispose() { server.Stop(); }
+
+	private static string NewDevice() { return Path.Combine(Path.GetTempPath(), "start-jobs-" + Guid.NewGuid().ToString("N")); }
+
+	/// <summary>
+	/// The game started on a device (its PlayerPrefs folder) as a fresh process: the once-a-run start-up and plain
+	/// singletons forgotten, the server setting pointing here. A returning device has seen the prologue and the terms.
+	/// </summary>
+	private void Boot(string device, bool returning, string scene = null)
+	{
+		typeof(BattleSword).GetField("once", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		typeof(ResourceLoader).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(BattleSword).GetProperty("IsSimulation").GetSetMethod(true).Invoke(null, new object[] { false });
+		foreach (Type t in typeof(BattleSword).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null))
+			typeof(ScriptSingleton<>).MakeGenericType(t).GetField("instant", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		EngineHost.PersistentDataPath = device;
+		EngineHost.Reset();
+		PlayerPrefs.SetInt("ServerPort", server.Port);
+		if (returning)
+		{
+			PlayerPrefs.SetInt("Show_Prologue", 0);
+			PlayerPrefs.SetInt("PolicyVersion", 1);
+			PlayerPrefs.SetInt("TermVersion", 1);
+		}
+		PlayerHost.Start(scene);
+	}
+
+	/// <summary>Frames until the condition holds, giving the server's replies time to arrive.</summary>
+	private static bool Until(Func<bool> done, float seconds = 20)
+	{
+		for (float t = 0; t < seconds && !done(); t += EngineHost.FixedStep)
+		{
+			EngineHost.Frame();
+			Thread.Sleep(1);
+		}
+		return done();
+	}
+
+	/// <summary>The game runs on for a while (a screen that shows before it is fully built).</summary>
+	private static void Run(float seconds) { Until(() => false, seconds); }
+
+	private static string Screen() { return PlayerHost.Execute("screen"); }
+
+	private static void See(string text, float seconds = 20)
+	{
+		Assert.True(Until(() => Screen().Contains(text), seconds), "no " + text + " in " + Application.loadedLevelName + ":\n" + Screen());
+	}
+
+	private static void Do(params string[] commands)
+	{
+		foreach (string command in commands)
+			Assert.Equal("", PlayerHost.Execute(command));
+	}
+
+	private string ToCreate(string device = null)
+	{
+		device = device ?? NewDevice();
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("Input_Nickname* input=\"S");
+		return device;
+	}
+
+	private void Nickname(string name)
+	{
+		Do("type Input_Nickname " + name, "click Button_Check");
+		See("\"The nickname is available.\"");
+		Do("click Button_Send");
+		See("ckb_JobWarrior*");
+	}
+
+	private void CreateKnight()
+	{
+		Do("click ckb_JobWarrior", "click ibtn_CreateOk");
+		See("EventPage");
+		Do("back");
+		See("txt_CharacterName \"Knight\"");
+	}
+
+	private string ToLobby(string name)
+	{
+		string device = ToCreate();
+		Nickname(name);
+		CreateKnight();
+		Enter();
+		return device;
+	}
+
+	/// <summary>Into the game with the selected hero, skipping the tutorial.</summary>
+	private void Enter()
+	{
+		Do("click ibtn_EnterGame");
+		See("\"Start the tutorial?\"");
+		Do("click ibtn_ButtonCancel");
+		See("\"Tutorial complete\"");
+		Do("click ibtn_ButtonCenter");
+	}
+
+	[Fact]
+	public void J1_AFirstStartShowsThePrologueALaterOneTheTitle()
+	{
+		Boot(NewDevice(), false);
+		See("\"Long ago, the sword of light sealed the gate between the worlds.\\n\\nNow the seal is breaking, and monsters pour into the land.\"");
+		See("Button_Next* \"Next\"", 0);
+		Assert.DoesNotContain("TitlePage", Screen());
+
+		Boot(NewDevice(), true);
+		See("Label_EnterComment \"Touch to start\"");
+		Assert.DoesNotContain("Label_Content", Screen());
+	}
+
+	[Fact]
+	public void J2_PrologueEndsInTheTermsThenTouchToStart()
+	{
+		Boot(NewDevice(), false);
+		See("Button_Next*");
+		Do("click Button_Next");
+		See("Your journey begins now.\"");
+		See("Button_Prev*");
+		Do("click Button_Next");
+		See("AccessTerms", 0);
+		Do("click ibtn_Ok");
+		See("AccessTerms", 0);
+		Do("click ckb_AgreeTerm", "click ckb_AgreePolicy", "click ibtn_Ok");
+		See("Label_EnterComment \"Touch to start\"");
+		Assert.DoesNotContain("AccessTerms", Screen());
+		Assert.Equal((0, 1, 1), (PlayerPrefs.GetInt("Show_Prologue", 1), PlayerPrefs.GetInt("PolicyVersion"), PlayerPrefs.GetInt("TermVersion")));
+	}
+
+	[Fact]
+	public void J3_TouchLoadsTablesLanguageAndFrameThenLogsIn()
+	{
+		Boot(NewDevice(), true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("txt_PatchFileName \"Checking the game data...\"", 0);
+		Assert.True(Until(() => Application.loadedLevelName == "LoginBeginScene"));
+		Assert.True(MonoSingleton<Document>.Instant.IsReady);
+		Assert.Equal("Knight", Localization.instance.Get("10009"));
+		Assert.NotNull(MonoSingleton<GuiFrame>.Instant.Component<GuiDashBoard>());
+	}
+
+	[Fact]
+	public void J4_AGuestAccountIsRegisteredOnceAndLogsInAgain()
+	{
+		string device = ToCreate();
+		Assert.Single(world.Accounts);
+		long serial = MonoSingleton<NetworkSession>.Instant.Data.Account.UserSerial;
+		Assert.Equal(world.Accounts[0].Serial, serial);
+		See("input=\"S" + (serial + 172064) + "\"", 0);
+
+		ToCreate(device);
+		Assert.Single(world.Accounts);
+		Assert.Equal(serial, MonoSingleton<NetworkSession>.Instant.Data.Account.UserSerial);
+	}
+
+	[Fact]
+	public void J5_DeveloperFormCreatesAnAccountAndLogsIn()
+	{
+		string device = NewDevice();
+		Boot(device, true, "LoginEditorScene");
+		See("ibtn_CreateAccount*");
+		Do("type ID tester01", "type PW secret01", "click ibtn_CreateAccount");
+		Assert.True(Until(() => Application.loadedLevelName == "AvatarCreateScene" && Screen().Contains("NoticeNicknamePopup")));
+		Assert.Equal("secret01", world.Accounts.Single(a => a.Login == "tester01").Password);
+
+		Boot(device, true, "LoginEditorScene");
+		See("ID* input=\"tester01\"");
+		Do("click ibtn_Login");
+		Assert.True(Until(() => Application.loadedLevelName == "AvatarCreateScene"));
+		Assert.Single(world.Accounts);
+	}
+
+	[Fact]
+	public void J6_ABlockedNicknameIsRefusedAGoodOneTakenWithTheCountry()
+	{
+		ToCreate();
+		Do("type Input_Nickname gamemaster1", "click Button_Check");
+		See("Label_Message \"The nickname has a blocked word.\"", 0);
+		Do("click ChooseNationBtn", "click Germany");
+		See("NationName \"Germany\"", 0);
+		Nickname("Hero01");
+		Assert.DoesNotContain("NoticeNicknamePopup", Screen());
+		Assert.Equal(("Hero01", "de"), (world.Accounts[0].Nickname, world.Accounts[0].Country));
+	}
+
+	[Fact]
+	public void J7_EachJobShowsItsInfoAndTheChosenOneIsCreated()
+	{
+		ToCreate();
+		Nickname("Maker01");
+		Do("click ckb_JobWizard");
+		See("Label_JobName \"Wizard\"", 0);
+		Do("click ckb_JobWarrior");
+		See("Label_JobInfo \"A sturdy fighter with sword and shield who guards the party.\"", 0);
+		Do("click ckb_Men");
+		See("ckb_Men* [x]", 0);
+		CreateKnight();
+		See("Label_UserInfo \"Lv1 Maker01\"", 0);
+		Character hero = world.Accounts[0].Characters.Single();
+		Assert.Equal(((sbyte)AvatarData.JobType.Knight, (sbyte)AvatarData.SexType.Man), (hero.ClassType, hero.Gender));
+	}
+
+	[Fact]
+	public void J8_TheHeroEntersTheGameAndTheSlotPurchaseStaysUnpaid()
+	{
+		ToCreate();
+		Nickname("Buyer01");
+		world.Accounts[0].Dia = 50;
+		CreateKnight();
+		Enter();
+		Assert.Equal("MainLobbyScene", Application.loadedLevelName);
+		Do("click ibtn_Dashboard_Back");
+		See("CharStatusSlot2*");
+		Run(1);
+		Do("click CharStatusSlot2");
+		See("Label_MainTitle \"Character Slot\"", 0);
+		Do("click Button_BuyOK_1");
+		See("ShopUI(Instant)");
+		See("ibtn_CharacterCreate2* (disabled)", 0);
+		Assert.Equal(1, world.Accounts[0].MaxChar);
+	}
+
+	[Fact]
+	public void J9_ABackupKeyMovesTheAccountToAnotherDevice()
+	{
+		ToLobby("Mover01");
+		Do("click ibtn_Option", "click ckb_DeviceChangeTab", "type txt_Label_Password secret7", "type txt_Label_PasswordConfirm secret7", "click Button_SetPassword");
+		See("Label_ExpirDate");
+		string key = world.Accounts[0].BackupKey;
+		See("Label_ID \"" + key + "\"", 0);
+
+		string device = ToCreate();
+		Do("click ibtn_RestoreBackup", "type Input_Password " + key, "type Input_PasswordConfirm secret7", "click Object_Load/ibtn_Ok");
+		See("Label_NickName \"Mover01\"");
+		Do("click Object_Confirm/ibtn_Ok");
+		See("\"The account was restored. The game restarts.\"");
+		Do("click ibtn_ButtonCenter");
+		Assert.True(EngineHost.QuitRequested);
+
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("EventPage");
+		Do("back");
+		See("Label_UserInfo \"Lv1 Mover01\"");
+		Assert.Single(world.Accounts);
+	}
+
+	[Fact]
+	public void J12_LobbyShowsMoneyEnergyAndInfo_TheMenuJumps_BackAsksToQuit()
+	{
+		ToLobby("Lobby01");
+		See("Label_Character \"Knight Lobby01\"");
+		See("Label_Gold \"10,000\"", 0);
+		See("Label_Energy \"21/21\"", 0);
+		See("ibtn_MainButton_Tower* (disabled)", 0);
+		Do("click ibtn_MainButton_Shop");
+		See("BtnMenu*");
+		Do("click BtnMenu");
+		See("ibtn_NaviButton_Shop* (disabled)", 0);
+		Do("click ibtn_MenuButton_Lobby");
+		See("Label_Character \"Knight Lobby01\"");
+		Run(1);
+		Do("back");
+		See("Label_BtnPopup_Notice \"Quit the game?\"");
+		Do("click ibtn_ButtonOk");
+		Assert.True(EngineHost.QuitRequested);
+	}
+}
