@@ -26,7 +26,7 @@ namespace UnityEngine
 		}
 		public static string PersistentDataPath
 		{
-			get { return persistentPath ?? Path.Combine(ProjectRoot, "Run", "persistent"); }
+			get { return persistentPath ?? Environment.GetEnvironmentVariable("PLAYER_DATA") ?? Path.Combine(ProjectRoot, "Run", "persistent"); }
 			set { persistentPath = value; }
 		}
 		public static readonly Dictionary<string, Type> SceneScripts = new Dictionary<string, Type>();
