@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A job as a user runs it in the Player, against a server stand-in of its own started here: the game booted as a fresh
+/// process on a device, the Player's commands, and waiting for what the screen shows.
+/// </summary>
+public abstract class GameJobs : IDisposable
+{
+	protected readonly World world = new World();
+	protected readonly Server server;
+
+	/// <summary>A server stand-in of its own on a free port the client can name (its port setting is a short).</summary>
+	protected GameJobs()
+	{
+		if (Rules.Table is null)
+			Rules.Table = GameServer.Program.LoadTables();
+		server = new Server(world);
+		for (int port = 20000 + new System.Random().Next(10000); ; port++)
+			try { server.Start(port); break; } catch (SocketException) { }
+	}
+
+	public void Dispose() { server.Stop(); }
+
+	protected static string NewDevice() { return Path.Combine(Path.GetTempPath(), "start-jobs-" + Guid.NewGuid().ToString("N")); }
+
+	/// <summary>
+	/// The game started on a device (its PlayerPrefs folder) as a fresh process: the once-a-run start-up and plain
+	/// singletons forgotten, the server setting pointing here. A returning device has seen the prologue and the terms.
+	/// </summary>
+	protected void Boot(string device, bool returning, string scene = null)
+	{
+		typeof(BattleSword).GetField("once", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		typeof(ResourceLoader).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(BattleSword).GetProperty("IsSimulation").GetSetMethod(true).Invoke(null, new object[] { false });
+		foreach (Type t in typeof(BattleSword).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null))
+			typeof(ScriptSingleton<>).MakeGenericType(t).GetField("instant", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		EngineHost.PersistentDataPath = device;
+		EngineHost.Reset();
+		PlayerPrefs.SetInt("ServerPort", server.Port);
+		if (returning)
+		{
+			PlayerPrefs.SetInt("Show_Prologue", 0);
+			PlayerPrefs.SetInt("PolicyVersion", 1);
+			PlayerPrefs.SetInt("TermVersion", 1);
+		}
+		PlayerHost.Start(scene);
+	}
+
+	/// <summary>Frames until the condition holds, giving the server's replies time to arrive.</summary>
+	protected static bool Until(Func<bool> done, float seconds = 20)
+	{
+		for (float t = 0; t < seconds && !done(); t += EngineHost.FixedStep)
+		{
+			EngineHost.Frame();
+			Thread.Sleep(1);
+		}
+		return done();
+	}
+
+	/// <summary>The game runs on for a while (a screen that shows before it is fully built).</summary>
+	protected static void Run(float seconds) { Until(() => false, seconds); }
+
+	protected static string Screen() { return PlayerHost.Execute("screen"); }
+
+	protected static void See(string text, float seconds = 20)
+	{
+		Assert.True(Until(() => Screen().Contains(text), seconds), "no " + text + " in " + Application.loadedLevelName + ":\n" + Screen());
+	}
+
+	protected static void Do(params string[] commands)
+	{
+		foreach (string command in commands)
+			Assert.Equal("", PlayerHost.Execute(command));
+	}
+
+	protected string ToCreate(string device = null)
+	{
+		device = device ?? NewDevice();
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("Input_Nickname* input=\"S");
+		return device;
+	}
+
+	protected void Nickname(string name)
+	{
+		Do("type Input_Nickname " + name, "click Button_Check");
+		See("\"The nickname is available.\"");
+		Do("click Button_Send");
+		See("ckb_JobWarrior*");
+	}
+
+	protected void CreateKnight()
+	{
+		Do("click ckb_JobWarrior", "click ibtn_CreateOk");
+		See("EventPage");
+		Do("back");
+		See("txt_CharacterName \"Knight\"");
+	}
+
+	protected string ToLobby(string name)
+	{
+		string device = ToCreate();
+		Nickname(name);
+		CreateKnight();
+		Enter();
+		return device;
+	}
+
+	/// <summary>Into the game with the selected hero, skipping the tutorial.</summary>
+	protected void Enter()
+	{
+		Do("click ibtn_EnterGame");
+		See("\"Start the tutorial?\"");
+		Do("click ibtn_ButtonCancel");
+		See("\"Tutorial complete\"");
+		Do("click ibtn_ButtonCenter");
+	}
+
+}
