@@ -15,8 +15,10 @@ public sealed class AutoBuildConfig
 
 	public List<string> buildContainKey = new List<string> { Configuration.AssetFilesFolderName + "/" };
 
+	public string abMakeFilename = Path.Combine(Configuration.GetWritablePath(), "ABMakeList.txt");
+
 	public string GetABMakeFilename()
 	{
-		return Path.Combine(Configuration.GetWritablePath(), "ABMakeList.txt");
+		return abMakeFilename;
 	}
 }

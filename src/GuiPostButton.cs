@@ -92,7 +92,7 @@ public class GuiPostButton : MonoBehaviour, GuiPostPopupManager
         MonoSingleton<AssetLoader>.Instant.StartLoading();
         while (MonoSingleton<AssetLoader>.Instant.IsLoading())
             yield return null;
-        postPopup = MonoSingleton<GuiFrame>.Instant.LoadComponent<GuiPostPopup>(GuiFrame.Types.Cache, PostPopupPath);
+        postPopup = MonoSingleton<GuiFrame>.Instant.LoadComponent<GuiPostPopup>(GuiFrame.Types.Cache, PostPopupPath, false);
         postPopup.gameObject.transform.localPosition = new Vector3(0.0f, 0.0f, -370.0f);
         // Depth 185 keeps the popup above the lobby. The reward card built later uses 209/210, so
         // it draws above the popup.

@@ -70,6 +70,9 @@ public class NORDEVEXAndroidManager : MonoBehaviour
             RegisterPushAlarm();
             CancelLocalAlarm();
 
+            // The manager that started the service keeps it, and its video ads, for the process.
+            DontDestroyOnLoad(gameObject);
+
             // Create Video Ads Manager
             var obj = new GameObject("VideoAdsManager");
             VideoAds = obj.AddComponent<VideoAdsManager>();

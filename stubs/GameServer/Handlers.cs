@@ -223,7 +223,11 @@ namespace GameServer
 				}
 				SendCreated(account.Add(rq.view, rq.itemIndex, 1, 0, rq.view == 2 ? ch.Id : 0));
 			});
-			On<rq_item_sell>(rq => Send(Sell(rq.view, rq.sellItemID, (int)rq.sellItemAmount)));
+			On<rq_item_sell>(rq =>
+			{
+				Send(Sell(rq.view, rq.sellItemID, (int)rq.sellItemAmount));
+				PushUser();
+			});
 			On<rq_item_list_sell>(rq =>
 			{
 				List<rs_item_sell> sold = rq.sellItemID.Select((id, i) => Sell(rq.view, id, i < rq.sellItemAmount.Count ? rq.sellItemAmount[i] : 1)).ToList();
@@ -232,6 +236,7 @@ namespace GameServer
 					view = rq.view, result = sold.Select(s => s.result == 1 ? 0 : 1).ToList(), sellItemID = rq.sellItemID,
 					curSellItemAmount = sold.Select(s => s.curSellItemAmount).ToList(), curGold = account.Gold
 				});
+				PushUser();
 			});
 			On<rq_item_upgrade>(rq => Upgrade(rq));
 			On<rq_item_use>(rq =>
@@ -412,6 +417,21 @@ namespace GameServer
 					Item piece = account.Add(4, stolen.Index, 1, stolen.Element, 0);
 					SendCreated(piece);
 					reply.getPieceItemID = piece.Id;
+					// A piece that completes its group combines the group into its soul card.
+					List<BS_PET_CARD_PIECE> group = Rules.PieceGroup(piece.Index);
+					List<Item> set = group.Select(p => account.Items.Find(i => i.View == 4 && i.Index == p.index && i.Amount > 0)).ToList();
+					if (!set.Contains(null))
+					{
+						foreach (Item used in set)
+						{
+							Take(account, used, 1);
+							reply.usePieceItemID.Add(used.Id);
+							reply.usePieceItemAmount.Add(used.Amount);
+						}
+						Item card = account.Add(3, group[0].petCardIndex, 1, world.Random.Next(1, 5), 0);
+						SendCreated(card);
+						reply.combinePetItemID = card.Id;
+					}
 				}
 				if (current && account.PvpType == 2)
 					account.HuntReady = World.Now + Rules.HuntCoolTime;
@@ -525,7 +545,7 @@ namespace GameServer
 				Send(new rs_friend_list
 				{
 					pageIndex = 0, userSerial = list.Select(a => a.Serial).ToList(), nickName = list.Select(a => a.Nickname).ToList(),
-					lastLoginTime = list.Select(a => a.LastLogin).ToList(), friendType = list.Select(a => 0).ToList(),
+					lastLoginTime = list.Select(a => World.Now - a.LastLogin).ToList(), friendType = list.Select(a => 0).ToList(),
 					waiting = list.Select(a => account.Friends[a.Serial]).ToList(), leaderMonsterIndex = list.Select(a => a.Leader.Index).ToList(),
 					leaderMonsterElement = list.Select(a => a.Leader.Element).ToList(), leaderMonsterLevel = list.Select(a => a.Leader.Level).ToList(),
 					lastPresentTime = list.Select(a => account.PresentTime.TryGetValue(a.Serial, out long t) ? t : 0).ToList()
@@ -560,7 +580,7 @@ namespace GameServer
 				List<Account> list = world.Accounts.Where(a => a != account && a.Nickname.Length > 0 && !account.Friends.ContainsKey(a.Serial)).Take(10).ToList();
 				Send(new rs_recommended_friend_list
 				{
-					userSerial = list.Select(a => a.Serial).ToList(), nickName = list.Select(a => a.Nickname).ToList(), lastLoginTime = list.Select(a => a.LastLogin).ToList(),
+					userSerial = list.Select(a => a.Serial).ToList(), nickName = list.Select(a => a.Nickname).ToList(), lastLoginTime = list.Select(a => World.Now - a.LastLogin).ToList(),
 					leaderMonsterIndex = list.Select(a => a.Leader.Index).ToList(), leaderMonsterElement = list.Select(a => a.Leader.Element).ToList(),
 					leaderMonsterLevel = list.Select(a => a.Leader.Level).ToList()
 				});
@@ -571,18 +591,13 @@ namespace GameServer
 				Send(new rs_helper_list
 				{
 					pageIndex = 0, userSerial = list.Select(a => a.Serial).ToList(), nickName = list.Select(a => a.Nickname).ToList(),
-					lastLoginTime = list.Select(a => a.LastLogin).ToList(), leaderMonsterIndex = list.Select(a => a.Leader.Index).ToList(),
+					lastLoginTime = list.Select(a => World.Now - a.LastLogin).ToList(), leaderMonsterIndex = list.Select(a => a.Leader.Index).ToList(),
 					leaderMonsterElement = list.Select(a => a.Leader.Element).ToList(), leaderMonsterLevel = list.Select(a => a.Leader.Level).ToList(),
 					RemainHelperTime = list.Select(a => Math.Max(0, (account.HelperTime.TryGetValue(a.Serial, out long t) ? t : 0) - World.Now)).ToList()
 				});
 				Send(new rs_helper_list_end());
 			});
-			On<rq_helper_history>(rq =>
-			{
-				Send(new rs_helper_history { takenFriendShipPoint = account.HelperPoints, currentFriendShipPoint = account.FriendPoint, helperUseCount = account.HelperUses });
-				account.HelperPoints = 0;
-				account.HelperUses = 0;
-			});
+			On<rq_helper_history>(rq => HelperHistory());
 			On<rq_send_friendship_point>(rq =>
 			{
 				Account to = world.Find(rq.toUserSerial);
@@ -618,7 +633,7 @@ namespace GameServer
 				Send(new rs_facebook_friend_list
 				{
 					pageIndex = rq.pageIndex, userSerial = list.Select(a => a.Serial).ToList(), facebookID = list.Select(a => a.FacebookId).ToList(),
-					nickName = list.Select(a => a.Nickname).ToList(), lastLoginTime = list.Select(a => a.LastLogin).ToList(),
+					nickName = list.Select(a => a.Nickname).ToList(), lastLoginTime = list.Select(a => World.Now - a.LastLogin).ToList(),
 					leaderMonsterIndex = list.Select(a => a.Leader.Index).ToList(), leaderMonsterElement = list.Select(a => a.Leader.Element).ToList(),
 					leaderMonsterLevel = list.Select(a => a.Leader.Level).ToList(), remainHelperTime = list.Select(a => 0L).ToList(),
 					lastPresentTime = list.Select(a => account.PresentTime.TryGetValue(a.Serial, out long t) ? t : 0).ToList()
@@ -637,22 +652,7 @@ namespace GameServer
 				});
 			});
 			On<rq_attendance_list>(rq => Send(new rs_attendance_list { month = account.AttendMonth, count = account.AttendCount }));
-			On<rq_register_attendance>(rq =>
-			{
-				DateTime today = DateTime.Today;
-				bool fresh = account.AttendDay != today;
-				if (fresh)
-				{
-					if (account.AttendMonth != today.Month)
-						account.AttendCount = 0;
-					account.AttendMonth = today.Month;
-					account.AttendCount++;
-					account.AttendDay = today;
-					foreach (Grant g in Rules.AttendanceReward(today.Month, account.AttendCount))
-						Mail(account, null, g);
-				}
-				Send(new rs_register_attendance { result = fresh ? 1 : 0, month = account.AttendMonth, count = account.AttendCount });
-			});
+			On<rq_register_attendance>(rq => Attend());
 
 			// ---- mail ----
 			On<rq_post_list>(rq =>
@@ -786,6 +786,35 @@ namespace GameServer
 			});
 			Send(new rs_access_token { token = account.Token });
 			Send(new rs_server_features());
+			// The first login of a day checks in, and the points friends earned as helpers are told.
+			if (account.AttendDay != DateTime.Today)
+				Attend();
+			if (account.HelperUses > 0)
+				HelperHistory();
+		}
+
+		private void Attend()
+		{
+			DateTime today = DateTime.Today;
+			bool fresh = account.AttendDay != today;
+			if (fresh)
+			{
+				if (account.AttendMonth != today.Month)
+					account.AttendCount = 0;
+				account.AttendMonth = today.Month;
+				account.AttendCount++;
+				account.AttendDay = today;
+				foreach (Grant g in Rules.AttendanceReward(today.Month, account.AttendCount))
+					Mail(account, null, g);
+			}
+			Send(new rs_register_attendance { result = fresh ? 1 : 0, month = account.AttendMonth, count = account.AttendCount });
+		}
+
+		private void HelperHistory()
+		{
+			Send(new rs_helper_history { takenFriendShipPoint = account.HelperPoints, currentFriendShipPoint = account.FriendPoint, helperUseCount = account.HelperUses });
+			account.HelperPoints = 0;
+			account.HelperUses = 0;
 		}
 
 		/// <summary>

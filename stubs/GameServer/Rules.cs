@@ -284,6 +284,17 @@ namespace GameServer
 			return Find<BS_PET_CARD_PIECE>(index) != null ? 4 : 1;
 		}
 
+		/// <summary>The pieces of a piece's group, which together combine into the group's soul card.</summary>
+		public static List<BS_PET_CARD_PIECE> PieceGroup(int piece)
+		{
+			BS_PET_CARD_PIECE info = Find<BS_PET_CARD_PIECE>(piece);
+			List<BS_PET_CARD_PIECE> group = new List<BS_PET_CARD_PIECE>();
+			for (int i = 0; info != null && i < Table.GetDataCount<BS_PET_CARD_PIECE>(); i++)
+				if (Table.GetData<BS_PET_CARD_PIECE>(i).pieceGroupIndex == info.pieceGroupIndex)
+					group.Add(Table.GetData<BS_PET_CARD_PIECE>(i));
+			return group;
+		}
+
 		/// <summary>Items other than equipment pile up in one stack, as do soul pieces.</summary>
 		public static bool Stacks(int view, int index)
 		{

@@ -34,6 +34,7 @@ namespace GameServer
 		public long Serial;
 		public List<sbyte> PublicId, PrivateId;
 		public string Login, Password, Nickname = string.Empty, Country = string.Empty, Token;
+		/// <summary>LastLogin: when (lists tell the client the seconds since).</summary>
 		public long Gold = World.StartGold, LastLogin = World.Now, FacebookId;
 		public int Dia = World.StartDia, Ruby = World.StartRuby, FriendPoint, MaxInven = 50, MaxPet = 50, MaxChar = 1;
 		public int EventMask, HungryAuth, TutorialStep, Selected;

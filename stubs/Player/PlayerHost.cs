@@ -105,14 +105,14 @@ public static class PlayerHost
 		return true;
 	}
 
-	// Active children, less those moved far out of view (the game hides some panels so).
+	// Active children, less those moved far out of view or shrunk to nothing (the game hides some panels so).
 	static IEnumerable<GameObject> Children(GameObject go)
 	{
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject c = go.transform.GetChild(i).gameObject;
-			Vector3 p = c.transform.localPosition;
-			if (c.activeInHierarchy && Mathf.Abs(p.x) < 5000f && Mathf.Abs(p.y) < 5000f) yield return c;
+			Vector3 p = c.transform.localPosition, s = c.transform.localScale;
+			if (c.activeInHierarchy && Mathf.Abs(p.x) < 5000f && Mathf.Abs(p.y) < 5000f && Mathf.Abs(s.x * s.y) > 1e-6f) yield return c;
 		}
 	}
 

@@ -44,6 +44,7 @@ namespace UnityEngine
 	{
 		List<AnimationState> states = new List<AnimationState>();
 		public AnimationClip clip;
+		AnimationClip[] animations; // the clips a prefab gives it, as Unity keeps them
 		public bool playAutomatically = true;
 		WrapMode mode;
 		// As in Unity, setting the component's mode sets every state's.
@@ -66,7 +67,8 @@ namespace UnityEngine
 		AnimationState State(string name)
 		{
 			AnimationState s = Find(name);
-			if (s == null && gameObject.IsPlaceholder) { AddClip(new AnimationClip { name = name }, name); s = Find(name); }
+			AnimationClip own = animations == null ? null : Array.Find(animations, c => c.name == name);
+			if (s == null && (own != null || gameObject.IsPlaceholder)) { AddClip(own ?? new AnimationClip { name = name }, name); s = Find(name); }
 			return s;
 		}
 

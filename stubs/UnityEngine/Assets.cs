@@ -19,13 +19,26 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(assetPath)) return null;
 			string key = assetPath + "|" + type;
 			if (cache.TryGetValue(key, out Object hit) && hit) return hit;
-			string full = Path.Combine(EngineHost.ProjectRoot, assetPath), dir = Path.GetDirectoryName(full);
+			string full = IgnoringCase(Path.Combine(EngineHost.ProjectRoot, assetPath)), dir = Path.GetDirectoryName(full);
 			// A name without extension (as bundles name assets) is the file of that name with any extension.
 			if (!File.Exists(full) && !Path.HasExtension(full) && Directory.Exists(dir))
 				full = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").FirstOrDefault(f => !f.EndsWith(".meta")) ?? full;
 			Object asset = File.Exists(full) ? FromFile(full, File.ReadAllBytes(full), type) : Placeholder(assetPath, type);
 			if (asset != null) cache[key] = asset;
 			return asset;
+		}
+
+		// Asset paths ignore case, as on the editor's file systems: a path not found as written is the one that differs only in case.
+		static string IgnoringCase(string full)
+		{
+			if (File.Exists(full)) return full;
+			string at = EngineHost.ProjectRoot;
+			foreach (string part in Path.GetRelativePath(at, full).Split('/', '\\'))
+			{
+				at = Directory.Exists(at) ? Directory.EnumerateFileSystemEntries(at).FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase)) : null;
+				if (at == null) return full;
+			}
+			return at;
 		}
 
 		// Unity's Resources folders: "name" is looked for as Assets/**/Resources/name.*; an "Assets/..." path is taken as is.
@@ -63,7 +76,9 @@ namespace UnityEngine
 
 		// A prefab the project ships is a plain view, on a placeholder root (what it doesn't name is still made blank on
 		// lookup): a line "path: Component, Component" an object ("." the root); an indented line "field: value, value"
-		// sets a serialized field of the line's last component (objects are children looked up by name); "-path" starts inactive.
+		// sets a serialized field of the line's last component (objects are children looked up by name, an Animation's clips
+		// as "animations: Clip=Event@time+Event@time, Clip..."); "-path" starts inactive;
+		// "!path" is an object of the prefab's own, under which nothing is made blank.
 		static GameObject View(string name, byte[] data)
 		{
 			GameObject root = new GameObject(name, true) { placeholder = true };
@@ -76,8 +91,9 @@ namespace UnityEngine
 				string[] values = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(',').Select(v => v.Trim()).Where(v => v.Length > 0).ToArray();
 				if (key.Length == 0 || key.StartsWith("#")) continue;
 				if (char.IsWhiteSpace(line[0]) && last != null) { SetField(last, key, values); continue; }
-				t = key == "." ? root.transform : root.transform.Find(key.TrimStart('-'));
+				t = key == "." ? root.transform : root.transform.Find(key.TrimStart('-', '!'));
 				if (key.StartsWith("-")) t.gameObject.activeSelf = false;
+				if (key.TrimStart('-').StartsWith("!")) t.gameObject.real = true;
 				foreach (string c in values)
 					last = t.gameObject.GetComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c, false) ?? a.GetType("UnityEngine." + c, false)).First(x => x != null));
 			}
@@ -109,6 +125,7 @@ namespace UnityEngine
 				return type == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(type);
 			}
 			if (type == typeof(string)) return v;
+			if (type == typeof(AnimationClip)) return Clip(v);
 			if (type.IsEnum) return Enum.Parse(type, v);
 			if (type.IsPrimitive) return Convert.ChangeType(v, type, System.Globalization.CultureInfo.InvariantCulture);
 			object o = Activator.CreateInstance(type);
@@ -117,6 +134,19 @@ namespace UnityEngine
 			System.Reflection.FieldInfo obj = fields.FirstOrDefault(x => typeof(Object).IsAssignableFrom(x.FieldType));
 			if (obj != null) obj.SetValue(o, Value(c, obj.FieldType, v.Substring(eq + 1)));
 			return o;
+		}
+
+		// An animation clip of a view, "Name=Event@time+Event@time": it lasts until its last event.
+		static AnimationClip Clip(string v)
+		{
+			AnimationClip clip = new AnimationClip { name = v.Split('=')[0] };
+			foreach (string e in v.Contains('=') ? v.Substring(v.IndexOf('=') + 1).Split('+') : new string[0])
+			{
+				float time = float.Parse(e.Substring(e.IndexOf('@') + 1), System.Globalization.CultureInfo.InvariantCulture);
+				clip.AddEvent(new AnimationEvent { functionName = e.Substring(0, e.IndexOf('@')), time = time });
+				clip.length = Math.Max(clip.length, time);
+			}
+			return clip;
 		}
 
 		static Type Kind(string ext)

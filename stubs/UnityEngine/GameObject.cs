@@ -8,7 +8,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal bool activeSelfFlag = true, isAsset, placeholder, keep;
+		internal bool activeSelfFlag = true, isAsset, placeholder, real, keep;
 		public int layer;
 		public string tag = "Untagged";
 
@@ -26,8 +26,8 @@ namespace UnityEngine
 			if (!asset) World.objects.Add(this);
 		}
 
-		// Engine-specific: a blank stand-in for a missing asset; lookups under it make what they ask for.
-		public bool IsPlaceholder { get { return placeholder || (transform.parent != null && transform.parent.gameObject.IsPlaceholder); } }
+		// Engine-specific: a blank stand-in for a missing asset; lookups under it make what they ask for (not under one a view marks real).
+		public bool IsPlaceholder { get { return !real && (placeholder || (transform.parent != null && transform.parent.gameObject.IsPlaceholder)); } }
 
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)comps[0]; } }

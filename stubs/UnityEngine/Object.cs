@@ -95,7 +95,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject g = new GameObject(src.name, false);
-			g.activeSelf = src.activeSelf; g.layer = src.layer; g.tag = src.tag; g.placeholder = src.IsPlaceholder;
+			g.activeSelf = src.activeSelf; g.layer = src.layer; g.tag = src.tag; g.placeholder = src.IsPlaceholder; g.real = src.real;
 			Transform st = src.transform, t = g.transform;
 			t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
 			if (parent != null) t.Attach(parent);

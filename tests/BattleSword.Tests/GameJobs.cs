@@ -116,12 +116,14 @@ public abstract class GameJobs : IDisposable
 		return device;
 	}
 
-	/// <summary>Into the game with the selected hero, skipping the tutorial.</summary>
+	/// <summary>Into the game with the selected hero, skipping the tutorial; the day's attendance shows first.</summary>
 	protected void Enter()
 	{
 		Do("click ibtn_EnterGame");
 		See("\"Start the tutorial?\"");
 		Do("click ibtn_ButtonCancel");
+		See("LoginBonusPopup");
+		Do("click LoginBonusPopup/ibtn_Close");
 		See("\"Tutorial complete\"");
 		Do("click ibtn_ButtonCenter");
 	}

@@ -269,8 +269,12 @@ public class UIPopupList : MonoBehaviour
 
 	public List<string> items = new List<string>();
 	public UILabel textLabel;
+	public GameObject eventReceiver;
+	public string functionName = "OnSelectionChange";
+	public bool isLocalized;
 	public OnSelectionChange onSelectionChange;
 	string mSelectedItem;
+	GameObject mChild;
 
 	public virtual string selection
 	{
@@ -279,8 +283,26 @@ public class UIPopupList : MonoBehaviour
 		{
 			if (mSelectedItem == value) return;
 			mSelectedItem = value;
-			if (textLabel != null) textLabel.text = value;
+			if (textLabel != null) textLabel.text = isLocalized ? Localization.instance.Get(value) : value;
 			if (onSelectionChange != null) onSelectionChange(value);
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	// A tap opens the list ("Drop-down List", a row an item, named after it); a tap on a row selects it and closes the list.
+	void OnClick()
+	{
+		if (mChild != null) { Destroy(mChild); return; }
+		mChild = new GameObject("Drop-down List");
+		mChild.transform.parent = transform;
+		foreach (string item in items)
+		{
+			GameObject row = new GameObject(item);
+			row.transform.parent = mChild.transform;
+			row.AddComponent<UILabel>().text = isLocalized ? Localization.instance.Get(item) : item;
+			row.AddComponent<BoxCollider>();
+			string picked = item;
+			UIEventListener.Get(row).onClick = go => { Destroy(mChild); selection = picked; };
 		}
 	}
 }

@@ -3,7 +3,7 @@
 Column layouts follow the records' Read in src (BS_ITEM_INFO.cs, BS_MOB_INFO.cs, FullOptBase.cs ...).
 Index scheme, for the other tables that point here:
   items      JPGGG job J (1 knight, 2 assassin, 3 wizard), part P (1 right hand .. 8 foot, 9 underwear),
-             serial GGG (001-003 grades 1-3, 007 grade 4, 011 underwear grade 2); 1 and 70001-70003
+             serial GGG (001-003 grades 1-3, 007 grade 4, 011 underwear grade 2); costumes 4J001; 1 and 70001-70003
              gold/ruby/diamond, 80001-80006 potions and energy packs, 90001-90003 and 710E1 (element E)
              growth stones
   soul cards 8001-8006, 8013, 8026 (PetCard); monsters MOBS (MobInfo); monster groups 101-103 (BatchMob)
@@ -28,7 +28,7 @@ def loc(key, text):
 
 JOBS = {1: 'Knight', 2: 'Assassin', 3: 'Wizard'}
 PARTS = {1: 'Sword', 2: 'Guard', 3: 'Helm', 4: 'Pauldron', 5: 'Armor', 6: 'Greaves', 7: 'Gauntlet',
-         8: 'Boots', 9: 'Underwear'}
+         8: 'Boots', 9: 'Underwear', 10: 'Costume'}
 GRADES = {1: 'Iron', 2: 'Steel', 3: 'Mithril', 7: 'Dragon'}
 
 # ---------------------------------------------------------------- items
@@ -68,6 +68,10 @@ for job, job_name in JOBS.items():
         res_items.append([res, 'ICON/ITEM', icon, 'ICON/ITEM', icon + 'W', 'CARD/ITEM', icon, 'CARD/ITEM', icon + 'W',
                           'CHARACTER/ITEM', icon, 'CHARACTER/ITEM', icon + 'W', 0, 0, 1, 1]
                          + [0xFFFFFF, 0x4080FF, 0xFF6040, 0xA08040, 0x60E060] * 2 + [1, 1, 1, 2, 2, 2, 3, 3, 3, 4])
+        if part == 10:
+            items.append(item(40000 + job * 1000 + 1, 'Festival %s Costume' % job_name, A['Equipment'], job, part, 2,
+                              res=res, start=1, maxup=9, stats=EQUIP_BASE[9]))
+            continue
         if part == 9:
             for serial, grade in ((0, 1), (11, 2)):
                 items.append(item(job * 10000 + 9000 + serial, '%s %s' % (job_name, part_name), A['Equipment'], job, part,
@@ -253,8 +257,9 @@ write('BatchMob', 'i iiiii', [[i] + list(m) + [0] * (5 - len(m)) for i, m in BAT
 # grade, frame, cardExp, startLevel, maxLevel, expType, goldType, sellType, combineGroup
 PET_CARDS = [(8001, 2001, 1, 1, 1, 0), (8002, 2002, 2, 2, 1, 1), (8003, 2003, 3, 4, 1, 1), (8004, 2004, 4, 1, 2, 1),
              (8005, 2005, 5, 2, 3, 2), (8006, 2002, 2, 2, 2, 2), (8013, 2013, 6, 1, 4, 0), (8026, 2003, 3, 4, 2, 0)]
+GM_HELPER_PETS = [(8010, 2005, 5, 2, 4, 0), (8011, 2004, 4, 1, 4, 0), (8012, 2003, 3, 4, 4, 0)]   # the ad helper's cards
 write('PetCard', 'i s i' + 'i' * 11, [[i, 'pet %d' % i, mob, res, cls, grade, grade, 100 * grade, 1, 10 * grade, 1, 1, 1, combine]
-                                      for i, mob, res, cls, grade, combine in PET_CARDS])
+                                      for i, mob, res, cls, grade, combine in PET_CARDS + GM_HELPER_PETS])
 write('ResPetcard', 'i ssssss', [[r, 'ICON/PET', 'Pet%02d' % r, 'Pet%02dF' % r, 'CARD/PET', 'Pet%02d' % r, 'Pet%02dF' % r]
                                  for r in range(1, 7)])
 # Piece groups (card hunting pages) and their six pieces; piece 11 is the one battles hand out.
