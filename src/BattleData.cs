@@ -137,8 +137,13 @@ public sealed class BattleData
 	public bool PopMonsterCard(ref SoulCardData card) { return Pop(monsterCards, ref card); }
 	public void SetNewMonsterCard(SoulCardData card) { CardCounter.SetNewCard(CardCounter.CardTypes.Soul, true); }
 
+	/// <summary>
+	/// A piece already waiting is not queued twice (a hunting win reports it to both the session and the scene).
+	/// </summary>
 	public void PushMonsterPiece(SoulPieceData piece)
 	{
+		if (monsterPieces.Contains(piece))
+			return;
 		monsterPieces.Enqueue(piece);
 		CardCounter.Increase(CardCounter.CardTypes.Piece);
 	}

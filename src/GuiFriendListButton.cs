@@ -13,6 +13,7 @@ public class GuiFriendListButton
     private SimpleTimer simpleTimerFriend = new SimpleTimer();
     private bool reNewTimerFriend = false;
     private bool isActiveFriendEvent = false;
+    private bool isActivePopupEvent = false;
 
     /// <summary>
     /// The parent receives the popup's close button (GuiFriendPopupManager) and OnUpdateFriendsIcon.
@@ -42,6 +43,7 @@ public class GuiFriendListButton
     public void CloseFriendList()
     {
         DettachFriendEvent();
+        AttachPopupEvent(false);
         if (friendPopup != null)
         {
             friendPopup.gameObject.SetActive(false);
@@ -73,6 +75,7 @@ public class GuiFriendListButton
     public void Destroy()
     {
         DettachFriendEvent();
+        AttachPopupEvent(false);
         StopFriendTimer();
         if (friendPopup != null)
         {
@@ -117,6 +120,13 @@ public class GuiFriendListButton
         }
         friendPopup.SetManager(parent as GuiFriendPopupManager);
         friendPopup.gameObject.SetActive(true);
+        AttachPopupEvent(true);
+        if (FB.IsLoggedIn && !FacebookWrapApi.isGetFriendList)
+        {
+            MonoSingleton<NetworkSession>.Instant.Data.Account.FacebookFriendList.Clear();
+            FacebookWrapApi.requestLimitNum = 0;
+            parent.StartCoroutine(FacebookWrapApi.RequestFriend(OnFacebookFriends));
+        }
         friendPopup.SelectTab(1);
         if (friendPopup.FriendGame != null)
         {
@@ -131,5 +141,86 @@ public class GuiFriendListButton
         {
             parent.SendMessage("OnUpdateFriendsIcon", SendMessageOptions.DontRequireReceiver);
         }
+    }
+
+    /// <summary>
+    /// While the popup is open, the replies to its requests draw the lists again and take the blind off.
+    /// </summary>
+    private void AttachPopupEvent(bool attach)
+    {
+        if (!MonoSingleton<NetworkSession>.Verify() || isActivePopupEvent == attach)
+            return;
+        NetworkEvent networkEvent = MonoSingleton<NetworkSession>.Instant.Event;
+        if (attach)
+        {
+            networkEvent.rs_accept_friend_event += On_rs_accept_friend_event;
+            networkEvent.rs_invite_friend_serial_event += On_rs_invite_friend_serial_event;
+            networkEvent.rs_invite_friend_nickname_event += On_rs_invite_friend_nickname_event;
+            networkEvent.rs_remove_friend_event += On_rs_remove_friend_event;
+            networkEvent.rs_send_friendship_point_event += On_rs_send_friendship_point_event;
+            networkEvent.rs_send_friendship_point_facebook_event += On_rs_send_friendship_point_facebook_event;
+            networkEvent.rs_facebook_friend_list_end_event += On_rs_facebook_friend_list_end_event;
+        }
+        else
+        {
+            networkEvent.rs_accept_friend_event -= On_rs_accept_friend_event;
+            networkEvent.rs_invite_friend_serial_event -= On_rs_invite_friend_serial_event;
+            networkEvent.rs_invite_friend_nickname_event -= On_rs_invite_friend_nickname_event;
+            networkEvent.rs_remove_friend_event -= On_rs_remove_friend_event;
+            networkEvent.rs_send_friendship_point_event -= On_rs_send_friendship_point_event;
+            networkEvent.rs_send_friendship_point_facebook_event -= On_rs_send_friendship_point_facebook_event;
+            networkEvent.rs_facebook_friend_list_end_event -= On_rs_facebook_friend_list_end_event;
+        }
+        isActivePopupEvent = attach;
+    }
+
+    private void On_rs_accept_friend_event(rs_accept_friend Protocol) { RefreshPopup(); }
+    private void On_rs_remove_friend_event(rs_remove_friend Protocol) { RefreshPopup(); }
+    private void On_rs_send_friendship_point_event(rs_send_friendship_point Protocol) { RefreshPopup(); }
+    private void On_rs_send_friendship_point_facebook_event(rs_send_friendship_point_facebook Protocol) { RefreshPopup(); }
+    private void On_rs_invite_friend_serial_event(rs_invite_friend_serial Protocol) { Invited(); }
+    private void On_rs_invite_friend_nickname_event(rs_invite_friend_nickname Protocol) { Invited(); }
+
+    private void Invited()
+    {
+        RefreshPopup();
+        MonoSingleton<MessageDlg>.Instant.OpneMessageDlg(friendPopup.gameObject, string.Empty, string.Empty, Localization.instance.Get("10179"), MESSAGE_TYPE.TYPE_NO_BUTTON);
+    }
+
+    private void RefreshPopup()
+    {
+        MonoSingleton<GuiFrame>.Instant.Component<UIBlind>().Clear();
+        friendPopup.FriendGame.ReGernerater();
+        friendPopup.FriendWaiting.ReGernerater();
+        friendPopup.FriendInvite.ReGernerater();
+        friendPopup.FriendFacebook.ReGernerater();
+        friendPopup.UpdateNewIcon(MonoSingleton<NetworkSession>.Instant.Data.Account.WaitingFriendList.Exist);
+        parent.SendMessage("OnUpdateFriendsIcon", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>
+    /// Facebook friends come a hundred a page; then the server is asked which of them play.
+    /// </summary>
+    private void OnFacebookFriends(FBResult result)
+    {
+        if (!string.IsNullOrEmpty(result.Error))
+            return;
+        LitJson.JsonData data = LitJson.JsonMapper.ToObject(result.Text);
+        FacebookWrapApi.InsertFriendList(data);
+        if (data["data"].Count == 100)
+        {
+            FacebookWrapApi.requestLimitNum += 100;
+            parent.StartCoroutine(FacebookWrapApi.RequestFriend(OnFacebookFriends));
+        }
+        else
+            FacebookWrapApi.CheckFriendList();
+    }
+
+    private void On_rs_facebook_friend_list_end_event(rs_facebook_friend_list_end Protocol)
+    {
+        FacebookWrapApi.isGetFriendList = true;
+        FacebookWrapApi.SaveData();
+        friendPopup.FriendFacebook.ReGernerater();
+        friendPopup.GetComponentsInChildren<GuiFriendFacebookInvite>(true)[0].ReGernerater();
     }
 }

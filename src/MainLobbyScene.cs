@@ -80,6 +80,8 @@ public class MainLobbyScene : NetworkSceneBehaviour
 	public void On_rs_dashboard_info(rs_dashboard_info Protocol)
 	{
 		isRefreshDashboard = false;
+		// Only the first reply loads the lobby; the refresh after attendance is the dashboard's alone.
+		NetworkSession.Instant.Event.rs_dashboard_info_event -= On_rs_dashboard_info;
 
 		StartCoroutine(Next());
 	}

@@ -5,6 +5,6 @@ public static class ShopTableData
 {
 	public enum ShopIndexes
 	{
-		BUY_BATTLE_REBIRTH	= 15,
+		BUY_BATTLE_REBIRTH	= 10002,
 	}
 }

@@ -80,6 +80,9 @@ namespace GameServer
 			});
 			On<rq_set_event>(rq =>
 			{
+				// Event 0, the store review, is rewarded once by mail.
+				if (rq.eventId == 0 && (account.EventMask & 1) == 0)
+					Mail(account, null, new Grant { Post = 3, View = Rules.View(70003), Index = 70003, Amount = Rules.ReviewDia });
 				account.EventMask |= 1 << rq.eventId;
 				Send(new rs_set_event { result = 1, eventMask = account.EventMask });
 			});
@@ -407,11 +410,13 @@ namespace GameServer
 			On<rq_pvp_result>(rq =>
 			{
 				// Hunting (battle type 2) wins a piece of the hunted card from its owner; a ranking fight moves the ranks.
+				// The result is odd for a win: 1 + (battle type - 2) * 2 (BattlePacketManager.SendPvpResult).
+				bool win = rq.result % 2 == 1;
 				rs_combine_piece reply = new rs_combine_piece { usePieceItemID = new List<int>(), usePieceItemAmount = new List<int>() };
 				Account enemy = world.Find(account.PvpEnemy);
 				bool current = rq.battleID == account.PvpBattle && enemy != null;
 				Item stolen = current && account.PvpType == 2 ? enemy.Items.Find(i => i.View == 4 && i.Index == account.HuntPiece && i.Amount > 0) : null;
-				if (rq.result == 1 && stolen != null)
+				if (win && stolen != null)
 				{
 					Take(enemy, stolen, 1);
 					Item piece = account.Add(4, stolen.Index, 1, stolen.Element, 0);
@@ -434,9 +439,12 @@ namespace GameServer
 					}
 				}
 				if (current && account.PvpType == 2)
+				{
 					account.HuntReady = World.Now + Rules.HuntCoolTime;
+					Send(Timer(1));
+				}
 				if (current && account.PvpType == 3)
-					RankResult(enemy, rq.result == 1);
+					RankResult(enemy, win);
 				account.PvpBattle = 0;
 				Send(reply);
 			});
@@ -491,6 +499,7 @@ namespace GameServer
 				if (result == 0)
 				{
 					account.RankChallenges--;
+					Send(Timer(4));
 					StartPvp(opp, opp.Char, 3);
 				}
 			});
@@ -512,13 +521,23 @@ namespace GameServer
 			{
 				List<Account> ranked = Ranked();
 				int rank = ranked.IndexOf(account) + 1;
+				// The round's standing until its reward is taken (round 0: nothing to take); the rate in tenths of a percent.
 				Send(new rs_rb_weekresult
 				{
-					roundid = World.Round, playcount = account.RankPlay, wincount = account.RankWin, rank = rank,
-					rankrate = ranked.Count == 0 ? 0 : rank * 100 / ranked.Count
+					roundid = account.RankRound == World.Round ? 0 : World.Round, playcount = account.RankPlay, wincount = account.RankWin, rank = rank,
+					rankrate = ranked.Count == 0 ? 0 : rank * 1000 / ranked.Count
 				});
 			});
-			On<rq_rb_confirm_weekresult>(rq => Send(new rs_rb_confirm_weekresult { result = 1, roundid = rq.roundid, rewards = new List<int>() }));
+			On<rq_rb_confirm_weekresult>(rq =>
+			{
+				List<Account> ranked = Ranked();
+				int rank = ranked.IndexOf(account) + 1;
+				List<Grant> rewards = rq.roundid == World.Round && account.RankRound != World.Round ? Rules.RankRewards(rank, rank * 1000 / Math.Max(1, ranked.Count), account.RankPlay) : new List<Grant>();
+				account.RankRound = rq.roundid;
+				foreach (Grant g in rewards)
+					Mail(account, null, g);
+				Send(new rs_rb_confirm_weekresult { result = 1, roundid = rq.roundid, rewards = rewards.Select(g => g.Post).ToList() });
+			});
 			On<rq_pvp_userinfo>(rq =>
 			{
 				Account owner = world.Accounts.Find(a => a.Characters.Exists(c => c.Id == rq.charSerial));
@@ -786,6 +805,9 @@ namespace GameServer
 			});
 			Send(new rs_access_token { token = account.Token });
 			Send(new rs_server_features());
+			// The waits the client counts down: the next card hunt and the ranking challenges left.
+			Send(Timer(1));
+			Send(Timer(4));
 			// The first login of a day checks in, and the points friends earned as helpers are told.
 			if (account.AttendDay != DateTime.Today)
 				Attend();
@@ -1096,6 +1118,7 @@ namespace GameServer
 						ch.SkillPoint += skills.Sum(i => i.Level);
 						account.Items.RemoveAll(skills.Contains);
 						PushChar(ch);
+						Send(new rs_skill_clear { result = 1, skillPoint = ch.SkillPoint });
 					}
 					break;
 				case ShopDirectBuy.Types.RankingChallengeCountInit:

@@ -22,7 +22,7 @@ namespace GameServer
 	/// </summary>
 	public static class Rules
 	{
-		public const int MaxFriends = 30, PresentPoint = 10, HelperPoint = 10, MaxCharacters = 3, SlotStep = 5, RankChallenges = 5, RankStep = 10;
+		public const int MaxFriends = 30, PresentPoint = 10, HelperPoint = 10, MaxCharacters = 3, SlotStep = 5, RankChallenges = 5, RankStep = 10, ReviewDia = 10;
 		public const long HelperCoolTime = 3600, HuntCoolTime = 600, EnergyPeriod = 100;
 
 		/// <summary>Set once before serving; sessions only read it (tested by reference: a client world reset in the same process leaves its rows).</summary>
@@ -282,6 +282,22 @@ namespace GameServer
 			if (Find<BS_PET_CARD>(index) != null)
 				return 3;
 			return Find<BS_PET_CARD_PIECE>(index) != null ? 4 : 1;
+		}
+
+		/// <summary>
+		/// The weekly ranking reward posts: the rank's (by rank, else by rank rate in tenths of a percent) and the battles joined's.
+		/// </summary>
+		public static List<Grant> RankRewards(int rank, int rankRate, int played)
+		{
+			List<RankRewadItem> rows = new List<RankRewadItem>();
+			for (int i = 0; Table is not null && i < Table.GetDataCount<RankRewadItem>(); i++)
+				rows.Add(Table.GetData<RankRewadItem>(i));
+			RankRewadItem byRank = rows.Find(r => r.IsInRange(RankRewadItem.RankABS, rank)) ?? rows.Find(r => r.IsInRange(RankRewadItem.RankREL, rankRate));
+			RankRewadItem byJoin = rows.Find(r => r.IsInRange(RankRewadItem.Join, played));
+			List<Grant> grants = new List<Grant>();
+			foreach (RankRewadItem r in new[] { byRank, byJoin }.Where(r => r != null))
+				grants.AddRange(Posts(r.postIndex, new int[0]));
+			return grants;
 		}
 
 		/// <summary>The pieces of a piece's group, which together combine into the group's soul card.</summary>

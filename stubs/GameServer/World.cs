@@ -42,7 +42,7 @@ namespace GameServer
 		public DateTime AttendDay;
 		public string BackupKey, BackupPassword;
 		public long BackupExpire;
-		public int RankPlay, RankWin, RankPoint = 1000, RankChallenges = Rules.RankChallenges, TowerEnter, HelperUses, HuntPiece;
+		public int RankPlay, RankWin, RankPoint = 1000, RankChallenges = Rules.RankChallenges, RankRound, TowerEnter, HelperUses, HuntPiece;
 		public long HelperPoints, HuntReady, PvpEnemy;
 		public string PushId;
 		public readonly List<Character> Characters = new List<Character>();
@@ -121,11 +121,10 @@ namespace GameServer
 
 		public int BattleId() { return nextBattle++; }
 
+		/// <summary>Random hex digits, as a GUID's text: the client puts an id in web page addresses.</summary>
 		public List<sbyte> RandomBytes(int count)
 		{
-			byte[] bytes = new byte[count];
-			Random.NextBytes(bytes);
-			return bytes.Select(b => (sbyte)b).ToList();
+			return Enumerable.Range(0, count).Select(i => (sbyte)"0123456789abcdef"[Random.Next(16)]).ToList();
 		}
 
 		public void Leave(Session session) { Sessions.Remove(session); }

@@ -1,5 +1,5 @@
 // Stands in for the Facebook SDK for Unity (the FB static API with FBResult and its delegates, Facebook.HttpMethod).
-// No network: Login signs in a local stand-in user, the Graph API answers from what the stand-in holds (no friends),
+// No network: Login signs in a local stand-in user, the Graph API answers from what the stand-in holds (its friends),
 // app requests succeed. Callbacks come in the next frame, from the SDK's plugin object, as the real SDK's do.
 using System.Collections.Generic;
 using System.Text;
@@ -30,6 +30,9 @@ public static class FB
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get { return IsLoggedIn ? StandInUserId : ""; } }
 	public static string AccessToken { get { return IsLoggedIn ? "standin-token" : ""; } }
+	// The stand-in user's friends: id, name, and whether they installed the game.
+	public static readonly List<(string id, string name, bool installed)> Friends = new List<(string, string, bool)>
+		{ ("100000000000002", "Ann Stand-in", true), ("100000000000003", "Ben Stand-in", false) };
 
 	// The SDK's plugin object, which answers in its Update.
 	class Plugin : MonoBehaviour
@@ -86,7 +89,10 @@ public static class FB
 		string path = query.Split('?')[0];
 		if (path == "/me") { Answer(callback, "{\"id\":\"" + StandInUserId + "\",\"name\":\"" + StandInName + "\"}"); return; }
 		if (path != "/me/friends") { Answer(callback, "{\"error\":{\"message\":\"Unknown path " + path + "\"}}", "unknown path"); return; }
-		// The stand-in user has no friends on Facebook.
-		Answer(callback, "{\"data\":[]}");
+		StringBuilder sb = new StringBuilder("{\"data\":[");
+		foreach (var f in Friends)
+			sb.Append(sb.Length > 9 ? "," : "").Append("{\"id\":\"" + f.id + "\",\"name\":\"" + f.name + "\",\"picture\":{\"data\":{\"url\":\"\"}}")
+				.Append(f.installed ? ",\"installed\":true}" : "}");
+		Answer(callback, sb.Append("]}").ToString());
 	}
 }

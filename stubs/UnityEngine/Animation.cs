@@ -13,6 +13,8 @@ namespace UnityEngine
 		public int intParameter;
 		public Object objectReferenceParameter;
 		public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
+		internal string scalePath; // a key of a view's clip instead: the child at that path takes this scale
+		internal float scale;
 	}
 
 	public sealed class AnimationClip : Object
@@ -131,6 +133,7 @@ namespace UnityEngine
 			foreach (AnimationEvent e in c.events.ToArray())
 			{
 				if (!(e.time > from || (includeStart && e.time == from)) || e.time > to || destroyed) continue;
+				if (e.scalePath != null) { Transform k = transform.Find(e.scalePath); if (k != null) k.localScale = Vector3.one * e.scale; continue; }
 				bool got = false;
 				foreach (Component comp in gameObject.comps.ToArray())
 				{

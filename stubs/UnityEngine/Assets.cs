@@ -63,7 +63,7 @@ namespace UnityEngine
 		internal static Object FromFile(string path, byte[] data, Type type)
 		{
 			string ext = Path.GetExtension(path).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(path);
-			if (ext == ".prefab" && (type == null || type == typeof(Object) || type == typeof(GameObject))) return View(name, data);
+			if (ext == ".prefab" && (type == null || type == typeof(Object) || type == typeof(GameObject))) return View(name, data, Path.GetDirectoryName(path));
 			if (type == typeof(TextAsset) || ((type == null || type == typeof(Object)) && textKinds.Contains(ext))) return new TextAsset(data, name);
 			if (typeof(Texture).IsAssignableFrom(type ?? typeof(Object)) || ((type == null || type == typeof(Object)) && Kind(ext) == typeof(Texture2D)))
 			{
@@ -77,51 +77,58 @@ namespace UnityEngine
 		// A prefab the project ships is a plain view, on a placeholder root (what it doesn't name is still made blank on
 		// lookup): a line "path: Component, Component" an object ("." the root); an indented line "field: value, value"
 		// sets a serialized field of the line's last component (objects are children looked up by name, an Animation's clips
-		// as "animations: Clip=Event@time+Event@time, Clip..."); "-path" starts inactive;
-		// "!path" is an object of the prefab's own, under which nothing is made blank.
-		static GameObject View(string name, byte[] data)
+		// as "animations: Clip=Event@time+path.localScale:1@time, Clip..."); "-path" starts inactive;
+		// "!path" is an object of the prefab's own, under which nothing is made blank; "path: @file" lays the view of another
+		// prefab (a path from this file's folder) on the object, as a nested prefab.
+		static GameObject View(string name, byte[] data, string folder)
 		{
 			GameObject root = new GameObject(name, true) { placeholder = true };
-			Transform t = root.transform;
+			Lay(root.transform, Encoding.UTF8.GetString(data), folder);
+			return root;
+		}
+
+		static void Lay(Transform root, string text, string folder)
+		{
+			Transform t = root;
 			Component last = null;
-			foreach (string line in Encoding.UTF8.GetString(data).Replace("\r", "").Split('\n'))
+			foreach (string line in text.Replace("\r", "").Split('\n'))
 			{
 				int colon = line.IndexOf(':');
 				string key = colon < 0 ? line.Trim() : line.Substring(0, colon).Trim();
 				string[] values = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(',').Select(v => v.Trim()).Where(v => v.Length > 0).ToArray();
 				if (key.Length == 0 || key.StartsWith("#")) continue;
-				if (char.IsWhiteSpace(line[0]) && last != null) { SetField(last, key, values); continue; }
-				t = key == "." ? root.transform : root.transform.Find(key.TrimStart('-', '!'));
+				if (char.IsWhiteSpace(line[0]) && last != null) { SetField(last, key, values, root); continue; }
+				t = key == "." ? root : root.Find(key.TrimStart('-', '!'));
 				if (key.StartsWith("-")) t.gameObject.activeSelf = false;
 				if (key.TrimStart('-').StartsWith("!")) t.gameObject.real = true;
 				foreach (string c in values)
-					last = t.gameObject.GetComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c, false) ?? a.GetType("UnityEngine." + c, false)).First(x => x != null));
+					if (c.StartsWith("@")) { string file = Path.Combine(folder, c.Substring(1)); Lay(t, File.ReadAllText(file), Path.GetDirectoryName(file)); last = null; }
+					else last = t.gameObject.GetComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c, false) ?? a.GetType("UnityEngine." + c, false)).First(x => x != null));
 			}
-			return root;
 		}
 
-		static void SetField(Component c, string field, string[] values)
+		static void SetField(Component c, string field, string[] values, Transform root)
 		{
 			System.Reflection.FieldInfo f = null;
 			for (Type type = c.GetType(); f == null && type != null; type = type.BaseType)
 				f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
 			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-			if (element == null) { f.SetValue(c, Value(c, f.FieldType, values.FirstOrDefault() ?? "")); return; }
+			if (element == null) { f.SetValue(c, Value(c, f.FieldType, values.FirstOrDefault() ?? "", root)); return; }
 			System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-			foreach (string v in values) list.Add(Value(c, element, v));
+			foreach (string v in values) list.Add(Value(c, element, v, root));
 			if (f.FieldType.IsArray) { Array array = Array.CreateInstance(element, list.Count); list.CopyTo(array, 0); f.SetValue(c, array); }
 			else f.SetValue(c, list);
 		}
 
-		// A value of a view's field: an object is the child at that path (from the view's root if it starts with "/"); a
-		// plain serializable class gets the path's last part (or KEY in "KEY=path") in its first string field and the
-		// child in its first object field.
-		static object Value(Component c, Type type, string v)
+		// A value of a view's field: an object is the child at that path (from the view's root, or the nested view's, if it
+		// starts with "/"); a plain serializable class gets the path's last part (or KEY in "KEY=path") in its first string
+		// field and the child in its first object field.
+		static object Value(Component c, Type type, string v, Transform root)
 		{
 			int eq = v.IndexOf('=');
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				Transform at = v == "/" ? c.transform.root : v.StartsWith("/") ? c.transform.root.Find(v.Substring(1)) : c.transform.Find(v);
+				Transform at = v == "/" ? root : v.StartsWith("/") ? root.Find(v.Substring(1)) : c.transform.Find(v);
 				return type == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(type);
 			}
 			if (type == typeof(string)) return v;
@@ -132,22 +139,27 @@ namespace UnityEngine
 			System.Reflection.FieldInfo[] fields = type.GetFields();
 			fields.FirstOrDefault(x => x.FieldType == typeof(string))?.SetValue(o, eq < 0 ? v.Substring(v.LastIndexOf('/') + 1) : v.Substring(0, eq));
 			System.Reflection.FieldInfo obj = fields.FirstOrDefault(x => typeof(Object).IsAssignableFrom(x.FieldType));
-			if (obj != null) obj.SetValue(o, Value(c, obj.FieldType, v.Substring(eq + 1)));
+			if (obj != null) obj.SetValue(o, Value(c, obj.FieldType, v.Substring(eq + 1), root));
 			return o;
 		}
 
-		// An animation clip of a view, "Name=Event@time+Event@time": it lasts until its last event.
+		// An animation clip of a view, "Name=Event@time+path.localScale:1@time": it lasts until its last event or key.
 		static AnimationClip Clip(string v)
 		{
 			AnimationClip clip = new AnimationClip { name = v.Split('=')[0] };
 			foreach (string e in v.Contains('=') ? v.Substring(v.IndexOf('=') + 1).Split('+') : new string[0])
 			{
-				float time = float.Parse(e.Substring(e.IndexOf('@') + 1), System.Globalization.CultureInfo.InvariantCulture);
-				clip.AddEvent(new AnimationEvent { functionName = e.Substring(0, e.IndexOf('@')), time = time });
-				clip.length = Math.Max(clip.length, time);
+				string what = e.Substring(0, e.IndexOf('@'));
+				int key = what.IndexOf(".localScale:");
+				AnimationEvent evt = new AnimationEvent { functionName = what, time = Number(e.Substring(e.IndexOf('@') + 1)) };
+				if (key >= 0) { evt.scalePath = what.Substring(0, key); evt.scale = Number(what.Substring(key + 12)); }
+				clip.AddEvent(evt);
+				clip.length = Math.Max(clip.length, evt.time);
 			}
 			return clip;
 		}
+
+		static float Number(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
 		static Type Kind(string ext)
 		{

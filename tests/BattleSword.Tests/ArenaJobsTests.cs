@@ -61,16 +61,15 @@ public class ArenaJobsTests : GameJobs
 	}
 
 	/// <summary>
-	/// Into the arena as a new hero who (as the server records) already owns these (view, index, amount): back at the
-	/// character select after the tutorial, the hero is entered again and the game loads them.
+	/// Into the arena as a new hero, of whom the server first records more (as earlier play would have): back at the
+	/// character select after the tutorial, the hero is entered again and the game loads it.
 	/// </summary>
-	private GameServer.Account ToArena(string name, params int[][] owned)
+	private GameServer.Account ToArena(string name, Action<GameServer.Account> before = null)
 	{
 		ToLobby(name);
 		GameServer.Account me = world.FindByName(name);
 		lock (world)
-			foreach (int[] o in owned)
-				me.Add(o[0], o[1], o[2], 0, o[0] == 5 ? me.Characters[0].Id : 0);
+			before?.Invoke(me);
 		Do("click ibtn_Dashboard_Back");
 		See("ibtn_EnterGame*");
 		Run(1);
@@ -88,34 +87,74 @@ public class ArenaJobsTests : GameJobs
 	[Fact]
 	public void J40_CardHuntingFindsHoldersHuntsAPieceAndCombinesTheCard()
 	{
-		Console.SetError(new StreamWriter("/tmp/arena-test.err") { AutoFlush = true });
-		Rival("Prey", 11);
-		var hunter = ToArena("Hunter", new[] { 5, 1021, 1 }, new[] { 4, 12, 1 }, new[] { 4, 13, 1 }, new[] { 4, 14, 1 }, new[] { 4, 15, 1 }, new[] { 4, 16, 1 });
+		GameServer.Account prey = Rival("Prey", 11);
+		GameServer.Account me = ToArena("Hunter", a =>
+		{
+			a.Add(5, 1021, 1, 0, a.Characters[0].Id);
+			for (int piece = 12; piece <= 16; piece++)
+				a.Add(4, piece, 1, 0, 0);
+		});
 		Do("click ibtn_PvpCardHunting");
 		See("\"Defeat players who hold the piece you need.\"");
 		Do("click ibtn_ButtonCenter");
 		See("Label_PlayerName \"Prey\"");
+		Assert.Contains("Label_CardName \"Rock Golem Pieces\"", Screen());
+		Assert.Equal(5, Screen().Split("Label_NoticeCount \"1\"").Length - 1);
 		Do("click ibtn_Hunting");
-		Assert.True(Until(() => Application.loadedLevelName == "BattleHuntingScene"));
 		See("ckb_AutoButton* [ ]");
 		Run(1);
 		Do("click ckb_AutoButton");
-		Until(() => Screen().Contains("ItemCardUI(New)"), 60);
+		See("Front_Label_CardName \"Rock Golem\"", 200);
 		Run(2);
-		{ object sc = EngineHost.Roots.First(r => r.name == Application.loadedLevelName).GetComponents<MonoBehaviour>()[0];
-		  Func<string, object> F = n => { for (Type t = sc.GetType(); t != null; t = t.BaseType) { var f = t.GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly); if (f != null) return f.GetValue(sc); } return null; };
-		  var bs = F("battleState"); var ui = (BattleGUI)F("ui");
-		File.WriteAllText("/tmp/arena-dbg0.txt", bs.GetType().GetProperty("CurrentState").GetValue(bs) + " show=" + ui.IsShowCard() + " end=" + ui.IsCardDirectionEnd() + " cam=" + MonoSingleton<GuiFrame>.Instant.Camera.enabled + string.Join(",", MonoSingleton<GuiFrame>.Instant.Camera.GetComponents<Camera>().Select(k => k.enabled)) + " cams=" + UnityEngine.Object.FindObjectsOfType(typeof(UICamera)).Length); }
 		Do("click");
-		Run(3);
-		{ var ex = UnityEngine.Object.FindObjectOfType(typeof(CardPieceExtract)) as CardPieceExtract; var an = ex == null ? null : ex.objCurSceneControl.GetComponent<Animation>();
-		  File.WriteAllText("/tmp/arena-dbg.txt", (ex == null ? "no extract" : "extract " + an.isPlaying + " " + string.Join(",", an.Cast<AnimationState>().Select(x => x.name + ":" + x.length + ":" + x.enabled))) + " server: " + string.Join(",", hunter.Items.Where(i => i.View >= 3).Select(i => i.View + "/" + i.Index + "x" + i.Amount))); }
 		See("ComposeItemCardUI(New)_03", 10);
+		Assert.Contains("Piece6 texture=Piece", Screen());
+		Run(1);
+		Do("click");
+		Assert.True(Until(() => Application.loadedLevelName == "ArenaSelectScene", 60));
+		See("Label_CardName \"Rock Golem Pieces\"");
+		Assert.DoesNotContain("Label_NoticeCount", Screen());
+		Assert.Contains(me.Items, i => i.View == 3 && i.Index == 8004);
+		Assert.DoesNotContain(prey.Items, i => i.View == 4);
+	}
+
+	[Fact]
+	public void J41_RankingShowsStatusListsRewardAndAWonMatch()
+	{
+		Console.SetError(new StreamWriter("/tmp/arena-test.err") { AutoFlush = true });
+		GameServer.Account rival = Rival("Rival"), buddy = Rival("Buddy");
+		GameServer.Account me = ToArena("Climber", a => a.Friends[buddy.Serial] = buddy.Friends[a.Serial] = (int)FriendData.Relations.Accept);
+		Do("click ibtn_PvpRanking");
+		See("Label_JoinNumber \"Joined 0battles\"");
+		Assert.Contains("Label_Ranking \"Rank 3th\"", Screen());
+		Do("click ibtn_Ok");
+		See("\"Win battles to climb the weekly ranking.\"");
+		Do("click ibtn_ButtonCenter");
+		See("txt_Comment \"Lv.1 Rival\"");
+		Assert.Contains(me.Posts, p => p.Type == 30);
+		Do("click ckb_FriendLank");
+		See("txt_Comment \"Lv.1 Buddy\"");
+		Assert.DoesNotContain("Lv.1 Rival", Screen());
+		Do("click ckb_MyLank");
+		See("DragPanel_MyLank");
+		Run(1);
+		Do("click DragPanel_MyLank/Panel/Grid/dragItem_1/ibtn_RankList");
+		See("txt_NickName \"Buddy\"");
+		Run(1);
+		Do("click RankingUserInfoPopup/ibtn_Close", "click ibtn_RewardInfo");
+		See("Label_Reward1 \"300 diamonds\"");
+		Do("click RankingRewardInfoPopup/ibtn_Close", "click ibtn_RankingStart");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleRankingScene"));
+		Run(3);
+		File.WriteAllText("/tmp/arena-test-screen.txt", Screen());
+		See("ckb_AutoButton* [ ]");
+		Run(1);
+		Do("click ckb_AutoButton");
+		for (int k = 0; k < 200 && Application.loadedLevelName == "BattleRankingScene"; k++) { Run(0.5f); File.AppendAllText("/tmp/arena-dbg2.txt", "---- " + k + "\n" + string.Join("\n", Screen().Split('\n').Where(l => l.Contains("slider") || l.Contains("TotalHP") || l.Contains("Text_") || l.Contains("Win") || l.Contains("Lose") || l.Contains("txt_") || l.Contains("ibtn_Send")))); }
+		Until(() => Screen().Contains("WinMessageSendPopup") || Application.loadedLevelName == "ArenaSelectScene", 200);
+		File.WriteAllText("/tmp/arena-dbg.txt", me.RankPlay + " " + me.RankWin + " " + Application.loadedLevelName);
+		See("WinMessageSendPopup", 200);
 		Run(1);
 		File.WriteAllText("/tmp/arena-test-screen1.txt", Screen());
-		Do("click");
-		bool back = Until(() => Application.loadedLevelName == "ArenaSelectScene", 60);
-		File.WriteAllText("/tmp/arena-test-screen.txt", Screen());
-		Assert.True(back);
 	}
 }

@@ -10,7 +10,8 @@ Index scheme, for the other tables that point here:
   skills     active J01 basic, J02 critical, J11-J13 (J = 1, 2, 3), combo 81-94, monsters 5xx;
              passive 6xx; skill tree 801-808 knight, 901-919 assassin, 1001-1008 wizard
   shop       1, 2, 4 choice gachas (soul card, equipment, growth stone; the client sends these
-             indexes), 11-19 direct buys (15 battle revive), 101-102 gachas, 105 exp and 106 gold buff
+             indexes), 10000-10008 direct buys (the code names 10000-10005 and 10008; 10002 battle
+             revive), 101-102 gachas, 105 exp and 106 gold buff
 Names and texts are Localization keys 3000000-3999999 of Language/English.txt (LANG).
 Stat formulas use Formal row FORMAL_LINEAR, "A/3/V/1/B" (A * level + B).
 """
@@ -295,17 +296,17 @@ PAY = {'gold': 1, 'ruby': 2, 'diamond': 3, 'cash': 4, 'friendship': 5}
 def shop(index, name, tab, order, prices, attr=0, desc='', amount='', buy='', count='', buff=('', '', ''),
          direct=(0, 0, 0), icon='Shop', use=''):
     prices = list(prices) + [(None, 0)] * (2 - len(prices))
-    key = 3500000 + index * 10
+    key = 3500000 + index * 10 if index < 10000 else 3700000 + (index - 10000) * 10
     return ([index, name, loc(key, name), desc, loc(key + 1, desc), amount, loc(key + 2, amount), loc(key + 3, use),
              attr | S['Oridinary'] | S['Android'], tab, order]
             + [PAY.get(p, 0) for p, c in prices] + [c for p, c in prices] + [0, 0, 0, 0, 0, 99, buy, count, '', 0]
             + list(buff) + list(direct) + ['ICON/SHOP', icon, 'bg_' + icon, 0, ''])
 
 
-DIRECT = [(11, 'Character Slot', 1, 'diamond', 100), (12, 'Third Character Slot', 2, 'diamond', 200),
-          (13, 'Inventory Expansion', 3, 'ruby', 10), (14, 'Soul Card Slot Expansion', 4, 'ruby', 10),
-          (15, 'Battle Revive', 5, 'ruby', 5), (17, 'Skill Tree Reset', 7, 'gold', 100),
-          (18, 'Ranking Challenge Reset', 8, 'ruby', 5), (19, 'Hunting Cool Time Reset', 9, 'ruby', 3)]
+DIRECT = [(10000, 'Character Slot', 1, 'diamond', 100), (10001, 'Third Character Slot', 2, 'diamond', 200),
+          (10004, 'Inventory Expansion', 3, 'diamond', 10), (10005, 'Soul Card Slot Expansion', 4, 'diamond', 10),
+          (10002, 'Battle Revive', 5, 'ruby', 5), (10007, 'Skill Tree Reset', 7, 'gold', 100),
+          (10008, 'Ranking Challenge Reset', 8, 'ruby', 5), (10003, 'Hunting Cool Time Reset', 9, 'ruby', 3)]
 shops = [shop(i, n, 0, t, [(p, c)], desc=n + (' x{0}' if t in (3, 4) else ''), direct=(t, 0, 0), use='Applied at once.')
          for i, n, t, p, c in DIRECT]
 PET_GACHA = '/'.join(str(p[0]) for p in PET_CARDS[:6])

@@ -57,7 +57,7 @@ write('AreaInfo', 'iiiis', [(a, w, text(700200 + i, n), t, '/'.join(map(str, s))
 # index, name, attr, view step, opened by, area, world, res, level, energy, mob levels,
 # battles, mob group, clear mob, reward count, elements, cinemas (start, meet, dead)
 SPOTS = [
-    (1001, 'Forest Edge', OPEN | MISSION, 1, [0, 0], 101, 1, 1, 1, 3, (1, 2), (3, 3), 1, ELITE[1], 3, [WATER, EARTH], (1, 2, 3)),
+    (1001, 'Forest Edge', OPEN | MISSION, 1, [0, 0], 101, 1, 1, 1, 3, (1, 1), (3, 3), 1, 1002, 3, [WATER, EARTH], (1, 2, 3)),
     (1002, 'Old Trail', MISSION, 1, [1001, 0], 101, 1, 1, 2, 3, (2, 3), (3, 4), 1, ELITE[1], 3, [WATER, WIND], (0, 0, 0)),
     (1003, 'Deep Woods', MISSION, 1, [1002, 0], 101, 1, 1, 3, 4, (3, 4), (3, 4), 1, ELITE[1], 3, [EARTH, WIND], (0, 0, 0)),
     (1011, 'Lake Shore', MISSION, 1, [1003, 0], 102, 1, 1, 4, 4, (4, 5), (3, 4), 2, ELITE[2], 3, [WATER], (0, 0, 0)),
@@ -79,11 +79,13 @@ SPOTS = [
     (531, 'Monster Test', MISSION, 1, [0, 0], 1530, 5, 1, 1, 0, (1, 1), (1, 1), 1, ELITE[1], 0, [WATER], (0, 0, 0)),
     (9005, 'Boss Test', BOSS_SPOT, 2, [0, 0], 1535, 5, 2, 1, 0, (9, 9), (1, 1), 2, BOSS[1021], 4, [EARTH], (0, 0, 0)),
 ]
+CLEAR_POST = {MISSION: 12, BOSS_SPOT: 21, TOWER: 0}   # PostInfo row whose item the clear chests hold
 rows = []
 for n, (i, name, attr, step, opened, area, world, res, lv, energy, mob, battles, grp, clear, rewards, elem, cine) in enumerate(SPOTS):
     rows.append([i, name, text(700300 + n, name), attr, 'Spot_%d' % i, step] + opened +
                 [area, world, res, lv, 0, 0, energy, mob[0], mob[1], battles[0], battles[1],
-                 MOB_GROUP[grp], clear, 0, rewards] + (elem + [0] * 5)[:5] + list(cine))
+                 MOB_GROUP[grp], clear, 0 if attr & TUTORIAL else CLEAR_POST[attr & (MISSION | BOSS_SPOT | TOWER)], rewards]
+                + (elem + [0] * 5)[:5] + list(cine))
 write('SpotInfo', 'isils i ii iiii ii i ii ii iiii iiiii iii', rows)
 
 write('ResSpot', 'isssssssss', [
