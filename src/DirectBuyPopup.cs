@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class DirectBuyPopup : GuiPopupBehaviour, NormalBuyPopupInterface
 {
 	GuiNormalBuyPopup	normalBuyPopup;
-	ShopItem			selectedShopItem;
+	ShopItem			selectedShopItem	= new ShopItem();
 	GameObject			targetObj;
 	string				callbackName		= string.Empty;
 	int					diffCount;

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GuiShopSellCard : MonoBehaviour {
     private UICollection shopCardUI;
-    public ShopItem ShopItemData { get; private set; }
+    public ShopItem ShopItemData { get; private set; } = new ShopItem();
     private void Awake() {
         shopCardUI = this.GetComponent<UICollection>();
     }

@@ -7,11 +7,11 @@ using System.Collections.Generic;
 public sealed class ShopCatalog
 {
 	/// <summary>
-	/// The instant shop tab (1 to 4) the frame's shop button opens on.
+	/// The instant shop tab (1 to 4) the frame's shop button opens on: the item tab, where energy is sold.
 	/// </summary>
 	public enum ButtonMode
 	{
-		StarterPackage = 1,
+		StarterPackage = 4,
 	}
 
 	private List<ShopItem> itemList;

@@ -347,12 +347,19 @@ namespace GameServer
 					spotIndex = rq.spotIndex, helperUserSerial = rq.helpUserSerial, remainHelpTime = Rules.HelperCoolTime, battleID = new List<int>(account.Battle), vecBuffRate = BuffRates()
 				});
 			});
-			On<rq_spot_rejoin>(rq => Send(new rs_spot_rejoin
+			On<rq_spot_rejoin>(rq =>
 			{
-				result = account.Battle.Count > 0 || account.Spot != 0 ? (int)rs_spot_rejoin_ResultTypes.enSpotRejoinResultTypes_Success : 0,
-				charSerial = account.Selected, spotIndex = account.Spot, helpUserSerial = account.Helper, battleID = new List<int>(account.Battle),
-				stageCount = (byte)account.Waves, vecBuffRate = BuffRates()
-			}));
+				bool rejoin = account.Battle.Count > 0 || account.Spot != 0;
+				Send(new rs_spot_rejoin
+				{
+					result = rejoin ? (int)rs_spot_rejoin_ResultTypes.enSpotRejoinResultTypes_Success : 0,
+					charSerial = account.Selected, spotIndex = account.Spot, helpUserSerial = account.Helper, battleID = new List<int>(account.Battle),
+					stageCount = (byte)account.Waves, vecBuffRate = BuffRates()
+				});
+				// The battle's hero is selected again: the client reloads it as on a character select.
+				if (rejoin)
+					Send(new rs_char_select { result = 1, charID = account.Selected });
+			});
 			On<rq_monster_kill>(rq => MonsterKill(rq));
 			On<rq_spot_dead>(rq =>
 			{
@@ -445,8 +452,10 @@ namespace GameServer
 				}
 				if (current && account.PvpType == 3)
 					RankResult(enemy, win);
+				// Only a hunt is answered (with its piece); a ranking or revenge fight plays out its own ending.
+				if (account.PvpType == 2)
+					Send(reply);
 				account.PvpBattle = 0;
-				Send(reply);
 			});
 			On<rq_pvp_battle_search>(rq =>
 			{
@@ -805,8 +814,7 @@ namespace GameServer
 			});
 			Send(new rs_access_token { token = account.Token });
 			Send(new rs_server_features());
-			// The waits the client counts down: the next card hunt and the ranking challenges left.
-			Send(Timer(1));
+			// The ranking challenges left (and the wait for the next), which the client counts down.
 			Send(Timer(4));
 			// The first login of a day checks in, and the points friends earned as helpers are told.
 			if (account.AttendDay != DateTime.Today)

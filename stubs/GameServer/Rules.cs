@@ -240,7 +240,14 @@ namespace GameServer
 				if (items[i] != 0)
 					grants.Add(new Grant { View = View(items[i]), Index = items[i], Amount = i < amounts.Length && amounts[i] > 0 ? amounts[i] : 1 });
 			if (shop.CheckAttribute(BS_SHOP_ITEM_NEW.AttributeValues.ChoiceGacha))
-				return grants.Where(g => g.Index == choice && shop.GetArrayInt(shop.choiceGachaCase).Contains(choice)).Take(1).ToList();
+			{
+				// One of the chosen case's candidates, of the chosen element.
+				BS_CHOICE_GACHA_CASE pick = Find<BS_CHOICE_GACHA_CASE>(choice);
+				if (pick == null || pick.candidates.Length == 0)
+					return new List<Grant>();
+				int index = pick.candidates[random.Next(pick.candidates.Length)];
+				return new List<Grant> { new Grant { View = View(index), Index = index, Element = pick.elementIndex } };
+			}
 			if (grants.Count > 1 && (shop.CheckAttribute(BS_SHOP_ITEM_NEW.AttributeValues.DirectGacha) || shop.CheckAttribute(BS_SHOP_ITEM_NEW.AttributeValues.EquipmentGacha)
 				|| shop.CheckAttribute(BS_SHOP_ITEM_NEW.AttributeValues.SoulCardGacha)))
 				return new List<Grant> { grants[random.Next(grants.Count)] };

@@ -13,8 +13,9 @@ namespace UnityEngine
 		public int intParameter;
 		public Object objectReferenceParameter;
 		public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
-		internal string scalePath; // a key of a view's clip instead: the child at that path takes this scale
+		internal string scalePath, activePath; // a key of a view's clip instead: the child at that path takes this scale, or this active state
 		internal float scale;
+		internal bool active;
 	}
 
 	public sealed class AnimationClip : Object
@@ -134,6 +135,7 @@ namespace UnityEngine
 			{
 				if (!(e.time > from || (includeStart && e.time == from)) || e.time > to || destroyed) continue;
 				if (e.scalePath != null) { Transform k = transform.Find(e.scalePath); if (k != null) k.localScale = Vector3.one * e.scale; continue; }
+				if (e.activePath != null) { Transform k = transform.Find(e.activePath); if (k != null) k.gameObject.SetActive(e.active); continue; }
 				bool got = false;
 				foreach (Component comp in gameObject.comps.ToArray())
 				{

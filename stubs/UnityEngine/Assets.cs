@@ -143,7 +143,8 @@ namespace UnityEngine
 			return o;
 		}
 
-		// An animation clip of a view, "Name=Event@time+path.localScale:1@time": it lasts until its last event or key.
+		// An animation clip of a view, "Name=Event@time+path.localScale:1@time+path.active:1@time": it lasts until its last
+		// event or key.
 		static AnimationClip Clip(string v)
 		{
 			AnimationClip clip = new AnimationClip { name = v.Split('=')[0] };
@@ -153,6 +154,7 @@ namespace UnityEngine
 				int key = what.IndexOf(".localScale:");
 				AnimationEvent evt = new AnimationEvent { functionName = what, time = Number(e.Substring(e.IndexOf('@') + 1)) };
 				if (key >= 0) { evt.scalePath = what.Substring(0, key); evt.scale = Number(what.Substring(key + 12)); }
+				if (what.Contains(".active:")) { evt.activePath = what.Substring(0, what.IndexOf(".active:")); evt.active = what.EndsWith(":1"); }
 				clip.AddEvent(evt);
 				clip.length = Math.Max(clip.length, evt.time);
 			}

@@ -60,6 +60,7 @@ namespace UnityEngine
 			if (awoken) OnDestroyed();
 			destroyed = true;
 			go.comps.Remove(this);
+			go.removed.Add(GetType());
 			if (this is MonoBehaviour mb) World.behaviours.Remove(mb);
 		}
 		internal virtual void OnAwake() { }

@@ -8,6 +8,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
+		internal readonly HashSet<Type> removed = new HashSet<Type>();
 		internal bool activeSelfFlag = true, isAsset, placeholder, real, keep;
 		public int layer;
 		public string tag = "Untagged";
@@ -116,11 +117,11 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return transform.FindAllInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.FindAllInChildren<T>(includeInactive); }
 
-		// On a placeholder a concrete component asked for and not there is added blank.
+		// On a placeholder a concrete component asked for and not there is added blank (unless the game destroyed one).
 		Component Blank(Type type)
 		{
 			bool concrete = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && type != typeof(Component);
-			return concrete && IsPlaceholder ? AddComponent(type) : null;
+			return concrete && IsPlaceholder && !removed.Contains(type) ? AddComponent(type) : null;
 		}
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
@@ -189,7 +190,9 @@ namespace UnityEngine
 				if (go.transform.parent == null && go.activeInHierarchy && go.name == parts[0])
 				{
 					if (parts.Length == 1) return go;
-					Transform t = go.transform.Find(parts[1]);
+					// A search, as Unity's: nothing is made blank under a placeholder on the way.
+					Transform t = go.transform;
+					foreach (string part in parts[1].Split('/')) t = t == null ? null : t.children.Find(c => c.name == part && !c.destroyed);
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 			foreach (GameObject go in World.objects.ToArray())

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -84,6 +85,17 @@ public class ArenaJobsTests : GameJobs
 		return me;
 	}
 
+	/// <summary>A ranked fight (ranking or revenge): the two boards of its intro, then on auto to the win message.</summary>
+	private void FightToTheWinMessage(string scene, string enemy)
+	{
+		Assert.True(Until(() => Application.loadedLevelName == scene));
+		See("txt_Character \"Lv1 " + enemy + "\"");
+		Assert.True(Until(() => Screen().Contains("ckb_AutoButton* [ ]") && !Screen().Contains("UserInfo_Offset")));
+		Do("click ckb_AutoButton");
+		See("WinMessageSendPopup", 200);
+		Run(1);
+	}
+
 	[Fact]
 	public void J40_CardHuntingFindsHoldersHuntsAPieceAndCombinesTheCard()
 	{
@@ -121,7 +133,6 @@ public class ArenaJobsTests : GameJobs
 	[Fact]
 	public void J41_RankingShowsStatusListsRewardAndAWonMatch()
 	{
-		Console.SetError(new StreamWriter("/tmp/arena-test.err") { AutoFlush = true });
 		GameServer.Account rival = Rival("Rival"), buddy = Rival("Buddy");
 		GameServer.Account me = ToArena("Climber", a => a.Friends[buddy.Serial] = buddy.Friends[a.Serial] = (int)FriendData.Relations.Accept);
 		Do("click ibtn_PvpRanking");
@@ -136,25 +147,63 @@ public class ArenaJobsTests : GameJobs
 		See("txt_Comment \"Lv.1 Buddy\"");
 		Assert.DoesNotContain("Lv.1 Rival", Screen());
 		Do("click ckb_MyLank");
-		See("DragPanel_MyLank");
-		Run(1);
+		See("txt_Comment \"Lv.1 Rival\"");
 		Do("click DragPanel_MyLank/Panel/Grid/dragItem_1/ibtn_RankList");
 		See("txt_NickName \"Buddy\"");
 		Run(1);
 		Do("click RankingUserInfoPopup/ibtn_Close", "click ibtn_RewardInfo");
 		See("Label_Reward1 \"300 diamonds\"");
 		Do("click RankingRewardInfoPopup/ibtn_Close", "click ibtn_RankingStart");
-		Assert.True(Until(() => Application.loadedLevelName == "BattleRankingScene"));
-		Run(3);
-		File.WriteAllText("/tmp/arena-test-screen.txt", Screen());
-		See("ckb_AutoButton* [ ]");
+		FightToTheWinMessage("BattleRankingScene", "Rival");
+		Assert.Contains("Win\n            txt_MyName \"Climber\"", Screen());
+		Do("click dragItem_1", "click ibtn_Send");
+		Assert.True(Until(() => Application.loadedLevelName == "ArenaSelectScene"));
+		See("Label_Win \"1wins\"");
+		Assert.Contains("Label_Ranking \"1th\"", Screen());
+		Assert.Contains(rival.Posts, p => p.Message == "Too easy!");
+	}
+
+	[Fact]
+	public void J42_RevengeBeatsTheLastWinner_RealTimeSearchAnswers()
+	{
+		GameServer.Account bully = Rival("Bully");
+		GameServer.Account me = ToArena("Avenger", a =>
+		{
+			a.Revenge.Add(bully.Serial);
+			a.RankRound = GameServer.World.Round;
+		});
+		Do("click ibtn_PvpRanking");
+		See("\"Win battles to climb the weekly ranking.\"");
+		Do("click ibtn_ButtonCenter", "click ibtn_Revenge");
+		See("RevengePopup");
 		Run(1);
-		Do("click ckb_AutoButton");
-		for (int k = 0; k < 200 && Application.loadedLevelName == "BattleRankingScene"; k++) { Run(0.5f); File.AppendAllText("/tmp/arena-dbg2.txt", "---- " + k + "\n" + string.Join("\n", Screen().Split('\n').Where(l => l.Contains("slider") || l.Contains("TotalHP") || l.Contains("Text_") || l.Contains("Win") || l.Contains("Lose") || l.Contains("txt_") || l.Contains("ibtn_Send")))); }
-		Until(() => Screen().Contains("WinMessageSendPopup") || Application.loadedLevelName == "ArenaSelectScene", 200);
-		File.WriteAllText("/tmp/arena-dbg.txt", me.RankPlay + " " + me.RankWin + " " + Application.loadedLevelName);
-		See("WinMessageSendPopup", 200);
-		Run(1);
-		File.WriteAllText("/tmp/arena-test-screen1.txt", Screen());
+		Do("click RevengePopup/Panel/Grid/dragItem_0/Btn_RevengeStart/ibtn_RevengeStart");
+		FightToTheWinMessage("BattleRevengeScene", "Bully");
+		Do("click WinMessageSendPopup/ibtn_Close");
+		Assert.True(Until(() => Application.loadedLevelName == "ArenaSelectScene"));
+		See("Label_Win \"1wins\"");
+		Assert.Empty(me.Revenge);
+		Assert.True(me.RankPoint > bully.RankPoint);
+
+		Do("click RankingMainUIPopup/ibtn_Close");
+		See("ibtn_PvPMenuRevenge*");
+		Do("click ibtn_PvPMenuRevenge");
+		See("\"No match partner: try again\"");
+		Do("click ibtn_ButtonCenter");
+		using (TcpClient device = AnotherDeviceSearches("seeker"))
+			See("\"Matched!\"");
+	}
+
+	/// <summary>A second device, on the developer login, asks for a real-time match with the game's own requests.</summary>
+	private TcpClient AnotherDeviceSearches(string id)
+	{
+		TcpClient device = new TcpClient("127.0.0.1", server.Port);
+		foreach (XProtocol rq in new XProtocol[] { new rq_account_create { account = id, pw = id }, new rq_login { account = id, pw = id }, new rq_pvp_battle_search() })
+		{
+			MDPacket packet = new MDPacket();
+			rq.ProcessPacket(packet);
+			device.GetStream().Write(packet.GetBuffer(), 0, packet.Size);
+		}
+		return device;
 	}
 }

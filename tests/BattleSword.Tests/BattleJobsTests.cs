@@ -1,24 +1,20 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The battle jobs as a user runs them in the Player: simulation starts, cutscenes, and from the lobby.</summary>
-public class BattleJobsTests
+/// <summary>
+/// The battle jobs as a user runs them in the Player: the simulation starts offline on the dummy data, and from the
+/// lobby against the server stand-in started here: world map and helper, cutscenes, battles, result, resume, tower.
+/// </summary>
+public class BattleJobsTests : GameJobs
 {
-	/// <summary>A fresh process for the game: its once-a-run start-up and plain singletons forgotten, then the scene.</summary>
-	private static void Start(string scene)
+	/// <summary>A content scene started directly: a simulation on the dummy data.</summary>
+	private void Start(string scene)
 	{
 		EngineHost.Reset();
-		typeof(BattleSword).GetField("once", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-		typeof(ResourceLoader).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		typeof(BattleSword).GetProperty("IsSimulation").GetSetMethod(true).Invoke(null, new object[] { false });
-		foreach (Type t in typeof(BattleSword).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null))
-			typeof(ScriptSingleton<>).MakeGenericType(t).GetField("instant", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "battle-jobs-" + Guid.NewGuid().ToString("N"));
-		PlayerHost.Start(scene);
+		Boot(NewDevice(), false, scene);
 	}
 
 	/// <summary>Runs the game (virtual time only) until the condition holds, at most that many seconds.</summary>
@@ -26,11 +22,8 @@ public class BattleJobsTests
 	{
 		for (float t = 0; t < seconds && !done(); t += 0.5f)
 			EngineHost.Run(0.5f, false);
-		if (!done()) Console.Error.WriteLine("DBG " + Application.loadedLevelName + " " + Time.time + "\n" + Screen());
 		return done();
 	}
-
-	private static string Screen() { return PlayerHost.Execute("screen"); }
 
 	/// <summary>A field or property of the scene's script, e.g. "missionState.CurrentState", as text.</summary>
 	private static string Field(string path)
@@ -93,5 +86,83 @@ public class BattleJobsTests
 		Assert.True(RunUntil(() => Screen().Contains("\"LV1 Stone Golem\"") && Field("battleState.CurrentState") == "Battle", 20));
 		EngineHost.PressKey(KeyCode.F9);
 		Assert.True(RunUntil(() => Field("battleState.CurrentState") == "GameClear", 60));
+	}
+
+	/// <summary>From the lobby to the first spot's helper list on the world map.</summary>
+	private static void ToHelperList()
+	{
+		Run(2);
+		Do("click ibtn_MainButton_Mission");
+		// A hero with no skill equipped is asked first; the user goes on without.
+		Assert.True(Until(() => Screen().Contains("txt_Comment \"(0/8)\"") || Screen().Contains("\"No skill is equipped.")));
+		if (Screen().Contains("\"No skill is equipped."))
+			Do("click ibtn_ButtonOk");
+		See("txt_Comment \"(0/8)\"");
+		Run(1);
+		Do("click ibtn_world_1");
+		See("ibtn_missionButton_1*");
+		Do("click ibtn_missionButton_1");
+		See("txt_Name \"Forest Edge\"");
+		Do("click ibtn_levelButton_1");
+		See("txt_NickName \"GM\"");
+	}
+
+	/// <summary>Alone into the first spot: its story cutscene plays, and a tap skips it into the battle.</summary>
+	private static void IntoFirstBattle()
+	{
+		Do("click ibtn_PlayAlone");
+		See("Dubbng_Label \"The forest is restless tonight...\"");
+		Do("click");
+		See("Label_QuestSubject \"[Normal] Whispering Woods\"");
+	}
+
+	[Fact]
+	public void J35_J38_WorldMapSpotHelperAndTheSpotsCutscene()
+	{
+		ToLobby("Mapper");
+		ToHelperList();
+		Do("click dragItem_0/Info/ibtn_WithPlay");
+		See("\"No video is ready. Please wait.\"");
+		IntoFirstBattle();
+		Assert.Equal("BattleMissionScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J36_J37_MissionWonToTheResultChestsAndTheNextSpot()
+	{
+		ToLobby("Fighter");
+		ToHelperList();
+		IntoFirstBattle();
+		Run(3);
+		Do("click ckb_AutoButton");
+		See("ClearReward", 120);
+		Assert.Equal("BattleResultScene", Application.loadedLevelName);
+		Assert.Contains("txt_RewardNumber \"3\"", Screen());
+		for (int i = 1; i <= 3; i++)
+		{
+			Assert.True(Until(() => PlayerHost.Execute("click ItemCardUIForSpotClear#" + i) == "" && Screen().Contains("txt_RewardNumber \"" + (3 - i) + "\"")));
+			Run(1);
+		}
+		See("\"Health Potion\"");
+		See("ibtn_NextStage*\n");
+		Do("click ibtn_NextStage");
+		See("ibtn_PlayAlone*");
+		Do("click ibtn_PlayAlone");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleMissionScene" && Screen().Contains("ckb_AutoButton")));
+	}
+
+	[Fact]
+	public void J11_ABattleCutOffResumesOnTheNextStart()
+	{
+		string device = ToLobby("Quitter");
+		ToHelperList();
+		IntoFirstBattle();
+		Run(5);
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleContinueScene"));
+		See("Label_QuestSubject \"[Normal] Whispering Woods\"");
+		Assert.Equal("BattleMissionScene", Application.loadedLevelName);
 	}
 }

@@ -123,11 +123,11 @@ public class ItemDataTests
 		Assert.True(catalog.GetShopItemByIndex(401).isInAppGoods);
 
 		// A sale keeps the currency and replaces the price; 80 paid of 100 is 20% off.
-		catalog.UpdateEventSalePayment(13, 80, 8, 0);
-		ShopItem expansion = catalog.GetShopItemByIndex(13);
+		catalog.UpdateEventSalePayment(10004, 80, 8, 0);
+		ShopItem expansion = catalog.GetShopItemByIndex(10004);
 		Assert.Equal(20, expansion.eventPercentage);
 		Assert.Equal(8, expansion.eventPaymentList.Single().cost);
-		Assert.Equal(ShopPayment.Types.Ruby, expansion.eventPaymentList.Single().type);
+		Assert.Equal(ShopPayment.Types.Diamond, expansion.eventPaymentList.Single().type);
 
 		ShopGachaItem gacha = new ShopChoiceGacha().GetGachaItem(new ShopEquipmentGachaOption { jobType = ShopEquipmentGachaOption.JobTypes.Knight, elementType = ElementTypes.Fire });
 		Assert.Equal(2112, gacha.index);

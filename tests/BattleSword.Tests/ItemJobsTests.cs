@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using GameServer;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -34,6 +34,19 @@ public class ItemJobsTests : GameJobs
 		return Owning(name, a => { for (int i = 0; i < items.Length; i += 2) a.Add(Rules.View(items[i]), items[i], items[i + 1], 1, 0); });
 	}
 
+	private static int Depth(string line) { return line.Length - line.TrimStart().Length; }
+
+	/// <summary>The screen lines of the object at that line and under it.</summary>
+	private static string Block(string[] lines, int at) { return string.Join("\n", lines.Skip(at).TakeWhile((l, i) => i == 0 || Depth(l) > Depth(lines[at]))); }
+
+	/// <summary>What the screen shows on the first object of that name and under it.</summary>
+	private static string On(string name)
+	{
+		string[] lines = Screen().Split('\n');
+		int at = Array.FindIndex(lines, l => l.Trim() == name || l.Trim().StartsWith(name + "*") || l.Trim().StartsWith(name + " "));
+		return at < 0 ? "" : Block(lines, at);
+	}
+
 	/// <summary>The path of the first unequipped list slot under that panel whose screen shows all the texts.</summary>
 	private static string Slot(string panel, params string[] texts)
 	{
@@ -41,16 +54,9 @@ public class ItemJobsTests : GameJobs
 		int at = Array.FindIndex(lines, l => l.Trim() == panel);
 		for (int i = at + 1; at >= 0 && i < lines.Length && Depth(lines[i]) > Depth(lines[at]); i++)
 			if (lines[i].Trim().StartsWith("dragItem_") && texts.All(Block(lines, i).Contains) && !Block(lines, i).Contains("\"Equipped\""))
-				return panel + "/" + Enumerable.Range(at + 1, i - at - 1).Where(j => Depth(lines[j]) == Depth(lines[i]) - 2 && Depth(lines[j]) > Depth(lines[at])).Select(j => lines[j].Trim()).LastOrDefault() + "/" + lines[i].Trim().TrimEnd('*');
+				return panel + "/" + lines.Take(i).Last(l => Depth(l) < Depth(lines[i])).Trim() + "/" + lines[i].Trim().TrimEnd('*');
 		return panel + "/no slot showing " + string.Join(", ", texts);
 	}
-
-	private static int Depth(string line) { return line.Length - line.TrimStart().Length; }
-
-	/// <summary>The screen lines of the object at that line and under it.</summary>
-	private static string Block(string[] lines, int at) { return string.Join("\n", lines.Skip(at).TakeWhile((l, i) => i == 0 || Depth(l) > Depth(lines[at]))); }
-
-	private static void Dump(string tag) { Console.Error.WriteLine("=== " + tag + "\n" + Screen()); }
 
 	[Fact]
 	public void J22_EquipReplaceAutoEquipSortAndLiftACostume()
@@ -58,47 +64,51 @@ public class ItemJobsTests : GameJobs
 		Owning("Gearhand", 13001, 1, 11002, 1, 15002, 1, 41001, 1);
 		Do("click ibtn_MainButton_Inventory");
 		See("EquipSlotUI_Chest*");
-		Dump("inv");
-		Do("click PanelKnight/Object_AdapterKnight/dragItem_2");
+		Assert.DoesNotContain("EquipSlotUI_Head", Screen());
+
+		Do("click " + Slot("PanelKnight", "texture=K_3W"));
 		See("Front_Label_CardName \"Iron Knight Helm\"");
+		See("txt_Name \"Equip\"", 0);
 		Do("click 3.ibtn_RightReplece");
 		See("EquipSlotUI_Head*");
-		Do("click PanelKnight/Object_AdapterKnight/dragItem_1");
+
+		Do("click " + Slot("PanelKnight", "texture=K_1W", "ItemClassIconSmall_High"));
+		See("txt_Name \"Replace\"", 0);
 		Do("click 3.ibtn_RightReplece");
-		Run(1);
+		Assert.True(Until(() => On("EquipSlotUI_RightHand").Contains("ItemClassIconSmall_High")));
+
 		Do("click ibtn_AutoEquip");
-		Run(1);
-		Do("click EquipSlotUI_Chest");
-		Dump("auto");
-		Do("click ibtn_CloseLeft", "click Object_PopupMenu", "click Drop-down List/10013");
-		Dump("sorted");
-		Do("click PanelKnight/Object_AdapterKnight/dragItem_5");
-		Dump("costume");
-		Do("click 3.ibtn_RightReplece");
-		Run(1);
+		Assert.True(Until(() => On("EquipSlotUI_Chest").Contains("ItemClassIconSmall_High")));
+
+		Do("click Object_PopupMenu", "click Drop-down List/10013");
+		See("Label \"Attack\"");
+		Assert.Contains("texture=K_1W", On("dragItem_0"));
+		Assert.Contains("ItemClassIconSmall_High", On("dragItem_0"));
+
+		Do("click " + Slot("PanelKnight", "texture=K_10W"), "click 3.ibtn_RightReplece");
+		See("EquipSlotUI_Costume*");
 		Do("click EquipSlotUI_Costume");
-		Dump("costume2");
+		See("Front_Label_CardName \"Festival Knight Costume\"");
 		Do("click 2.ibtn_LeftLift");
-		Run(1);
-		Dump("lifted");
+		Assert.True(Until(() => !Screen().Contains("EquipSlotUI_Costume")));
 	}
 
 	[Fact]
-	public void J23_ReinforceWithAnotherItem()
+	public void J23_ReinforceAHelmWithBoots()
 	{
-		Owning("Smith", 13001, 1, 18001, 1, 18002, 1);
+		GameServer.Account account = Owning("Smith", 13001, 1, 18001, 1);
 		Do("click ibtn_MainButton_Inventory");
 		See("EquipSlotUI_Chest*");
-		Dump("inv");
-		Do("click PanelKnight/Object_AdapterKnight/dragItem_1");
-		Dump("card");
-		Do("click 4.ibtn_RightReinforce");
-		Dump("window");
-		Do("click PanelKnight/Object_AdapterKnight/dragItem_3");
-		Dump("material");
+		Do("click " + Slot("PanelKnight", "texture=K_3W"), "click 4.ibtn_RightReinforce");
+		See("Label_ExpPayResult \"Exp 0/100\"");
+		Do("click " + Slot("PanelKnight", "texture=K_8W"));
+		See("Label_MaterialName \"Iron Knight Boots\"");
 		Do("click 4.ibtn_Bottom_Reinforce");
-		Run(2);
-		Dump("done");
+		See("Sprite_ReinforceSucess sprite=Reinforce_Success");
+		See("Label_ExpPayResult \"Exp 10/100\"", 0);
+		Assert.True(Until(() => On("ItemCardUI(New)").Contains("Front_Label_CardName \"Iron Knight Helm\"")));
+		Assert.Equal(10, account.Items.Single(i => i.Index == 13001).Exp);
+		Assert.DoesNotContain(account.Items, i => i.Index == 18001);
 	}
 
 	[Fact]
@@ -107,91 +117,84 @@ public class ItemJobsTests : GameJobs
 		Owning("Seller", 13001, 1, 18001, 3);
 		Do("click ibtn_MainButton_Inventory");
 		See("EquipSlotUI_Chest*");
-		Do("click PanelKnight/Object_AdapterKnight/dragItem_1");
-		Do("click 1.ibtn_RightSell");
-		Dump("sellpopup");
+		Do("click " + Slot("PanelKnight", "texture=K_3W"), "click 1.ibtn_RightSell");
+		See("Label_GoldPayResult \"50\"");
 		Do("click ibtn_SellOk");
-		Run(1);
-		Dump("sold");
-		Do("click ibtn_ButtonCenter", "click PanelKnight/Object_AdapterKnight/dragItem_2");
-		Do("click 1.ibtn_RightSell");
-		Dump("sellpopup2");
+		See("\"The sale is complete.\"");
+		See("Label_Gold \"10,050\"");
+
+		Do("click ibtn_ButtonCenter", "click " + Slot("PanelKnight", "texture=K_8W"), "click 1.ibtn_RightSell");
+		See("Label_Amount \"Amount : 3\"");
+		See("Label_GoldPayResult \"150\"", 0);
 		Do("click ibtn_SellOk");
-		Run(1);
-		Dump("sold2");
+		See("Label_Gold \"10,200\"");
+		See("Label_SlotCount \"2/50\"", 0);
 	}
 
 	[Fact]
-	public void J25_ExpandTheInventory()
+	public void J25_ExpandTheInventoryThenTheDiamondsAreShort()
 	{
-		Owning("Packer");
+		GameServer.Account account = Owning("Packer", a => a.Dia = 15);
 		Do("click ibtn_MainButton_Inventory");
-		See("EquipSlotUI_Chest*");
+		See("Label_SlotCount \"2/50\"");
 		Do("click ibtn_BuySlot");
-		Dump("popup");
+		See("Label_MainTitle \"Inventory Expansion\"");
 		Do("click Button_BuyOK_1");
-		Run(1);
-		Dump("bought");
-		world.FindByName("Packer").Dia = 5;
-		Do("click PopupBack ( Sprite )", "click ibtn_BuySlot");
-		Dump("popup2");
-		Do("click Button_BuyOK_1");
-		Run(1);
-		Dump("short");
+		See("Label_NoBtnPopup_Title \"Purchase complete\"");
+		See("Label_SlotCount \"2/55\"");
+
+		Do("click PopupBack ( Sprite )", "click ibtn_BuySlot", "click Button_BuyOK_1");
+		See("ErrorMessageLabel \"Not enough diamonds.\"");
+		Assert.Contains("TabBtn_1* [x]", On("ShopUI(Instant)"));
+		Assert.Equal((55, 5), (account.MaxInven, account.Dia));
 	}
 
 	[Fact]
-	public void J26_SoulCardDeckEquipLiftSwapAndAuto()
+	public void J26_SoulCardDeckEquipSwapAndAuto()
 	{
 		Owning("Tamer", a => { a.Add(3, 8004, 1, 1, 0); a.Add(3, 8026, 1, 1, 0); a.Items.Find(i => i.Index == 8003).Slot = 0; });
 		Do("click ibtn_MainButton_MonsterCard");
 		See("GoldInfo \"");
+		Assert.DoesNotContain("PetSlotUI_3", Screen());
+
 		Do("click ckb_Healer");
-		Dump("healer");
-		Do("click PanelHealer/Grid/dragItem_0");
-		Dump("card");
+		Do("click " + Slot("PanelHealer", "Lv1/10"));
+		See("txt_Name \"Equip\"");
 		Do("click 3.ibtn_RightReplece");
-		Run(1);
-		Dump("equipped");
-		Do("click PetSlotUI_1", "click ckb_Tanker", "click PanelTanker/Grid/dragItem_0");
-		Dump("swapcards");
+		Assert.True(Until(() => On("PetSlotUI_3").Contains("Lv1/10")));
+
+		Do("click PetSlotUI_1", "click ckb_Tanker");
+		Do("click " + Slot("PanelTanker", "texture=Pet04"));
+		See("txt_Name \"Replace\"");
 		Do("click 3.ibtn_RightReplece");
-		Run(1);
-		Dump("swapped");
+		Assert.True(Until(() => On("PetSlotUI_1").Contains("texture=Pet04")));
+
 		Do("click ibtn_AutoEquip");
-		Run(2);
-		Dump("auto");
+		Assert.True(Until(() => On("PetSlotUI_3").Contains("Lv1/20")));
 	}
 
 	[Fact]
 	public void J27_SoulCardReinforceAndSynthesize()
 	{
-		Owning("Breeder", a => { a.Add(1, 90001, 5, 1, 0); a.Add(3, 8002, 1, 1, 0).Level = 10; a.Add(3, 8003, 1, 2, 0).Level = 10; });
+		GameServer.Account account = Owning("Breeder", a => { a.Add(1, 90001, 5, 1, 0); a.Add(3, 8002, 1, 1, 0).Level = 10; a.Add(3, 8003, 1, 2, 0).Level = 10; });
 		Do("click ibtn_MainButton_MonsterCard");
 		See("GoldInfo \"");
-		Do("click PetSlotUI_2");
-		Dump("left");
-		Do("click 3.ibtn_LeftReinforce");
-		Dump("choice");
+		Do("click PetSlotUI_2", "click 3.ibtn_LeftReinforce");
+		See("GrowthStone_1*");
 		Do("click GrowthStone_1");
-		Dump("stone");
+		See("txt_ItemName \"Growth Stone\"");
 		Do("click 4.ibtn_Popup_Ok");
-		Run(2);
-		Dump("reinforced");
+		See("1.txt_LevelUp \"LEVEL UP\"");
+		Assert.Contains("Front_Label_PetLevel \"Lv2\"", On("ItemCardUI(New)"));
+
 		Do("click ItemCardUI(New)", "click ibtn_Popup_Back", "click ckb_All");
-		Dump("all");
 		Do("click " + Slot("PanelAll", "Lv10/10"));
-		Dump("maxcard");
-		Do("click 4.ibtn_RightReinforce");
-		Dump("synth");
-		Do("click SynthDragItem_0");
-		Dump("material");
-		Do("click ibtn_SynthOk");
-		Dump("c0");
-		Run(1);
-		Dump("c1");
-		Run(3);
-		Dump("composed");
+		See("txt_Name \"Synthesize\"");
+		Do("click 4.ibtn_RightReinforce", "click SynthDragItem_0", "click ibtn_SynthOk");
+		Assert.True(Until(() => On("NewCard").Contains("Front_Label_CardName \"Rock Golem\""), 60));
+		Assert.DoesNotContain(account.Items, i => i.View == 3 && i.Level == 10);
+		Do("click");
+		Assert.True(Until(() => !Screen().Contains("ComposeExtract")));
 	}
 
 	[Fact]
@@ -199,72 +202,181 @@ public class ItemJobsTests : GameJobs
 	{
 		Owning("Trader", a => { foreach (int card in new[] { 8001, 8002, 8003, 8004, 8005, 8006 }) a.Add(3, card, 1, 1, 0); });
 		Do("click ibtn_MainButton_MonsterCard");
-		See("GoldInfo \"");
+		See("GoldInfo \"10,000\"");
 		Do("click ckb_All");
-		Dump("all");
-		Do("click " + Slot("PanelAll", "Pet05"), "click 1.ibtn_RightSell");
-		Dump("sellpopup");
+		Do("click " + Slot("PanelAll", "texture=Pet05"), "click 1.ibtn_RightSell");
+		See("Label_CardName \"Fire Drake\"");
 		Do("click ibtn_SellPopup_OK");
-		Run(1);
-		Dump("sold");
-		Do("click ibtn_ButtonCenter", "click " + Slot("PanelAll", "Pet04"), "click 2.ibtn_RightMix");
-		Dump("mix");
-		Do("click " + Slot("PanelAll", "Pet01"), "click " + Slot("PanelAll", "Pet02", "Lv1/10"), "click " + Slot("PanelAll", "Pet02", "Lv1/20"));
-		Dump("mix2");
+		See("\"The sale is complete.\"");
+		See("GoldInfo \"10,100\"");
+
+		Do("click ibtn_ButtonCenter");
+		Do("click " + Slot("PanelAll", "texture=Pet04"), "click 2.ibtn_RightMix");
+		See("Object_Slot_1*");
+		Assert.Contains("(disabled)", On("ibtn_BulkSell"));
+		foreach (string[] card in new[] { new[] { "texture=Pet01" }, new[] { "texture=Pet02", "Lv1/10" }, new[] { "texture=Pet02", "Lv1/20" } })
+			Do("click " + Slot("PanelAll", card));
+		See("Label_ResultGoldPay \"400\"");
 		Do("click ibtn_BulkSell");
-		Run(1);
-		Dump("bulk");
+		See("Label_NoBtnPopup_Title \"Sold\"");
+		See("GoldInfo \"10,500\"");
+		See("Label_SlotCount \"4/50\"", 0);
 	}
 
 	[Fact]
-	public void J29_SkillTreeLearnLevelEquipAndReset()
+	public void J29_SkillTreeLearnLevelEquipThreeAndReset()
 	{
-		Owning("Sage", a => { a.Characters[0].Level = 10; a.Characters[0].SkillPoint = 10; });
+		GameServer.Account account = Owning("Sage", a => { a.Characters[0].Level = 10; a.Characters[0].SkillPoint = 10; });
 		Do("click ibtn_MainButton_SkillTree");
 		See("_txt_SkillPoint \"10\"");
-		Dump("tree");
-		Do("click SkillTreeSlot_1");
-		Dump("popup");
-		Do("click ibtn_ButtonOk");
-		Run(1);
-		Dump("learned");
-		Do("click SkillTreeSlot_1");
-		Do("click ibtn_ButtonOk");
-		Run(1);
-		Do("click SkillTreeSlot_1");
-		Dump("lv2");
-		Do("click ibtn_ButtonCancel");
-		Run(1);
-		Dump("equipped");
-		foreach (string slot in new[] { "SkillTreeSlot_2", "SkillTreeSlot_2" })
+		int points = 10;
+		foreach (string slot in new[] { "SkillTreeSlot_1", "SkillTreeSlot_1", "SkillTreeSlot_2", "SkillTreeSlot_2", "ckb_Second", "SkillTreeSlot_7" })
 		{
+			if (slot.StartsWith("ckb_"))
+			{
+				Do("click " + slot);
+				continue;
+			}
 			Do("click " + slot, "click ibtn_ButtonOk");
-			Run(1);
+			See("_txt_SkillPoint \"" + --points + "\"", 60);
 		}
+		Do("click ckb_Common", "click SkillTreeSlot_1");
+		See("_txt_SkillName \"Lv2. Knight Skill I\"");
+		See("Label_Cancel \"Equip\"", 0);
+		Do("click ibtn_ButtonCancel");
+		See("SkillSlot_Slot1*");
 		Do("click SkillTreeSlot_2", "click ibtn_ButtonCancel");
-		Run(1);
-		Do("click ckb_Second");
-		Dump("second");
-		Do("click SkillTreeSlot_7", "click ibtn_ButtonOk");
-		Run(1);
-		Do("click SkillTreeSlot_7", "click ibtn_ButtonCancel");
-		Run(1);
-		Dump("three");
+		See("SkillSlot_Slot2*");
+		Do("click ckb_Second", "click SkillTreeSlot_7", "click ibtn_ButtonCancel");
+		See("SkillSlot_Slot3*");
+		Assert.Contains("texture=S113", On("SkillSlot_Slot3"));
+
 		Do("click ibtn_SkillReset");
-		Dump("reset");
+		See("txt_Price \"1000 Buy\"");
 		Do("click Button_BuyOK_1");
-		Run(1);
-		Dump("cleared");
+		See("_txt_SkillPoint \"10\"");
+		Assert.True(Until(() => !Screen().Contains("SkillSlot_Slot")));
+		Assert.DoesNotContain(account.Items, i => i.View == 2);
 	}
 
 	[Fact]
 	public void J30_CollectionBookByElementWithACardsInfo()
 	{
-		Owning("Collector", a => { a.Add(1, 11002, 1, 2, 0); a.Add(3, 8005, 1, 2, 0); });
+		Owning("Collector", a => a.Add(1, 11002, 1, 2, 0));
 		Do("click ibtn_MainButton_Record");
-		Run(3);
-		Dump("book");
+		See("CheckBox_Fire* [ ]");
 		Do("click CheckBox_Fire");
-		Dump("fire");
+		See("CheckBox_Fire* [x]");
+		Assert.DoesNotContain("Slot_Lock", On("ItemSlotUI(New)#2"));
+		Do("click IllustratedCardListItem#1/Grid/ItemSlotUI(New)#2");
+		See("Front_Label_CardName \"Steel Knight Sword\"");
+		See("txt_Attack \"Attack +0/27\"", 0);
+
+		Do("click ItemCardUI(New)", "click ckb_Soul", "click SoulPanel/Object_SoulDragPanel/GridRoot/IllustratedCardListItem#1/Grid/ItemSlotUI(New)#1");
+		See("Front_Label_CardName \"Aqua Slime\"");
+	}
+
+	/// <summary>Into the shop, once its sale data is in (whose arrival closes any popup opened before).</summary>
+	private static void ToShop()
+	{
+		Do("click ibtn_MainButton_Shop");
+		See("ShopDragItem_4*");
+		FieldInfo waiting = typeof(NewShopScene).GetField("isRefreshDashboard", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.True(Until(() => !(bool)waiting.GetValue(UnityEngine.Object.FindObjectOfType(typeof(NewShopScene))), 60));
+	}
+
+	[Fact]
+	public void J31_BuyWithGoldUntilItIsShort()
+	{
+		GameServer.Account account = Owning("Buyer", a => a.Gold = 700);
+		ToShop();
+		Do("click TabBtn_3", "click Panel_Item/Grid/ShopDragItem_2");
+		See("Label_Product \"Health Potions x5\"");
+		Do("click Button_BuyOK_1");
+		See("Label_NoBtnPopup_Title \"Purchase complete\"");
+		See("txt_Gold \"200\"", 0);
+		Assert.Equal(5, account.Items.Single(i => i.Index == 80001).Amount);
+
+		Do("click PopupBack ( Sprite )", "click Panel_Item/Grid/ShopDragItem_2", "click Button_BuyOK_1");
+		See("ErrorMessageLabel \"Not enough gold.\"");
+		Assert.Contains("TabBtn_3* [x]", On("ShopUI(Instant)"));
+		Assert.Equal(200, account.Gold);
+	}
+
+	/// <summary>Waits for a gacha's card to be revealed, then taps it away.</summary>
+	private static string Reveal()
+	{
+		Assert.True(Until(() => On("ItemCardOpen").Contains("Front_Label_CardName")));
+		string card = On("ItemCardOpen");
+		Assert.True(Until(() => { Do("click"); return !Screen().Contains("GachaExtract"); }));
+		return card;
+	}
+
+	[Fact]
+	public void J32_EachGachaKindWithItsReveal()
+	{
+		GameServer.Account account = Owning("Gambler", a => a.Ruby = 200);
+		ToShop();
+		Do("click Panel_Gacha/Grid/ShopDragItem_3", "click Button_BuyOK_1");
+		Assert.Contains("Front_Label_PetLevel", Reveal());
+
+		Do("click Panel_Gacha/Grid/ShopDragItem_0");
+		See("Label_Title \"Soul Treasure Chest\"");
+		Do("click ckb_JobChoiceTab_2", "click ckb_AttributeChoiceTab_3", "click Button_BuyOK_Left");
+		Assert.Contains("sprite=ItemCardicon_Attribute_Fire", Reveal());
+
+		Do("click Panel_Gacha/Grid/ShopDragItem_1");
+		See("Label_Title \"Equipment Treasure Chest\"");
+		Do("click Object_PlayerJobTabs/ckb_JobChoiceTab_2", "click Button_BuyOK_Right");
+		Assert.Contains("sprite=Jobicon_Warrior", Reveal());
+
+		Do("click Panel_Gacha/Grid/ShopDragItem_2", "click GrowthStoneBuyPopup/Button_BuyOK_Right");
+		Assert.Contains("Growth Stone\"", Reveal());
+		Assert.Equal((50, 93), (account.Ruby, account.Dia));
+	}
+
+	/// <summary>
+	/// The game asks the store (the billing stand-in) for an in-app good the server opened a transaction for, and
+	/// closes it when the store answers unpaid.
+	/// </summary>
+	private static void StoreAnswersUnpaid(GameServer.Account account)
+	{
+		Func<bool> waiting = () => (bool)typeof(NetworkSession).GetField("isIAPurching", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MonoSingleton<NetworkSession>.Instant);
+		Assert.True(Until(waiting, 60));
+		Assert.True(Until(() => !waiting() && account.Transactions.Count == 0, 60));
+	}
+
+	[Fact]
+	public void J33_AnInAppGoodFromTheShopStaysUnpaid()
+	{
+		GameServer.Account account = Owning("Spender", a => { });
+		ToShop();
+		Do("click TabBtn_4");
+		See("Label_Name \"Gold Pouch\"");
+		Do("click Panel_Gold/Grid/ShopDragItem_0");
+		StoreAnswersUnpaid(account);
+		Assert.Contains("txt_Gold \"10,000\"", Screen());
+		Assert.DoesNotContain("Purchase complete", Screen());
+		Assert.Equal(10000, account.Gold);
+	}
+
+	[Fact]
+	public void J34_TheInstantShopOverlayBuysAndItsInAppGoodStaysUnpaid()
+	{
+		GameServer.Account account = Owning("Tired", a => a.Characters[0].Energy = 0);
+		Do("click EnergyButton", "click ibtn_ButtonOk");
+		See("TabBtn_4* [x]");
+		Do("click " + "Panel_Item/Grid/InstantShopDragItem_4");
+		See("Label_Product \"Energy Pack x1\"");
+		Do("click Button_BuyOK_1");
+		See("\"Energy Pack  x1\\n\\nhas been added.\"");
+		Assert.Equal(1, account.Items.Single(i => i.Index == 80006).Amount);
+
+		Do("click PopupBack ( Sprite )", "click TabBtn_1", "click Panel_Diamond/Grid/InstantShopDragItem_0");
+		StoreAnswersUnpaid(account);
+		Assert.Contains("txt_Dia \"100\"", On("AssetPopup"));
+		Assert.Equal(100, account.Dia);
+		Do("click ibtn_Close");
+		Assert.DoesNotContain("ShopUI(Instant)", Screen());
 	}
 }

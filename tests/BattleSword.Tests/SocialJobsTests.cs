@@ -43,7 +43,6 @@ public class SocialJobsTests : GameJobs
 		See("LoginBonusPopup");
 		Assert.True(Until(() => Count("sprite=LoginStemp") == me.AttendCount), Screen());
 		See("txt_LoginNumber \"28\"", 0);
-		System.IO.File.WriteAllText("/tmp/social/j13.txt", Screen());
 		Do("click LoginBonusPopup/ibtn_Close");
 		Assert.DoesNotContain("LoginBonusPopup", Screen());
 
@@ -65,7 +64,7 @@ public class SocialJobsTests : GameJobs
 		Do("click EnergyButton");
 		See("Label_BtnPopup_Notice \"Not enough energy. Refill your energy?\"");
 		Do("click ibtn_ButtonOk");
-		See("TabBtn_1* [x]");
+		See("TabBtn_4* [x]");
 
 		GameServer.Account me = world.Accounts[0];
 		me.Characters[0].Energy = 5;
