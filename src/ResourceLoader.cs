@@ -69,7 +69,8 @@ public sealed class ResourceLoader : MonoBehaviour
 			ScriptSingleton<AttendanceReward>.Instant.Initialize();
 		manager.LoadNext();
 
-		if (load)
+		// Online the login clears the tutorial's views (Tutorial.Complete), so TutorialScene loads them then.
+		if (load && BattleSword.IsSimulation)
 		{
 			MonoSingleton<Tutorial>.Instant.LoadResource();
 			while (!MonoSingleton<Tutorial>.Instant.IsReady)

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -19,11 +20,16 @@ public sealed class TutorialScene : NormalSceneBehaviour
 		isLoad = BattleSword.Initialize(BattleSword.Scene.TutorialScene);
 	}
 
-	private void Start()
+	private IEnumerator Start()
 	{
 		if (!isLoad)
 		{
-			return;
+			yield break;
+		}
+		MonoSingleton<Tutorial>.Instant.LoadResource();
+		while (!MonoSingleton<Tutorial>.Instant.IsReady)
+		{
+			yield return null;
 		}
 		if (tutorialEndEventIndex == 2)
 		{
@@ -35,7 +41,7 @@ public sealed class TutorialScene : NormalSceneBehaviour
 		if (!MonoSingleton<Tutorial>.Instant.IsPlaying || data == null)
 		{
 			ScriptSingleton<SceneGuide>.Instant.ChangeScene(BattleSword.Scene.MainLobbyScene);
-			return;
+			yield break;
 		}
 
 		BattleSword.Scene scene = (BattleSword.Scene)System.Enum.Parse(typeof(BattleSword.Scene), data.SceneName);

@@ -372,11 +372,12 @@ namespace GameServer
 			{
 				int spot = Rules.TowerSpot(rq.towerIndex);
 				account.Tower = rq.towerIndex;
-				account.TowerEnter++;
+				account.TowerEnter--;
 				account.Spot = spot;
 				account.Battle.Clear();
 				account.Battle.Add(world.BattleId());
 				Send(new rs_tower_join { towerIndex = rq.towerIndex, spotIndex = spot, battleID = account.Battle[0], vecBuffRate = BuffRates() });
+				Send(Timer(5));
 			});
 			On<rq_tower_result>(rq =>
 			{
@@ -814,8 +815,9 @@ namespace GameServer
 			});
 			Send(new rs_access_token { token = account.Token });
 			Send(new rs_server_features());
-			// The ranking challenges left (and the wait for the next), which the client counts down.
+			// The ranking challenges and tower entries left (and the wait for the next), which the client counts down.
 			Send(Timer(4));
+			Send(Timer(5));
 			// The first login of a day checks in, and the points friends earned as helpers are told.
 			if (account.AttendDay != DateTime.Today)
 				Attend();

@@ -22,7 +22,7 @@ namespace GameServer
 	/// </summary>
 	public static class Rules
 	{
-		public const int MaxFriends = 30, PresentPoint = 10, HelperPoint = 10, MaxCharacters = 3, SlotStep = 5, RankChallenges = 5, RankStep = 10, ReviewDia = 10;
+		public const int MaxFriends = 30, PresentPoint = 10, HelperPoint = 10, MaxCharacters = 3, SlotStep = 5, RankChallenges = 5, RankStep = 10, ReviewDia = 10, TowerEntries = 5;
 		public const long HelperCoolTime = 3600, HuntCoolTime = 600, EnergyPeriod = 100;
 
 		/// <summary>Set once before serving; sessions only read it (tested by reference: a client world reset in the same process leaves its rows).</summary>

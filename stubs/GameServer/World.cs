@@ -42,7 +42,7 @@ namespace GameServer
 		public DateTime AttendDay;
 		public string BackupKey, BackupPassword;
 		public long BackupExpire;
-		public int RankPlay, RankWin, RankPoint = 1000, RankChallenges = Rules.RankChallenges, RankRound, TowerEnter, HelperUses, HuntPiece;
+		public int RankPlay, RankWin, RankPoint = 1000, RankChallenges = Rules.RankChallenges, RankRound, TowerEnter = Rules.TowerEntries, HelperUses, HuntPiece;
 		public long HelperPoints, HuntReady, PvpEnemy;
 		public string PushId;
 		public readonly List<Character> Characters = new List<Character>();

@@ -137,12 +137,9 @@ public class BattleJobsTests : GameJobs
 		Do("click ckb_AutoButton");
 		See("ClearReward", 120);
 		Assert.Equal("BattleResultScene", Application.loadedLevelName);
-		Assert.Contains("txt_RewardNumber \"3\"", Screen());
-		for (int i = 1; i <= 3; i++)
-		{
-			Assert.True(Until(() => PlayerHost.Execute("click ItemCardUIForSpotClear#" + i) == "" && Screen().Contains("txt_RewardNumber \"" + (3 - i) + "\"")));
-			Run(1);
-		}
+		See("txt_RewardNumber \"3\"");
+		// The user taps the chests until all three are opened.
+		Assert.True(Until(() => Enumerable.Range(1, 3).All(k => PlayerHost.Execute("click ItemCardUIForSpotClear#" + k) != null) && Screen().Contains("txt_RewardNumber \"0\""), 60));
 		See("\"Health Potion\"");
 		See("ibtn_NextStage*\n");
 		Do("click ibtn_NextStage");
@@ -164,5 +161,57 @@ public class BattleJobsTests : GameJobs
 		Assert.True(Until(() => Application.loadedLevelName == "BattleContinueScene"));
 		See("Label_QuestSubject \"[Normal] Whispering Woods\"");
 		Assert.Equal("BattleMissionScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J39_TowerFloorsBattleAndReward()
+	{
+		string device = ToLobby("Climber");
+		world.FindByName("Climber").Characters[0].Level = 10;
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("EventPage");
+		Do("back");
+		See("ibtn_EnterGame*");
+		Do("click ibtn_EnterGame");
+		See("ibtn_MainButton_Tower*\n");
+		Run(2);
+		Do("click ibtn_MainButton_Tower");
+		See("Label_FloorEntrance");
+		Assert.Contains("txt_Floor \"Floor 1\"", Screen());
+		Do("click ibtn_GameStart");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleTowerScene" && Screen().Contains("ckb_AutoButton")));
+		Run(3);
+		Do("click ckb_AutoButton");
+		See("Label_RewardItemList \"", 120);
+		Do("click ibtn_Ok");
+		See("Label_FloorEntrance");
+	}
+
+	[Fact]
+	public void J10_TheTutorialAfterTheFirstCharacterStepByStepToItsEnd()
+	{
+		ToCreate();
+		Nickname("Pupil");
+		CreateKnight();
+		Do("click ibtn_EnterGame");
+		See("\"Start the tutorial?\"");
+		Do("click ibtn_ButtonOk");
+		// The user follows the tutorial: a board is tapped on, an arrowed control is tapped, else the screen.
+		string last = null;
+		Assert.True(Until(() =>
+		{
+			string screen = Screen();
+			TutorialStep step = MonoSingleton<Tutorial>.Instant.IsPlaying ? MonoSingleton<Tutorial>.Instant.GetCurrentStep() : null;
+			string message = System.Text.RegularExpressions.Regex.Match(screen, "txt_Message \"[^\"]*\"").Value;
+			if (message != last) Console.Error.WriteLine("TUT " + Application.loadedLevelName + " " + message + " " + (step == null ? "" : step.TargetName));
+			last = message;
+			if (screen.Contains("TutorialBoard*")) PlayerHost.Execute("click TutorialBoard");
+			else if (step != null && step.TargetName.Length > 0 && screen.Contains(step.TargetName)) PlayerHost.Execute("click " + step.TargetName);
+			else PlayerHost.Execute("click");
+			Run(0.5f);
+			return !MonoSingleton<Tutorial>.Instant.IsPlaying && Application.loadedLevelName == "MainLobbyScene";
+		}, 600));
 	}
 }

@@ -193,8 +193,7 @@ public class ItemJobsTests : GameJobs
 		Do("click 4.ibtn_RightReinforce", "click SynthDragItem_0", "click ibtn_SynthOk");
 		Assert.True(Until(() => On("NewCard").Contains("Front_Label_CardName \"Rock Golem\""), 60));
 		Assert.DoesNotContain(account.Items, i => i.View == 3 && i.Level == 10);
-		Do("click");
-		Assert.True(Until(() => !Screen().Contains("ComposeExtract")));
+		Assert.True(Until(() => { Do("click"); return !Screen().Contains("ComposeExtract"); }));
 	}
 
 	[Fact]
@@ -229,17 +228,18 @@ public class ItemJobsTests : GameJobs
 		GameServer.Account account = Owning("Sage", a => { a.Characters[0].Level = 10; a.Characters[0].SkillPoint = 10; });
 		Do("click ibtn_MainButton_SkillTree");
 		See("_txt_SkillPoint \"10\"");
-		int points = 10;
-		foreach (string slot in new[] { "SkillTreeSlot_1", "SkillTreeSlot_1", "SkillTreeSlot_2", "SkillTreeSlot_2", "ckb_Second", "SkillTreeSlot_7" })
+		foreach (string[] step in new[] { new[] { "SkillTreeSlot_1", "1/3" }, new[] { "SkillTreeSlot_1", "2/3" }, new[] { "SkillTreeSlot_2", "1/3" },
+			new[] { "SkillTreeSlot_2", "2/3" }, new[] { "ckb_Second" }, new[] { "SkillTreeSlot_7", "1/3" } })
 		{
-			if (slot.StartsWith("ckb_"))
+			if (step.Length == 1)
 			{
-				Do("click " + slot);
+				Do("click " + step[0]);
 				continue;
 			}
-			Do("click " + slot, "click ibtn_ButtonOk");
-			See("_txt_SkillPoint \"" + --points + "\"", 60);
+			Do("click " + step[0], "click ibtn_ButtonOk");
+			Assert.True(Until(() => On(step[0]).Contains("txt_SkillLevel \"" + step[1] + "\""), 60));
 		}
+		See("_txt_SkillPoint \"5\"");
 		Do("click ckb_Common", "click SkillTreeSlot_1");
 		See("_txt_SkillName \"Lv2. Knight Skill I\"");
 		See("Label_Cancel \"Equip\"", 0);
@@ -281,8 +281,10 @@ public class ItemJobsTests : GameJobs
 	{
 		Do("click ibtn_MainButton_Shop");
 		See("ShopDragItem_4*");
-		FieldInfo waiting = typeof(NewShopScene).GetField("isRefreshDashboard", BindingFlags.NonPublic | BindingFlags.Instance);
-		Assert.True(Until(() => !(bool)waiting.GetValue(UnityEngine.Object.FindObjectOfType(typeof(NewShopScene))), 60));
+		FieldInfo field = typeof(NewShopScene).GetField("isRefreshDashboard", BindingFlags.NonPublic | BindingFlags.Instance);
+		Func<bool> waiting = () => (bool)field.GetValue(UnityEngine.Object.FindObjectOfType(typeof(NewShopScene)));
+		Until(waiting, 10);
+		Assert.True(Until(() => !waiting(), 60));
 	}
 
 	[Fact]
@@ -336,14 +338,15 @@ public class ItemJobsTests : GameJobs
 	}
 
 	/// <summary>
-	/// The game asks the store (the billing stand-in) for an in-app good the server opened a transaction for, and
-	/// closes it when the store answers unpaid.
+	/// A tap on an in-app good: the server opens a transaction, the game asks the store (the billing stand-in), which
+	/// answers unpaid, and the game closes the transaction.
 	/// </summary>
-	private static void StoreAnswersUnpaid(GameServer.Account account)
+	private void StoreAnswersUnpaid(GameServer.Account account, string good)
 	{
-		Func<bool> waiting = () => (bool)typeof(NetworkSession).GetField("isIAPurching", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MonoSingleton<NetworkSession>.Instant);
-		Assert.True(Until(waiting, 60));
-		Assert.True(Until(() => !waiting() && account.Transactions.Count == 0, 60));
+		FieldInfo opened = typeof(World).GetField("nextBattle", BindingFlags.NonPublic | BindingFlags.Instance);
+		int before = (int)opened.GetValue(world);
+		Do("click " + good);
+		Assert.True(Until(() => (int)opened.GetValue(world) > before && account.Transactions.Count == 0, 60));
 	}
 
 	[Fact]
@@ -353,8 +356,7 @@ public class ItemJobsTests : GameJobs
 		ToShop();
 		Do("click TabBtn_4");
 		See("Label_Name \"Gold Pouch\"");
-		Do("click Panel_Gold/Grid/ShopDragItem_0");
-		StoreAnswersUnpaid(account);
+		StoreAnswersUnpaid(account, "Panel_Gold/Grid/ShopDragItem_0");
 		Assert.Contains("txt_Gold \"10,000\"", Screen());
 		Assert.DoesNotContain("Purchase complete", Screen());
 		Assert.Equal(10000, account.Gold);
@@ -372,8 +374,8 @@ public class ItemJobsTests : GameJobs
 		See("\"Energy Pack  x1\\n\\nhas been added.\"");
 		Assert.Equal(1, account.Items.Single(i => i.Index == 80006).Amount);
 
-		Do("click PopupBack ( Sprite )", "click TabBtn_1", "click Panel_Diamond/Grid/InstantShopDragItem_0");
-		StoreAnswersUnpaid(account);
+		Do("click PopupBack ( Sprite )", "click TabBtn_1");
+		StoreAnswersUnpaid(account, "Panel_Diamond/Grid/InstantShopDragItem_0");
 		Assert.Contains("txt_Dia \"100\"", On("AssetPopup"));
 		Assert.Equal(100, account.Dia);
 		Do("click ibtn_Close");

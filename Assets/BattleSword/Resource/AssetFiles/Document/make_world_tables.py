@@ -72,7 +72,7 @@ SPOTS = [
     (9003, 'Third Battle', OPEN | MISSION | TUTORIAL, 3, [0, 0], 9000, 90, 4, 1, 0, (2, 2), (4, 4), 1, ELITE[1], 3, [EARTH], (0, 0, 0)),
     (9004, 'Card Hunt', OPEN | TUTORIAL, 3, [0, 0], 9000, 90, 4, 1, 0, (2, 2), (1, 1), 1, ELITE[1], 0, [WIND], (0, 0, 0)),
 ] + [
-    (20000 + f, 'Floor %d' % f, OPEN | TOWER, 2, [0, 0], 900, 900, 3, 1, 0, (4 + 2 * f, 4 + 2 * f), (3, 3), 1, TOWER_MOB, 0,
+    (20000 + f, 'Floor %d' % f, OPEN | TOWER, 2, [0, 0], 900, 900, 3, 1, 0, (2 * f - 1, 2 * f - 1), (3, 3), 1, TOWER_MOB, 0,
      [WATER, FIRE, EARTH, WIND], (0, 0, 0)) for f in range(1, 6)
 ] + [
     (113, 'Proving Field', MISSION, 1, [0, 0], 1110, 1, 1, 1, 0, (1, 2), (3, 3), 1, ELITE[1], 3, [WATER, EARTH], (0, 0, 0)),
