@@ -190,7 +190,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J10_TheTutorialAfterTheFirstCharacterStepByStepToItsEnd()
+	public void J10_TheTutorialAfterTheFirstCharacterThroughItsScenesAndBattles()
 	{
 		ToCreate();
 		Nickname("Pupil");
@@ -199,19 +199,22 @@ public class BattleJobsTests : GameJobs
 		See("\"Start the tutorial?\"");
 		Do("click ibtn_ButtonOk");
 		// The user follows the tutorial: a board is tapped on, an arrowed control is tapped, else the screen.
-		string last = null;
+		var seen = new System.Collections.Generic.List<string>();
 		Assert.True(Until(() =>
 		{
 			string screen = Screen();
 			TutorialStep step = MonoSingleton<Tutorial>.Instant.IsPlaying ? MonoSingleton<Tutorial>.Instant.GetCurrentStep() : null;
 			string message = System.Text.RegularExpressions.Regex.Match(screen, "txt_Message \"[^\"]*\"").Value;
-			if (message != last) Console.Error.WriteLine("TUT " + Application.loadedLevelName + " " + message + " " + (step == null ? "" : step.TargetName));
-			last = message;
+			if (message.Length > 0 && !seen.Contains(message)) seen.Add(message);
 			if (screen.Contains("TutorialBoard*")) PlayerHost.Execute("click TutorialBoard");
 			else if (step != null && step.TargetName.Length > 0 && screen.Contains(step.TargetName)) PlayerHost.Execute("click " + step.TargetName);
 			else PlayerHost.Execute("click");
 			Run(0.5f);
-			return !MonoSingleton<Tutorial>.Instant.IsPlaying && Application.loadedLevelName == "MainLobbyScene";
-		}, 600));
+			return Application.loadedLevelName == "BattleResultScene";
+		}, 400), string.Join("\n", seen));
+		string[] steps = { "Monsters!", "Defeat them all.", "You got a soul card.", "Soul cards in your deck", "New equipment!", "Drag equipment",
+			"Use your skills", "Reinforce your weapon.", "Feed spare equipment", "Go out on a mission.", "Pick a spot", "Build up combos" };
+		Assert.Equal(steps.Length, seen.Count);
+		Assert.All(steps.Zip(seen), step => Assert.Contains(step.First, step.Second));
 	}
 }

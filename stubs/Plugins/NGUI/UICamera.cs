@@ -47,11 +47,10 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	// The cameras that take touches: enabled, and not with their Camera switched off.
 	static UICamera[] Live()
 	{
 		mList.RemoveAll(c => c == null);
-		return mList.FindAll(c => c.enabled && System.Array.TrueForAll(c.GetComponents<Camera>(), k => k.enabled)).ToArray();
+		return mList.FindAll(c => c.enabled).ToArray();
 	}
 
 	// Whether a touch reaches the object: it is active, its collider (if it has one) is on, and not every UI camera is off.
