@@ -35,6 +35,12 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static IEnumerable<GameObject> Roots { get { return World.objects.Where(g => g.transform.parent == null && !g.destroyed).ToArray(); } }
 
+		// As Unity's runtime does, an exception on another thread (a socket callback) is logged and the game goes on.
+		static EngineHost()
+		{
+			System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e => { Debug.LogException(e); return true; });
+		}
+
 		public static void Reset()
 		{
 			foreach (GameObject g in Roots) g.DestroyNow();

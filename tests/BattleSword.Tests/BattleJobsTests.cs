@@ -211,7 +211,7 @@ public class BattleJobsTests : GameJobs
 			else PlayerHost.Execute("click");
 			Run(0.5f);
 			return Application.loadedLevelName == "BattleResultScene";
-		}, 400), string.Join("\n", seen));
+		}, 150), string.Join("\n", seen) + "\n" + Application.loadedLevelName + "\n" + Screen());
 		string[] steps = { "Monsters!", "Defeat them all.", "You got a soul card.", "Soul cards in your deck", "New equipment!", "Drag equipment",
 			"Use your skills", "Reinforce your weapon.", "Feed spare equipment", "Go out on a mission.", "Pick a spot", "Build up combos" };
 		Assert.Equal(steps.Length, seen.Count);
