@@ -38,6 +38,7 @@ public abstract class GameJobs : IDisposable
 	protected void Boot(string device, bool returning, string scene = null)
 	{
 		typeof(BattleSword).GetField("once", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		typeof(Tutorial).GetField("once", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		typeof(ResourceLoader).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(NORDEVEXAndroidManager).GetField("nordevexJava", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(BattleSword).GetProperty("IsSimulation").GetSetMethod(true).Invoke(null, new object[] { false });
@@ -55,19 +56,29 @@ public abstract class GameJobs : IDisposable
 		PlayerHost.Start(scene);
 	}
 
-	/// <summary>Frames until the condition holds, giving the server's replies time to arrive.</summary>
+	/// <summary>
+	/// Frames until the condition holds, giving the server's replies time to arrive: at least that many seconds of
+	/// the game's clock, and half as many of real time for a slow machine.
+	/// </summary>
 	protected static bool Until(Func<bool> done, float seconds = 20)
 	{
-		for (float t = 0; t < seconds && !done(); t += EngineHost.FixedStep)
-		{
-			EngineHost.Frame();
-			Thread.Sleep(1);
-		}
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; !done() && (t < seconds || clock.Elapsed.TotalSeconds < seconds / 2); t += EngineHost.FixedStep)
+			Run(0);
 		return done();
 	}
 
 	/// <summary>The game runs on for a while (a screen that shows before it is fully built).</summary>
-	protected static void Run(float seconds) { Until(() => false, seconds); }
+	protected static void Run(float seconds)
+	{
+		float t = 0;
+		do
+		{
+			EngineHost.Frame();
+			Thread.Sleep(1);
+		}
+		while ((t += EngineHost.FixedStep) < seconds);
+	}
 
 	protected static string Screen() { return PlayerHost.Execute("screen"); }
 
