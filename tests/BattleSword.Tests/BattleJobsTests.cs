@@ -149,6 +149,46 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
+	public void J36_ABossFightLost_RevivedForRubiesThenLeftForTheWorldMap()
+	{
+		string device = ToLobby("Fallen");
+		GameServer.Account me = world.FindByName("Fallen");
+		foreach (int spot in new[] { 1001, 1002, 1003, 1011, 1012 })
+			me.Add(5, spot, 1, 0, me.Characters[0].Id);
+		me.Characters[0].Level = 5;
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("EventPage");
+		Do("back");
+		See("ibtn_EnterGame*");
+		Do("click ibtn_EnterGame");
+		See("ibtn_MainButton_Mission*\n");
+		Run(2);
+		Do("click ibtn_MainButton_Mission");
+		See("\"No skill is equipped.");
+		Do("click ibtn_ButtonOk");
+		Run(1);
+		// A boss area and its first spot: the first tap selects, the second opens.
+		Do("click ibtn_world_1", "click ibtn_missionButton_3");
+		Run(1);
+		Do("click ibtn_missionButton_3");
+		See("txt_Name \"Golem Gate\"");
+		Do("click ibtn_levelButton_1");
+		// The hero stands idle under the boss until he falls; the revive costs rubies.
+		See("Label_MainTitle \"Battle Revive\"", 180);
+		Assert.Contains("sld_CharacterHP slider=0\n", Screen());
+		Do("click Button_BuyOK_1");
+		See("sld_CharacterHP slider=1\n");
+		Assert.Equal(GameServer.World.StartRuby - 5, me.Ruby);
+		See("Label_MainTitle \"Battle Revive\"", 180);
+		Do("click Button_Cancel");
+		See("ibtn_WorldMap*");
+		Do("click ibtn_WorldMap");
+		Assert.True(Until(() => Application.loadedLevelName == "WorldMapScene"));
+	}
+
+	[Fact]
 	public void J11_ABattleCutOffResumesOnTheNextStart()
 	{
 		string device = ToLobby("Quitter");
