@@ -156,13 +156,7 @@ public class BattleJobsTests : GameJobs
 		foreach (int spot in new[] { 1001, 1002, 1003, 1011, 1012 })
 			me.Add(5, spot, 1, 0, me.Characters[0].Id);
 		me.Characters[0].Level = 5;
-		Boot(device, true);
-		See("\"Touch to start\"");
-		Do("click");
-		See("EventPage");
-		Do("back");
-		See("ibtn_EnterGame*");
-		Do("click ibtn_EnterGame");
+		Again(device);
 		See("ibtn_MainButton_Mission*\n");
 		Run(2);
 		Do("click ibtn_MainButton_Mission");
@@ -208,13 +202,7 @@ public class BattleJobsTests : GameJobs
 	{
 		string device = ToLobby("Climber");
 		world.FindByName("Climber").Characters[0].Level = 10;
-		Boot(device, true);
-		See("\"Touch to start\"");
-		Do("click");
-		See("EventPage");
-		Do("back");
-		See("ibtn_EnterGame*");
-		Do("click ibtn_EnterGame");
+		Again(device);
 		See("ibtn_MainButton_Tower*\n");
 		Run(2);
 		Do("click ibtn_MainButton_Tower");

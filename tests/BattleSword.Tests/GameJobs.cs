@@ -128,6 +128,18 @@ public abstract class GameJobs : IDisposable
 		return device;
 	}
 
+	/// <summary>The game started again on the device, into the lobby with the hero made before.</summary>
+	protected void Again(string device)
+	{
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("EventPage");
+		Do("back");
+		See("ibtn_EnterGame*");
+		Do("click ibtn_EnterGame");
+	}
+
 	/// <summary>Into the game with the selected hero, skipping the tutorial; the day's attendance shows first.</summary>
 	protected void Enter()
 	{

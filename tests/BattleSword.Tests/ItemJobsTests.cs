@@ -16,13 +16,7 @@ public class ItemJobsTests : GameJobs
 		string device = ToLobby(name);
 		GameServer.Account account = world.FindByName(name);
 		change(account);
-		Boot(device, true);
-		See("\"Touch to start\"");
-		Do("click");
-		See("EventPage");
-		Do("back");
-		See("ibtn_EnterGame*");
-		Do("click ibtn_EnterGame");
+		Again(device);
 		See("Label_Character \"Knight " + name + "\"");
 		Run(3);
 		return account;

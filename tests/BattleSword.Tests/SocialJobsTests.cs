@@ -12,18 +12,6 @@ using Xunit;
 /// </summary>
 public class SocialJobsTests : GameJobs
 {
-	/// <summary>The game started again on the device, into the lobby with the hero made before.</summary>
-	void Again(string device)
-	{
-		Boot(device, true);
-		See("\"Touch to start\"");
-		Do("click");
-		See("EventPage");
-		Do("back");
-		See("ibtn_EnterGame*");
-		Do("click ibtn_EnterGame");
-	}
-
 	static int Count(string text) { return Regex.Matches(Screen(), Regex.Escape(text)).Count; }
 
 	[Fact]

@@ -172,6 +172,18 @@ public class StartJobsTests : GameJobs
 		See("Label_Gold \"10,000\"", 0);
 		See("Label_Energy \"21/21\"", 0);
 		See("ibtn_MainButton_Tower* (disabled)", 0);
+		Do("click ibtn_SkillInfo");
+		See("2.txt_SkillName \"Knight Skill I\"", 0);
+		Do("back", "click ibtn_SoulCardInfo");
+		See("Front_Label_CardName \"Aqua Slime\"", 0);
+		Do("click Object_SoulCard/ibtn_Close", "click ibtn_EquipInfo");
+		See("Front_Label_CardName \"Iron Knight Sword\"", 0);
+		Do("click ibtn_MoveInventory");
+		See("ItemInventoryScene");
+		See("BtnMenu*");
+		Do("click BtnMenu", "click ibtn_MenuButton_Lobby");
+		See("Label_Character \"Knight Lobby01\"");
+		Run(1);
 		Do("click ibtn_MainButton_Shop");
 		See("BtnMenu*");
 		Do("click BtnMenu");
