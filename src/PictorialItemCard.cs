@@ -2,7 +2,7 @@
 /// One equipment of the collection book in one element: a card to show (Data) and whether the
 /// player ever had it.
 /// </summary>
-public sealed class PictorialItemCard
+public sealed class PictorialItemCard : PictorialCard
 {
 	public PictorialItemCard(ElementTypes elementType, int tableIndex)
 	{

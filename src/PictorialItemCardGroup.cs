@@ -1,13 +1,8 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// A titled group of the collection book in one element, shown in lines of
-/// BS_DATA.MAX_ITEM_COLLECTION_COLUM_DATA cards.
+/// A titled group of equipment of the collection book in one element.
 /// </summary>
-public sealed class PictorialItemCardGroup
+public sealed class PictorialItemCardGroup : PictorialCardGroup<PictorialItemCard>
 {
-	private List<PictorialItemCard> cardList = new List<PictorialItemCard>();
-
 	public PictorialItemCardGroup(BS_ITEM_COLLECTION information, ElementTypes elementType)
 	{
 		Name = information.GetName(information.groupNameLoc);
@@ -15,42 +10,5 @@ public sealed class PictorialItemCardGroup
 		{
 			cardList.Add(new PictorialItemCard(elementType, tableIndex));
 		}
-	}
-
-	public string Name { get; private set; }
-
-	/// <summary>
-	/// Null past the end, so a group's last line may show fewer cards.
-	/// </summary>
-	public PictorialItemCard GetCard(int index)
-	{
-		return (index >= 0 && index < cardList.Count) ? cardList[index] : null;
-	}
-
-	public PictorialItemCard FindCard(int tableIndex)
-	{
-		return cardList.Find(card => card.TableIndex == tableIndex);
-	}
-
-	public int GetCardCount()
-	{
-		return cardList.Count;
-	}
-
-	/// <summary>
-	/// Lines needed for the cards, e.g. 7 cards in lines of 5 take 2.
-	/// </summary>
-	public int GetLineCount()
-	{
-		int column = BS_DATA.MAX_ITEM_COLLECTION_COLUM_DATA;
-		return (cardList.Count + column - 1) / column;
-	}
-
-	/// <summary>
-	/// Cards of the group the player has had.
-	/// </summary>
-	public int GetLineAcquireCount()
-	{
-		return cardList.FindAll(card => card.IsAcquire).Count;
 	}
 }

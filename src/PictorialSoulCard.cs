@@ -2,7 +2,7 @@
 /// One soul card of the collection book in one element: a card to show (Data), whether the
 /// player ever had it, whether it was sold since, and the highest level it reached.
 /// </summary>
-public sealed class PictorialSoulCard
+public sealed class PictorialSoulCard : PictorialCard
 {
 	public PictorialSoulCard(ElementTypes elementType, int tableIndex)
 	{
