@@ -8,7 +8,7 @@ public class DataTests
 	/// <summary>
 	/// A fresh world whose Document has loaded every table from the asset files.
 	/// </summary>
-	private static DocumentTable LoadTables()
+	internal static DocumentTable LoadTables()
 	{
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "data-tests-" + Guid.NewGuid().ToString("N"));
 		EngineHost.Reset();

@@ -1,22 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ItemDataTests
 {
-	private static void LoadTables()
-	{
-		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "item-tests-" + Guid.NewGuid().ToString("N"));
-		EngineHost.Reset();
-		BattleSword.InitializeAssetFiles();
-		MonoSingleton<Document>.Instant.Initialize();
-		for (int i = 0; i < 100 && !MonoSingleton<Document>.Instant.IsReady; i++)
-			EngineHost.Frame();
-		Assert.True(MonoSingleton<Document>.Instant.IsReady);
-	}
-
 	[Fact]
 	public void AbilitySumsSpecEquipmentPassivesAndBonus()
 	{
@@ -26,7 +14,7 @@ public class ItemDataTests
 		Assert.Equal(new[] { 235, 100, 1050, 53 }, new[] { ability.attack, ability.defence, ability.health, ability.mana });
 
 		// A level 5 knight: health 60*5+300, defence 4*5+20; the passive adds 5% health and 5 defence.
-		LoadTables();
+		DataTests.LoadTables();
 		AvatarData avatar = new AvatarData(new Account(), 1, "Tester", 5, 1, 1, 0, 0, 0);
 		avatar.SkillInventory.InsertData(avatar.SkillInventory.CreateSkillData(601, avatar.SkillInventory.CraeteSkillFactor(601, 1)));
 		avatar.BonusAbility.healthByEnchant = 7;
@@ -48,7 +36,7 @@ public class ItemDataTests
 	[Fact]
 	public void SoulCardLevelExperienceAndSellCostFollowTheLevelTable()
 	{
-		LoadTables();
+		DataTests.LoadTables();
 		MonsterInventory inventory = new MonsterInventory();
 		SoulCardData card = inventory.CreateSoulCardData(7, 8001, 1, 0L, 1, 0L, 0);
 		Assert.Equal("Aqua Slime", card.Name);
@@ -75,7 +63,7 @@ public class ItemDataTests
 	[Fact]
 	public void InventoriesFindTheirDataAndKnowWhenFull()
 	{
-		LoadTables();
+		DataTests.LoadTables();
 		MonsterInventory cards = new MonsterInventory();
 		cards.SlotCount = 1;
 		cards.InsertData(cards.CreateSoulCardData(1, 8002, 2, 0L, 1, 0L, 1, true));
@@ -108,7 +96,7 @@ public class ItemDataTests
 	[Fact]
 	public void ShopCatalogListsGoodsWithTheirPayments()
 	{
-		LoadTables();
+		DataTests.LoadTables();
 		ShopCatalog catalog = new ShopCatalog();
 		ShopItem revive = catalog.GetShopItemByIndex((int)ShopTableData.ShopIndexes.BUY_BATTLE_REBIRTH);
 		Assert.Equal(ShopDirectBuy.Types.BattleRebirth, revive.directBuy.type);
