@@ -1,3 +1,4 @@
+// Part of the game server stand-in (see Program.cs): the handlers of the client's requests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -361,12 +362,8 @@ namespace GameServer
 					Send(new rs_char_select { result = 1, charID = account.Selected });
 			});
 			On<rq_monster_kill>(rq => MonsterKill(rq));
-			On<rq_spot_dead>(rq =>
-			{
-				account.Battle.Clear();
-				account.Spot = 0;
-				Send(new rs_spot_dead());
-			});
+			// The battle stays open: a bought revive goes on with it, leaving sends the spot result.
+			On<rq_spot_dead>(rq => Send(new rs_spot_dead()));
 			On<rq_spot_result>(rq => SpotResult(rq));
 			On<rq_tower_join>(rq =>
 			{
@@ -386,7 +383,7 @@ namespace GameServer
 				{
 					bool again = account.Items.Exists(i => i.View == 8 && i.Index == account.Tower);
 					if (!again)
-						account.Add(8, account.Tower, 1, 0, 0);
+						SendCreated(account.Add(8, account.Tower, 1, 0, 0));
 					rewards = Rules.TowerRewards(account.Tower, again);
 					foreach (Grant g in rewards)
 						Mail(account, null, g);
@@ -524,7 +521,7 @@ namespace GameServer
 			{
 				Account to = world.Find(rq.receiver);
 				if (to != null)
-					Mail(to, account, new Grant { Index = 0, Amount = 0 }, rq.message);
+					Mail(to, account, Rules.MessagePost(), rq.message);
 				Send(new rs_send_teasemsg { result = (sbyte)(to != null ? 1 : 0) });
 			});
 			On<rq_rb_weekresult>(rq =>
@@ -1195,7 +1192,16 @@ namespace GameServer
 				Send(new rs_char_level_up { charID = ch.Id, level = ch.Level });
 			}
 			PushChar(ch);
-			Send(new rs_monster_kill { charID = ch.Id, rewardExp = exp, rewardGold = gold, rewardItemID = new List<int>(), rewardPetID = new List<int>(), rewardPieceID = new List<int>() });
+			rs_monster_kill reply = new rs_monster_kill { charID = ch.Id, rewardExp = exp, rewardGold = gold, rewardItemID = new List<int>(), rewardPetID = new List<int>(), rewardPieceID = new List<int>() };
+			foreach (Grant g in Rules.KillDrops(rq.monsterIndex))
+			{
+				Item item = Give(g);
+				if (item == null)
+					continue;
+				SendCreated(item);
+				(item.View == 4 ? reply.rewardPieceID : item.View == 3 ? reply.rewardPetID : reply.rewardItemID).Add(item.Id);
+			}
+			Send(reply);
 		}
 
 		private void SpotResult(rq_spot_result rq)

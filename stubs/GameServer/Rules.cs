@@ -1,3 +1,4 @@
+// Part of the game server stand-in (see Program.cs): the game's rules read from its tables, and the records it hands out.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +9,24 @@ namespace GameServer
 	public sealed class Grant
 	{
 		public int View = 1, Index, Amount = 1, Element, Slot, Level = 1, Post;
+	}
+
+	/// <summary>
+	/// A row of a drop table the game names (Document/MobDropItem: by monster, Document/GachaDrop: by reward
+	/// group) but has no record of its own for: a group, an item and its amount.
+	/// </summary>
+	public sealed class Drop : BS_BASE_DATA
+	{
+		public int Group, Item, Amount;
+
+		public override bool Read(TextAssetReader reader)
+		{
+			Load(reader);
+			Group = ReadInt(reader);
+			Item = ReadInt(reader);
+			Amount = ReadInt(reader);
+			return true;
+		}
 	}
 
 	public sealed class Buff
@@ -31,6 +50,27 @@ namespace GameServer
 		private static T Find<T>(int index) where T : BS_BASE_DATA
 		{
 			return Table is null ? null : Table.FindData<T>(index);
+		}
+
+		private static readonly Dictionary<string, List<Drop>> drops = new Dictionary<string, List<Drop>>();
+
+		/// <summary>The rows of a drop table's group, read from the asset files on first use.</summary>
+		private static List<Drop> Drops(string file, int group)
+		{
+			if (Table is null)
+				return new List<Drop>();
+			if (!drops.TryGetValue(file, out List<Drop> rows))
+			{
+				drops[file] = rows = new List<Drop>();
+				TextAssetReader reader = new TextAssetReader(ScriptSingleton<AssetFiles>.Instant.LoadAsset("Document/" + file + ".bytes") as UnityEngine.TextAsset, 0);
+				for (int i = 0, count = reader.IsReadable() ? reader.ReadInt32() : 0; i < count && reader.IsReadable(); i++)
+				{
+					Drop row = new Drop();
+					row.Read(reader);
+					rows.Add(row);
+				}
+			}
+			return rows.Where(r => r.Group == group).ToList();
 		}
 
 		public static int MaxEnergy(int level) { return Table is null ? 0 : Table.GetCharacterLevelEnergy(level); }
@@ -90,19 +130,17 @@ namespace GameServer
 			return info == null ? 0 : info.clearRewardCount;
 		}
 
-		/// <summary>
-		/// The chests offered after a clear: the spot's reward post and its attachment, as many as the
-		/// table names (the reward lists behind clearRewardIndex are not among the game's tables).
-		/// </summary>
+		/// <summary>The chests offered after a clear: the GachaDrop group the spot's clearRewardIndex names.</summary>
 		public static List<Grant> ClearRewards(int spot)
 		{
 			BS_SPOT_INFO info = Find<BS_SPOT_INFO>(spot);
-			BS_POST_INFO post = info == null ? null : Find<BS_POST_INFO>(info.clearRewardIndex);
-			List<Grant> grants = new List<Grant>();
-			if (post != null)
-				for (int i = 0; i < info.clearRewardCount; i++)
-					grants.Add(new Grant { View = View(post.attachmentItemIndex), Index = post.attachmentItemIndex, Amount = 1 });
-			return grants;
+			return info == null ? new List<Grant>() : Drops("GachaDrop", info.clearRewardIndex).Select(d => new Grant { View = View(d.Item), Index = d.Item, Amount = d.Amount }).ToList();
+		}
+
+		/// <summary>What a monster drops when killed: its MobDropItem rows.</summary>
+		public static List<Grant> KillDrops(int monster)
+		{
+			return Drops("MobDropItem", monster).Select(d => new Grant { View = View(d.Item), Index = d.Item, Amount = d.Amount }).ToList();
 		}
 
 		public static long KillExp(int monster) { return FirstNumber(Find<BS_MOB_INFO>(monster) == null ? null : Find<BS_MOB_INFO>(monster).expValue); }
@@ -302,9 +340,26 @@ namespace GameServer
 			RankRewadItem byRank = rows.Find(r => r.IsInRange(RankRewadItem.RankABS, rank)) ?? rows.Find(r => r.IsInRange(RankRewadItem.RankREL, rankRate));
 			RankRewadItem byJoin = rows.Find(r => r.IsInRange(RankRewadItem.Join, played));
 			List<Grant> grants = new List<Grant>();
+			// A row has no count column: its reward name says the amount ("300 diamonds"), for each of its posts.
 			foreach (RankRewadItem r in new[] { byRank, byJoin }.Where(r => r != null))
-				grants.AddRange(Posts(r.postIndex, new int[0]));
+			{
+				int amount;
+				int.TryParse(new string(r.rankRewardName.TakeWhile(char.IsDigit).ToArray()), out amount);
+				grants.AddRange(Posts(r.postIndex, r.postIndex.Select(p => Math.Max(1, amount)).ToArray()));
+			}
 			return grants;
+		}
+
+		/// <summary>The post a user's message travels in: the PostInfo row that shows the sender's own text (no description).</summary>
+		public static Grant MessagePost()
+		{
+			for (int i = 0; Table is not null && i < Table.GetDataCount<BS_POST_INFO>(); i++)
+			{
+				BS_POST_INFO post = Table.GetData<BS_POST_INFO>(i);
+				if (post.postDescLoc == 0)
+					return new Grant { Post = post.index, View = View(post.attachmentItemIndex), Index = post.attachmentItemIndex, Amount = 0 };
+			}
+			return new Grant { Index = 0, Amount = 0 };
 		}
 
 		/// <summary>The pieces of a piece's group, which together combine into the group's soul card.</summary>

@@ -1,3 +1,4 @@
+// Part of the game server stand-in (see Program.cs): what it keeps in memory for the run (accounts, their items and mail).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,9 @@
 // Stands in for the Facebook SDK for Unity (the FB static API with FBResult and its delegates, Facebook.HttpMethod).
-// No network: Login signs in a local stand-in user, the Graph API answers from what the stand-in holds (its friends),
-// app requests succeed. Callbacks come in the next frame, from the SDK's plugin object, as the real SDK's do.
+// No network: each device signs in as its own stand-in user, whose id is made at its first Login and kept in the
+// device's PlayerPrefs, and who is written to a list of the users signed in through the stand-in on this machine (a
+// file in the temp folder). The Graph API answers from that: a user's friends are the other users of the list, who
+// have the game, and one friend who has not. App requests succeed. Callbacks come in the next frame, from the SDK's
+// plugin object, as the real SDK's do.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -23,16 +26,29 @@ public class FBResult
 
 public static class FB
 {
-	const string StandInUserId = "100000000000001", StandInName = "Stand-in User";
+	const string IdKey = "StandInFacebookId", LoggedInKey = "StandInFacebookLoggedIn";
+	static readonly string UsersFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "facebook-stand-in-users.txt");
 	static int requestCount;
 
 	public static bool isInitCalled;
-	public static bool IsLoggedIn { get; private set; }
-	public static string UserId { get { return IsLoggedIn ? StandInUserId : ""; } }
+	public static bool IsLoggedIn { get { return PlayerPrefs.GetInt(LoggedInKey, 0) == 1; } }
+	public static string UserId { get { return IsLoggedIn ? PlayerPrefs.GetString(IdKey, "") : ""; } }
 	public static string AccessToken { get { return IsLoggedIn ? "standin-token" : ""; } }
-	// The stand-in user's friends: id, name, and whether they installed the game.
-	public static readonly List<(string id, string name, bool installed)> Friends = new List<(string, string, bool)>
-		{ ("100000000000002", "Ann Stand-in", true), ("100000000000003", "Ben Stand-in", false) };
+	static string UserName { get { return Name(UserId); } }
+	// A friend who has not installed the game.
+	static readonly (string id, string name) Invitable = ("100000000000003", "Ben Stand-in");
+
+	static string Name(string id) { return "Stand-in User " + id.Substring(System.Math.Max(0, id.Length - 4)); }
+
+	// The other users signed in through the stand-in on this machine.
+	static List<string> Players()
+	{
+		List<string> ids = new List<string>();
+		if (System.IO.File.Exists(UsersFile))
+			foreach (string id in System.IO.File.ReadAllLines(UsersFile))
+				if (id.Length > 0 && id != UserId && !ids.Contains(id)) ids.Add(id);
+		return ids;
+	}
 
 	// The SDK's plugin object, which answers in its Update.
 	class Plugin : MonoBehaviour
@@ -67,11 +83,17 @@ public static class FB
 
 	public static void Login(string scope = "", FacebookDelegate callback = null)
 	{
-		IsLoggedIn = true;
-		Answer(callback, "{\"is_logged_in\":true,\"user_id\":\"" + StandInUserId + "\",\"access_token\":\"" + AccessToken + "\"}");
+		if (PlayerPrefs.GetString(IdKey, "").Length == 0)
+		{
+			PlayerPrefs.SetString(IdKey, "1" + new System.Random().NextInt64(10000000000000, 100000000000000));
+			System.IO.File.AppendAllText(UsersFile, PlayerPrefs.GetString(IdKey) + "\n");
+		}
+		PlayerPrefs.SetInt(LoggedInKey, 1);
+		PlayerPrefs.Save();
+		Answer(callback, "{\"is_logged_in\":true,\"user_id\":\"" + UserId + "\",\"access_token\":\"" + AccessToken + "\"}");
 	}
 
-	public static void Logout() { IsLoggedIn = false; }
+	public static void Logout() { PlayerPrefs.SetInt(LoggedInKey, 0); PlayerPrefs.Save(); }
 
 	public static void PublishInstall(FacebookDelegate callback = null) { Answer(callback, "true"); }
 
@@ -87,12 +109,17 @@ public static class FB
 	{
 		if (!IsLoggedIn) { Answer(callback, "{\"error\":{\"message\":\"An active access token must be used.\"}}", "not logged in"); return; }
 		string path = query.Split('?')[0];
-		if (path == "/me") { Answer(callback, "{\"id\":\"" + StandInUserId + "\",\"name\":\"" + StandInName + "\"}"); return; }
+		if (path == "/me") { Answer(callback, "{\"id\":\"" + UserId + "\",\"name\":\"" + UserName + "\"}"); return; }
 		if (path != "/me/friends") { Answer(callback, "{\"error\":{\"message\":\"Unknown path " + path + "\"}}", "unknown path"); return; }
+		// A page of the friends, as the query's limit and offset ask.
+		List<(string id, string name, bool installed)> friends = new List<(string, string, bool)> { (Invitable.id, Invitable.name, false) };
+		foreach (string id in Players()) friends.Add((id, Name(id), true));
+		System.Text.RegularExpressions.Match limit = System.Text.RegularExpressions.Regex.Match(query, "[?&]limit=(\\d+)"), offset = System.Text.RegularExpressions.Regex.Match(query, "[?&]offset=(\\d+)");
+		int skip = offset.Success ? int.Parse(offset.Groups[1].Value) : 0, take = limit.Success ? int.Parse(limit.Groups[1].Value) : friends.Count;
 		StringBuilder sb = new StringBuilder("{\"data\":[");
-		foreach (var f in Friends)
-			sb.Append(sb.Length > 9 ? "," : "").Append("{\"id\":\"" + f.id + "\",\"name\":\"" + f.name + "\",\"picture\":{\"data\":{\"url\":\"\"}}")
-				.Append(f.installed ? ",\"installed\":true}" : "}");
+		for (int i = skip; i < friends.Count && i < skip + take; i++)
+			sb.Append(i > skip ? "," : "").Append("{\"id\":\"" + friends[i].id + "\",\"name\":\"" + friends[i].name + "\",\"picture\":{\"data\":{\"url\":\"\"}}")
+				.Append(friends[i].installed ? ",\"installed\":true}" : "}");
 		Answer(callback, sb.Append("]}").ToString());
 	}
 }

@@ -46,7 +46,7 @@ public class AssetBuildJobTests
 public class ArenaJobsTests : GameJobs
 {
 	/// <summary>A rival registered on the server as its own client would be: a Knight, bare of gear and soul cards.</summary>
-	private GameServer.Account Rival(string name, params int[] pieces)
+	private GameServer.Account Rival(string name)
 	{
 		lock (world)
 		{
@@ -55,26 +55,21 @@ public class ArenaJobsTests : GameJobs
 			rival.Nickname = name;
 			rival.Characters.Add(ch);
 			rival.Selected = ch.Id;
-			foreach (int piece in pieces)
-				rival.Add(4, piece, 1, 0, 0);
 			return rival;
 		}
 	}
 
 	/// <summary>
-	/// Into the arena as a new hero, of whom the server first records more (as earlier play would have): back at the
-	/// character select after the tutorial, the hero is entered again and the game loads it.
+	/// Into the arena as a new hero, of whom the server first records more (as earlier play would have): the game is
+	/// started again on the device and loads it.
 	/// </summary>
 	private GameServer.Account ToArena(string name, Action<GameServer.Account> before = null)
 	{
-		ToLobby(name);
+		string device = ToLobby(name);
 		GameServer.Account me = world.FindByName(name);
 		lock (world)
 			before?.Invoke(me);
-		Do("click ibtn_Dashboard_Back");
-		See("ibtn_EnterGame*");
-		Run(1);
-		Do("click ibtn_EnterGame");
+		Again(device);
 		See("ibtn_MainButton_PvP*");
 		Run(1);
 		Do("click ibtn_MainButton_PvP");
@@ -99,9 +94,19 @@ public class ArenaJobsTests : GameJobs
 	[Fact]
 	public void J40_CardHuntingFindsHoldersHuntsAPieceAndCombinesTheCard()
 	{
-		GameServer.Account prey = Rival("Prey", 11);
+		// Another player wins the first spot on his device: its monsters drop Rock Golem Piece 1.
+		ToLobby("Prey");
+		ToHelperList();
+		IntoFirstBattle();
+		Run(3);
+		Do("click ckb_AutoButton");
+		See("ClearReward", 120);
+		GameServer.Account prey = world.FindByName("Prey");
+		int held = prey.Items.Single(i => i.View == 4 && i.Index == 11).Amount;
+
 		GameServer.Account me = ToArena("Hunter", a =>
 		{
+			a.Characters[0].Level = 10;
 			a.Add(5, 1021, 1, 0, a.Characters[0].Id);
 			for (int piece = 12; piece <= 16; piece++)
 				a.Add(4, piece, 1, 0, 0);
@@ -127,7 +132,7 @@ public class ArenaJobsTests : GameJobs
 		See("Label_CardName \"Rock Golem Pieces\"");
 		Assert.DoesNotContain("Label_NoticeCount", Screen());
 		Assert.Contains(me.Items, i => i.View == 3 && i.Index == 8004);
-		Assert.DoesNotContain(prey.Items, i => i.View == 4);
+		Assert.Equal(held - 1, prey.Items.Where(i => i.View == 4 && i.Index == 11).Sum(i => i.Amount));
 	}
 
 	[Fact]

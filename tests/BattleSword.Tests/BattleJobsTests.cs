@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -88,34 +89,6 @@ public class BattleJobsTests : GameJobs
 		Assert.True(RunUntil(() => Field("battleState.CurrentState") == "GameClear", 60));
 	}
 
-	/// <summary>From the lobby to the first spot's helper list on the world map.</summary>
-	private static void ToHelperList()
-	{
-		Run(2);
-		Do("click ibtn_MainButton_Mission");
-		// A hero with no skill equipped is asked first; the user goes on without.
-		Assert.True(Until(() => Screen().Contains("txt_Comment \"(0/8)\"") || Screen().Contains("\"No skill is equipped.")));
-		if (Screen().Contains("\"No skill is equipped."))
-			Do("click ibtn_ButtonOk");
-		See("txt_Comment \"(0/8)\"");
-		Run(1);
-		Do("click ibtn_world_1");
-		See("ibtn_missionButton_1*");
-		Do("click ibtn_missionButton_1");
-		See("txt_Name \"Forest Edge\"");
-		Do("click ibtn_levelButton_1");
-		See("txt_NickName \"GM\"");
-	}
-
-	/// <summary>Alone into the first spot: its story cutscene plays, and a tap skips it into the battle.</summary>
-	private static void IntoFirstBattle()
-	{
-		Do("click ibtn_PlayAlone");
-		See("Dubbng_Label \"The forest is restless tonight...\"");
-		Do("click");
-		See("Label_QuestSubject \"[Normal] Whispering Woods\"");
-	}
-
 	[Fact]
 	public void J35_J38_WorldMapSpotHelperAndTheSpotsCutscene()
 	{
@@ -140,8 +113,10 @@ public class BattleJobsTests : GameJobs
 		See("txt_RewardNumber \"3\"");
 		// The user taps the chests until all three are opened.
 		Assert.True(Until(() => Enumerable.Range(1, 3).All(k => PlayerHost.Execute("click ItemCardUIForSpotClear#" + k) != null) && Screen().Contains("txt_RewardNumber \"0\""), 60));
-		See("\"Health Potion\"");
+		// Three different cards of the spot's five turn face up; the kills gave soul pieces.
 		See("ibtn_NextStage*\n");
+		Assert.Equal(3, Regex.Matches(Screen(), "Front_Label_CardName \"([^\"]+)\"").Select(m => m.Groups[1].Value).Distinct().Count());
+		Assert.Matches("txt_RewardPiece \"Soul pieces x [1-9]", Screen());
 		Do("click ibtn_NextStage");
 		See("ibtn_PlayAlone*");
 		Do("click ibtn_PlayAlone");
@@ -149,13 +124,13 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J36_ABossFightLost_RevivedForRubiesThenLeftForTheWorldMap()
+	public void J36_ABossFightLost_RevivedForRubiesAndWonToTheResult()
 	{
 		string device = ToLobby("Fallen");
 		GameServer.Account me = world.FindByName("Fallen");
 		foreach (int spot in new[] { 1001, 1002, 1003, 1011, 1012 })
 			me.Add(5, spot, 1, 0, me.Characters[0].Id);
-		me.Characters[0].Level = 5;
+		me.Characters[0].Level = 50;
 		Again(device);
 		See("ibtn_MainButton_Mission*\n");
 		Run(2);
@@ -170,16 +145,15 @@ public class BattleJobsTests : GameJobs
 		See("txt_Name \"Golem Gate\"");
 		Do("click ibtn_levelButton_1");
 		// The hero stands idle under the boss until he falls; the revive costs rubies.
-		See("Label_MainTitle \"Battle Revive\"", 180);
+		See("Label_MainTitle \"Battle Revive\"", 400);
 		Assert.Contains("sld_CharacterHP slider=0\n", Screen());
 		Do("click Button_BuyOK_1");
 		See("sld_CharacterHP slider=1\n");
 		Assert.Equal(GameServer.World.StartRuby - 5, me.Ruby);
-		See("Label_MainTitle \"Battle Revive\"", 180);
-		Do("click Button_Cancel");
-		See("ibtn_WorldMap*");
-		Do("click ibtn_WorldMap");
-		Assert.True(Until(() => Application.loadedLevelName == "WorldMapScene"));
+		// Revived, the hero fights on (on auto) to the boss's defeat and the result.
+		Do("click ckb_AutoButton");
+		See("ClearReward", 300);
+		Assert.Equal("BattleResultScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -213,8 +187,10 @@ public class BattleJobsTests : GameJobs
 		Run(3);
 		Do("click ckb_AutoButton");
 		See("Label_RewardItemList \"", 120);
+		See("\"Floor 1 cleared!\"", 0);
 		Do("click ibtn_Ok");
 		See("Label_FloorEntrance");
+		See("\"Enter floor 2\"", 0);
 	}
 
 	[Fact]

@@ -152,4 +152,31 @@ public abstract class GameJobs : IDisposable
 		Do("click ibtn_ButtonCenter");
 	}
 
+	/// <summary>From the lobby to the first spot's helper list on the world map.</summary>
+	protected static void ToHelperList()
+	{
+		Run(2);
+		Do("click ibtn_MainButton_Mission");
+		// A hero with no skill equipped is asked first; the user goes on without.
+		Assert.True(Until(() => Screen().Contains("txt_Comment \"(0/8)\"") || Screen().Contains("\"No skill is equipped.")));
+		if (Screen().Contains("\"No skill is equipped."))
+			Do("click ibtn_ButtonOk");
+		See("txt_Comment \"(0/8)\"");
+		Run(1);
+		Do("click ibtn_world_1");
+		See("ibtn_missionButton_1*");
+		Do("click ibtn_missionButton_1");
+		See("txt_Name \"Forest Edge\"");
+		Do("click ibtn_levelButton_1");
+		See("txt_NickName \"GM\"");
+	}
+
+	/// <summary>Alone into the first spot: its story cutscene plays, and a tap skips it into the battle.</summary>
+	protected static void IntoFirstBattle()
+	{
+		Do("click ibtn_PlayAlone");
+		See("Dubbng_Label \"The forest is restless tonight...\"");
+		Do("click");
+		See("Label_QuestSubject \"[Normal] Whispering Woods\"");
+	}
 }

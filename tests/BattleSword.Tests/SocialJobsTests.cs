@@ -153,21 +153,27 @@ public class SocialJobsTests : GameJobs
 	[Fact]
 	public void J17_FacebookLogsInListsInvitesPresentsAndLogsOut()
 	{
-		GameServer.Account ann = Player("Ann01");
-		ann.FacebookId = long.Parse(FB.Friends[0].id);
+		// A friend signs in to Facebook on her own device first.
+		ToLobby("Ann01");
+		GameServer.Account ann = world.FindByName("Ann01");
+		FriendTab(1);
+		Do("click ibtn_FBLogin");
+		Assert.True(Until(() => ann.FacebookId != 0 && ann.FacebookId.ToString() == FB.UserId));
+		string annName = "Stand-in User " + ann.FacebookId.ToString()[^4..];
+
 		ToLobby("Face01");
 		GameServer.Account me = world.FindByName("Face01");
 		FriendTab(1);
 		Do("click ibtn_FBLogin");
-		Assert.True(Until(() => me.FacebookId.ToString() == FB.UserId));
+		Assert.True(Until(() => me.FacebookId != 0 && me.FacebookId.ToString() == FB.UserId));
 		Assert.DoesNotContain("FriendPopup", Screen());
 		Assert.True(Until(() => !Screen().Contains("NoBtnPopup"), 200));
 
 		FriendTab(1);
-		Assert.True(Until(() => Regex.IsMatch(Screen(), "Object_Tab1_Grid\n *dragItem_0\n *txt_NickName \"Ann Stand-in\"")), Screen());
+		Assert.True(Until(() => Regex.IsMatch(Screen(), "Object_Tab1_Grid\n *dragItem_0\n *txt_NickName \"" + annName + "\"")), Screen());
 		See("txt_NickName \"Ben Stand-in\"", 0);
 		Do("click Object_Tab1_Grid/dragItem_0/PresentButton");
-		Assert.True(Until(() => Regex.IsMatch(Screen(), "\"Ann Stand-in\"\n *PresentButton\\* \\(disabled\\)")));
+		Assert.True(Until(() => Regex.IsMatch(Screen(), "\"" + annName + "\"\n *PresentButton\\* \\(disabled\\)")));
 		Assert.Equal(Rules.PresentPoint, ann.FriendPoint);
 		Do("click Object_Tab1_InviteGrid/dragItem_0/ibtn_Invite");
 		See("Label_BtnPopup_Notice \"The invitation was sent.\"");

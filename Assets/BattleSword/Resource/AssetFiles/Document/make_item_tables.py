@@ -263,12 +263,21 @@ write('PetCard', 'i s i' + 'i' * 11, [[i, 'pet %d' % i, mob, res, cls, grade, gr
                                       for i, mob, res, cls, grade, combine in PET_CARDS + GM_HELPER_PETS])
 write('ResPetcard', 'i ssssss', [[r, 'ICON/PET', 'Pet%02d' % r, 'Pet%02dF' % r, 'CARD/PET', 'Pet%02d' % r, 'Pet%02dF' % r]
                                  for r in range(1, 7)])
-# Piece groups (card hunting pages) and their six pieces; piece 11 is the one battles hand out.
+# Piece groups (card hunting pages) and their six pieces; piece 11 is the one battles hand out (MobDropItem).
 PIECE_GROUPS = {1: (8004, 'Rock Golem'), 2: (8005, 'Fire Drake')}
 write('PetCardPieceGroup', 'i ii', [[g, loc(3300000 + g, name + ' Pieces'), card] for g, (card, name) in PIECE_GROUPS.items()])
 write('PetCardPiece', 'i iiiii', [[g * 10 + n, loc(3200000 + g * 10 + n, '%s Piece %d' % (name, n)), g, n, card, 1]
                                   for g, (card, name) in PIECE_GROUPS.items() for n in range(1, 7)])
 write('ResPetCardPiece', 'i ss', [[1, 'ICON/PIECE', 'Piece']])
+
+# ---------------------------------------------------------------- drops (read by the server stand-in)
+# MobDropItem: index, monster, item, amount: what a kill gives (the Forest Edge monsters, piece 11).
+write('MobDropItem', 'i iii', [[1, 1001, 11, 1], [2, 1002, 11, 1]])
+# GachaDrop: index, group, item, amount: the chests of a spot's clear, the group its clearRewardIndex
+# names (make_world_tables.py CLEAR_POST: 12 missions, 21 bosses).
+write('GachaDrop', 'i iii', [[n, group, item, amount] for n, (group, item, amount) in enumerate([
+    (12, 80001, 1), (12, 80002, 1), (12, 1, 100), (12, 90001, 1), (12, 80003, 1),
+    (21, 80004, 1), (21, 80005, 1), (21, 1, 500), (21, 90002, 1), (21, 90003, 1)], 1)])
 
 # ---------------------------------------------------------------- elements
 # ElementConnect: element index (1 water 2 fire 3 earth 4 wind), weak to, strong against, unconnected

@@ -79,7 +79,7 @@ SPOTS = [
     (531, 'Monster Test', MISSION, 1, [0, 0], 1530, 5, 1, 1, 0, (1, 1), (1, 1), 1, ELITE[1], 0, [WATER], (0, 0, 0)),
     (9005, 'Boss Test', BOSS_SPOT, 2, [0, 0], 1535, 5, 2, 1, 0, (9, 9), (1, 1), 2, BOSS[1021], 4, [EARTH], (0, 0, 0)),
 ]
-CLEAR_POST = {MISSION: 12, BOSS_SPOT: 21, TOWER: 0}   # PostInfo row whose item the clear chests hold
+CLEAR_POST = {MISSION: 12, BOSS_SPOT: 21, TOWER: 0}   # GachaDrop group of the clear chests (make_item_tables.py)
 rows = []
 for n, (i, name, attr, step, opened, area, world, res, lv, energy, mob, battles, grp, clear, rewards, elem, cine) in enumerate(SPOTS):
     rows.append([i, name, text(700300 + n, name), attr, 'Spot_%d' % i, step] + opened +
@@ -186,10 +186,12 @@ POSTS = [  # index, attr, sender, description, memo, item, expires
     (22, SYSTEM, 'Tower', 'Tower reward: ' + D, 0, DIAMOND, 7),
     (30, SYSTEM, 'Ranking', 'Weekly ranking reward: ' + D, 0, DIAMOND, 7),
     (31, SYSTEM, 'Ranking', 'Weekly ranking reward: ' + D, 0, RUBY, 7),
+    # a user's message (a ranking win's): no description shows the sender's text; the slot wants an item row
+    (40, 0, 0, 0, 0, HP_POTION, 7),
 ]
 rows = []
 for n, (i, attr, sender, desc, memo, item, expire) in enumerate(POSTS):
-    rows.append((i, attr, text(701000 + n, sender) if sender else 0, text(701100 + n, desc),
+    rows.append((i, attr, text(701000 + n, sender) if sender else 0, text(701100 + n, desc) if desc else 0,
                  text(701200 + n, memo) if memo else 0, item, expire, '\\ICON\\COMMON', 'Gacha_Box' if attr & GACHA else ''))
 write('PostInfo', 'iliiiiiss', rows)
 
