@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using UnityEngine;
+using GameServer;
 using Xunit;
 
 /// <summary>J45: the asset-build helpers called as the build tool calls them (both classes are internal to the game).</summary>
@@ -138,22 +139,29 @@ public class ArenaJobsTests : GameJobs
 	[Fact]
 	public void J41_RankingShowsStatusListsRewardAndAWonMatch()
 	{
-		GameServer.Account rival = Rival("Rival"), buddy = Rival("Buddy");
-		GameServer.Account me = ToArena("Climber", a => a.Friends[buddy.Serial] = buddy.Friends[a.Serial] = (int)FriendData.Relations.Accept);
+		// The rival plays on a device of his own; the hero, stronger, leads the week.
+		string rivalDevice = ToLobby("Rival");
+		GameServer.Account rival = world.FindByName("Rival"), buddy = Rival("Buddy");
+		GameServer.Account me = ToArena("Climber", a =>
+		{
+			a.Friends[buddy.Serial] = buddy.Friends[a.Serial] = (int)FriendData.Relations.Accept;
+			a.Characters[0].Level = 10;
+			rival.RankPoint = buddy.RankPoint = a.RankPoint - Rules.RankStep;
+		});
 		Do("click ibtn_PvpRanking");
 		See("Label_JoinNumber \"Joined 0battles\"");
-		Assert.Contains("Label_Ranking \"Rank 3th\"", Screen());
+		Assert.Contains("Label_Ranking \"Rank 1th\"", Screen());
 		Do("click ibtn_Ok");
 		See("\"Win battles to climb the weekly ranking.\"");
 		Do("click ibtn_ButtonCenter");
 		See("txt_Comment \"Lv.1 Rival\"");
-		Assert.Contains(me.Posts, p => p.Type == 30);
+		Assert.Contains(me.Posts, p => p.Type == 30 && p.Amount == 300);
 		Do("click ckb_FriendLank");
 		See("txt_Comment \"Lv.1 Buddy\"");
 		Assert.DoesNotContain("Lv.1 Rival", Screen());
 		Do("click ckb_MyLank");
 		See("txt_Comment \"Lv.1 Rival\"");
-		Do("click DragPanel_MyLank/Panel/Grid/dragItem_1/ibtn_RankList");
+		Do("click DragPanel_MyLank/Panel/Grid/dragItem_2/ibtn_RankList");
 		See("txt_NickName \"Buddy\"");
 		Run(1);
 		Do("click RankingUserInfoPopup/ibtn_Close", "click ibtn_RewardInfo");
@@ -165,7 +173,14 @@ public class ArenaJobsTests : GameJobs
 		Assert.True(Until(() => Application.loadedLevelName == "ArenaSelectScene"));
 		See("Label_Win \"1wins\"");
 		Assert.Contains("Label_Ranking \"1th\"", Screen());
-		Assert.Contains(rival.Posts, p => p.Message == "Too easy!");
+
+		// The rival reads the win message in his mailbox.
+		Again(rivalDevice);
+		See("ibtn_Mail*");
+		Run(1);
+		Do("click ibtn_Mail");
+		See("Text_FriendShipPoint \"Too easy!\"");
+		See("Text_Nickname \"Climber\"", 0);
 	}
 
 	[Fact]
