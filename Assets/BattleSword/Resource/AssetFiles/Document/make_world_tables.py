@@ -206,7 +206,7 @@ write('TowerSet', 'ii' + 'ii' * 5 + 'ii' * 3, [
 write('RankBattleMsg', 'ii', [(i, text(701300 + i, m)) for i, m in enumerate(
     ['Good game!', 'Too easy!', 'Better luck next time.', 'My soul cards are unstoppable!', 'See you at the top!'], 1)])
 REWARDS = [  # index, type (1 rank, 2 rank rate, 3 battles joined), range, name, reward name, posts
-    (1, 1, 1, 1, '1st', '300 diamonds', '30/31'), (2, 1, 2, 10, '2nd - 10th', '200 diamonds', '30'),
+    (1, 1, 1, 1, '1st', '300 diamonds', '30'), (2, 1, 2, 10, '2nd - 10th', '200 diamonds', '30'),
     (3, 2, 0, 100, 'Top 10%', '100 diamonds', '30'), (4, 2, 101, 1000, 'Everyone else', '50 rubies', '31'),
     (5, 3, 10, 9999, '10 battles', '30 rubies', '31'), (6, 3, 1, 9, '1 battle', '10 rubies', '31'),
 ]
