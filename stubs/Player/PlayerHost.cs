@@ -1,5 +1,5 @@
 // The Player's command runner (also used by the tests): starts a scene, runs frames, and carries out the commands
-// screen, click PATH [METHOD], type PATH TEXT, back, wait SECONDS, quit.
+// screen, click PATH [METHOD], drag PATH TO_PATH, type PATH TEXT, back, key NAME, wait SECONDS, quit.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -11,6 +11,8 @@ public static class PlayerHost
 {
 	// Frames run after a command so the UI settles.
 	public static int SettleFrames = 5;
+	// A drag holds the press still this long before it moves (the game starts its drags on a long press).
+	public static float DragHoldSeconds = 2f;
 	public static bool QuitRequested { get; private set; }
 
 	// A fresh world with the scene loaded and its first second run.
@@ -36,6 +38,11 @@ public static class PlayerHost
 			case "quit": QuitRequested = true; return "";
 			case "back":
 				if (!UniWebView.PressBack()) EngineHost.PressKey(KeyCode.Escape);
+				break;
+			case "key":
+				KeyCode key;
+				if (rest.Length == 0 || char.IsDigit(rest[0]) || !System.Enum.TryParse(rest, true, out key)) return "key: a key name expected (F9, Escape, Return...)";
+				EngineHost.PressKey(key);
 				break;
 			case "wait":
 				float s;
@@ -64,6 +71,29 @@ public static class PlayerHost
 					}
 					break;
 				}
+			case "drag":
+				{
+					// The first split of the words where both parts name an object.
+					GameObject from = null, to = null;
+					string error = "drag: PATH TO_PATH expected";
+					for (int i = rest.IndexOf(' '); i > 0 && to == null; i = rest.IndexOf(' ', i + 1))
+					{
+						from = Find(rest.Substring(0, i), out string e);
+						to = from == null ? null : Find(rest.Substring(i + 1), out e);
+						if (e != null) error = e;
+					}
+					if (to == null) return error;
+					if (to == from) return "drag: onto the object itself";
+					if (!UICamera.Press(from)) return "not draggable: " + rest;
+					EngineHost.Run(DragHoldSeconds, false);
+					for (int i = 0; i < 3; i++)
+					{
+						UICamera.Move(from, to, new Vector2(10f, 10f), i == 0);
+						EngineHost.Frame();
+					}
+					if (!UICamera.Release(from, to)) return "not droppable: " + rest;
+					break;
+				}
 			case "type":
 				{
 					// The longest leading part of the words that names an object is the path; the rest is the text.
@@ -79,7 +109,7 @@ public static class PlayerHost
 					UICamera.Type(go, text);
 					break;
 				}
-			default: return "unknown command: " + cmd + " (screen, click PATH [METHOD], type PATH TEXT, back, wait SECONDS, quit)";
+			default: return "unknown command: " + cmd + " (screen, click PATH [METHOD], drag PATH TO_PATH, type PATH TEXT, back, key NAME, wait SECONDS, quit)";
 		}
 		for (int i = 0; i < SettleFrames; i++) EngineHost.Frame();
 		return "";

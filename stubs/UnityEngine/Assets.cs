@@ -79,7 +79,8 @@ namespace UnityEngine
 		// sets a serialized field of the line's last component (objects are children looked up by name, an Animation's clips
 		// as "animations: Clip=Event@time+path.localScale:1@time, Clip..."); "-path" starts inactive;
 		// "!path" is an object of the prefab's own, under which nothing is made blank; "path: @file" lays the view of another
-		// prefab (a path from this file's folder) on the object, as a nested prefab.
+		// prefab (a path from this file's folder) on the object, as a nested prefab; "path: ~Component" says the object has
+		// none (the game adds it itself), so none is made blank for it.
 		static GameObject View(string name, byte[] data, string folder)
 		{
 			GameObject root = new GameObject(name, true) { placeholder = true };
@@ -103,9 +104,12 @@ namespace UnityEngine
 				if (key.TrimStart('-').StartsWith("!")) t.gameObject.real = true;
 				foreach (string c in values)
 					if (c.StartsWith("@")) { string file = Path.Combine(folder, c.Substring(1)); Lay(t, File.ReadAllText(file), Path.GetDirectoryName(file)); last = null; }
-					else last = t.gameObject.GetComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c, false) ?? a.GetType("UnityEngine." + c, false)).First(x => x != null));
+					else if (c.StartsWith("~")) t.gameObject.removed.Add(TypeOf(c.Substring(1)));
+					else last = t.gameObject.GetComponent(TypeOf(c));
 			}
 		}
+
+		static Type TypeOf(string name) { return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false) ?? a.GetType("UnityEngine." + name, false)).First(x => x != null); }
 
 		static void SetField(Component c, string field, string[] values, Transform root)
 		{

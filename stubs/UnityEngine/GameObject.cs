@@ -65,8 +65,9 @@ namespace UnityEngine
 		{
 			if (destroyed) return;
 			if (activeInHierarchy) Deactivate();
-			foreach (Transform t in transform.children.ToArray()) t.gameObject.DestroyNow();
+			// As in Unity, the object's OnDestroy runs first, while its children are still there under it.
 			foreach (Component c in comps.ToArray()) if (!(c is Transform)) c.DestroyNow();
+			foreach (Transform t in transform.children.ToArray()) t.gameObject.DestroyNow();
 			transform.Detach();
 			transform.destroyed = true;
 			destroyed = true;

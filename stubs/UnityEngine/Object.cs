@@ -96,6 +96,7 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, false);
 			g.activeSelf = src.activeSelf; g.layer = src.layer; g.tag = src.tag; g.placeholder = src.IsPlaceholder; g.real = src.real;
+			g.removed.UnionWith(src.removed);
 			Transform st = src.transform, t = g.transform;
 			t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
 			if (parent != null) t.Attach(parent);

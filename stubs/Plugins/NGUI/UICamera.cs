@@ -1,5 +1,5 @@
 // Stands in for NGUI 2.x's UICamera (with the project's added screen click/touch events) and gives the host a user's
-// tap and typing (Tap, Type), plus NGUIScreen.Describe: what a user sees on an object.
+// tap, drag and typing (Tap, Press/Move/Release, Type), plus NGUIScreen.Describe: what a user sees on an object.
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
@@ -13,7 +13,7 @@ public class UICamera : MonoBehaviour
 
 	public event OnScreenClick eventScreenClick;
 	public event OnScreenTouch eventScreenTouch;
-	// Raised when a press starts dragging (the host's taps never drag).
+	// Raised when a press starts dragging (the host's drag command; its taps never drag).
 	public event OnDragStart eventDragStart;
 
 	public static UICamera current;
@@ -86,6 +86,54 @@ public class UICamera : MonoBehaviour
 			foreach (UICamera c in cams) if (c.eventScreenClick != null) try { c.eventScreenClick(target); } catch (System.Exception e) { Debug.LogException(e); }
 			return true;
 		}
+		finally { current = null; }
+	}
+
+	// A user's drag, in the steps NGUI 2.x sends while the host runs frames between them: Press (the screen touch event,
+	// OnPress(true)), Move over an object (OnDrag; the first move raises the drag start event) and Release over it
+	// (OnPress(false), then OnDrop with the dragged object on the object under the finger, if the touch reaches it).
+	// Press and Release return false when the touch does not reach their object.
+	public static bool Press(GameObject target)
+	{
+		if (!IsTappable(target)) return false;
+		EngineHost.PressKey(KeyCode.Mouse0);
+		Notify(target, cams =>
+		{
+			foreach (UICamera c in cams) if (c.eventScreenTouch != null) try { c.eventScreenTouch(); } catch (System.Exception e) { Debug.LogException(e); }
+			selectedObject = target;
+			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		});
+		return true;
+	}
+	public static void Move(GameObject target, GameObject over, Vector2 delta, bool first)
+	{
+		Notify(over, cams =>
+		{
+			if (first) foreach (UICamera c in cams) if (c.eventDragStart != null) try { c.eventDragStart(); } catch (System.Exception e) { Debug.LogException(e); }
+			target.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		});
+	}
+	public static bool Release(GameObject target, GameObject over)
+	{
+		bool reached = false;
+		Notify(over, cams =>
+		{
+			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			reached = IsTappable(over);
+			if (reached) over.SendMessage("OnDrop", target, SendMessageOptions.DontRequireReceiver);
+		});
+		return reached;
+	}
+	// Sends as the live UI camera does, with the object under the finger as its last hit.
+	static void Notify(GameObject over, System.Action<UICamera[]> send)
+	{
+		UICamera[] cams = Live();
+		current = cams.Length > 0 ? cams[0] : null;
+		currentCamera = current != null ? current.GetComponent<Camera>() : null;
+		currentTouchID = -1;
+		Collider[] hit = over.GetComponents<Collider>();
+		lastHit = new RaycastHit { collider = hit.Length > 0 ? hit[0] : null };
+		try { send(cams); }
 		finally { current = null; }
 	}
 
