@@ -133,6 +133,12 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 
 	private void OnDestroy()
 	{
+		// The world stays in ResourceManager's cache for the next battle. One left turning stops here, since the
+		// characters it turns go with this scene.
+		if( null != world )
+		{
+			world.enabled = false;
+		}
 		SceneEnd();
 	}
 

@@ -210,6 +210,8 @@ public sealed class LoopWorld : MonoBehaviour
         distanceRatio = 1.0f;
         targetPlayTime = DefaultPlayTime;
         enabled = false;
+        // A world reused from the cache may have been left turning by a battle that was left.
+        timer.Stop();
     }
 
     private void RemoveCharacter()
