@@ -84,7 +84,7 @@ public class BattleJobsTests : GameJobs
 		Assert.Contains("SelectedMonster \"1201/Stone Golem\"", Screen());
 		PlayerHost.Execute("click ckb_AutoButton");
 		Assert.True(RunUntil(() => Screen().Contains("\"LV1 Stone Golem\"") && Field("battleState.CurrentState") == "Battle", 20));
-		EngineHost.PressKey(KeyCode.F9);
+		Do("key F9");
 		Assert.True(RunUntil(() => Field("battleState.CurrentState") == "GameClear", 60));
 	}
 
@@ -98,6 +98,12 @@ public class BattleJobsTests : GameJobs
 		if (Screen().Contains("\"No skill is equipped."))
 			Do("click ibtn_ButtonOk");
 		See("txt_Comment \"(0/8)\"");
+		ToFirstSpot();
+	}
+
+	/// <summary>From the world map to the first spot's helper list.</summary>
+	private static void ToFirstSpot()
+	{
 		Run(1);
 		Do("click ibtn_world_1");
 		See("ibtn_missionButton_1*");
@@ -134,7 +140,14 @@ public class BattleJobsTests : GameJobs
 		ToHelperList();
 		IntoFirstBattle();
 		Run(3);
+		// Left through the pause menu while the world turns to the next wave, the spot is played again to its result.
 		Do("click ckb_AutoButton");
+		Assert.True(Until(() => Field("world.IsPlaying") == "True", 60));
+		Do("click ibtn_PauseButton", "click ibtn_WorldMap", "click ibtn_ButtonOk");
+		See("txt_Comment \"(0/8)\"");
+		ToFirstSpot();
+		Do("click ibtn_PlayAlone");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleMissionScene"));
 		See("ClearReward", 120);
 		Assert.Equal("BattleResultScene", Application.loadedLevelName);
 		See("txt_RewardNumber \"3\"");

@@ -10,16 +10,25 @@ using Xunit;
 /// </summary>
 public class ItemJobsTests : GameJobs
 {
+	/// <summary>The device of the hero made last.</summary>
+	private string device;
+
 	/// <summary>A hero whose account the server changed (items given...), back in the lobby after a new start.</summary>
 	private GameServer.Account Owning(string name, Action<GameServer.Account> change)
 	{
-		string device = ToLobby(name);
+		device = ToLobby(name);
 		GameServer.Account account = world.FindByName(name);
 		change(account);
+		Back(name);
+		return account;
+	}
+
+	/// <summary>The game started again on the hero's device, back in the lobby.</summary>
+	private void Back(string name)
+	{
 		Again(device);
 		See("Label_Character \"Knight " + name + "\"");
 		Run(3);
-		return account;
 	}
 
 	/// <summary>A hero who owns these items (index, amount) besides the starter gear.</summary>
@@ -85,6 +94,11 @@ public class ItemJobsTests : GameJobs
 		See("Front_Label_CardName \"Festival Knight Costume\"");
 		Do("click 2.ibtn_LeftLift");
 		Assert.True(Until(() => !Screen().Contains("EquipSlotUI_Costume")));
+
+		// The sort chosen is kept for the next start.
+		Back("Gearhand");
+		Do("click ibtn_MainButton_Inventory");
+		See("Object_PopupMenu* popup=10013");
 	}
 
 	[Fact]
@@ -146,7 +160,7 @@ public class ItemJobsTests : GameJobs
 	[Fact]
 	public void J26_SoulCardDeckEquipSwapAndAuto()
 	{
-		Owning("Tamer", a => { a.Add(3, 8004, 1, 1, 0); a.Add(3, 8026, 1, 1, 0); a.Items.Find(i => i.Index == 8003).Slot = 0; });
+		GameServer.Account account = Owning("Tamer", a => { a.Add(3, 8004, 1, 1, 0); a.Add(3, 8026, 1, 1, 0); a.Items.Find(i => i.Index == 8003).Slot = 0; });
 		Do("click ibtn_MainButton_MonsterCard");
 		See("GoldInfo \"");
 		Assert.DoesNotContain("PetSlotUI_3", Screen());
@@ -165,6 +179,11 @@ public class ItemJobsTests : GameJobs
 
 		Do("click ibtn_AutoEquip");
 		Assert.True(Until(() => On("PetSlotUI_3").Contains("Lv1/20")));
+
+		// By drag: a deck card dropped on a card of the list is lifted for it.
+		Do("click ckb_Tanker", "drag PetSlotUI_1 " + Slot("PanelTanker", "texture=Pet01"));
+		Assert.True(Until(() => On("PetSlotUI_1").Contains("texture=Pet01")));
+		Assert.Equal(0, account.Items.Find(i => i.Index == 8004).Slot);
 	}
 
 	[Fact]
