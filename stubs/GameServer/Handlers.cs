@@ -201,15 +201,18 @@ namespace GameServer
 			});
 			On<rq_equip_exchange_update>(rq =>
 			{
+				// The two swap places: each takes the other's slot, and the reply names each with its new one.
 				Item first = account.Find(rq.view, rq.firstEquipItemID), second = account.Find(rq.view, rq.secondEquipItemID);
-				if (first != null)
-					first.Slot = rq.firstEquipSlot;
-				if (second != null)
-					second.Slot = rq.secondEquipSlot;
+				bool ok = first != null && second != null;
+				if (ok)
+				{
+					first.Slot = rq.secondEquipSlot;
+					second.Slot = rq.firstEquipSlot;
+				}
 				Send(new rs_equip_exchange_update
 				{
-					result = first != null && second != null ? 1 : 0, view = rq.view, firstEquipItemID = rq.firstEquipItemID, firstEquipSlot = rq.firstEquipSlot,
-					secondEquipItemID = rq.secondEquipItemID, secondEquipSlot = rq.secondEquipSlot
+					result = ok ? 1 : 0, view = rq.view, firstEquipItemID = rq.firstEquipItemID, firstEquipSlot = ok ? first.Slot : rq.firstEquipSlot,
+					secondEquipItemID = rq.secondEquipItemID, secondEquipSlot = ok ? second.Slot : rq.secondEquipSlot
 				});
 			});
 			On<rq_item_create>(rq =>

@@ -85,7 +85,7 @@ public class BattleJobsTests : GameJobs
 		Assert.Contains("SelectedMonster \"1201/Stone Golem\"", Screen());
 		PlayerHost.Execute("click ckb_AutoButton");
 		Assert.True(RunUntil(() => Screen().Contains("\"LV1 Stone Golem\"") && Field("battleState.CurrentState") == "Battle", 20));
-		EngineHost.PressKey(KeyCode.F9);
+		Do("key F9");
 		Assert.True(RunUntil(() => Field("battleState.CurrentState") == "GameClear", 60));
 	}
 
@@ -107,7 +107,14 @@ public class BattleJobsTests : GameJobs
 		ToHelperList();
 		IntoFirstBattle();
 		Run(3);
+		// Left through the pause menu while the world turns to the next wave, the spot is played again to its result.
 		Do("click ckb_AutoButton");
+		Assert.True(Until(() => Field("world.IsPlaying") == "True", 60));
+		Do("click ibtn_PauseButton", "click ibtn_WorldMap", "click ibtn_ButtonOk");
+		See("txt_Comment \"(0/8)\"");
+		ToFirstSpot();
+		Do("click ibtn_PlayAlone");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleMissionScene"));
 		See("ClearReward", 120);
 		Assert.Equal("BattleResultScene", Application.loadedLevelName);
 		See("txt_RewardNumber \"3\"");

@@ -162,6 +162,12 @@ public abstract class GameJobs : IDisposable
 		if (Screen().Contains("\"No skill is equipped."))
 			Do("click ibtn_ButtonOk");
 		See("txt_Comment \"(0/8)\"");
+		ToFirstSpot();
+	}
+
+	/// <summary>From the world map to the first spot's helper list.</summary>
+	protected static void ToFirstSpot()
+	{
 		Run(1);
 		Do("click ibtn_world_1");
 		See("ibtn_missionButton_1*");
