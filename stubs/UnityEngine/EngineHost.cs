@@ -27,7 +27,7 @@ namespace UnityEngine
 		public static string PersistentDataPath
 		{
 			get { return persistentPath ?? Environment.GetEnvironmentVariable("PLAYER_DATA") ?? Path.Combine(ProjectRoot, "Run", "persistent"); }
-			set { persistentPath = value; }
+			set { persistentPath = value; PlayerPrefs.Load(); }
 		}
 		public static readonly Dictionary<string, Type> SceneScripts = new Dictionary<string, Type>();
 		public static float FixedStep { get; set; } = 1f / 30f;

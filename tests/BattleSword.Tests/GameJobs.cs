@@ -44,8 +44,9 @@ public abstract class GameJobs : IDisposable
 		typeof(BattleSword).GetProperty("IsSimulation").GetSetMethod(true).Invoke(null, new object[] { false });
 		foreach (Type t in typeof(BattleSword).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null))
 			typeof(ScriptSingleton<>).MakeGenericType(t).GetField("instant", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		EngineHost.PersistentDataPath = device;
+		// The last run ends on its own device, before this one's data is read.
 		EngineHost.Reset();
+		EngineHost.PersistentDataPath = device;
 		PlayerPrefs.SetInt("ServerPort", server.Port);
 		if (returning)
 		{
