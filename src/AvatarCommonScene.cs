@@ -708,7 +708,7 @@ public partial class AvatarCommonScene : NormalSceneBehaviour, GuiDialogBoxNotif
 			{
 				return;
 			}
-			MonoSingleton<MessageDlg>.Instant.OpenDirectBuyItem(base.gameObject, string.Empty, ShopDirectBuy.Types.CharacterSlot);
+			MonoSingleton<MessageDlg>.Instant.OpenDirectBuyItem(base.gameObject, "OnAutoAddSlot", ShopDirectBuy.Types.CharacterSlot);
 		}
 		else if (obj.name.Equals("CharStatusSlot3"))
 		{

@@ -196,22 +196,30 @@ namespace UnityEngine
 		}
 	}
 
-	// http(s) through HttpClient on a background task; anything else (a path or file://) is read from disk.
+	// http(s) through HttpClient on a background task; anything else (a path or file://) is read from disk. Through
+	// LoadFromCacheOrDownload a bundle of that version in the cache loads from it at once, else it is fetched, checked
+	// against the CRC given (0: none) and kept in the cache.
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient http = new HttpClient();
 		volatile bool finished;
 		byte[] data;
-		string err, cacheKey;
+		string err;
+		int version;
+		uint crc;
 		AssetBundle bundle;
 		Texture2D tex;
 
-		public WWW(string url) : this(url, null) { }
-		WWW(string url, string key)
+		public WWW(string url) : this(url, -1, 0) { }
+		WWW(string url, int version, uint crc)
 		{
 			this.url = url;
-			cacheKey = key;
-			if (string.IsNullOrEmpty(url)) Done(null, "Empty URL");
+			this.crc = crc;
+			byte[] hit = version < 0 ? null : Caching.Load(url, version);
+			if (hit != null && crc != 0 && Caching.Crc32(hit) != crc) hit = null;
+			this.version = hit == null ? version : -1;
+			if (hit != null) Done(hit, null);
+			else if (string.IsNullOrEmpty(url)) Done(null, "Empty URL");
 			else if (url.StartsWith("http://") || url.StartsWith("https://")) Task.Run(Fetch);
 			else
 			{
@@ -235,13 +243,15 @@ namespace UnityEngine
 		void Done(byte[] body, string error)
 		{
 			data = body ?? new byte[0];
+			if (error == null && crc != 0 && Caching.Crc32(data) != crc)
+				error = "CRC Mismatch. Provided " + crc + ", calculated " + Caching.Crc32(data) + " from data. Will not load AssetBundle '" + url + "'";
 			err = error;
-			if (error == null && cacheKey != null) lock (Caching.cached) Caching.cached.Add(cacheKey);
+			if (error == null && version >= 0) Caching.Store(url, version, data);
 			finished = true;
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, url + "#" + version); }
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, version, crc); }
 
 		public string url { get; private set; }
 		public bool isDone { get { return finished; } }

@@ -129,11 +129,57 @@ namespace UnityEngine
 		}
 	}
 
+	// Unity's cache of downloaded bundles (WWW.LoadFromCacheOrDownload), on disk in <PersistentDataPath>/UnityCache so a
+	// later run finds them: a file a bundle and version, and index.txt of "address#version<TAB>file" lines. A bundle is
+	// asked for by its address or by an ending of it after a "/" (as the game names a patched file, "policy/x.txt.asb").
 	public static class Caching
 	{
-		internal static readonly HashSet<string> cached = new HashSet<string>();
-		public static bool IsVersionCached(string url, int version) { lock (cached) return cached.Contains(url + "#" + version); }
-		public static bool CleanCache() { lock (cached) cached.Clear(); return true; }
+		// The index as read from the folder; the engine's reset empties it, and the next look reads the run's folder again.
+		internal static readonly Dictionary<string, string> cached = new Dictionary<string, string>();
+		static string Folder { get { return Path.Combine(EngineHost.PersistentDataPath, "UnityCache"); } }
+
+		static string Find(string url, int version)
+		{
+			string index = Path.Combine(Folder, "index.txt"), end = url + "#" + version;
+			if (cached.Count == 0 && File.Exists(index))
+				foreach (string[] p in File.ReadAllLines(index).Select(l => l.Split('\t')).Where(p => p.Length == 2)) cached[p[0]] = p[1];
+			return cached.Where(e => e.Key == end || e.Key.EndsWith("/" + end)).Select(e => Path.Combine(Folder, e.Value)).FirstOrDefault(File.Exists);
+		}
+		internal static byte[] Load(string url, int version) { lock (cached) { string file = Find(url, version); return file == null ? null : File.ReadAllBytes(file); } }
+		internal static void Store(string url, int version, byte[] data)
+		{
+			lock (cached)
+			{
+				string key = url + "#" + version, file = Guid.NewGuid().ToString("N");
+				Find(url, version);
+				if (cached.TryGetValue(key, out string old)) File.Delete(Path.Combine(Folder, old));
+				Directory.CreateDirectory(Folder);
+				File.WriteAllBytes(Path.Combine(Folder, file), data);
+				cached[key] = file;
+				File.WriteAllLines(Path.Combine(Folder, "index.txt"), cached.Select(e => e.Key + "\t" + e.Value));
+			}
+		}
+		// CRC-32 of the data, as a patch list gives it for a bundle.
+		internal static uint Crc32(byte[] data)
+		{
+			uint c = 0xFFFFFFFF;
+			foreach (byte b in data)
+			{
+				c ^= b;
+				for (int k = 0; k < 8; k++) c = (c >> 1) ^ (0xEDB88320 & (0 - (c & 1)));
+			}
+			return ~c;
+		}
+		public static bool IsVersionCached(string url, int version) { lock (cached) return Find(url, version) != null; }
+		public static bool CleanCache()
+		{
+			lock (cached)
+			{
+				cached.Clear();
+				if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+			}
+			return true;
+		}
 	}
 
 	// Kept in <PersistentDataPath>/PlayerPrefs.txt, one "kind key value" line each, written on Save and on each change.

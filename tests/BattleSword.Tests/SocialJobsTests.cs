@@ -217,8 +217,9 @@ public class SocialJobsTests : GameJobs
 		Do("click ChattingClose");
 	}
 
-	/// <summary>A web site on this machine answering every page with its path; its address.</summary>
-	static string Site()
+	/// <summary>A web site on this machine answering every page with what the function gives for its path (by default
+	/// "page PATH"); its address.</summary>
+	internal static string Site(Func<string, string> page = null)
 	{
 		System.Net.HttpListener site = new System.Net.HttpListener();
 		int port = new System.Random().Next(30000, 40000);
@@ -229,8 +230,8 @@ public class SocialJobsTests : GameJobs
 			while (site.IsListening)
 			{
 				System.Net.HttpListenerContext c = site.GetContext();
-				byte[] page = System.Text.Encoding.UTF8.GetBytes("page " + c.Request.Url.AbsolutePath);
-				c.Response.OutputStream.Write(page, 0, page.Length);
+				byte[] body = System.Text.Encoding.UTF8.GetBytes(page != null ? page(c.Request.Url.AbsolutePath) : "page " + c.Request.Url.AbsolutePath);
+				c.Response.OutputStream.Write(body, 0, body.Length);
 				c.Response.Close();
 			}
 		});

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -27,12 +29,18 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J2_PrologueEndsInTheTermsThenTouchToStart()
+	public void J2_PrologueThenTheTermsThenTouchToStart_ALaterPatchBringsNewTermsAndTheFilesAreChecked()
 	{
-		Boot(NewDevice(), false);
+		string device = NewDevice();
+		Boot(device, false);
 		See("Button_Next*");
 		Do("click Button_Next");
 		See("Your journey begins now.\"");
+		See("Button_Prev*");
+		Do("click Button_Prev");
+		See("\"Long ago");
+		See("Button_Next*");
+		Do("click Button_Next");
 		See("Button_Prev*");
 		Do("click Button_Next");
 		See("AccessTerms", 0);
@@ -42,6 +50,28 @@ public class StartJobsTests : GameJobs
 		See("Label_EnterComment \"Touch to start\"");
 		Assert.DoesNotContain("AccessTerms", Screen());
 		Assert.Equal((0, 1, 1), (PlayerPrefs.GetInt("Show_Prologue", 1), PlayerPrefs.GetInt("PolicyVersion"), PlayerPrefs.GetInt("TermVersion")));
+
+		// A patch list served from this machine: new terms, and the policy with its CRC-32 (a gzip stream ends with it).
+		string term = "Terms of the patch.", policy = "Policy of the patch.";
+		MemoryStream gz = new MemoryStream();
+		using (GZipStream z = new GZipStream(gz, CompressionLevel.Fastest, true)) z.Write(Encoding.UTF8.GetBytes(policy));
+		string list = "BUILD_INFO=1;0;0;0;1\r\nVER=2\tFILENAME=policy/english_term.txt.asb\tREVISION=1\tCRC=0\tSIZE=19\r\n"
+			+ "VER=2\tFILENAME=policy/english_policy.txt.asb\tREVISION=1\tCRC=" + BitConverter.ToUInt32(gz.ToArray(), (int)gz.Length - 8) + "\tSIZE=20";
+		PlayerPrefs.SetString("PatchAddress", SocialJobsTests.Site(path => path.EndsWith("/FullPatchList.bytes.asb") ? list : path.EndsWith("_term.txt.asb") ? term : policy).TrimEnd('/'));
+		PlayerPrefs.Save();
+		Boot(device, true);
+		See("txt_Term \"" + term + "\"");
+		See("txt_Policy \"" + policy + "\"", 0);
+		Run(1);
+		Do("click ckb_AgreeTerm", "click ckb_AgreePolicy", "click ibtn_Ok");
+		See("ibtn_ButtonOk* \"Check files\"");
+		Assert.Equal((2, 2), (PlayerPrefs.GetInt("PolicyVersion"), PlayerPrefs.GetInt("TermVersion")));
+		Do("click TitlePage/ibtn_ButtonOk");
+		See("Label_BtnPopup_Notice \"Check the game files again?\"", 0);
+		Do("click PopupButton/ibtn_ButtonOk");
+		See("txt_PatchFileName \"Checking files...\"", 0);
+		See("Label_EnterComment \"Touch to start\"");
+		Assert.Equal("ApplicationPatchScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -119,23 +149,36 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J8_TheHeroEntersTheGameAndTheSlotPurchaseStaysUnpaid()
+	public void J8_TheHeroEntersTheGame_ASlotIsBoughtWithDiamonds()
 	{
-		ToCreate();
-		Nickname("Buyer01");
-		world.Accounts[0].Dia = 50;
-		CreateKnight();
-		Enter();
+		string device = ToLobby("Buyer01");
 		Assert.Equal("MainLobbyScene", Application.loadedLevelName);
-		Do("click ibtn_Dashboard_Back");
+		// The tutorial leaves the client 15 diamonds; the next login brings the server's.
+		world.Accounts[0].Dia = 100;
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("EventPage");
+		Do("back");
 		See("CharStatusSlot2*");
 		Run(1);
 		Do("click CharStatusSlot2");
 		See("Label_MainTitle \"Character Slot\"", 0);
+		// OK asks the server to open the slot (OnAutoAddSlot) and buys it with the diamonds.
+		int opened = 0;
+		MonoSingleton<NetworkSession>.Instant.Event.rs_open_char_slot_event += reply => opened++;
 		Do("click Button_BuyOK_1");
-		See("ShopUI(Instant)");
-		See("ibtn_CharacterCreate2* (disabled)", 0);
-		Assert.Equal(1, world.Accounts[0].MaxChar);
+		Assert.True(Until(() => opened == 1 && world.Accounts[0].MaxChar == 2));
+		Assert.Equal(0, world.Accounts[0].Dia);
+
+		Boot(device, true);
+		See("\"Touch to start\"");
+		Do("click");
+		See("EventPage");
+		Do("back");
+		See("ibtn_CharacterCreate2*\n");
+		Do("click ibtn_CharacterCreate2");
+		See("ckb_JobWarrior*");
 	}
 
 	[Fact]

@@ -63,8 +63,9 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	// A user's tap: the screen touch event, OnPress(true), OnPress(false), OnClick, then the screen click event.
-	// A null target is a touch on empty screen. Returns false when the touch does not reach the object.
+	// A user's tap: the screen touch event (only when no collider takes the touch), OnPress(true), OnPress(false),
+	// OnClick, then the screen click event. A null target is a touch on empty screen. Returns false when the touch does
+	// not reach the object.
 	public static bool Tap(GameObject target)
 	{
 		if (target != null && !IsTappable(target)) return false;
@@ -77,7 +78,8 @@ public class UICamera : MonoBehaviour
 		try
 		{
 			// As in Unity, an exception in a handler is logged and the input goes on.
-			foreach (UICamera c in cams) if (c.eventScreenTouch != null) try { c.eventScreenTouch(); } catch (System.Exception e) { Debug.LogException(e); }
+			if (target == null || target.GetComponents<Collider>().Length == 0)
+				foreach (UICamera c in cams) if (c.eventScreenTouch != null) try { c.eventScreenTouch(); } catch (System.Exception e) { Debug.LogException(e); }
 			if (target == null) return true;
 			selectedObject = target;
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
