@@ -46,12 +46,13 @@ public sealed class PrologueData : MonoSingleton<PrologueData>
 	}
 
 	/// <summary>
-	/// The text of the key, or the key itself when the file has none.
+	/// The text of the key, or the key itself when the file has none. A text of the prologue's own
+	/// under "Prologue_" + key comes first, where the game's texts use the same number otherwise.
 	/// </summary>
 	public string GetData(string key)
 	{
 		string value;
-		return dataList.TryGetValue(key, out value) ? value : key;
+		return dataList.TryGetValue("Prologue_" + key, out value) || dataList.TryGetValue(key, out value) ? value : key;
 	}
 
 	public void LoadText()
