@@ -108,7 +108,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 			// LatestPoint for GetSpotData to resolve.
 			if( true == BattleSword.IsSimulation )
 			{
-				NetworkSession.Instant.Data.LatestPoint.worldIndex	= 1;
+				NetworkSession.Instant.Data.LatestPoint.worldIndex	= 5;
 				NetworkSession.Instant.Data.LatestPoint.AreaIndex	= 1110;
 				NetworkSession.Instant.Data.LatestPoint.spotIndex   = 113;
 			}

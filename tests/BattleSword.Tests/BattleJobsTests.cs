@@ -94,10 +94,10 @@ public class BattleJobsTests : GameJobs
 		Run(2);
 		Do("click ibtn_MainButton_Mission");
 		// A hero with no skill equipped is asked first; the user goes on without.
-		Assert.True(Until(() => Screen().Contains("txt_Comment \"(0/8)\"") || Screen().Contains("\"No skill is equipped.")));
+		Assert.True(Until(() => Screen().Contains("txt_Comment \"(0/7)\"") || Screen().Contains("\"No skill is equipped.")));
 		if (Screen().Contains("\"No skill is equipped."))
 			Do("click ibtn_ButtonOk");
-		See("txt_Comment \"(0/8)\"");
+		See("txt_Comment \"(0/7)\"");
 		Run(1);
 		Do("click ibtn_world_1");
 		See("ibtn_missionButton_1*");
