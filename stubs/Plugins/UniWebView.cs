@@ -1,5 +1,6 @@
 // Stands in for UniWebView 2 (UniWebView, UniWebViewEdgeInsets, UniWebViewHelper): no native web view; Load fetches
-// the page through the engine's WWW and reports OnLoadComplete; the Android back key on the view asks
+// the page through the engine's WWW and reports OnLoadComplete; a view shown when loaded is shown whether or not the
+// page came (the native view then shows its error page); the Android back key on the view asks
 // OnWebViewShouldClose and closes it (the host calls PressBack, as the native view takes the key from the game).
 using System.Collections;
 using System.Collections.Generic;
@@ -58,7 +59,7 @@ public class UniWebView : MonoBehaviour
 			content = error == null ? www.text : null;
 		}
 		loading = false;
-		if (autoShowWhenLoadComplete && error == null) Show();
+		if (autoShowWhenLoadComplete) Show();
 		if (OnLoadComplete != null) OnLoadComplete(this, error == null, error);
 	}
 

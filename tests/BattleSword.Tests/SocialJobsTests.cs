@@ -299,8 +299,16 @@ public class SocialJobsTests : GameJobs
 		Assert.True(Until(() => EngineHost.OpenedUrls.Contains("market://details?id=net.lannodex.soulheart")));
 		Assert.Contains(me.Posts, p => p.Type == 3 && p.Amount == Rules.ReviewDia);
 
+		// The lobby's event page cannot be fetched here (a reserved name): its view is on screen all the same, back
+		// closes it, and so does its close button.
 		Do("click ibtn_EventButton");
 		See("web=https://events.example/lobby");
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType(typeof(UniWebView)) is UniWebView v && v.shown));
+		Do("back");
+		Assert.DoesNotContain("WebViewStyle_1", Screen());
+		Do("click ibtn_EventButton", "click WebViewStyle_1/EventBottomBg ( Sprite )/ibtn_Close");
+		Assert.DoesNotContain("WebViewStyle_1", Screen());
+		Assert.DoesNotContain("Quit the game?", Screen());
 	}
 
 	[Fact]
