@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The texts and voices shown before login, when the tables are not loaded yet. They come from
-/// the language file (Language/&lt;device language&gt;.txt, "key = value" lines): the keys the
-/// screens ask for, "Prologue_Text1".. for the pages, voice n is Sound/Prologue/Prologue_n.wav.
+/// the start-up screens' own language file (Prologue/&lt;device language&gt;.txt, "key = value"
+/// lines, its keys apart from the game's): the keys the screens ask for, "Prologue_Text1".. for
+/// the pages, voice n is Sound/Prologue/Prologue_n.wav.
 /// </summary>
 public sealed class PrologueData : MonoSingleton<PrologueData>
 {
@@ -26,10 +27,10 @@ public sealed class PrologueData : MonoSingleton<PrologueData>
 	public void Initialize()
 	{
 		dataList.Clear();
-		TextAsset language = ScriptSingleton<AssetFiles>.Instant.LoadAsset("Language/" + ScriptSingleton<PlayerSetting>.Instant.GetSystemLanguage() + ".txt") as TextAsset;
+		TextAsset language = ScriptSingleton<AssetFiles>.Instant.LoadAsset("Prologue/" + ScriptSingleton<PlayerSetting>.Instant.GetSystemLanguage() + ".txt") as TextAsset;
 		if (language == null)
 		{
-			language = ScriptSingleton<AssetFiles>.Instant.LoadAsset("Language/English.txt") as TextAsset;
+			language = ScriptSingleton<AssetFiles>.Instant.LoadAsset("Prologue/English.txt") as TextAsset;
 		}
 		if (language == null)
 		{

@@ -162,10 +162,7 @@ namespace GameServer
 					account.Selected = rq.charID;
 				Send(new rs_char_select { result = found ? 1 : 0, charID = rq.charID });
 			});
-			On<rq_open_char_slot>(rq => Send(new rs_open_char_slot
-			{
-				slotIndex = account.MaxChar, invenItemCount = account.MaxInven, petCardCount = account.MaxPet, itemIndex = new List<int>(), itemCount = new List<int>()
-			}));
+			On<rq_open_char_slot>(rq => Send(OpenSlots()));
 			On<rq_skill_clear>(rq =>
 			{
 				Character ch = account.Characters.Find(c => c.Id == rq.charID);
@@ -1100,6 +1097,14 @@ namespace GameServer
 			Send(reply);
 		}
 
+		private rs_open_char_slot OpenSlots()
+		{
+			return new rs_open_char_slot
+			{
+				slotIndex = account.MaxChar, invenItemCount = account.MaxInven, petCardCount = account.MaxPet, itemIndex = new List<int>(), itemCount = new List<int>()
+			};
+		}
+
 		private void DirectBuy(ShopDirectBuy.Types type, Character ch)
 		{
 			switch (type)
@@ -1107,6 +1112,8 @@ namespace GameServer
 				case ShopDirectBuy.Types.CharacterSlot:
 				case ShopDirectBuy.Types.CharacterSlotBuyThird:
 					account.MaxChar = Math.Min(account.MaxChar + 1, Rules.MaxCharacters);
+					// The select screen asks for its slots before the purchase is made: it is told the bought one.
+					Send(OpenSlots());
 					break;
 				case ShopDirectBuy.Types.InventoryExtension:
 					account.MaxInven += Rules.SlotStep;

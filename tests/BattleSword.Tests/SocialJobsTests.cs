@@ -223,8 +223,9 @@ public class SocialJobsTests : GameJobs
 		Do("click ChattingClose");
 	}
 
-	/// <summary>A web site on this machine answering every page with its path; its address.</summary>
-	static string Site()
+	/// <summary>A web site on this machine answering every page with what the function gives for its path (by default
+	/// "page PATH"); its address.</summary>
+	internal static string Site(Func<string, string> page = null)
 	{
 		System.Net.HttpListener site = new System.Net.HttpListener();
 		int port = new System.Random().Next(30000, 40000);
@@ -235,8 +236,8 @@ public class SocialJobsTests : GameJobs
 			while (site.IsListening)
 			{
 				System.Net.HttpListenerContext c = site.GetContext();
-				byte[] page = System.Text.Encoding.UTF8.GetBytes("page " + c.Request.Url.AbsolutePath);
-				c.Response.OutputStream.Write(page, 0, page.Length);
+				byte[] body = System.Text.Encoding.UTF8.GetBytes(page != null ? page(c.Request.Url.AbsolutePath) : "page " + c.Request.Url.AbsolutePath);
+				c.Response.OutputStream.Write(body, 0, body.Length);
 				c.Response.Close();
 			}
 		});
@@ -304,8 +305,16 @@ public class SocialJobsTests : GameJobs
 		Assert.True(Until(() => EngineHost.OpenedUrls.Contains("market://details?id=net.lannodex.soulheart")));
 		Assert.Contains(me.Posts, p => p.Type == 3 && p.Amount == Rules.ReviewDia);
 
+		// The lobby's event page cannot be fetched here (a reserved name): its view is on screen all the same, back
+		// closes it, and so does its close button.
 		Do("click ibtn_EventButton");
 		See("web=https://events.example/lobby");
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType(typeof(UniWebView)) is UniWebView v && v.shown));
+		Do("back");
+		Assert.DoesNotContain("WebViewStyle_1", Screen());
+		Do("click ibtn_EventButton", "click WebViewStyle_1/EventBottomBg ( Sprite )/ibtn_Close");
+		Assert.DoesNotContain("WebViewStyle_1", Screen());
+		Assert.DoesNotContain("Quit the game?", Screen());
 	}
 
 	[Fact]
