@@ -1,4 +1,5 @@
-// Part of the game server stand-in (see Program.cs): what it keeps in memory for the run (accounts, their items and mail).
+// Part of the game server stand-in (see Program.cs): what it keeps in memory for the run (accounts, their items and mail),
+// starting with a developer account made from the game's tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,6 +111,66 @@ namespace GameServer
 			Account account = new Account { Serial = ++nextSerial };
 			Accounts.Add(account);
 			return account;
+		}
+
+		/// <summary>The developer account's ID and password on the game's developer login form (LoginEditorScene).</summary>
+		public const string DeveloperId = "developer", DeveloperPassword = "developer";
+
+		/// <summary>
+		/// The developer account, made when the server starts from the game's tables: a Knight at the highest level with
+		/// his starter gear, the first boss area's spots and the spots they need cleared, rubies and diamonds, growth
+		/// stones, his job's costume, two soul cards that synthesize at their highest level, and all pieces but one of the
+		/// first piece group.
+		/// </summary>
+		public Account Developer()
+		{
+			Account a = Create();
+			a.Login = DeveloperId;
+			a.Password = DeveloperPassword;
+			a.Nickname = "Developer";
+			// Event 1: the tutorial is over.
+			a.EventMask = 1 << 1;
+			a.Ruby = a.Dia = 1000;
+			Character ch = new Character { Id = ++Account.NextId, ClassType = (sbyte)AvatarData.JobType.Knight, Gender = (sbyte)AvatarData.SexType.Man, Slot = 1, Level = Rules.MaxCharLevel };
+			ch.Energy = Rules.MaxEnergy(ch.Level);
+			ch.SkillPoint = Rules.SkillPoint(ch.Level);
+			a.Characters.Add(ch);
+			a.Selected = ch.Id;
+			foreach (Grant g in Rules.Starter(ch.ClassType, ch.Gender))
+				a.Add(g.View, g.Index, 1, g.Element, g.View == 1 && g.Slot > 0 ? ch.Id : 0).Slot = g.Slot;
+			int element = ElementData.GetElementIndex(ElementTypes.Water);
+			// The first boss area's spots and, spot by spot, those that open them.
+			BS_AREA_INFO boss = Rows<BS_AREA_INFO>().Find(r => r.areaType == (int)AreaData.AreaTypes.Boss);
+			List<int> cleared = boss == null ? new List<int>() : boss.spotIndex.Split('/').Select(int.Parse).ToList();
+			for (int at = 0; at < cleared.Count; at++)
+			{
+				BS_SPOT_INFO spot = Rules.Table.FindData<BS_SPOT_INFO>(cleared[at]);
+				cleared.AddRange(spot == null ? new List<int>() : spot.openSpotIndex.Where(i => i != 0 && !cleared.Contains(i)).ToList());
+			}
+			foreach (int spot in cleared)
+				a.Add(5, spot, 1, 0, ch.Id);
+			BS_ITEM_INFO stone = Rows<BS_ITEM_INFO>().Find(r => r.CheckAttribute(BS_ITEM_INFO.AttributeValues.GrowthStoneItem));
+			if (stone != null)
+				a.Add(1, stone.index, 10, element, 0);
+			BS_ITEM_INFO costume = Rows<BS_ITEM_INFO>().Find(r => r.charClassType == ch.ClassType && r.equipSlotNumber == (int)ItemEquipmentData.PartsTypes.Costume);
+			if (costume != null)
+				a.Add(1, costume.index, 1, element, 0);
+			// The first two soul cards that synthesize into another at their highest level.
+			List<BS_PET_CARD> cards = Rows<BS_PET_CARD>();
+			Item[] pair = cards.SelectMany((x, at) => cards.Skip(at + 1).Select(y => new[] { new Item { Index = x.index, Level = x.petMaxLevel }, new Item { Index = y.index, Level = y.petMaxLevel } }))
+				.FirstOrDefault(p => Rules.Combine(p[0], p[1], Random) != 0);
+			foreach (Item card in pair ?? new Item[0])
+				a.Add(3, card.Index, 1, element, 0).Level = card.Level;
+			// One piece short of the first group's card: a hunt that wins it combines them.
+			BS_PET_CARD_PIECE piece = Rows<BS_PET_CARD_PIECE>().FirstOrDefault();
+			foreach (BS_PET_CARD_PIECE p in piece == null ? new List<BS_PET_CARD_PIECE>() : Rules.PieceGroup(piece.index).Skip(1))
+				a.Add(4, p.index, 1, 0, 0);
+			return a;
+		}
+
+		private static List<T> Rows<T>() where T : BS_BASE_DATA
+		{
+			return Enumerable.Range(0, Rules.Table is null ? 0 : Rules.Table.GetDataCount<T>()).Select(i => Rules.Table.GetData<T>(i)).ToList();
 		}
 
 		public Account Find(long serial) { return Accounts.Find(a => a.Serial == serial); }

@@ -71,6 +71,12 @@ public class ArenaJobsTests : GameJobs
 		lock (world)
 			before?.Invoke(me);
 		Again(device);
+		return IntoArena(me);
+	}
+
+	/// <summary>From the lobby into the arena.</summary>
+	private static GameServer.Account IntoArena(GameServer.Account me)
+	{
 		See("ibtn_MainButton_PvP*");
 		Run(1);
 		Do("click ibtn_MainButton_PvP");
@@ -105,13 +111,7 @@ public class ArenaJobsTests : GameJobs
 		GameServer.Account prey = world.FindByName("Prey");
 		int held = prey.Items.Single(i => i.View == 4 && i.Index == 11).Amount;
 
-		GameServer.Account me = ToArena("Hunter", a =>
-		{
-			a.Characters[0].Level = 10;
-			a.Add(5, 1021, 1, 0, a.Characters[0].Id);
-			for (int piece = 12; piece <= 16; piece++)
-				a.Add(4, piece, 1, 0, 0);
-		});
+		GameServer.Account me = IntoArena(AsDeveloper());
 		Do("click ibtn_PvpCardHunting");
 		See("\"Defeat players who hold the piece you need.\"");
 		Do("click ibtn_ButtonCenter");

@@ -126,12 +126,9 @@ public class BattleJobsTests : GameJobs
 	[Fact]
 	public void J36_ABossFightLost_RevivedForRubiesAndWonToTheResult()
 	{
-		string device = ToLobby("Fallen");
-		GameServer.Account me = world.FindByName("Fallen");
-		foreach (int spot in new[] { 1001, 1002, 1003, 1011, 1012 })
-			me.Add(5, spot, 1, 0, me.Characters[0].Id);
-		me.Characters[0].Level = 50;
-		Again(device);
+		// Below the highest level, so that the boss can fell the hero.
+		GameServer.Account me = AsDeveloper(a => a.Characters[0].Level = 50);
+		int rubies = me.Ruby;
 		See("ibtn_MainButton_Mission*\n");
 		Run(2);
 		Do("click ibtn_MainButton_Mission");
@@ -149,7 +146,7 @@ public class BattleJobsTests : GameJobs
 		Assert.Contains("sld_CharacterHP slider=0\n", Screen());
 		Do("click Button_BuyOK_1");
 		See("sld_CharacterHP slider=1\n");
-		Assert.Equal(GameServer.World.StartRuby - 5, me.Ruby);
+		Assert.Equal(rubies - 5, me.Ruby);
 		// Revived, the hero fights on (on auto) to the boss's defeat and the result.
 		Do("click ckb_AutoButton");
 		See("ClearReward", 300);
@@ -174,9 +171,7 @@ public class BattleJobsTests : GameJobs
 	[Fact]
 	public void J39_TowerFloorsBattleAndReward()
 	{
-		string device = ToLobby("Climber");
-		world.FindByName("Climber").Characters[0].Level = 10;
-		Again(device);
+		AsDeveloper();
 		See("ibtn_MainButton_Tower*\n");
 		Run(2);
 		Do("click ibtn_MainButton_Tower");

@@ -55,7 +55,8 @@ public class ItemJobsTests : GameJobs
 	[Fact]
 	public void J22_EquipReplaceAutoEquipSortAndLiftACostume()
 	{
-		Owning("Gearhand", 13001, 1, 11002, 1, 15002, 1, 41001, 1);
+		// The attack sort compares a growth stone equal to anything, which leaves the order open: the stones are put away.
+		AsDeveloper(a => { a.Items.RemoveAll(i => i.Index == 90001); foreach (int item in new[] { 13001, 11002, 15002 }) a.Add(1, item, 1, 1, 0); });
 		Do("click ibtn_MainButton_Inventory");
 		See("EquipSlotUI_Chest*");
 		Assert.DoesNotContain("EquipSlotUI_Head", Screen());
@@ -170,7 +171,7 @@ public class ItemJobsTests : GameJobs
 	[Fact]
 	public void J27_SoulCardReinforceAndSynthesize()
 	{
-		GameServer.Account account = Owning("Breeder", a => { a.Add(1, 90001, 5, 1, 0); a.Add(3, 8002, 1, 1, 0).Level = 10; a.Add(3, 8003, 1, 2, 0).Level = 10; });
+		GameServer.Account account = AsDeveloper();
 		Do("click ibtn_MainButton_MonsterCard");
 		See("GoldInfo \"");
 		Do("click PetSlotUI_2", "click 3.ibtn_LeftReinforce");
@@ -311,7 +312,8 @@ public class ItemJobsTests : GameJobs
 	[Fact]
 	public void J32_EachGachaKindWithItsReveal()
 	{
-		GameServer.Account account = Owning("Gambler", a => a.Ruby = 200);
+		GameServer.Account account = AsDeveloper();
+		(int ruby, int dia) = (account.Ruby, account.Dia);
 		ToShop();
 		Do("click Panel_Gacha/Grid/ShopDragItem_3", "click Button_BuyOK_1");
 		Assert.Contains("Front_Label_PetLevel", Reveal());
@@ -328,7 +330,7 @@ public class ItemJobsTests : GameJobs
 
 		Do("click Panel_Gacha/Grid/ShopDragItem_2", "click GrowthStoneBuyPopup/Button_BuyOK_Right");
 		Assert.Contains("Growth Stone\"", Reveal());
-		Assert.Equal((50, 93), (account.Ruby, account.Dia));
+		Assert.Equal((ruby - 150, dia - 7), (account.Ruby, account.Dia));
 	}
 
 	/// <summary>
