@@ -145,22 +145,28 @@ public abstract class GameJobs : IDisposable
 	/// The server's developer account, made as the server stand-in makes it when it starts (and changed, to be short),
 	/// logged in to through the game's developer login form into the lobby.
 	/// </summary>
-	protected GameServer.Account AsDeveloper(Action<GameServer.Account> change = null)
+	protected GameServer.Account AsDeveloper(Action<GameServer.Account> change = null, string device = null)
 	{
 		GameServer.Account developer = world.Developer();
 		change?.Invoke(developer);
-		Boot(NewDevice(), true, "LoginEditorScene");
+		DeveloperLogin(device ?? NewDevice());
+		See("LoginBonusPopup");
+		Do("click LoginBonusPopup/ibtn_Close");
+		See("Label_Character \"Knight Developer\"");
+		Run(3);
+		return developer;
+	}
+
+	/// <summary>The game started on the device from the developer login form, into the game with the developer's hero.</summary>
+	protected void DeveloperLogin(string device)
+	{
+		Boot(device, true, "LoginEditorScene");
 		See("ibtn_Login*");
 		Do("type ID " + World.DeveloperId, "type PW " + World.DeveloperPassword, "click ibtn_Login");
 		See("EventPage");
 		Do("back");
 		See("ibtn_EnterGame*");
 		Do("click ibtn_EnterGame");
-		See("LoginBonusPopup");
-		Do("click LoginBonusPopup/ibtn_Close");
-		See("Label_Character \"Knight Developer\"");
-		Run(3);
-		return developer;
 	}
 
 	/// <summary>Into the game with the selected hero, skipping the tutorial; the day's attendance shows first.</summary>

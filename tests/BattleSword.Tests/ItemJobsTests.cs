@@ -65,7 +65,7 @@ public class ItemJobsTests : GameJobs
 	public void J22_EquipReplaceAutoEquipSortAndLiftACostume()
 	{
 		// The attack sort compares a growth stone equal to anything, which leaves the order open: the stones are put away.
-		AsDeveloper(a => { a.Items.RemoveAll(i => i.Index == 90001); foreach (int item in new[] { 13001, 11002, 15002 }) a.Add(1, item, 1, 1, 0); });
+		AsDeveloper(a => { a.Items.RemoveAll(i => i.Index == 90001); foreach (int item in new[] { 13001, 11002, 15002 }) a.Add(1, item, 1, 1, 0); }, device = NewDevice());
 		Do("click ibtn_MainButton_Inventory");
 		See("EquipSlotUI_Chest*");
 		Assert.DoesNotContain("EquipSlotUI_Head", Screen());
@@ -97,7 +97,9 @@ public class ItemJobsTests : GameJobs
 		Assert.True(Until(() => !Screen().Contains("EquipSlotUI_Costume")));
 
 		// The sort chosen is kept for the next start.
-		Back("Gearhand");
+		DeveloperLogin(device);
+		See("Label_Character \"Knight Developer\"");
+		Run(3);
 		Do("click ibtn_MainButton_Inventory");
 		See("Object_PopupMenu* popup=10013");
 	}
