@@ -246,7 +246,8 @@ public static class AssetObject
 	}
 
 	/// <summary>
-	/// The first object of that name under the given one at any depth, or at that "a/b" path.
+	/// The first object of that name under the given one at any depth, one that is shown before a hidden one (a
+	/// list's shown rows before their hidden template), or at that "a/b" path.
 	/// </summary>
 	public static GameObject FindGameObject(GameObject gameObject, string name)
 	{
@@ -254,7 +255,7 @@ public static class AssetObject
 		{
 			return null;
 		}
-		Transform found = FindTransform(gameObject.transform, name);
+		Transform found = FindTransform(gameObject.transform, name, true) ?? FindTransform(gameObject.transform, name, false);
 		if (found == null)
 		{
 			found = gameObject.transform.Find(name);
@@ -262,16 +263,20 @@ public static class AssetObject
 		return found != null ? found.gameObject : null;
 	}
 
-	private static Transform FindTransform(Transform parent, string name)
+	private static Transform FindTransform(Transform parent, string name, bool shown)
 	{
 		for (int i = 0; i < parent.childCount; ++i)
 		{
 			Transform child = parent.GetChild(i);
+			if (shown && !child.gameObject.activeSelf)
+			{
+				continue;
+			}
 			if (child.name == name)
 			{
 				return child;
 			}
-			Transform found = FindTransform(child, name);
+			Transform found = FindTransform(child, name, shown);
 			if (found != null)
 			{
 				return found;

@@ -44,8 +44,8 @@ public sealed class ResourceLoader : MonoBehaviour
 		{
 			// A simulation started from the tutorial scene plays the tutorial with its account.
 			bool tutorial = BattleSword.IsSimulation && ScriptSingleton<SceneGuide>.Instant.StartScene == BattleSword.Scene.TutorialScene;
-			if (BattleSword.IsSimulation)
-				ScriptSingleton<DummyData>.Instant.Initialize();
+			// The dummy accounts serve online too: the tutorial's opponent, the create screen's previews.
+			ScriptSingleton<DummyData>.Instant.Initialize();
 			MonoSingleton<NetworkSession>.Instant.Initialize(BattleSword.IsSimulation, tutorial);
 			if (tutorial && MonoSingleton<Tutorial>.Instant.Initialize())
 			{

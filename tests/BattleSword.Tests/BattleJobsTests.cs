@@ -220,35 +220,21 @@ public class BattleJobsTests : GameJobs
 	[Fact]
 	public void J10_TheTutorialAfterTheFirstCharacterThroughItsScenesAndBattles()
 	{
-		ToCreate();
+		string device = ToCreate();
 		Nickname("Pupil");
 		CreateKnight();
-		Do("click ibtn_EnterGame");
-		See("\"Start the tutorial?\"");
-		Do("click ibtn_ButtonOk");
-		// The user follows the tutorial: a board is tapped on, an arrowed control is tapped, else the screen.
-		var seen = new System.Collections.Generic.List<string>();
-		int chests = 0;
-		Assert.True(Until(() =>
-		{
-			string screen = Screen();
-			TutorialStep step = MonoSingleton<Tutorial>.Instant.IsPlaying ? MonoSingleton<Tutorial>.Instant.GetCurrentStep() : null;
-			string message = System.Text.RegularExpressions.Regex.Match(screen, "txt_Message \"[^\"]*\"").Value;
-			if (message.Length > 0 && !seen.Contains(message)) seen.Add(message);
-			if (screen.Contains("TutorialBoard*")) PlayerHost.Execute("click TutorialBoard");
-			else if (screen.Contains("Label_BtnPopup_Notice")) PlayerHost.Execute("click ibtn_ButtonOk");
-			else if (screen.Contains("ibtn_MenuButton_Lobby*")) PlayerHost.Execute("click ibtn_MenuButton_Lobby");
-			else if (screen.Contains("txt_RewardNumber \"0\"")) PlayerHost.Execute("click BtnMenu");
-			else if (screen.Contains("ItemCardUIForSpotClear#1*")) PlayerHost.Execute("click ItemCardUIForSpotClear#" + (++chests % 5 + 1));
-			else if (step != null && step.TargetName.Length > 0 && screen.Contains(step.TargetName)) PlayerHost.Execute("click " + step.TargetName);
-			else PlayerHost.Execute("click");
-			Run(0.5f);
-			return !MonoSingleton<Tutorial>.Instant.IsPlaying && Application.loadedLevelName == "MainLobbyScene";
-		}, 300), string.Join("\n", seen) + "\n" + Application.loadedLevelName + "\n" + Screen());
+		System.Collections.Generic.List<string> seen = PlayTutorial();
 		string[] steps = { "Monsters!", "Defeat them all.", "You got a soul card.", "Soul cards in your deck", "New equipment!", "Drag equipment",
 			"Use your skills", "Reinforce your weapon.", "Feed spare equipment", "Go out on a mission.", "Pick a spot", "Build up combos",
-			"Hunt other heroes", "Visit the shop.", "Here is a soul card", "That is all." };
+			"Open two chests", "Hunt other heroes", "A rival hero!", "Defeat the rival", "Visit the shop.", "Here is a soul card",
+			"That is all." };
 		Assert.Equal(steps.Length, seen.Count);
 		Assert.All(steps.Zip(seen), step => Assert.Contains(step.First, step.Second));
+		Assert.NotNull(NetworkSession.Instant.Data.Account.MonsterInventory.FindDataByTableIndex(8026));
+
+		// The next start goes to the lobby: the tutorial is not offered again.
+		Again(device);
+		See("\"Tutorial complete\"");
+		Assert.Equal("MainLobbyScene", Application.loadedLevelName);
 	}
 }

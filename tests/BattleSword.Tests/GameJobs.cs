@@ -140,6 +140,42 @@ public abstract class GameJobs : IDisposable
 		Do("click ibtn_EnterGame");
 	}
 
+	/// <summary>
+	/// Into the game with the new hero, the tutorial accepted and followed to its end in the lobby: a board is tapped on,
+	/// the control its step points at is tapped (the shown one), reward chests are opened, the soul card is bought, else
+	/// the screen is tapped (battles, reveals). The boards' messages in order.
+	/// </summary>
+	protected static System.Collections.Generic.List<string> PlayTutorial()
+	{
+		Do("click ibtn_EnterGame");
+		See("\"Start the tutorial?\"");
+		Do("click ibtn_ButtonOk");
+		var seen = new System.Collections.Generic.List<string>();
+		int chests = 0;
+		Assert.True(Until(() =>
+		{
+			string screen = Screen();
+			TutorialStep step = MonoSingleton<Tutorial>.Instant.IsPlaying ? MonoSingleton<Tutorial>.Instant.GetCurrentStep() : null;
+			string message = System.Text.RegularExpressions.Regex.Match(screen, "txt_Message \"[^\"]*\"").Value;
+			if (message.Length > 0 && !seen.Contains(message)) seen.Add(message);
+			string said = "";
+			if (screen.Contains("TutorialBoard*")) said = PlayerHost.Execute("click TutorialBoard");
+			else if (screen.Contains("Label_BtnPopup_Notice")) said = PlayerHost.Execute("click ibtn_ButtonOk");
+			else if (step != null && step.TargetName.Length > 0 && screen.Contains(step.TargetName + "*"))
+			{
+				said = PlayerHost.Execute("click " + step.TargetName);
+				if (said.StartsWith("ambiguous")) said = PlayerHost.Execute("click " + said.Substring(said.IndexOf(" is ") + 4).Split(',')[0]);
+			}
+			else if (screen.Contains("ItemCardUIForSpotClear#1*") && !screen.Contains("txt_RewardNumber \"0\"")) said = PlayerHost.Execute("click ItemCardUIForSpotClear#" + (++chests % 5 + 1));
+			else if (screen.Contains("Button_BuyOK_Left*")) said = PlayerHost.Execute("click Button_BuyOK_Left");
+			else PlayerHost.Execute("click");
+			Assert.Equal("", said);
+			Run(0.5f);
+			return !MonoSingleton<Tutorial>.Instant.IsPlaying && Application.loadedLevelName == "MainLobbyScene";
+		}, 300), string.Join("\n", seen) + "\n" + Application.loadedLevelName + "\n" + Screen());
+		return seen;
+	}
+
 	/// <summary>Into the game with the selected hero, skipping the tutorial; the day's attendance shows first.</summary>
 	protected void Enter()
 	{

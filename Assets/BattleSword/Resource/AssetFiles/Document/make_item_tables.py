@@ -259,8 +259,9 @@ write('BatchMob', 'i iiiii', [[i] + list(m) + [0] * (5 - len(m)) for i, m in BAT
 PET_CARDS = [(8001, 2001, 1, 1, 1, 0), (8002, 2002, 2, 2, 1, 1), (8003, 2003, 3, 4, 1, 1), (8004, 2004, 4, 1, 2, 1),
              (8005, 2005, 5, 2, 3, 2), (8006, 2002, 2, 2, 2, 2), (8013, 2013, 6, 1, 4, 0), (8026, 2003, 3, 4, 2, 0)]
 GM_HELPER_PETS = [(8010, 2005, 5, 2, 4, 0), (8011, 2004, 4, 1, 4, 0), (8012, 2003, 3, 4, 4, 0)]   # the ad helper's cards
+TUTORIAL_HELPER_PETS = [(1201, 2002, 2, 2, 3, 0)]   # the leader of the tutorial's helper (Tutorial.On_rq_helper_list)
 write('PetCard', 'i s i' + 'i' * 11, [[i, 'pet %d' % i, mob, res, cls, grade, grade, 100 * grade, 1, 10 * grade, 1, 1, 1, combine]
-                                      for i, mob, res, cls, grade, combine in PET_CARDS + GM_HELPER_PETS])
+                                      for i, mob, res, cls, grade, combine in PET_CARDS + GM_HELPER_PETS + TUTORIAL_HELPER_PETS])
 write('ResPetcard', 'i ssssss', [[r, 'ICON/PET', 'Pet%02d' % r, 'Pet%02dF' % r, 'CARD/PET', 'Pet%02d' % r, 'Pet%02dF' % r]
                                  for r in range(1, 7)])
 # Piece groups (card hunting pages) and their six pieces; piece 11 is the one battles hand out.

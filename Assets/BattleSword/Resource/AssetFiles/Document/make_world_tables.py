@@ -145,11 +145,20 @@ ENTRIES = [  # scene, spot, steps (type, action type, location, message, action,
     ('MainLobbyScene', 0, [(MESSAGE, NOW, STATIC, 'Reinforce your weapon.', '', ''), (TOUCH, NOW, BOTTOM, '', '', 'ibtn_MainButton_Inventory')]),
     ('ItemInventoryScene', 0, [(MESSAGE, WAIT, STATIC, 'Feed spare equipment to reinforce your weapon.', 'end', '')]),
     ('MainLobbyScene', 0, [(MESSAGE, NOW, STATIC, 'Go out on a mission.', '', ''), (TOUCH, NOW, BOTTOM, '', '', 'ibtn_MainButton_Mission')]),
-    ('WorldMapScene', 9003, [(MESSAGE, WAIT, STATIC, 'Pick a spot and a helper.', 'end', '')]),
+    ('WorldMapScene', 9003, [(MESSAGE, NOW, STATIC, 'Pick a spot and a helper.', '', ''), (TOUCH, NOW, BOTTOM, '', '', 'ibtn_world_1'),
+                             (TOUCH, NOW, BOTTOM, '', '', 'ibtn_missionButton_1'), (TOUCH, NOW, BOTTOM, '', '', 'ibtn_levelButton_1'),
+                             (TOUCH, NOW, BOTTOM, '', '', 'ibtn_WithPlay'), (MESSAGE, WAIT, STATIC, '', 'end', '')]),
     ('BattleMissionScene', 9003, [(MESSAGE, WAIT, STATIC, 'Build up combos to strike harder.', 'gamewin', '')]),
-    ('BattleHuntingScene', 9004, [(MESSAGE, WAIT, STATIC, 'Hunt other heroes for soul card pieces.', 'end1', '')]),
+    # the result of the battle before (BattleResultScene), then SoulCardScene through the menu, then the hunt
+    ('BattleHuntingScene', 9004, [(MESSAGE, WAIT, STATIC, 'Open two chests for your rewards.', 'wait1', ''),
+                                  (TOUCH, NOW, TOP, '', '', 'BtnMenu'), (TOUCH, NOW, BOTTOM, '', '', 'ibtn_NaviButton_MonsterCard'),
+                                  (MESSAGE, WAIT, STATIC, 'Hunt other heroes for soul card pieces.', 'end1', ''),
+                                  (MESSAGE, WAIT, STATIC, 'A rival hero! Fight with your soul cards.', 'start1', ''),
+                                  (MESSAGE, WAIT, STATIC, 'Defeat the rival to win the hunt.', 'end1', '')]),
     ('MainLobbyScene', 0, [(MESSAGE, NOW, STATIC, 'Visit the shop.', '', ''), (TOUCH, NOW, BOTTOM, '', '', 'ibtn_MainButton_Shop')]),
-    ('NewShopScene', 0, [(MESSAGE, WAIT, STATIC, 'Here is a soul card to start with.', 'end', '')]),
+    # the soul card box, then its card shown (the step with no target ends when the showing does), then back
+    ('NewShopScene', 0, [(MESSAGE, NOW, STATIC, 'Here is a soul card to start with.', '', ''), (TOUCH, NOW, BOTTOM, '', '', 'ShopDragItem_0'),
+                         (TOUCH, NOW, STATIC, '', '', ''), (MESSAGE, WAIT, STATIC, '', 'end', '')]),
     ('MainLobbyScene', 0, [(MESSAGE, WAIT, STATIC, 'That is all. Good luck, hero!', 'end', '')]),
 ]
 write('TutorialData', 'isi', [(i, scene, spot) for i, (scene, spot, _) in enumerate(ENTRIES)])
