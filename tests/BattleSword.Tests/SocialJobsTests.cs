@@ -266,7 +266,11 @@ public class SocialJobsTests : GameJobs
 	[Fact]
 	public void J20_CommunityAuthReviewRewardAndEventPages()
 	{
-		string device = ToLobby("Review01");
+		// The review is asked for once the tutorial's first battle is cleared: the tutorial is played to its end.
+		string device = ToCreate();
+		Nickname("Review01");
+		CreateKnight();
+		PlayTutorial();
 		GameServer.Account me = world.FindByName("Review01");
 		Do("click ibtn_Option", "click ckb_EtcTab");
 		// The partner's page has a fixed address in the game: the page closes before the next frame would fetch it.
@@ -283,7 +287,6 @@ public class SocialJobsTests : GameJobs
 		See("ibtn_HungryAuth* (disabled)");
 		Do("click Option/ibtn_Close");
 
-		me.Add(5, 9001, 1, 0, me.Characters[0].Id);
 		PlayerPrefs.SetInt("ReviewPopupShowDay", DateTime.Now.Day % 28 + 1);
 		PlayerPrefs.SetString("BannerAddress", Site() + "banner");
 		PlayerPrefs.Save();
@@ -293,6 +296,11 @@ public class SocialJobsTests : GameJobs
 		See("web=" + PlayerPrefs.GetString("BannerAddress") + "?user_app_id=");
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType(typeof(UniWebView)) is UniWebView v && v.shown && v.content == "page /banner"));
 		Do("back", "click ibtn_EnterGame");
+		See("\"Tutorial complete\"");
+		Do("click ibtn_ButtonCenter", "click ibtn_Dashboard_Back");
+		See("ibtn_EnterGame*");
+		Run(1);
+		Do("click ibtn_EnterGame");
 		See("Label_BtnPopup_Notice \"Please leave a review on Google Play and get a reward!\"");
 		Do("click ibtn_ButtonOk");
 		Assert.True(Until(() => EngineHost.OpenedUrls.Contains("market://details?id=net.lannodex.soulheart")));
