@@ -67,17 +67,14 @@ namespace GameServer
 				account.TutorialStep = Math.Max(account.TutorialStep, rq.step);
 				// The client numbers the tutorial's entries from 1 and tells nothing after the last one begins: that ends
 				// it, as login reads it (event bit 1) and the spot data (its battle spots cleared for the hero who played).
-				int entries = Rules.Table is null ? 0 : Rules.Table.GetDataCount<BS_TUTORIAL_DATA>();
+				List<BS_TUTORIAL_DATA> entries = Rules.Rows<BS_TUTORIAL_DATA>();
 				Character ch = account.Char;
-				if (entries == 0 || rq.step < entries || ch == null)
+				if (entries.Count == 0 || rq.step < entries.Count || ch == null)
 					return;
 				account.EventMask |= 2;
-				for (int i = 0; i < entries; i++)
-				{
-					int spot = Rules.Table.GetData<BS_TUTORIAL_DATA>(i).spotIndex;
+				foreach (int spot in entries.Select(e => e.spotIndex))
 					if (spot != 0 && !account.Items.Exists(it => it.View == 5 && it.Index == spot && it.CharId == ch.Id))
 						SendCreated(account.Add(5, spot, 1, 0, ch.Id));
-				}
 			});
 			On<rq_version>(rq => Send(new rs_version
 			{

@@ -52,13 +52,19 @@ namespace GameServer
 			return Table is null ? null : Table.FindData<T>(index);
 		}
 
+		/// <summary>Every row of a table, in its order.</summary>
+		public static List<T> Rows<T>() where T : BS_BASE_DATA
+		{
+			return Enumerable.Range(0, Table is null ? 0 : Table.GetDataCount<T>()).Select(i => Table.GetData<T>(i)).ToList();
+		}
+
 		private static readonly Dictionary<string, List<Drop>> drops = new Dictionary<string, List<Drop>>();
 
-		/// <summary>The rows of a drop table's group, read from the asset files on first use.</summary>
-		private static List<Drop> Drops(string file, int group)
+		/// <summary>What a drop table's group hands out, its rows read from the asset files on first use.</summary>
+		private static List<Grant> Drops(string file, int group)
 		{
 			if (Table is null)
-				return new List<Drop>();
+				return new List<Grant>();
 			if (!drops.TryGetValue(file, out List<Drop> rows))
 			{
 				drops[file] = rows = new List<Drop>();
@@ -70,7 +76,7 @@ namespace GameServer
 					rows.Add(row);
 				}
 			}
-			return rows.Where(r => r.Group == group).ToList();
+			return rows.Where(r => r.Group == group).Select(d => new Grant { View = View(d.Item), Index = d.Item, Amount = d.Amount }).ToList();
 		}
 
 		public static int MaxEnergy(int level) { return Table is null ? 0 : Table.GetCharacterLevelEnergy(level); }
@@ -134,13 +140,13 @@ namespace GameServer
 		public static List<Grant> ClearRewards(int spot)
 		{
 			BS_SPOT_INFO info = Find<BS_SPOT_INFO>(spot);
-			return info == null ? new List<Grant>() : Drops("GachaDrop", info.clearRewardIndex).Select(d => new Grant { View = View(d.Item), Index = d.Item, Amount = d.Amount }).ToList();
+			return info == null ? new List<Grant>() : Drops("GachaDrop", info.clearRewardIndex);
 		}
 
 		/// <summary>What a monster drops when killed: its MobDropItem rows.</summary>
 		public static List<Grant> KillDrops(int monster)
 		{
-			return Drops("MobDropItem", monster).Select(d => new Grant { View = View(d.Item), Index = d.Item, Amount = d.Amount }).ToList();
+			return Drops("MobDropItem", monster);
 		}
 
 		public static long KillExp(int monster) { return FirstNumber(Find<BS_MOB_INFO>(monster) == null ? null : Find<BS_MOB_INFO>(monster).expValue); }
@@ -353,13 +359,8 @@ namespace GameServer
 		/// <summary>The post a user's message travels in: the PostInfo row that shows the sender's own text (no description).</summary>
 		public static Grant MessagePost()
 		{
-			for (int i = 0; Table is not null && i < Table.GetDataCount<BS_POST_INFO>(); i++)
-			{
-				BS_POST_INFO post = Table.GetData<BS_POST_INFO>(i);
-				if (post.postDescLoc == 0)
-					return new Grant { Post = post.index, View = View(post.attachmentItemIndex), Index = post.attachmentItemIndex, Amount = 0 };
-			}
-			return new Grant { Index = 0, Amount = 0 };
+			BS_POST_INFO post = Rows<BS_POST_INFO>().Find(p => p.postDescLoc == 0);
+			return post == null ? new Grant { Index = 0, Amount = 0 } : new Grant { Post = post.index, View = View(post.attachmentItemIndex), Index = post.attachmentItemIndex, Amount = 0 };
 		}
 
 		/// <summary>The pieces of a piece's group, which together combine into the group's soul card.</summary>

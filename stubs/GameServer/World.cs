@@ -140,7 +140,7 @@ namespace GameServer
 				a.Add(g.View, g.Index, 1, g.Element, g.View == 1 && g.Slot > 0 ? ch.Id : 0).Slot = g.Slot;
 			int element = ElementData.GetElementIndex(ElementTypes.Water);
 			// The first boss area's spots and, spot by spot, those that open them.
-			BS_AREA_INFO boss = Rows<BS_AREA_INFO>().Find(r => r.areaType == (int)AreaData.AreaTypes.Boss);
+			BS_AREA_INFO boss = Rules.Rows<BS_AREA_INFO>().Find(r => r.areaType == (int)AreaData.AreaTypes.Boss);
 			List<int> cleared = boss == null ? new List<int>() : boss.spotIndex.Split('/').Select(int.Parse).ToList();
 			for (int at = 0; at < cleared.Count; at++)
 			{
@@ -149,28 +149,23 @@ namespace GameServer
 			}
 			foreach (int spot in cleared)
 				a.Add(5, spot, 1, 0, ch.Id);
-			BS_ITEM_INFO stone = Rows<BS_ITEM_INFO>().Find(r => r.CheckAttribute(BS_ITEM_INFO.AttributeValues.GrowthStoneItem));
+			BS_ITEM_INFO stone = Rules.Rows<BS_ITEM_INFO>().Find(r => r.CheckAttribute(BS_ITEM_INFO.AttributeValues.GrowthStoneItem));
 			if (stone != null)
 				a.Add(1, stone.index, 10, element, 0);
-			BS_ITEM_INFO costume = Rows<BS_ITEM_INFO>().Find(r => r.charClassType == ch.ClassType && r.equipSlotNumber == (int)ItemEquipmentData.PartsTypes.Costume);
+			BS_ITEM_INFO costume = Rules.Rows<BS_ITEM_INFO>().Find(r => r.charClassType == ch.ClassType && r.equipSlotNumber == (int)ItemEquipmentData.PartsTypes.Costume);
 			if (costume != null)
 				a.Add(1, costume.index, 1, element, 0);
 			// The first two soul cards that synthesize into another at their highest level.
-			List<BS_PET_CARD> cards = Rows<BS_PET_CARD>();
+			List<BS_PET_CARD> cards = Rules.Rows<BS_PET_CARD>();
 			Item[] pair = cards.SelectMany((x, at) => cards.Skip(at + 1).Select(y => new[] { new Item { Index = x.index, Level = x.petMaxLevel }, new Item { Index = y.index, Level = y.petMaxLevel } }))
 				.FirstOrDefault(p => Rules.Combine(p[0], p[1], Random) != 0);
 			foreach (Item card in pair ?? new Item[0])
 				a.Add(3, card.Index, 1, element, 0).Level = card.Level;
 			// One piece short of the first group's card: a hunt that wins it combines them.
-			BS_PET_CARD_PIECE piece = Rows<BS_PET_CARD_PIECE>().FirstOrDefault();
+			BS_PET_CARD_PIECE piece = Rules.Rows<BS_PET_CARD_PIECE>().FirstOrDefault();
 			foreach (BS_PET_CARD_PIECE p in piece == null ? new List<BS_PET_CARD_PIECE>() : Rules.PieceGroup(piece.index).Skip(1))
 				a.Add(4, p.index, 1, 0, 0);
 			return a;
-		}
-
-		private static List<T> Rows<T>() where T : BS_BASE_DATA
-		{
-			return Enumerable.Range(0, Rules.Table is null ? 0 : Rules.Table.GetDataCount<T>()).Select(i => Rules.Table.GetData<T>(i)).ToList();
 		}
 
 		public Account Find(long serial) { return Accounts.Find(a => a.Serial == serial); }

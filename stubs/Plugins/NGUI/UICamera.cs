@@ -63,9 +63,16 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	// A user's tap: the screen touch event (of each camera whose own objects, those under its root, take no collider's
-	// touch), OnPress(true), OnPress(false), OnClick, then the screen click event. A null target is a touch on empty
-	// screen. Returns false when the touch does not reach the object.
+	// A touch's screen touch event, raised by each camera whose own objects (those under its root) take no collider's
+	// touch. A null target is a touch on empty screen.
+	static void ScreenTouch(UICamera[] cams, GameObject target)
+	{
+		bool hit = target != null && target.GetComponents<Collider>().Length > 0;
+		foreach (UICamera c in cams) if (c.eventScreenTouch != null && !(hit && target.transform.root == c.transform.root)) try { c.eventScreenTouch(); } catch (System.Exception e) { Debug.LogException(e); }
+	}
+
+	// A user's tap: the screen touch event, OnPress(true), OnPress(false), OnClick, then the screen click event. A null
+	// target is a touch on empty screen. Returns false when the touch does not reach the object.
 	public static bool Tap(GameObject target)
 	{
 		if (target != null && !IsTappable(target)) return false;
@@ -78,8 +85,7 @@ public class UICamera : MonoBehaviour
 		try
 		{
 			// As in Unity, an exception in a handler is logged and the input goes on.
-			bool hit = target != null && target.GetComponents<Collider>().Length > 0;
-			foreach (UICamera c in cams) if (c.eventScreenTouch != null && !(hit && target.transform.root == c.transform.root)) try { c.eventScreenTouch(); } catch (System.Exception e) { Debug.LogException(e); }
+			ScreenTouch(cams, target);
 			if (target == null) return true;
 			selectedObject = target;
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -101,7 +107,7 @@ public class UICamera : MonoBehaviour
 		EngineHost.PressKey(KeyCode.Mouse0);
 		Notify(target, cams =>
 		{
-			foreach (UICamera c in cams) if (c.eventScreenTouch != null) try { c.eventScreenTouch(); } catch (System.Exception e) { Debug.LogException(e); }
+			ScreenTouch(cams, target);
 			selectedObject = target;
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		});
