@@ -2274,7 +2274,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
             StartCoroutine(StartBattleContinue());
         }
 
-        // The potion counts are refilled after every direct purchase, not only after a revival.
+        // The potion counts are set to the inventory's after every direct purchase, not only after a revival.
         ReChargePortion();
     }
 
@@ -2291,7 +2291,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
             ItemData item = GetPlayerAccount().ItemInventory.FindDataByTableIndex(manaItemIndex);
             if (item != null && item.Count > 0)
             {
-                ui.AddManaPotion(item.Count);
+                ui.SetManaPotion(item.Count);
                 break;
             }
         }
@@ -2302,7 +2302,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
             ItemData item = GetPlayerAccount().ItemInventory.FindDataByTableIndex(healthItemIndex);
             if (item != null && item.Count > 0)
             {
-                ui.AddHealthPotion(item.Count);
+                ui.SetHealthPotion(item.Count);
                 break;
             }
         }

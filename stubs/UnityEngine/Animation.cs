@@ -108,8 +108,10 @@ namespace UnityEngine
 		public void Sample() { }
 
 		// Advances the playing clips, sending each event passed as a message to the object, and ends non-looping clips.
+		// As in Unity, at timeScale 0 no clip advances, fires or ends.
 		internal override void Tick(float dt)
 		{
+			if (dt == 0) return;
 			foreach (AnimationState s in states.ToArray())
 			{
 				if (!s.playing) continue;

@@ -101,17 +101,50 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
+	public void J35_AnAreaOpenedBeforeItsFirstSpotIsClearedListsTwoSpots()
+	{
+		AsDeveloper();
+		See("ibtn_MainButton_Mission*\n");
+		Run(2);
+		Do("click ibtn_MainButton_Mission");
+		See("\"No skill is equipped.");
+		Do("click ibtn_ButtonOk");
+		Run(1);
+		Do("click ibtn_world_1", "click ibtn_missionButton_4");
+		Run(1);
+		Do("click ibtn_missionButton_4");
+		See("txt_Name \"Proving Arena\"");
+		Do("click ibtn_levelButton_1");
+		See("txt_NickName \"GM\"");
+		Do("click ibtn_PlayAlone");
+		See("Label_QuestSubject \"[Normal] Proving Field\"");
+		Run(3);
+		Do("click ckb_AutoButton");
+		See("ClearReward", 120);
+	}
+
+	[Fact]
 	public void J36_J37_MissionWonToTheResultChestsAndTheNextSpot()
 	{
 		ToLobby("Fighter");
 		ToHelperList();
 		IntoFirstBattle();
 		Run(3);
-		// Left through the pause menu while the world turns to the next wave, the spot is played again to its result.
+		// Paused in the fight (a monster hit below 100), the battle holds its health figures; resumed, it goes on.
 		Do("click ckb_AutoButton");
+		Assert.True(Until(() => Regex.IsMatch(Screen(), "Label_SliderValue \"[1-9][0-9]?\"")));
+		Func<string> health = () => string.Join("\n", Regex.Matches(Screen(), "(Label_SliderValue|sld_CharacterHP|pgsb_PetHp) .*").Select(m => m.Value));
+		Do("click ibtn_PauseButton");
+		Run(1);
+		string paused = health();
+		Run(5);
+		Assert.Equal(paused, health());
+		Do("click ibtn_Play");
+		Assert.True(Until(() => health() != paused));
+		// Left through the pause menu while the world turns to the next wave, the spot is played again to its result.
 		Assert.True(Until(() => Field("world.IsPlaying") == "True", 60));
 		Do("click ibtn_PauseButton", "click ibtn_WorldMap", "click ibtn_ButtonOk");
-		See("txt_Comment \"(0/8)\"");
+		See("txt_Comment \"(0/9)\"");
 		ToFirstSpot();
 		Do("click ibtn_PlayAlone");
 		Assert.True(Until(() => Application.loadedLevelName == "BattleMissionScene"));
@@ -134,7 +167,7 @@ public class BattleJobsTests : GameJobs
 	public void J36_ABossFightLost_RevivedForRubiesAndWonToTheResult()
 	{
 		// Below the highest level, so that the boss can fell the hero.
-		GameServer.Account me = AsDeveloper(a => a.Characters[0].Level = 50);
+		GameServer.Account me = AsDeveloper(a => { a.Characters[0].Level = 50; a.Add(1, (int)ItemTableData.PresetIndexes.HEALTH_POTION, 3, 0, 0); });
 		int rubies = me.Ruby;
 		See("ibtn_MainButton_Mission*\n");
 		Run(2);
@@ -154,6 +187,8 @@ public class BattleJobsTests : GameJobs
 		Do("click Button_BuyOK_1");
 		See("sld_CharacterHP slider=1\n");
 		Assert.Equal(rubies - 5, me.Ruby);
+		// The potion counts are the inventory's again.
+		Assert.Contains("txt_HPPotion \"3\"", Screen());
 		// Revived, the hero fights on (on auto) to the boss's defeat and the result.
 		Do("click ckb_AutoButton");
 		See("ClearReward", 300);

@@ -95,7 +95,7 @@ public class DataTests
 			map.FindSpotDataToTableIndex(index).OpenType = OpenData.OpenTypes.Clear;
 		Assert.Equal(OpenData.OpenTypes.Clear, area.GetOpenTypes());
 		Assert.Equal(3, world.GetClearSpotCount());
-		Assert.Equal(8, world.GetAllSpotCount());
+		Assert.Equal(9, world.GetAllSpotCount());
 		Assert.Equal(OpenData.OpenTypes.New, world.GetOpenTypes());
 		Assert.False(map.IsBossClear(0));
 		map.FindSpotDataToTableIndex(1021).OpenType = OpenData.OpenTypes.Clear;

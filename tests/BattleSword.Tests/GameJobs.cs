@@ -223,10 +223,10 @@ public abstract class GameJobs : IDisposable
 		Run(2);
 		Do("click ibtn_MainButton_Mission");
 		// A hero with no skill equipped is asked first; the user goes on without.
-		Assert.True(Until(() => Screen().Contains("txt_Comment \"(0/8)\"") || Screen().Contains("\"No skill is equipped.")));
+		Assert.True(Until(() => Screen().Contains("txt_Comment \"(0/9)\"") || Screen().Contains("\"No skill is equipped.")));
 		if (Screen().Contains("\"No skill is equipped."))
 			Do("click ibtn_ButtonOk");
-		See("txt_Comment \"(0/8)\"");
+		See("txt_Comment \"(0/9)\"");
 		ToFirstSpot();
 	}
 

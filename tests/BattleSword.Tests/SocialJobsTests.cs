@@ -309,6 +309,7 @@ public class SocialJobsTests : GameJobs
 		Run(1);
 		Do("click ibtn_EnterGame");
 		See("Label_BtnPopup_Notice \"Please leave a review on Google Play and get a reward!\"");
+		Assert.Contains("ibtn_ButtonCancel* \"Later\"", Screen());
 		Do("click ibtn_ButtonOk");
 		Assert.True(Until(() => EngineHost.OpenedUrls.Contains("market://details?id=net.lannodex.soulheart")));
 		Assert.Contains(me.Posts, p => p.Type == 3 && p.Amount == Rules.ReviewDia);

@@ -47,7 +47,7 @@ AREAS = [  # index, world, name, type, spots
     (202, 2, 'Dragon Nest', BOSS_AREA, [2021]),
     (9000, 90, 'Training Field', DUNGEON, [9001, 9002, 9003, 9004]),
     (900, 900, 'Tower', TOWER_AREA, [20001, 20002, 20003, 20004, 20005]),
-    (1110, 1, 'Proving Field', DUNGEON, [113]),           # world 1's last, where the mission simulation starts
+    (1110, 1, 'Proving Field', DUNGEON, [113, 114]),      # world 1's last; the mission simulation starts at 113
     (1530, 5, 'Monster Test', DUNGEON, [531]),
     (1535, 5, 'Boss Test', BOSS_AREA, [9005]),
 ]
@@ -76,6 +76,7 @@ SPOTS = [
      [WATER, FIRE, EARTH, WIND], (0, 0, 0)) for f in range(1, 6)
 ] + [
     (113, 'Proving Field', MISSION, 1, [1022, 0], 1110, 1, 1, 1, 0, (1, 2), (3, 3), 1, ELITE[1], 3, [WATER, EARTH], (0, 0, 0)),
+    (114, 'Proving Arena', MISSION, 1, [113, 0], 1110, 1, 1, 9, 5, (9, 10), (4, 5), 2, ELITE[2], 3, [EARTH, FIRE], (0, 0, 0)),
     (531, 'Monster Test', MISSION, 1, [0, 0], 1530, 5, 1, 1, 0, (1, 1), (1, 1), 1, ELITE[1], 0, [WATER], (0, 0, 0)),
     (9005, 'Boss Test', BOSS_SPOT, 2, [0, 0], 1535, 5, 2, 1, 0, (9, 9), (1, 1), 2, BOSS[1021], 4, [EARTH], (0, 0, 0)),
 ]
