@@ -95,6 +95,7 @@ public class GuiFriendListButton
         if (MonoSingleton<NetworkSession>.Verify() && isActiveFriendEvent == false)
         {
             MonoSingleton<NetworkSession>.Instant.Event.rs_friend_list_end_event += new NetworkEvent.__rs_friend_list_end(On_rs_friend_list_end_event);
+            MonoSingleton<NetworkSession>.Instant.Event.rs_facebook_friend_list_end_event += On_rs_facebook_friend_list_end_event;
             isActiveFriendEvent = true;
         }
     }
@@ -104,11 +105,28 @@ public class GuiFriendListButton
         if (MonoSingleton<NetworkSession>.Verify() && isActiveFriendEvent == true)
         {
             MonoSingleton<NetworkSession>.Instant.Event.rs_friend_list_end_event -= new NetworkEvent.__rs_friend_list_end(On_rs_friend_list_end_event);
+            MonoSingleton<NetworkSession>.Instant.Event.rs_facebook_friend_list_end_event -= On_rs_facebook_friend_list_end_event;
             isActiveFriendEvent = false;
         }
     }
 
+    /// <summary>
+    /// Facebook friends not yet fetched come before the popup opens: its invite list keeps the saved invite timers of
+    /// the friends it knows.
+    /// </summary>
     private void On_rs_friend_list_end_event(rs_friend_list_end Protocol)
+    {
+        if (FB.IsLoggedIn && !FacebookWrapApi.isGetFriendList)
+        {
+            MonoSingleton<NetworkSession>.Instant.Data.Account.FacebookFriendList.Clear();
+            FacebookWrapApi.requestLimitNum = 0;
+            parent.StartCoroutine(FacebookWrapApi.RequestFriend(OnFacebookFriends));
+        }
+        else
+            OpenPopup();
+    }
+
+    private void OpenPopup()
     {
         DettachFriendEvent();
         MonoSingleton<GuiFrame>.Instant.Component<UIBlind>().Clear();
@@ -121,12 +139,6 @@ public class GuiFriendListButton
         friendPopup.SetManager(parent as GuiFriendPopupManager);
         friendPopup.gameObject.SetActive(true);
         AttachPopupEvent(true);
-        if (FB.IsLoggedIn && !FacebookWrapApi.isGetFriendList)
-        {
-            MonoSingleton<NetworkSession>.Instant.Data.Account.FacebookFriendList.Clear();
-            FacebookWrapApi.requestLimitNum = 0;
-            parent.StartCoroutine(FacebookWrapApi.RequestFriend(OnFacebookFriends));
-        }
         friendPopup.SelectTab(1);
         if (friendPopup.FriendGame != null)
         {
@@ -159,7 +171,6 @@ public class GuiFriendListButton
             networkEvent.rs_remove_friend_event += On_rs_remove_friend_event;
             networkEvent.rs_send_friendship_point_event += On_rs_send_friendship_point_event;
             networkEvent.rs_send_friendship_point_facebook_event += On_rs_send_friendship_point_facebook_event;
-            networkEvent.rs_facebook_friend_list_end_event += On_rs_facebook_friend_list_end_event;
         }
         else
         {
@@ -169,7 +180,6 @@ public class GuiFriendListButton
             networkEvent.rs_remove_friend_event -= On_rs_remove_friend_event;
             networkEvent.rs_send_friendship_point_event -= On_rs_send_friendship_point_event;
             networkEvent.rs_send_friendship_point_facebook_event -= On_rs_send_friendship_point_facebook_event;
-            networkEvent.rs_facebook_friend_list_end_event -= On_rs_facebook_friend_list_end_event;
         }
         isActivePopupEvent = attach;
     }
@@ -199,12 +209,16 @@ public class GuiFriendListButton
     }
 
     /// <summary>
-    /// Facebook friends come a hundred a page; then the server is asked which of them play.
+    /// Facebook friends come a hundred a page; then the server is asked which of them play. Without them the popup
+    /// opens as it is.
     /// </summary>
     private void OnFacebookFriends(FBResult result)
     {
         if (!string.IsNullOrEmpty(result.Error))
+        {
+            OpenPopup();
             return;
+        }
         LitJson.JsonData data = LitJson.JsonMapper.ToObject(result.Text);
         FacebookWrapApi.InsertFriendList(data);
         if (data["data"].Count == 100)
@@ -220,7 +234,6 @@ public class GuiFriendListButton
     {
         FacebookWrapApi.isGetFriendList = true;
         FacebookWrapApi.SaveData();
-        friendPopup.FriendFacebook.ReGernerater();
-        friendPopup.GetComponentsInChildren<GuiFriendFacebookInvite>(true)[0].ReGernerater();
+        OpenPopup();
     }
 }

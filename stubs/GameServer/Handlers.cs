@@ -641,23 +641,13 @@ namespace GameServer
 			On<rq_helper_history>(rq => HelperHistory());
 			On<rq_send_friendship_point>(rq =>
 			{
-				Account to = world.Find(rq.toUserSerial);
-				long now = World.Now;
-				if (to == null || account.PresentTime.TryGetValue(to.Serial, out long last) && now - last < 86400)
-				{
-					Error(ERROR_CMD.ERROR_FRIENDSHIP_POINT_PRESENT_WAITING);
-					return;
-				}
-				account.PresentTime[to.Serial] = now;
-				to.FriendPoint += Rules.PresentPoint;
-				Send(new rs_send_friendship_point { toUserSerial = rq.toUserSerial, lastPresentTime = now });
+				if (Present(world.Find(rq.toUserSerial)))
+					Send(new rs_send_friendship_point { toUserSerial = rq.toUserSerial, lastPresentTime = World.Now });
 			});
 			On<rq_send_friendship_point_facebook>(rq =>
 			{
-				Account to = world.Accounts.Find(a => a.FacebookId == rq.toFacebookSerial && a.FacebookId != 0);
-				if (to != null)
-					to.FriendPoint += Rules.PresentPoint;
-				Send(new rs_send_friendship_point_facebook { toFacebookSerial = rq.toFacebookSerial, lastPresentTime = World.Now });
+				if (Present(world.Accounts.Find(a => a.FacebookId == rq.toFacebookSerial && a.FacebookId != 0)))
+					Send(new rs_send_friendship_point_facebook { toFacebookSerial = rq.toFacebookSerial, lastPresentTime = World.Now });
 			});
 			On<rq_update_facebook_id>(rq =>
 			{
@@ -1336,6 +1326,20 @@ namespace GameServer
 				if (win)
 					opp.Revenge.Add(account.Serial);
 			}
+		}
+
+		/// <summary>Friendship points to a game or Facebook friend, once a day to each; false (and the wait told) when refused.</summary>
+		private bool Present(Account to)
+		{
+			long now = World.Now;
+			if (to == null || account.PresentTime.TryGetValue(to.Serial, out long last) && now - last < 86400)
+			{
+				Error(ERROR_CMD.ERROR_FRIENDSHIP_POINT_PRESENT_WAITING);
+				return false;
+			}
+			account.PresentTime[to.Serial] = now;
+			to.FriendPoint += Rules.PresentPoint;
+			return true;
 		}
 
 		private bool Friend(Account other)

@@ -42,6 +42,7 @@ public abstract class GameJobs : IDisposable
 		typeof(ResourceLoader).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(NORDEVEXAndroidManager).GetField("nordevexJava", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(BattleSword).GetProperty("IsSimulation").GetSetMethod(true).Invoke(null, new object[] { false });
+		FacebookWrapApi.isGetFriendList = false;
 		foreach (Type t in typeof(BattleSword).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null))
 			typeof(ScriptSingleton<>).MakeGenericType(t).GetField("instant", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		// The last run ends on its own device, before this one's data is read.

@@ -161,7 +161,7 @@ public class SocialJobsTests : GameJobs
 		Assert.True(Until(() => ann.FacebookId != 0 && ann.FacebookId.ToString() == FB.UserId));
 		string annName = "Stand-in User " + ann.FacebookId.ToString()[^4..];
 
-		ToLobby("Face01");
+		string device = ToLobby("Face01");
 		GameServer.Account me = world.FindByName("Face01");
 		FriendTab(1);
 		Do("click ibtn_FBLogin");
@@ -179,6 +179,19 @@ public class SocialJobsTests : GameJobs
 		See("Label_BtnPopup_Notice \"The invitation was sent.\"");
 		Do("click ibtn_ButtonCenter");
 		Assert.Matches("\"Ben Stand-in\"\n *ibtn_Invite\\* \\(disabled\\)", Screen());
+
+		// Nine hours on the game is started again: its present button is on again after eight hours, but the server
+		// takes one present a day to a friend; the invited friend's Invite button stays off.
+		lock (world)
+			me.PresentTime[ann.Serial] -= 9 * 3600;
+		Again(device);
+		See("ibtn_Friend*");
+		FriendTab(1);
+		Assert.True(Until(() => Regex.IsMatch(Screen(), "\"" + annName + "\"\n *PresentButton\\*\n")), Screen());
+		Assert.Matches("\"Ben Stand-in\"\n *ibtn_Invite\\* \\(disabled\\)", Screen());
+		Do("click Object_Tab1_Grid/dragItem_0/PresentButton");
+		See("\"You already sent points to this friend today.\"");
+		Assert.Equal(Rules.PresentPoint, ann.FriendPoint);
 
 		Do("click FriendPopup/ibtn_Close", "click ibtn_Option", "click ckb_EtcTab", "click ibtn_LogoutFacebook");
 		See("Label_BtnPopup_Notice \"Log out of Facebook?\"");
