@@ -424,6 +424,8 @@ namespace GameServer
 				Account enemy = world.Accounts.Find(a => a != account && a.Characters.Exists(c => c.Id == rq.enemyCharID));
 				if (enemy == null)
 					Error(ERROR_CMD.ERROR_CHAR_NOT_EXIST);
+				else if (rq.battleType == 2 && account.HuntReady > World.Now)
+					Error(ERROR_CMD.ERROR_PVP_NEED_WAITING);
 				else
 					StartPvp(enemy, enemy.Characters.Find(c => c.Id == rq.enemyCharID), rq.battleType);
 			});
@@ -817,7 +819,10 @@ namespace GameServer
 			});
 			Send(new rs_access_token { token = account.Token });
 			Send(new rs_server_features());
-			// The ranking challenges and tower entries left (and the wait for the next), which the client counts down.
+			// The ranking challenges and tower entries left (and the wait for the next), and a running wait for the next hunt, which
+			// the client counts down.
+			if (account.HuntReady > World.Now)
+				Send(Timer(1));
 			Send(Timer(4));
 			Send(Timer(5));
 			// The first login of a day checks in, and the points friends earned as helpers are told.

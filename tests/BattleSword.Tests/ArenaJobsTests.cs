@@ -111,7 +111,8 @@ public class ArenaJobsTests : GameJobs
 		GameServer.Account prey = world.FindByName("Prey");
 		int held = prey.Items.Single(i => i.View == 4 && i.Index == 11).Amount;
 
-		GameServer.Account me = IntoArena(AsDeveloper());
+		string device = NewDevice();
+		GameServer.Account me = IntoArena(AsDeveloper(null, device));
 		Do("click ibtn_PvpCardHunting");
 		See("\"Defeat players who hold the piece you need.\"");
 		Do("click ibtn_ButtonCenter");
@@ -134,6 +135,16 @@ public class ArenaJobsTests : GameJobs
 		Assert.DoesNotContain("Label_NoticeCount", Screen());
 		Assert.Contains(me.Items, i => i.View == 3 && i.Index == 8004);
 		Assert.Equal(held - 1, prey.Items.Where(i => i.View == 4 && i.Index == 11).Sum(i => i.Amount));
+
+		// Started again, the game still counts down to the next hunt, and a hunt before it is offered the wait's reset.
+		DeveloperLogin(device);
+		IntoArena(me);
+		Assert.Contains("Label_HuntingComment \"Next search in 0", Screen());
+		Do("click ibtn_PvpCardHunting", "click ibtn_ButtonCenter");
+		See("Label_StandByTime \"Next search in 0");
+		See("ibtn_Hunting*");
+		Do("click ibtn_Hunting");
+		See("Label_MainTitle \"Hunting Cool Time Reset\"");
 	}
 
 	[Fact]
