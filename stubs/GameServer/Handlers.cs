@@ -431,7 +431,7 @@ namespace GameServer
 			});
 			On<rq_pvp_result>(rq =>
 			{
-				// Hunting (battle type 2) wins a piece of the hunted card from its owner; a ranking fight moves the ranks.
+				// Hunting (battle type 2) wins a piece of the hunted card from its owner; a ranking fight's win turns the loss counted at its start.
 				// The result is odd for a win: 1 + (battle type - 2) * 2 (BattlePacketManager.SendPvpResult).
 				bool win = rq.result % 2 == 1;
 				rs_combine_piece reply = new rs_combine_piece { usePieceItemID = new List<int>(), usePieceItemAmount = new List<int>() };
@@ -465,8 +465,8 @@ namespace GameServer
 					account.HuntReady = World.Now + Rules.HuntCoolTime;
 					Send(Timer(1));
 				}
-				if (current && account.PvpType == 3)
-					RankResult(enemy, win);
+				if (current && account.PvpType == 3 && win)
+					RankResult(enemy, true, true);
 				// Only a hunt is answered (with its piece); a ranking or revenge fight plays out its own ending.
 				if (account.PvpType == 2)
 					Send(reply);
@@ -523,6 +523,7 @@ namespace GameServer
 				if (result == 0)
 				{
 					account.RankChallenges--;
+					RankResult(opp, false);
 					Send(Timer(4));
 					StartPvp(opp, opp.Char, 3);
 				}
@@ -1318,12 +1319,17 @@ namespace GameServer
 			});
 		}
 
-		private void RankResult(Account opp, bool win)
+		/// <summary>
+		/// A ranked match played: the step of points goes from the loser to the winner. A ranking match counts as lost when it
+		/// starts (its client tells only a win); its win then turns that loss into a win, moving twice the step.
+		/// </summary>
+		private void RankResult(Account opp, bool win, bool lost = false)
 		{
-			account.RankPlay++;
+			if (!lost)
+				account.RankPlay++;
 			if (win)
 				account.RankWin++;
-			int change = win ? Rules.RankStep : -Rules.RankStep;
+			int change = (win ? Rules.RankStep : -Rules.RankStep) * (lost ? 2 : 1);
 			account.RankPoint += change;
 			if (opp != null)
 			{

@@ -157,7 +157,8 @@ public class ArenaJobsTests : GameJobs
 		{
 			a.Friends[buddy.Serial] = buddy.Friends[a.Serial] = (int)FriendData.Relations.Accept;
 			a.Characters[0].Level = 10;
-			rival.RankPoint = buddy.RankPoint = a.RankPoint - Rules.RankStep;
+			rival.RankPoint = a.RankPoint - Rules.RankStep;
+			buddy.RankPoint = a.RankPoint - 10 * Rules.RankStep;
 		});
 		Do("click ibtn_PvpRanking");
 		See("Label_JoinNumber \"Joined 0battles\"");
@@ -192,6 +193,24 @@ public class ArenaJobsTests : GameJobs
 		Do("click ibtn_Mail");
 		See("Text_FriendShipPoint \"Too easy!\"");
 		See("Text_Nickname \"Climber\"", 0);
+
+		// The rival's own match, against the hero, is lost: it counts in his battles and moves the points.
+		int points = rival.RankPoint;
+		Do("click MailPopup/ibtn_Close");
+		IntoArena(rival);
+		Do("click ibtn_PvpRanking");
+		See("Label_JoinNumber \"Joined 0battles\"");
+		Do("click ibtn_Ok");
+		See("\"Win battles to climb the weekly ranking.\"");
+		Do("click ibtn_ButtonCenter", "click ibtn_RankingStart");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleRankingScene"));
+		See("txt_Character \"Lv10 Climber\"");
+		Assert.True(Until(() => Screen().Contains("ckb_AutoButton* [ ]") && !Screen().Contains("UserInfo_Offset")));
+		Do("click ckb_AutoButton");
+		Assert.True(Until(() => Application.loadedLevelName == "ArenaSelectScene", 200));
+		See("Label_Challenge \"1battles\"");
+		See("Label_Win \"0wins\"", 0);
+		Assert.Equal(points - Rules.RankStep, rival.RankPoint);
 	}
 
 	[Fact]
