@@ -424,12 +424,14 @@ namespace GameServer
 				Account enemy = world.Accounts.Find(a => a != account && a.Characters.Exists(c => c.Id == rq.enemyCharID));
 				if (enemy == null)
 					Error(ERROR_CMD.ERROR_CHAR_NOT_EXIST);
+				else if (rq.battleType == 2 && account.HuntReady > World.Now)
+					Error(ERROR_CMD.ERROR_PVP_NEED_WAITING);
 				else
 					StartPvp(enemy, enemy.Characters.Find(c => c.Id == rq.enemyCharID), rq.battleType);
 			});
 			On<rq_pvp_result>(rq =>
 			{
-				// Hunting (battle type 2) wins a piece of the hunted card from its owner; a ranking fight moves the ranks.
+				// Hunting (battle type 2) wins a piece of the hunted card from its owner; a ranking fight's win turns the loss counted at its start.
 				// The result is odd for a win: 1 + (battle type - 2) * 2 (BattlePacketManager.SendPvpResult).
 				bool win = rq.result % 2 == 1;
 				rs_combine_piece reply = new rs_combine_piece { usePieceItemID = new List<int>(), usePieceItemAmount = new List<int>() };
@@ -463,8 +465,8 @@ namespace GameServer
 					account.HuntReady = World.Now + Rules.HuntCoolTime;
 					Send(Timer(1));
 				}
-				if (current && account.PvpType == 3)
-					RankResult(enemy, win);
+				if (current && account.PvpType == 3 && win)
+					RankResult(enemy, true, true);
 				// Only a hunt is answered (with its piece); a ranking or revenge fight plays out its own ending.
 				if (account.PvpType == 2)
 					Send(reply);
@@ -521,6 +523,7 @@ namespace GameServer
 				if (result == 0)
 				{
 					account.RankChallenges--;
+					RankResult(opp, false);
 					Send(Timer(4));
 					StartPvp(opp, opp.Char, 3);
 				}
@@ -641,23 +644,13 @@ namespace GameServer
 			On<rq_helper_history>(rq => HelperHistory());
 			On<rq_send_friendship_point>(rq =>
 			{
-				Account to = world.Find(rq.toUserSerial);
-				long now = World.Now;
-				if (to == null || account.PresentTime.TryGetValue(to.Serial, out long last) && now - last < 86400)
-				{
-					Error(ERROR_CMD.ERROR_FRIENDSHIP_POINT_PRESENT_WAITING);
-					return;
-				}
-				account.PresentTime[to.Serial] = now;
-				to.FriendPoint += Rules.PresentPoint;
-				Send(new rs_send_friendship_point { toUserSerial = rq.toUserSerial, lastPresentTime = now });
+				if (Present(world.Find(rq.toUserSerial)))
+					Send(new rs_send_friendship_point { toUserSerial = rq.toUserSerial, lastPresentTime = World.Now });
 			});
 			On<rq_send_friendship_point_facebook>(rq =>
 			{
-				Account to = world.Accounts.Find(a => a.FacebookId == rq.toFacebookSerial && a.FacebookId != 0);
-				if (to != null)
-					to.FriendPoint += Rules.PresentPoint;
-				Send(new rs_send_friendship_point_facebook { toFacebookSerial = rq.toFacebookSerial, lastPresentTime = World.Now });
+				if (Present(world.Accounts.Find(a => a.FacebookId == rq.toFacebookSerial && a.FacebookId != 0)))
+					Send(new rs_send_friendship_point_facebook { toFacebookSerial = rq.toFacebookSerial, lastPresentTime = World.Now });
 			});
 			On<rq_update_facebook_id>(rq =>
 			{
@@ -827,7 +820,10 @@ namespace GameServer
 			});
 			Send(new rs_access_token { token = account.Token });
 			Send(new rs_server_features());
-			// The ranking challenges and tower entries left (and the wait for the next), which the client counts down.
+			// The ranking challenges and tower entries left (and the wait for the next), and a running wait for the next hunt, which
+			// the client counts down.
+			if (account.HuntReady > World.Now)
+				Send(Timer(1));
 			Send(Timer(4));
 			Send(Timer(5));
 			// The first login of a day checks in, and the points friends earned as helpers are told.
@@ -1323,12 +1319,17 @@ namespace GameServer
 			});
 		}
 
-		private void RankResult(Account opp, bool win)
+		/// <summary>
+		/// A ranked match played: the step of points goes from the loser to the winner. A ranking match counts as lost when it
+		/// starts (its client tells only a win); its win then turns that loss into a win, moving twice the step.
+		/// </summary>
+		private void RankResult(Account opp, bool win, bool lost = false)
 		{
-			account.RankPlay++;
+			if (!lost)
+				account.RankPlay++;
 			if (win)
 				account.RankWin++;
-			int change = win ? Rules.RankStep : -Rules.RankStep;
+			int change = (win ? Rules.RankStep : -Rules.RankStep) * (lost ? 2 : 1);
 			account.RankPoint += change;
 			if (opp != null)
 			{
@@ -1336,6 +1337,20 @@ namespace GameServer
 				if (win)
 					opp.Revenge.Add(account.Serial);
 			}
+		}
+
+		/// <summary>Friendship points to a game or Facebook friend, once a day to each; false (and the wait told) when refused.</summary>
+		private bool Present(Account to)
+		{
+			long now = World.Now;
+			if (to == null || account.PresentTime.TryGetValue(to.Serial, out long last) && now - last < 86400)
+			{
+				Error(ERROR_CMD.ERROR_FRIENDSHIP_POINT_PRESENT_WAITING);
+				return false;
+			}
+			account.PresentTime[to.Serial] = now;
+			to.FriendPoint += Rules.PresentPoint;
+			return true;
 		}
 
 		private bool Friend(Account other)

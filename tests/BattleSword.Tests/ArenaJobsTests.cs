@@ -111,7 +111,8 @@ public class ArenaJobsTests : GameJobs
 		GameServer.Account prey = world.FindByName("Prey");
 		int held = prey.Items.Single(i => i.View == 4 && i.Index == 11).Amount;
 
-		GameServer.Account me = IntoArena(AsDeveloper());
+		string device = NewDevice();
+		GameServer.Account me = IntoArena(AsDeveloper(null, device));
 		Do("click ibtn_PvpCardHunting");
 		See("\"Defeat players who hold the piece you need.\"");
 		Do("click ibtn_ButtonCenter");
@@ -134,6 +135,16 @@ public class ArenaJobsTests : GameJobs
 		Assert.DoesNotContain("Label_NoticeCount", Screen());
 		Assert.Contains(me.Items, i => i.View == 3 && i.Index == 8004);
 		Assert.Equal(held - 1, prey.Items.Where(i => i.View == 4 && i.Index == 11).Sum(i => i.Amount));
+
+		// Started again, the game still counts down to the next hunt, and a hunt before it is offered the wait's reset.
+		DeveloperLogin(device);
+		IntoArena(me);
+		Assert.Contains("Label_HuntingComment \"Next search in 0", Screen());
+		Do("click ibtn_PvpCardHunting", "click ibtn_ButtonCenter");
+		See("Label_StandByTime \"Next search in 0");
+		See("ibtn_Hunting*");
+		Do("click ibtn_Hunting");
+		See("Label_MainTitle \"Hunting Cool Time Reset\"");
 	}
 
 	[Fact]
@@ -146,7 +157,8 @@ public class ArenaJobsTests : GameJobs
 		{
 			a.Friends[buddy.Serial] = buddy.Friends[a.Serial] = (int)FriendData.Relations.Accept;
 			a.Characters[0].Level = 10;
-			rival.RankPoint = buddy.RankPoint = a.RankPoint - Rules.RankStep;
+			rival.RankPoint = a.RankPoint - Rules.RankStep;
+			buddy.RankPoint = a.RankPoint - 10 * Rules.RankStep;
 		});
 		Do("click ibtn_PvpRanking");
 		See("Label_JoinNumber \"Joined 0battles\"");
@@ -181,6 +193,24 @@ public class ArenaJobsTests : GameJobs
 		Do("click ibtn_Mail");
 		See("Text_FriendShipPoint \"Too easy!\"");
 		See("Text_Nickname \"Climber\"", 0);
+
+		// The rival's own match, against the hero, is lost: it counts in his battles and moves the points.
+		int points = rival.RankPoint;
+		Do("click MailPopup/ibtn_Close");
+		IntoArena(rival);
+		Do("click ibtn_PvpRanking");
+		See("Label_JoinNumber \"Joined 0battles\"");
+		Do("click ibtn_Ok");
+		See("\"Win battles to climb the weekly ranking.\"");
+		Do("click ibtn_ButtonCenter", "click ibtn_RankingStart");
+		Assert.True(Until(() => Application.loadedLevelName == "BattleRankingScene"));
+		See("txt_Character \"Lv10 Climber\"");
+		Assert.True(Until(() => Screen().Contains("ckb_AutoButton* [ ]") && !Screen().Contains("UserInfo_Offset")));
+		Do("click ckb_AutoButton");
+		Assert.True(Until(() => Application.loadedLevelName == "ArenaSelectScene", 200));
+		See("Label_Challenge \"1battles\"");
+		See("Label_Win \"0wins\"", 0);
+		Assert.Equal(points - Rules.RankStep, rival.RankPoint);
 	}
 
 	[Fact]
