@@ -466,7 +466,7 @@ namespace GameServer
 					Send(Timer(1));
 				}
 				if (current && account.PvpType == 3 && win)
-					RankResult(enemy, true, true);
+					RankResult(enemy, true, turnsLoss: true);
 				// Only a hunt is answered (with its piece); a ranking or revenge fight plays out its own ending.
 				if (account.PvpType == 2)
 					Send(reply);
@@ -1323,13 +1323,13 @@ namespace GameServer
 		/// A ranked match played: the step of points goes from the loser to the winner. A ranking match counts as lost when it
 		/// starts (its client tells only a win); its win then turns that loss into a win, moving twice the step.
 		/// </summary>
-		private void RankResult(Account opp, bool win, bool lost = false)
+		private void RankResult(Account opp, bool win, bool turnsLoss = false)
 		{
-			if (!lost)
+			if (!turnsLoss)
 				account.RankPlay++;
 			if (win)
 				account.RankWin++;
-			int change = (win ? Rules.RankStep : -Rules.RankStep) * (lost ? 2 : 1);
+			int change = (win ? Rules.RankStep : -Rules.RankStep) * (turnsLoss ? 2 : 1);
 			account.RankPoint += change;
 			if (opp != null)
 			{
