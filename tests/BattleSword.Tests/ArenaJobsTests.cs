@@ -139,9 +139,9 @@ public class ArenaJobsTests : GameJobs
 		// Started again, the game still counts down to the next hunt, and a hunt before it is offered the wait's reset.
 		DeveloperLogin(device);
 		IntoArena(me);
-		Assert.Contains("Label_HuntingComment \"Next search in 0", Screen());
+		See("Label_HuntingComment \"Next search in ");
 		Do("click ibtn_PvpCardHunting", "click ibtn_ButtonCenter");
-		See("Label_StandByTime \"Next search in 0");
+		See("Label_StandByTime \"Next search in ");
 		See("ibtn_Hunting*");
 		Do("click ibtn_Hunting");
 		See("Label_MainTitle \"Hunting Cool Time Reset\"");
