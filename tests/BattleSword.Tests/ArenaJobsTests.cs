@@ -87,13 +87,19 @@ public class ArenaJobsTests : GameJobs
 		return me;
 	}
 
-	/// <summary>A ranked fight (ranking or revenge): the two boards of its intro, then on auto to the win message.</summary>
-	private void FightToTheWinMessage(string scene, string enemy)
+	/// <summary>A ranked fight (ranking or revenge) against that character: the two boards of its intro, then auto.</summary>
+	private static void FightOnAuto(string scene, string character)
 	{
 		Assert.True(Until(() => Application.loadedLevelName == scene));
-		See("txt_Character \"Lv1 " + enemy + "\"");
+		See("txt_Character \"" + character + "\"");
 		Assert.True(Until(() => Screen().Contains("ckb_AutoButton* [ ]") && !Screen().Contains("UserInfo_Offset")));
 		Do("click ckb_AutoButton");
+	}
+
+	/// <summary>A ranked fight on auto to the win message.</summary>
+	private void FightToTheWinMessage(string scene, string enemy)
+	{
+		FightOnAuto(scene, "Lv1 " + enemy);
 		See("WinMessageSendPopup", 200);
 		Run(1);
 	}
@@ -203,10 +209,7 @@ public class ArenaJobsTests : GameJobs
 		Do("click ibtn_Ok");
 		See("\"Win battles to climb the weekly ranking.\"");
 		Do("click ibtn_ButtonCenter", "click ibtn_RankingStart");
-		Assert.True(Until(() => Application.loadedLevelName == "BattleRankingScene"));
-		See("txt_Character \"Lv10 Climber\"");
-		Assert.True(Until(() => Screen().Contains("ckb_AutoButton* [ ]") && !Screen().Contains("UserInfo_Offset")));
-		Do("click ckb_AutoButton");
+		FightOnAuto("BattleRankingScene", "Lv10 Climber");
 		Assert.True(Until(() => Application.loadedLevelName == "ArenaSelectScene", 200));
 		See("Label_Challenge \"1battles\"");
 		See("Label_Win \"0wins\"", 0);

@@ -100,19 +100,25 @@ public class BattleJobsTests : GameJobs
 		Assert.Equal("BattleMissionScene", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void J35_AnAreaOpenedBeforeItsFirstSpotIsClearedListsTwoSpots()
+	/// <summary>From the lobby (the hero has no skill equipped) to that area of world 1: the first tap selects, the second opens.</summary>
+	private static void ToWorld1Area(int area)
 	{
-		AsDeveloper();
 		See("ibtn_MainButton_Mission*\n");
 		Run(2);
 		Do("click ibtn_MainButton_Mission");
 		See("\"No skill is equipped.");
 		Do("click ibtn_ButtonOk");
 		Run(1);
-		Do("click ibtn_world_1", "click ibtn_missionButton_4");
+		Do("click ibtn_world_1", "click ibtn_missionButton_" + area);
 		Run(1);
-		Do("click ibtn_missionButton_4");
+		Do("click ibtn_missionButton_" + area);
+	}
+
+	[Fact]
+	public void J35_AnAreaOpenedBeforeItsFirstSpotIsClearedListsTwoSpots()
+	{
+		AsDeveloper();
+		ToWorld1Area(4);
 		See("txt_Name \"Proving Arena\"");
 		Do("click ibtn_levelButton_1");
 		See("txt_NickName \"GM\"");
@@ -169,16 +175,7 @@ public class BattleJobsTests : GameJobs
 		// Below the highest level, so that the boss can fell the hero.
 		GameServer.Account me = AsDeveloper(a => { a.Characters[0].Level = 50; a.Add(1, (int)ItemTableData.PresetIndexes.HEALTH_POTION, 3, 0, 0); });
 		int rubies = me.Ruby;
-		See("ibtn_MainButton_Mission*\n");
-		Run(2);
-		Do("click ibtn_MainButton_Mission");
-		See("\"No skill is equipped.");
-		Do("click ibtn_ButtonOk");
-		Run(1);
-		// A boss area and its first spot: the first tap selects, the second opens.
-		Do("click ibtn_world_1", "click ibtn_missionButton_3");
-		Run(1);
-		Do("click ibtn_missionButton_3");
+		ToWorld1Area(3);
 		See("txt_Name \"Golem Gate\"");
 		Do("click ibtn_levelButton_1");
 		// The hero stands idle under the boss until he falls; the revive costs rubies.
