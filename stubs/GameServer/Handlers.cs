@@ -342,6 +342,11 @@ namespace GameServer
 			On<rq_spot_join>(rq =>
 			{
 				Character ch = account.Char;
+				if (ch != null && !Rules.SpotOpen(rq.spotIndex, spot => account.Items.Exists(it => it.View == 5 && it.Index == spot && it.CharId == ch.Id)))
+				{
+					Error(ERROR_CMD.ERROR_SPOT_NOT_JOIN);
+					return;
+				}
 				int energy = Rules.SpotEnergy(rq.spotIndex);
 				if (ch == null || ch.Energy < energy)
 				{

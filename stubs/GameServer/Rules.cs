@@ -121,6 +121,13 @@ namespace GameServer
 			return info == null ? 0 : info.useEnegy;
 		}
 
+		/// <summary>A spot plays when it is open from the start or a spot that opens it is cleared.</summary>
+		public static bool SpotOpen(int spot, Predicate<int> cleared)
+		{
+			BS_SPOT_INFO info = Find<BS_SPOT_INFO>(spot);
+			return info != null && (info.CheckAttribute(BS_SPOT_INFO.AttributeValues.Open) || info.openSpotIndex.Any(i => i != 0 && cleared(i)));
+		}
+
 		/// <summary>Waves of a spot, between its table's minimum and maximum; at least one.</summary>
 		public static int Waves(int spot, Random random)
 		{

@@ -107,6 +107,7 @@ public class BattleJobsTests : GameJobs
 		Run(2);
 		Do("click ibtn_MainButton_Mission");
 		See("\"No skill is equipped.");
+		Assert.DoesNotContain("ibtn_ButtonCenter", Screen());
 		Do("click ibtn_ButtonOk");
 		Run(1);
 		Do("click ibtn_world_1", "click ibtn_missionButton_" + area);
@@ -115,11 +116,23 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J35_AnAreaOpenedBeforeItsFirstSpotIsClearedListsTwoSpots()
+	public void J35_AnAreaOpenedBeforeItsFirstSpotIsCleared_ItsSecondSpotPlaysOnlyAfterTheFirst()
 	{
-		AsDeveloper();
+		GameServer.Account me = AsDeveloper();
 		ToWorld1Area(4);
 		See("txt_Name \"Proving Arena\"");
+		// The second spot waits for the first: its join is refused and costs no energy.
+		int energy = me.Characters[0].Energy;
+		Do("click ibtn_levelButton_2");
+		Run(1);
+		Do("click ibtn_levelButton_2");
+		See("ibtn_PlayAlone*");
+		Do("click ibtn_PlayAlone");
+		See("\"You cannot enter this spot.\"");
+		Assert.Equal("WorldMapScene", Application.loadedLevelName);
+		Assert.Equal(energy, me.Characters[0].Energy);
+		Do("click ibtn_Close", "click ibtn_levelButton_1");
+		Run(1);
 		Do("click ibtn_levelButton_1");
 		See("txt_NickName \"GM\"");
 		Do("click ibtn_PlayAlone");
@@ -127,6 +140,14 @@ public class BattleJobsTests : GameJobs
 		Run(3);
 		Do("click ckb_AutoButton");
 		See("ClearReward", 120);
+		// Cleared, the first spot opens the second, which now plays.
+		Assert.True(Until(() => Enumerable.Range(1, 3).All(k => PlayerHost.Execute("click ItemCardUIForSpotClear#" + k) != null) && Screen().Contains("txt_RewardNumber \"0\""), 60));
+		See("ibtn_NextStage*\n");
+		Do("click ibtn_NextStage");
+		See("ibtn_PlayAlone*");
+		Do("click ibtn_PlayAlone");
+		// Its monsters are the second spot's (levels 9 and 10).
+		Assert.True(Until(() => Regex.IsMatch(Screen(), "Label_MonsterName \"LV(9|10) ")));
 	}
 
 	[Fact]

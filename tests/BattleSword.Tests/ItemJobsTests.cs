@@ -322,6 +322,17 @@ public class ItemJobsTests : GameJobs
 		See("ErrorMessageLabel \"Not enough gold.\"");
 		Assert.Contains("TabBtn_3* [x]", On("ShopUI(Instant)"));
 		Assert.Equal(200, account.Gold);
+
+		// In the inventory the potion's card names what it restores.
+		See("ibtn_Dashboard_Home*");
+		Do("click ibtn_Dashboard_Home");
+		See("ibtn_MainButton_Inventory*");
+		Run(2);
+		Do("click ibtn_MainButton_Inventory");
+		See("ckb_InvenTab4*");
+		Run(2);
+		Do("click ckb_InvenTab4", "click dragItem_0");
+		See("Front_Label_OptionETC \"Health 30%\"");
 	}
 
 	/// <summary>Waits for a gacha's card to be revealed, then taps it away.</summary>
