@@ -73,7 +73,7 @@ namespace GameServer
 					return;
 				account.EventMask |= 2;
 				foreach (int spot in entries.Select(e => e.spotIndex))
-					if (spot != 0 && !account.Items.Exists(it => it.View == 5 && it.Index == spot && it.CharId == ch.Id))
+					if (spot != 0 && !account.Cleared(ch, spot))
 						SendCreated(account.Add(5, spot, 1, 0, ch.Id));
 			});
 			On<rq_version>(rq => Send(new rs_version
@@ -342,7 +342,7 @@ namespace GameServer
 			On<rq_spot_join>(rq =>
 			{
 				Character ch = account.Char;
-				if (ch != null && !Rules.SpotOpen(rq.spotIndex, spot => account.Items.Exists(it => it.View == 5 && it.Index == spot && it.CharId == ch.Id)))
+				if (ch != null && !Rules.SpotOpen(rq.spotIndex, spot => account.Cleared(ch, spot)))
 				{
 					Error(ERROR_CMD.ERROR_SPOT_NOT_JOIN);
 					return;
@@ -1240,7 +1240,7 @@ namespace GameServer
 			Character ch = account.Char;
 			if (rq.endType == 1 && account.Spot != 0 && account.Battle.Count == 0 && ch != null)
 			{
-				if (!account.Items.Exists(i => i.View == 5 && i.Index == account.Spot && i.CharId == ch.Id))
+				if (!account.Cleared(ch, account.Spot))
 					SendCreated(account.Add(5, account.Spot, 1, 0, ch.Id));
 				List<Grant> candidates = Rules.ClearRewards(account.Spot);
 				foreach (Grant g in candidates)

@@ -69,6 +69,9 @@ namespace GameServer
 
 		public Item Find(int view, int id) { return Items.Find(i => i.View == view && i.Id == id); }
 
+		/// <summary>Whether the character has cleared the spot (its record of view 5).</summary>
+		public bool Cleared(Character ch, int spot) { return Items.Exists(i => i.View == 5 && i.Index == spot && i.CharId == ch.Id); }
+
 		public Item Add(int view, int index, int amount, int element, int charId)
 		{
 			Item item = Rules.Stacks(view, index) ? Items.Find(i => i.View == view && i.Index == index && i.Element == element) : null;
