@@ -109,6 +109,7 @@ public class BattleJobsTests : GameJobs
 		See("\"No skill is equipped.");
 		Assert.DoesNotContain("ibtn_ButtonCenter", Screen());
 		Do("click ibtn_ButtonOk");
+		See("ibtn_world_1*");
 		Run(1);
 		Do("click ibtn_world_1", "click ibtn_missionButton_" + area);
 		Run(1);
