@@ -300,18 +300,17 @@ public sealed class Account
     }
 
     /// <summary>
-    /// Returns true only when index equals the slot selected before. Switching to another slot
-    /// returns false even though the selection succeeded. Only this overload updates slotIndex.
+    /// Returns true when a character exists at index, whether or not it is the slot selected
+    /// before. Only this overload updates slotIndex.
     /// </summary>
     public bool SelectAvatarData(int index)
     {
         AvatarData avatarData = this.AvatarInventory.GetData(index);
         if (avatarData != null)
         {
-            bool isSameSlot = this.slotIndex == index;
             this.slotIndex = index;
             this.AvatarData = avatarData;
-            return isSameSlot;
+            return true;
         }
         return false;
     }
