@@ -617,8 +617,11 @@ public sealed class ApplicationPatchScene : NormalSceneBehaviour, GuiAccessTermM
         // Since it is not prologue
         BattleSword.SetPrologue(false);
 
-        // Check fort Policy
-        Step6_CheckPolicy();
+        // Check fort Policy (once a patch has started, Update checks it when the patch ends)
+        if (!isStartCheckPath)
+        {
+            Step6_CheckPolicy();
+        }
     }
     // ------------------------------------------------------------
     private void OnScreenClick()
@@ -775,7 +778,10 @@ public sealed class ApplicationPatchScene : NormalSceneBehaviour, GuiAccessTermM
     // Downloaded that it is (Prologue)
     private void CallBackDownloadNotice(string title, GameObject target)
     {
-        Destroy(target);
+        if (messageBox != null)
+        {
+            Destroy(messageBox);
+        }
         Step3_ShowPrologue();
     }
 
@@ -922,6 +928,11 @@ public sealed class ApplicationPatchScene : NormalSceneBehaviour, GuiAccessTermM
 
     private void CallBackCRCCheck(string title, GameObject target)
     {
+        if (messageBox != null)
+        {
+            Destroy(messageBox);
+        }
+
         if (target.name.Contains("Ok"))
         {
             MonoSingleton<PatchSystem>.Instant.CrcStart();
