@@ -83,7 +83,7 @@ public class AssetBundleCache : ScriptSingleton<AssetBundleCache>
 			type = AseetBundleGroupTypes.Sound;
 		}
 		else if( lowerFilePath.StartsWith("world/") ) {
-			type = AseetBundleGroupTypes.Sound;
+			type = AseetBundleGroupTypes.World;
 		}
 		else if(lowerFilePath.StartsWith("icon/") && fileName.EndsWith("_card.png" + Configuration.AssetBundleFileExtension) ) {
 			type = AseetBundleGroupTypes.CardImage;
@@ -149,7 +149,9 @@ public class AssetBundleCache : ScriptSingleton<AssetBundleCache>
 		MonoSingleton<AsyncLoadSystem>.Instant.DisposeAssetBundle(assetBundlePath);
 		
 		var w = WWW.LoadFromCacheOrDownload(assetBundlePath, version);
-		w.assetBundle.LoadAll();
+		if( w.assetBundle != null ) {
+			w.assetBundle.LoadAll();
+		}
 
 		ScriptSingleton<AssetBundleCache>.Instant.RemoveLoadingLock(assetBundlePath);
 
@@ -221,6 +223,9 @@ public class AssetBundleCache : ScriptSingleton<AssetBundleCache>
 	private void LoadGUIDependencyAssetBundle(string path)
 	{
 		var depenList = DependencyPatchList.Instance.GetGuiDependencies(path);
+		if( depenList == null ) {
+			return;
+		}
 		foreach( var depen in depenList ) {
 			var depenAbFile = MakeGuiDependencyBundlePath(depen);
 			// File name only, the same form AddCache uses as its key.
