@@ -116,10 +116,9 @@ public partial class AvatarCommonScene : NormalSceneBehaviour, GuiDialogBoxNotif
 	private void Update()
 	{
 		// The blind set by ShowDummyModel is cleared only after the select motion has had time to
-		// play. The wait depends on the model shown: 3.5 s for the man Assassin and 2.5 s for the
-		// others listed. A man Wizard matches no case, so its timer keeps running and the blind
-		// stays up.
-		if (this.createSceneTimer.isPlaying && this.Scenemode == AvatarCommonScene.SceneMode.CharacterCreate && ((this.modelJob == AvatarData.JobType.Assassin && this.modelSex == AvatarData.SexType.Man && this.createSceneTimer.IsExpired(3.5f)) || (this.modelJob == AvatarData.JobType.Knight && this.modelSex == AvatarData.SexType.Man && this.createSceneTimer.IsExpired(2.5f)) || (this.modelSex == AvatarData.SexType.Woman && this.createSceneTimer.IsExpired(2.5f))))
+		// play. The wait depends on the model shown: 3.5 s for the man Assassin and 2.5 s for
+		// every other model.
+		if (this.createSceneTimer.isPlaying && this.Scenemode == AvatarCommonScene.SceneMode.CharacterCreate && ((this.modelJob == AvatarData.JobType.Assassin && this.modelSex == AvatarData.SexType.Man && this.createSceneTimer.IsExpired(3.5f)) || (this.modelJob != AvatarData.JobType.Assassin && this.modelSex == AvatarData.SexType.Man && this.createSceneTimer.IsExpired(2.5f)) || (this.modelSex == AvatarData.SexType.Woman && this.createSceneTimer.IsExpired(2.5f))))
 		{
 			MonoSingleton<GuiFrame>.Instant.Component<UIBlind>().Clear();
 			this.createSceneTimer.Stop();

@@ -142,6 +142,11 @@ public class StartJobsTests : GameJobs
 		See("Label_JobInfo \"A sturdy fighter with sword and shield who guards the party.\"", 0);
 		Do("click ckb_Men");
 		See("ckb_Men* [x]", 0);
+		// The blind over a man Wizard's select motion is lifted too.
+		Run(3);
+		Do("click ckb_JobWizard");
+		Run(3);
+		Assert.False(GuiFrame.Instant.Component<UIBlind>().gameObject.activeSelf);
 		CreateKnight();
 		See("Label_UserInfo \"Lv1 Maker01\"", 0);
 		Character hero = world.Accounts[0].Characters.Single();
