@@ -411,7 +411,7 @@ public sealed class AvatarData : Data<AvatarData>
     }
 
     /// <summary>
-    /// Friend has no case of its own, so it maps to 1, the same as Leader.
+    /// Friend maps to 4, matching GetMonsterSlot; any other value falls back to 1.
     /// </summary>
     public static int GetMonsterSlotIndex(MonsterSlot slot)
     {
@@ -420,6 +420,7 @@ public sealed class AvatarData : Data<AvatarData>
             case MonsterSlot.Leader:        return 1;
             case MonsterSlot.Secondly:      return 2;
             case MonsterSlot.Thirdly:       return 3;
+            case MonsterSlot.Friend:        return 4;
             default:                        return 1;
         }
     }
