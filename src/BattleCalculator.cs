@@ -41,7 +41,7 @@ public static class BattleCalculator
 	{
 		if (message.Contains("hit"))
 		{
-			if (message.Length > 3)
+			if (message.Length > 3 && message.Contains("@"))
 			{
 				string tempString = message.Substring(message.LastIndexOf("@") + 1);
 				return Convert.ToInt32(tempString);
