@@ -1302,10 +1302,10 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				{
 					current.ReceiveGameCharacterRemoved(logicCharacter);
 				}
-				// A removal before the turn pointer moves every later fighter down one slot.
+				// A removal at or before the turn pointer moves every later fighter down one slot.
 				// Pulling the pointer back keeps the increment below on the fighter who was due
 				// next.
-				if (i < this.currentCharacterIndex)
+				if (i <= this.currentCharacterIndex)
 				{
 					this.currentCharacterIndex--;
 				}
