@@ -30,6 +30,7 @@ public sealed class BattlePVEBossScene : BattlePVEScene
     private GameObject skillShakingCamera = null;
     private GameObject normalShakingCamera = null;
     private Quaternion quatLight;
+    private bool quatLightSaved = false;
 
     private Vector3 skillCameraPosition = new Vector3(0.0f, 0.0f, 0.0f);
     #endregion
@@ -531,6 +532,7 @@ public sealed class BattlePVEBossScene : BattlePVEScene
                             // The current light rotation is saved before it is overridden, because
                             // CameraEnd puts it back.
                             quatLight = lighting.lightObject.transform.localRotation;
+                            quatLightSaved = true;
                             lighting.lightObject.transform.localRotation = Quaternion.Euler(skillDirectioncamera.rotateAngle);
                         }
                     }
@@ -582,7 +584,11 @@ public sealed class BattlePVEBossScene : BattlePVEScene
             cameraWork.Show(true);
             ui.ShowHealthGauge(true);
 
-            lighting.lightObject.transform.localRotation = quatLight;
+            if (quatLightSaved)
+            {
+                lighting.lightObject.transform.localRotation = quatLight;
+                quatLightSaved = false;
+            }
         }
 
         if (skillShakingCamera != null)
