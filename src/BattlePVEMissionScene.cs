@@ -416,7 +416,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 			{
 				// The helper is only dismissed here. The reference is left set, and the smoke
 				// effect and UI reset happen in DestroyPetEx.
-				if( true == DestroyPet( currentSlot, false ) )
+				if( true == DestroyPet( slot, false ) )
 				{
 					return true;
 				}
@@ -488,6 +488,7 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 		{
 			if( null == petCharacter )
 			{
+				currentSlot			= slot;
 				petCharacter		= CreateHelperEx( slot );
 				
 				StartCoroutine( CreateSummonPetExEx() );
@@ -1017,11 +1018,11 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 					skillCamera = AssetObject.CreateGameObject( activeSkill.SkillResource.pveCameraPath );
 					if( null != skillCamera )
 					{
+						quatLight = lighting.lightObject.transform.localRotation;
 						SkillDirectionCamera skillDirectionCamera = skillCamera.GetComponent< SkillDirectionCamera >();
 						if( null != skillDirectionCamera &&
 							true == skillDirectionCamera.changeDirectionLight )
 						{
-							quatLight = lighting.lightObject.transform.localRotation;
 							lighting.lightObject.transform.localRotation = Quaternion.Euler( skillDirectionCamera.rotateAngle );
 
 							ui.EnableSpeedButton( false );
@@ -1048,8 +1049,8 @@ public sealed class BattlePVEMissionScene : BattlePVEScene, TutorialManager, Loo
 					}
 
 					// These run even when the prefab's SkillDirectionCamera does not change the
-					// light, so CameraEnd's light restore then writes back whatever quatLight last
-					// held.
+					// light, so CameraEnd's light restore then writes back the rotation saved
+					// above.
 					world.gameObject.SetActive( false );
 					ui.ShowHealthGauge( false );
 					currentCamera.Show( false );
