@@ -518,15 +518,14 @@ public sealed class BattlePVETowerScene : BattlePVEScene, GuiTowerRewardManager
 				this.skillCamera = AssetObject.CreateGameObject(skill.SkillResource.bossCameraPath);
 				if (this.skillCamera != null)
 				{
+					// The light rotation is saved whenever the skill camera is created,
+					// so CameraEnd always restores the rotation held before the skill.
+					quatLight = this.lighting.lightObject.transform.localRotation;
 					SkillDirectionCamera cameraScript = this.skillCamera.GetComponent<SkillDirectionCamera>();
 					if( cameraScript != null )
 					{
 						if( cameraScript.changeDirectionLight == true )
 						{
-							// The light rotation is saved only when the camera changes it.
-							// CameraEnd always restores quatLight, which still holds its default
-							// value if no change was made.
-							quatLight = this.lighting.lightObject.transform.localRotation;
 							this.lighting.lightObject.transform.localRotation = Quaternion.Euler(cameraScript.rotateAngle);
 						}
 					}
