@@ -538,14 +538,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
         }
         else if (BattleType == BattleTypes.PVP)
         {
-            // Leaving a rank battle early reports its revenge result as false before going back to
-            // the arena.
-            NetworkSession.Instant.Data.BattleData.HuntingSceneToArena = true;
             scene = BattleSword.Scene.ArenaSelectScene;
-            if (NetworkSession.Instant.Data.BattleData.BattleType == (int)BattleData.Types.RankBattle)
-            {
-                NetworkSession.Instant.On_rq_rb_revgenge_result(NetworkSession.Instant.Data.RankBattleData.RankBattleRevengeID, false);
-            }
         }
         else if (BattleType == BattleTypes.Boss)
         {
@@ -660,6 +653,16 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
     {
         if (ok == true)
         {
+            // Leaving a rank battle early reports its revenge result as false before going back to
+            // the arena.
+            if (BattleType == BattleTypes.PVP && this.scene == BattleSword.Scene.ArenaSelectScene)
+            {
+                NetworkSession.Instant.Data.BattleData.HuntingSceneToArena = true;
+                if (NetworkSession.Instant.Data.BattleData.BattleType == (int)BattleData.Types.RankBattle)
+                {
+                    NetworkSession.Instant.On_rq_rb_revgenge_result(NetworkSession.Instant.Data.RankBattleData.RankBattleRevengeID, false);
+                }
+            }
             battleTimer.Resume();
             ExitScene(CinemaData.StateTypes.Break, this.scene);
         }
@@ -1569,8 +1572,8 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
         int gaugeCount = (target.Type == LogicCharacterType.Player) ? ui.GetComboGaugeEnemy() : ui.GetComboGauge();
         if (pvp)
         {
-            // PvP always uses a fixed pattern length of 7, whatever the gauge holds. The gauge
-            // value still decides the enemy's full-combo check below.
+            // PvP always uses a fixed pattern length of 7, whatever the gauge holds. The enemy's
+            // full-combo check below uses it too.
             gaugeCount = 7;
             touchCombo.ShowAppearPVPMessage(GuiFrame.Instant.Anchor);
         }
@@ -1600,6 +1603,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
             {
                 if (camerapath != null)
                 {
+                    Camera worldCamera = Camera.main;
                     comboCamera.Create(camerapath);
                     if (IsTower())
                     {
@@ -1611,7 +1615,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
                     // ComboClear in other modes switch it back on.
                     if (pvp == false)
                     {
-                        backupCamera = Camera.main;
+                        backupCamera = worldCamera;
                         if (backupCamera != null)
                         {
                             backupCamera.gameObject.SetActive(false);
@@ -1680,8 +1684,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
 
             float powerRatio = touchCombo.GetStrikingRatio(successCount, comboCount);
 
-            // Here successCount is checked against the enemy gauge, which is taken before the PvP
-            // override, not against comboCount.
+            // Here successCount is checked against the gauge count, which PvP sets to 7 above.
             comboResult.isFullCombo = (successCount <= 0 ? false : (successCount >= gaugeCount));
             comboResult.comboCount = successCount;
             comboResult.comboValue = NetworkSession.Instant.Data.ComboData.GetComboValue(successCount, comboResult.isFullCombo);
