@@ -44,7 +44,7 @@ public class BattleTimer
 		}
 		else
 		{
-			return true;
+			return false;
 		}
 
 		return isSafe;
