@@ -223,16 +223,16 @@ public class CameraBattleArmorBreakFull : MonoBehaviour
                     deltaY = (Input.GetAxis("Mouse Y") * fAngleFreeSpeedY * mouseSensitivityAngle);
                 }
                 
-                deltaAngleX = deltaAngleX * Time.deltaTime;
-                deltaAngleY = deltaAngleY * Time.deltaTime;
+                deltaX = deltaX * Time.deltaTime;
+                deltaY = deltaY * Time.deltaTime;
 
-                if (Mathf.Abs(deltaAngleX) > Mathf.Abs(deltaAngleY))
+                if (Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
                 {
-                    deltaAngleY = 0f;
+                    deltaY = 0f;
                 }
                 else
                 {
-                    deltaAngleX = 0f;
+                    deltaX = 0f;
                 } 
                 
                 fAngleX += deltaX;
