@@ -16,6 +16,7 @@ public class CardPieceExtract : GuiPopupBehaviour
 	private CardPieceCutSceneControl compScene;
 	private BattleScene battleScene;
 	private CardPieceExtractManager manager;
+	private bool isDestroyRequested;
 
 
 	public CardPieceExtract ()
@@ -48,8 +49,8 @@ public class CardPieceExtract : GuiPopupBehaviour
 		this.objCutScene = this.objRoot.transform.FindChild ("CurSceneControl").gameObject;
 		this.compScene = this.objCutScene.GetComponent<CardPieceCutSceneControl> ();
 		Camera component4 = gameObject.GetComponent<Camera> ();
-		// Both values come from the front object, so the back camera is never adjusted to 4:3.
-		Camera component5 = gameObject.GetComponent<Camera> ();
+		// Front and back cameras are both adjusted to 4:3.
+		Camera component5 = gameObject2.GetComponent<Camera> ();
 		GlobalUtility.ScreenRateFor4to3 (component4);
 		GlobalUtility.ScreenRateFor4to3 (component5);
 	}
@@ -96,8 +97,9 @@ public class CardPieceExtract : GuiPopupBehaviour
 
 	public void OnDelegateScreenTouch ()
 	{
-		// A second touch after finishing plays the destroy clip again and calls the manager again.
-		if (null != this.compScene && this.compScene.IsActiveFinish ()) {
+		// Only the first touch after finishing plays the destroy clip and calls the manager.
+		if (!this.isDestroyRequested && null != this.compScene && this.compScene.IsActiveFinish ()) {
+			this.isDestroyRequested = true;
 			this.compScene.CmdDiectionDestroy ();
 			if (null != this.manager) {
 				this.manager.CardPieceExtractComplete ();
