@@ -173,7 +173,7 @@ public sealed class CharacterEffect : MonoBehaviour
                     string arrowPath = "FX/PLAYER/COMMON/FX_ALL_TARGETING.prefab";
                     if (selectPoint != null) {
                         selectArrow = AssetObject.CreateGameObject(arrowPath, selectPoint.transform, true);
-                        selectArrow.transform.Translate(selectPoint.transform.position);
+                        selectArrow.transform.position = selectPoint.transform.position;
                     }
                 }
             } else {
