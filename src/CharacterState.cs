@@ -203,7 +203,7 @@ public sealed class CharacterState : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes entries without destroying their effect objects or calling UpdateEffect.
+    /// Removes entries and destroys their effect objects without calling UpdateEffect.
     /// </summary>
     public bool RemoveStatus( int tableIndex )
     {
@@ -218,6 +218,10 @@ public sealed class CharacterState : MonoBehaviour
         foreach( StateObject rmvObj in rmvList )
         {
             stateObjectList.Remove( rmvObj );
+            if( rmvObj.effect != null )
+            {
+                GameObject.Destroy( rmvObj.effect );
+            }
         }
 
         return ( rmvList.Count > 0 );
