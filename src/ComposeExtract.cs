@@ -50,8 +50,8 @@ public class ComposeExtract : GuiPopupBehaviour
 		this.objCutScene = this.objRoot.transform.FindChild ("CutSceneControl").gameObject;
 		this.compScene = this.objCutScene.GetComponent<ComposeCutSceneControl> ();
 		Camera component4 = gameObject.GetComponent<Camera> ();
-		// Both values come from the front object, so only the front camera is adjusted.
-		Camera component5 = gameObject.GetComponent<Camera> ();
+		// Each value comes from its own camera object, so both cameras are adjusted.
+		Camera component5 = gameObject2.GetComponent<Camera> ();
 		GlobalUtility.ScreenRateFor4to3 (component4);
 		GlobalUtility.ScreenRateFor4to3 (component5);
 	}
