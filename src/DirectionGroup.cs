@@ -159,6 +159,7 @@ public class DirectionGroup
 		_DirectionCharacterGroup.OnPause();
 		_DirectionSpeech.OnPause();
 		_DirectionSound.OnPause();
+		_Timer_DirectionTime.OnPause();
 	}
 	/// <summary>
 	/// Stop does not halt the end timer, so OnDone_Direction can still fire after a stop unless
