@@ -242,7 +242,7 @@ public class DirectionMove
         // #1. Scalar
         prevProduct = ((DirectionMoveInfo)MoveInfoList[0])._Pos;
         TransformerEvent_Scalar3 evtScalar = null;
-        evtScalar = new TransformerEvent_Scalar3(PrevTime, prevProduct);
+        evtScalar = new TransformerEvent_Scalar3(PrevTime * _FrameRate, prevProduct);
         _Pos.AddEvent(evtScalar);
 
         float restTime = 0;
@@ -259,7 +259,7 @@ public class DirectionMove
 
             // Times are absolute, offset by the segment start; this relies on the curve reading to
             // be added as time from the previous event.
-            evtScalar = new TransformerEvent_Scalar3(PrevTime + deltatime + restTime, vCurPos);
+            evtScalar = new TransformerEvent_Scalar3(PrevTime * _FrameRate + deltatime + restTime, vCurPos);
             _Pos.AddEvent(evtScalar);
             restTime += deltatime;
 
