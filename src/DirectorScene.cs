@@ -192,11 +192,11 @@ public sealed class DirectorScene : NormalSceneBehaviour
 			}
 		}
 
-		// Unlike IsCinemaSceneEx, currentSpotData is not null-checked here. Break skips straight
+		// As in IsCinemaSceneEx, a null currentSpotData means no cutscene. Break skips straight
 		// to the next scene.
 		if( CinemaData.StateTypes.Intro == MonoSingleton<NetworkSession>.Instant.Data.CinemaData.StateType )
 		{
-			if( true == IsCinemaScene( currentSpotData.IntroCinemaPath ) )
+			if( null != currentSpotData && true == IsCinemaScene( currentSpotData.IntroCinemaPath ) )
 			{
 				ChangeDirectionScene();
 			}
@@ -207,7 +207,7 @@ public sealed class DirectorScene : NormalSceneBehaviour
 		}
 		else if( CinemaData.StateTypes.Meet == MonoSingleton<NetworkSession>.Instant.Data.CinemaData.StateType )
 		{
-			if( true ==  IsCinemaScene( currentSpotData.MeetCinemaPath ) )
+			if( null != currentSpotData && true ==  IsCinemaScene( currentSpotData.MeetCinemaPath ) )
 			{
 				ChangeDirectionScene();
 			}
@@ -218,7 +218,7 @@ public sealed class DirectorScene : NormalSceneBehaviour
 		}
 		else if( CinemaData.StateTypes.Outro == MonoSingleton<NetworkSession>.Instant.Data.CinemaData.StateType )
 		{
-			if( true ==  IsCinemaScene( currentSpotData.OutroCinemaPath ) )
+			if( null != currentSpotData && true ==  IsCinemaScene( currentSpotData.OutroCinemaPath ) )
 			{
 				ChangeDirectionScene();
 			}
