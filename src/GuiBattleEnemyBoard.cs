@@ -157,6 +157,7 @@ public sealed class GuiBattleEnemyBoard : MonoBehaviour
 		{
 			Object.Destroy(item.Value.transform.parent.gameObject);
 		}		
+		healthGauges.Clear();
 	}
 	
 	private bool InsertCharacter(BaseCharacter character, int current, int max)
