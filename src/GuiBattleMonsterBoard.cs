@@ -204,7 +204,10 @@ public sealed class GuiBattleMonsterBoard : MonoBehaviour, GuiCoolTimeManager
         {
             if (null != unit.card && AvatarData.MonsterSlot.Friend != unit.slot)
             {
-                unit.activeSkill.skillMemory.Clear();
+                if (null != unit.activeSkill)
+                {
+                    unit.activeSkill.skillMemory.Clear();
+                }
                 unit.button.ResetHealth(unit.card.Data.Spec.ability.health, unit.card.Data.Spec.ability.health);
                 unit.button.CoolTime.Show(false);
                 unit.button.UpdateSkillCoolCount();
@@ -553,14 +556,14 @@ public sealed class GuiBattleMonsterBoard : MonoBehaviour, GuiCoolTimeManager
     }
 
     /// <summary>
-    /// Returns the skill only when summoned and off cooldown. The activeSkill null check is absent
-    /// here, unlike in the other lookups.
+    /// Returns the skill only when summoned, holding an active skill and off cooldown, the same
+    /// null check as in the other lookups.
     /// </summary>
     public SkillData GetSkill(SoulCardData cardData)
     {
         foreach (var unit in buttonUnitList)
         {
-            if (true == unit.isSummon && null != unit.card && unit.card.Compare(cardData) && (0 == unit.activeSkill.skillMemory.coolTime))
+            if (true == unit.isSummon && null != unit.card && unit.card.Compare(cardData) && null != unit.activeSkill && (0 == unit.activeSkill.skillMemory.coolTime))
             {
                 return unit.activeSkill;
             }
@@ -886,7 +889,7 @@ public sealed class GuiBattleMonsterBoard : MonoBehaviour, GuiCoolTimeManager
         {
             // A skill still cooling down when summoned shows its cooldown widget again. A skill at
             // 0 keeps the widget hidden.
-            if (0 != buttonUnit.activeSkill.skillMemory.coolTime)
+            if (null != buttonUnit.activeSkill && 0 != buttonUnit.activeSkill.skillMemory.coolTime)
             {
                 buttonUnit.button.CoolTime.Show(true);
             }
