@@ -834,6 +834,10 @@ public class GuiCardControl : MonoBehaviour
 			this.SetLabelSpecMpNextLevel((double)itemEquipmentData.Spec.manaPoint, (double)(itemEquipmentData.Spec.manaPoint - EquipItem.Spec.manaPoint), (int)(EquipItem.Spec.level + 1));
 			this.SetActiveNextLevel(true);
 		}
+		else
+		{
+			this.SetActiveNextLevel(false);
+		}
 	}
 
 	/// <summary>
