@@ -95,6 +95,7 @@ public class GuiCardDirectionSpot : MonoBehaviour {
         float fTargetX = GetSelectTragetPosition(index);
 
         iTween.MoveTo(this.gameObject, iTween.Hash("x", fTargetX,
+                                                   "islocal", true,
                                                    "time", 0.4f,
                                                    "easetype", iTween.EaseType.easeOutQuad));
     }
@@ -115,6 +116,7 @@ public class GuiCardDirectionSpot : MonoBehaviour {
 
     public static void PlayStart()
     {
+        playActive = true;
         rewardList.Clear();
     }
 
@@ -140,6 +142,7 @@ public class GuiCardDirectionSpot : MonoBehaviour {
         }
         else if (state == CardSpotState.CS_STATE_SPREAD) {
             iTween.MoveTo(this.gameObject, iTween.Hash("x", prevPositionX,
+                                                       "islocal", true,
                                                        "time", 0.3f,
                                                        "easetype", iTween.EaseType.easeInQuad));
         }
