@@ -345,8 +345,8 @@ public class GuiCardHunting : GuiPopupBehaviour
 	{
 		int currentPanle = ScriptSingleton<PlayerSetting>.Instant.GetInt("CardHuntingPanleNumber", 0);
 
-		// The page index stays between 0 and 5, matching the six groups CreatePiecePanel reads.
-		if (currentPanle < 5)
+		// The page index stays below the number of panels CreatePiecePanel made, one checker each.
+		if (currentPanle < pageCheckerDict.Count - 1)
 		{
 			ScriptSingleton<PlayerSetting>.Instant.SetInt("CardHuntingPanleNumber", currentPanle + 1);
 			MovingPiecePanel();
