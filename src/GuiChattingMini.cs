@@ -16,6 +16,8 @@ public sealed class GuiChattingMini : MonoBehaviour{
     private GameObject chattingOffsetObject;
 
     private UISprite chattingMessageSprite;
+
+    private float messageTime;
     /// <summary>
     /// 메니져.
     /// </summary>
@@ -36,6 +38,10 @@ public sealed class GuiChattingMini : MonoBehaviour{
             // Update is only needed to turn the offset object on in an allowed scene, so it stays
             // off while this is shown.
             this.enabled = !show;
+            // Hiding stopped the shown message's timer, so it starts again.
+            if(chattingCloneObject != null){
+                StartCoroutine(ShowChattingMessageEx(chattingCloneObject, messageTime));
+            }
         }else{
             chattingOffsetObject.SetActive(show);
             this.enabled = !show;
@@ -126,6 +132,7 @@ public sealed class GuiChattingMini : MonoBehaviour{
                     widgetArray[i].depth -= 100;
                 }
 
+                messageTime = time;
                 StartCoroutine(ShowChattingMessageEx(messageObject, time));
             }
         }
