@@ -75,7 +75,7 @@ public class GuiHelperPopup : GuiPopupNetworkBehaviour, GuiFriendPopupManager
     }
 
     public void OnClose() {
-        ScriptSingleton<PlayerSetting>.Instant.GetString("HelperDropbox", PopupMenu.selection);
+        ScriptSingleton<PlayerSetting>.Instant.SetString("HelperDropbox", PopupMenu.selection);
         Destroy(this.gameObject);
 
         if (manager != null) {
