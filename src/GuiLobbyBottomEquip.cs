@@ -139,7 +139,7 @@ public class GuiLobbyBottomEquip : GuiPopupBehaviour
 		{
 			type = ItemEquipmentData.PartsTypes.Leg;
 		}
-		else if (target.name.Contains("SetEquip"))
+		else if (target.name.Contains("Set"))
 		{
 			type = ItemEquipmentData.PartsTypes.Costume;
 		}
