@@ -61,6 +61,7 @@ public class GuiLobbyBottomSkill : GuiPopupBehaviour
 				Texture2D skillIcon = ScriptSingleton<AssetFiles>.Instant.LoadAsset(slotList[i].IconPath) as Texture2D;
 				
 				if(skillIcon){
+					deck.transform.FindChild("1.SkillIcon ( Texture )").gameObject.SetActive(true);
 					deck.transform.FindChild("1.SkillIcon ( Texture )").GetComponent<UITexture>().mainTexture = skillIcon;
 				}
 				else{
