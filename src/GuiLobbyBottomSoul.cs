@@ -45,6 +45,7 @@ public class GuiLobbyBottomSoul : GuiPopupBehaviour {
 			if (soulCardList[i] != null) {
 				
 				GuiCardDataSet guiPart = lobbyBottomSoulUI.GetUIComponent<GuiCardDataSet>("Object_Slot" + (i + 1).ToString());
+				guiPart.gameObject.SetActive(true);
 				guiPart.AssignMonsterSlot(soulCardList[i]);
 				
 				guiPart.GetComponent<GuiItemSlotControl>().SetStateNothing(false);
