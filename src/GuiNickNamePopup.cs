@@ -201,11 +201,11 @@ public class GuiNickNamePopup : MonoBehaviour
         if (CheckValidNickName())
         {
             // CheckNations always returns true, so any name that passes the local checks sends a
-            // country request.
-            if (CheckNations() == true)
+            // country request once a country is selected.
+            if (CheckNations() == true && null != _selectedNationObj)
             {
                 // The grid item's object name is the country name, which is turned into an ISO
-                // code here; a country must already be selected or this dereferences null.
+                // code here.
                 string countryISOCode = GlobalUtility.getISOCountryCode(_selectedNationObj.gameObject.name);
                 NetworkSession.Instant.On_rq_set_user_country(countryISOCode);
             }
