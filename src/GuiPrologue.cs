@@ -89,7 +89,7 @@ public class GuiPrologue : MonoBehaviour
         // would fire several times.
         prologueUI.GetUIComponent<UILabelSplitShow>("Label_Content").OnFinished -= PrologueTextEnd;
         // view text append
-        appendDelayTime = scriptSoundSource.clip.length - scriptSoundSource.time;
+        appendDelayTime = scriptSoundSource.clip != null ? scriptSoundSource.clip.length - scriptSoundSource.time : 0;
 		// Clamped at zero so the timer expires at once if the clip has already run past its end.
 		appendDelayTime = appendDelayTime < 0 ? 0 : appendDelayTime;
         timer.Start();
