@@ -302,11 +302,9 @@ public class GuiSkillTree : MonoBehaviour
         
         foreach(SkillTreeSlotData checkSlotData in SkillTreeSlotList)
         {
-            skillTreeSlotData = checkSlotData;
-
             if(checkSlotData.linkSlot.name == slotName && checkSlotData.treeType == treeType)
             {
-                return skillTreeSlotData;
+                return checkSlotData;
             }
         }
         

@@ -39,6 +39,12 @@ public class SkillTreeDragDropSurface : MonoBehaviour
 		
 		sData = skillTree.GetSkillTreeSkillData( go.name, skillTree.curSelectTreeType );
 		
+		// An object that is no slot of the shown tree equips nothing.
+		if( sData.linkSlot == null )
+		{
+			return;
+		}
+		
 		SkillTreeDragDropItem skillTreeDragDropItem = sData.linkSlot.GetComponent<SkillTreeDragDropItem>();
 		
 		// Equipping happens only after a completed long-press drag, not on a simple tap release.
