@@ -32,8 +32,8 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 		public int Compare(SoulCardData A, SoulCardData B)
 		{
 			// Newer cards come first. Ties fall back to ascending petClass and then TableIndex.
-			// The last step never returns 0, so equal TableIndex values give a non-symmetric
-			// result; keep that in mind before changing the chain.
+			// The last step returns 0 for equal TableIndex values, so the result stays
+			// symmetric; keep that in mind before changing the chain.
 			int ret = A.CreatedTime == B.CreatedTime ? 0 : A.CreatedTime > B.CreatedTime ? -1 : 1;
 			
 			if(ret == 0)
@@ -43,7 +43,7 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 			
 			if(ret == 0)
 			{
-				ret = A.Data.TableIndex < B.Data.TableIndex ? -1 : 1;
+				ret = A.Data.TableIndex == B.Data.TableIndex ? ret : A.Data.TableIndex < B.Data.TableIndex ? -1 : 1;
 			}
 		
 			return ret;
