@@ -27,6 +27,8 @@ public class GuiSpatiotemporalTower : MonoBehaviour
 
     private bool isCheck = false;
 
+    private bool isStarted = false;
+
     private int maxEnterFloorCount = 5;
 
     private UICenterOnChild centerChild;
@@ -73,6 +75,7 @@ public class GuiSpatiotemporalTower : MonoBehaviour
 		 moveUserCurrentTowerFloor(currentProceedFloor);
 
          setCurrentPlayInfo();
+         isStarted = true;
 	 }
 
 	 // Update is called once per frame
@@ -104,7 +107,10 @@ public class GuiSpatiotemporalTower : MonoBehaviour
 
      public void OnEnable()
      {
-         MonoSingleton<GuiFrame>.Instant.Component<GuiDelayRotation>().Play(this);
+         if (!isStarted)
+         {
+             MonoSingleton<GuiFrame>.Instant.Component<GuiDelayRotation>().Play(this);
+         }
 
          setLoopBtnSprite();
      }
@@ -494,15 +500,14 @@ public class GuiSpatiotemporalTower : MonoBehaviour
              }
          }
 
-         // The bonus button is disabled for floor 1 and below. Nothing here re-enables it when a
-         // higher floor is selected later.
-         if(idx <= 1)
+         // The bonus button is disabled for floor 1 and below, and enabled again when a higher
+         // floor is selected.
          {
              GameObject endlessBtn = detailInfoPopup.transform.FindChild("InfoPopupOffest").transform.FindChild("ibtn_GameStart2").gameObject;
              if (endlessBtn)
              {
                  UIImageButton imgBtn = endlessBtn.GetComponent<UIImageButton>();
-                 imgBtn.isEnabled = false;
+                 imgBtn.isEnabled = idx > 1;
              }
          }
 
