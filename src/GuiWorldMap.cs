@@ -435,6 +435,8 @@ public class GuiWorldMap : MonoBehaviour
             button.normalSprite = "ibtn_" + stageType + "_idle_hover";
             button.target.spriteName = "ibtn_" + stageType + "_idle_hover";
             button.target.MakePixelPerfect();
+            // No spot of the reloaded world keeps an earlier selection mark.
+            button.transform.FindChild("sprite_choice").gameObject.SetActive(false);
         }
 
         // Selection is cleared after the sprites are reset. The next
@@ -1187,6 +1189,7 @@ public class GuiWorldMap : MonoBehaviour
                         gold.enabled = false;
                         goldLabel.enabled = false;
                         expLabel.transform.localPosition = new Vector3(-115, 41, 0);
+                        expLabel.enabled = true;
                         expLabel.text = "Exp " + expTotalParam + "%";
                     }
                     else if (goldFlag && !expFlag)
