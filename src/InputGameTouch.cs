@@ -141,6 +141,11 @@ public class InputGameTouch : MonoBehaviour
 
 			touchState = GameTouchState.Move;
 		}
+		else if ( TouchPhase.Stationary == touch.phase )
+		{
+			deltaMoveX = 0f;
+			deltaMoveY = 0f;
+		}
 		else if ( TouchPhase.Ended == touch.phase || TouchPhase.Canceled == touch.phase )
 		{
 			TouchClear();
