@@ -133,7 +133,7 @@ public sealed class LobbyCharacter : PlayerCharacter
 
         if ( bChanged == true )
         {
-            UpdateCharacter( MonoSingleton<NetworkSession>.Instant.Data.Account.AvatarData );
+            UpdateCharacter( MonoSingleton<NetworkSession>.Instant.Data.Account.FindAvatarData( AvatarData ) );
         }
     }
 }
