@@ -51,6 +51,7 @@ public sealed class LoopWorld : MonoBehaviour
             if (skyboxPath == null)
             {
                 DeleteObject(this.skyboxPath);
+                this.skyboxPath = string.Empty;
             }
             else if (!this.skyboxPath.Equals(skyboxPath))
             {
@@ -62,6 +63,7 @@ public sealed class LoopWorld : MonoBehaviour
             if (weatherPath == null)
             {
                 DeleteObject(this.weatherPath);
+                this.weatherPath = string.Empty;
             }
             else if (!this.weatherPath.Equals(weatherPath))
             {
