@@ -156,7 +156,26 @@ public sealed class MDSocket : CShapSocket
 
 	private void SendCallback(IAsyncResult AsyncResult)
 	{
-		int Sent = m_Socket.EndSend(AsyncResult);
+		int Sent = 0;
+		try
+		{
+			Socket socket = (Socket)AsyncResult.AsyncState;
+			Sent = socket.EndSend(AsyncResult);
+		}
+		catch (SocketException e)
+		{
+			Debug.Log(e.Message);
+			if (null != SendFailEvent)
+			{
+				SendFailEvent();
+			}
+			return;
+		}
+		catch (ObjectDisposedException)
+		{
+			// The socket was closed, or replaced by a new connection, while the send was in flight.
+			return;
+		}
 		if (0 < Sent)
 		{
 			if (null != SendSuccessEvent)
@@ -173,14 +192,21 @@ public sealed class MDSocket : CShapSocket
 		try
 		{
 			Socket socket = (Socket)AsyncResult.AsyncState;
-			m_ReceivedSize += socket.EndReceive(AsyncResult);
+			int received = socket.EndReceive(AsyncResult);
 
-			// A zero-byte read with nothing buffered means the peer closed; no further read is
-			// posted.
-			if (0 == m_ReceivedSize)
+			// A zero-byte read means the connection closed; no further read is posted. It is
+			// reported on the next Update, unless the socket was replaced by a new connection.
+			if (0 == received)
 			{
+				if (socket == m_Socket)
+				{
+					m_ReceivedSize	= 0;
+					m_FinalOffset	= 0;
+					NotifyDisconnected = true;
+				}
 				return;
 			}
+			m_ReceivedSize += received;
 
 			int packetLength	= 0;
 			bool bContinue		= true;
@@ -211,18 +237,18 @@ public sealed class MDSocket : CShapSocket
 						if (null != m_PacketCallbackFunc)
 						{
 							m_PacketCallbackFunc(m_Buffer, m_FinalOffset, packetLength);
-							// Bytes are zeroed once the handler returns, so the handler must copy
-							// whatever it keeps.
-							Array.Clear(m_Buffer, m_FinalOffset, packetLength);
+						}
+						// Bytes are zeroed once the handler returns, so the handler must copy
+						// whatever it keeps.
+						Array.Clear(m_Buffer, m_FinalOffset, packetLength);
 
-							m_FinalOffset  += packetLength;
-							m_ReceivedSize -= packetLength;
+						m_FinalOffset  += packetLength;
+						m_ReceivedSize -= packetLength;
 
-							if (0 == m_ReceivedSize)
-							{
-								bContinue		= false;
-								m_FinalOffset	= 0;
-							}
+						if (0 == m_ReceivedSize)
+						{
+							bContinue		= false;
+							m_FinalOffset	= 0;
 						}
 					}
 					else

@@ -126,6 +126,8 @@ public class NetworkTests
 			stream.Write(third, 5, third.Length - 5);
 			FrameUntil(() => received.Count == 3);
 		}
+		// The peer's close is reported.
+		FrameUntil(() => !manager.connected);
 		listener.Stop();
 		Assert.Equal(new[] { "one", "two", "three" }, received);
 	}
