@@ -117,7 +117,7 @@ public class MeshSlider : MonoBehaviour
         float maxValue = clippingPanel.clipRange.y;
         // Awake has to run with both references set before this, otherwise depth stays -1 and
         // clippingPanel is null.
-        iTween.MoveTo(movingObject, new Vector3(clippingPanel.clipRange.x, maxValue - maxValue * sliderValue + revision, depth), tweenTime);
+        iTween.MoveTo(movingObject, iTween.Hash("position", new Vector3(clippingPanel.clipRange.x, maxValue - maxValue * sliderValue + revision, depth), "time", tweenTime, "islocal", true));
 
         if (EventChangeMeshSlider != null)
             EventChangeMeshSlider(sliderValue);
