@@ -1093,17 +1093,18 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 		if(DefaultHealth != newDefaultHealth)
 		{
 			// With no rise, the maximum is first reset to base health, so a removed passive brings
-			// it back down. With a nonzero rise the rise is added to the current maximum, not to
-			// the base. Repeated changes therefore stack on the previous value rather than landing
-			// on newDefaultHealth.
+			// it back down. The maximum is then set to newDefaultHealth, so repeated changes land
+			// on the target rather than stacking on the previous value.
+			int healthMaxGrowth = newDefaultHealth - DefaultHealth;
 			if(healthMaxRise == 0)
 			{
 				DefaultHealth = MonsterSpec.ability.health;
 			}
-			DefaultHealth += healthMaxRise;
-			// Current health is raised by the same rise so the unit gains the new headroom, then
-			// clamped to the maximum. Current health is never lowered here except by that clamp.
-			CurrentHealth += healthMaxRise;
+			DefaultHealth = newDefaultHealth;
+			// Current health is raised by the growth of the maximum so the unit gains the new
+			// headroom, then clamped to the maximum. Current health is never lowered here except
+			// by that clamp.
+			CurrentHealth += Mathf.Max(healthMaxGrowth, 0);
 			if(CurrentHealth > DefaultHealth)
 			{
 				CurrentHealth = DefaultHealth;
@@ -1118,12 +1119,13 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 		int newDefaultMana = MonsterSpec.ability.mana + manaMaxRise;
 		if(DefaultMana != newDefaultMana)
 		{
+			int manaMaxGrowth = newDefaultMana - DefaultMana;
 			if(manaMaxRise == 0)
 			{
             	DefaultMana = MonsterSpec.ability.mana;
 			}
-			DefaultMana += manaMaxRise;
-			CurrentMana += manaMaxRise;
+			DefaultMana = newDefaultMana;
+			CurrentMana += Mathf.Max(manaMaxGrowth, 0);
 			if(CurrentMana > DefaultMana)
 			{
 				CurrentMana = DefaultMana;
