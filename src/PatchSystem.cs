@@ -395,9 +395,20 @@ public class PatchSystem : MonoSingleton<PatchSystem>
 
         string url = GetFullPatchListUrl();
 
-		wwwPatchList = new WWW(url);	
-        yield return wwwPatchList; 
+        WWW www = new WWW(url);
+        wwwPatchList = www;
+        yield return www;
         
+        if (wwwPatchList != www || patchStep != PatchStep.DownloadFullPatchList)
+        {
+            if (wwwPatchList == www)
+            {
+                wwwPatchList = null;
+            }
+            www.Dispose();
+            yield break;
+        }
+
         if (string.IsNullOrEmpty(wwwPatchList.error) == true)
         {
             wwwPatchList.assetBundle.LoadAll();
@@ -413,6 +424,7 @@ public class PatchSystem : MonoSingleton<PatchSystem>
 			{
 				parseSuccess = FullPatchList.Instance.ParseText(wwwPatchList.text);
 			}
+			wwwPatchList.assetBundle.Unload(false);
 			
             if (parseSuccess == true)
             {   
