@@ -87,6 +87,12 @@ public class PatchSystemLoader : MonoBehaviour {
 				dnTimeOutTimer += Time.deltaTime;
 				if(dnTimeOutTimer >= 30)
 				{
+					StopAllCoroutines();
+					if(wwwPatchData != null)
+					{
+						wwwPatchData.Dispose();
+						wwwPatchData = null;
+					}
 					ChangeDownloadState(DownloadState.Fail);
 					return;
 				}
