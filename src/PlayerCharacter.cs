@@ -796,7 +796,7 @@ public class PlayerCharacter : BaseCharacter, LogicCharacter
                     CurrentSkill = characterPattern.GetBestSkill();
                 }
             }
-            else if ((Type == LogicCharacterType.Player) && (IsSilence() == false))
+            else if ((Type != LogicCharacterType.Player) && (IsSilence() == false))
             {
                 CurrentSkill = characterPattern.GetBestSkill();
             }
@@ -2433,7 +2433,10 @@ public class PlayerCharacter : BaseCharacter, LogicCharacter
                     {
                         ItemEquipmentGroupPartsData hair = AvatarData.EquipmentSystem.GetGroupParts(ItemEquipmentData.PartsTypes.Underwear, ItemEquipmentGroupPartsData.GroupPartsTypes.Hair);
                 
-                        InsertEquipment(hair);
+                        if (hair != null)
+                        {
+                            InsertEquipment(hair);
+                        }
                     }
                 }
             }
