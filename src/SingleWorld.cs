@@ -30,6 +30,7 @@ public sealed class SingleWorld : MonoBehaviour
             if (skyboxPath == null)
             {
                 DeleteObject(this.skyboxPath);
+                this.skyboxPath = string.Empty;
             }
             else if (!this.skyboxPath.Equals(skyboxPath))
             {
@@ -41,6 +42,7 @@ public sealed class SingleWorld : MonoBehaviour
             if (weatherPath == null)
             {
                 DeleteObject(this.weatherPath);
+                this.weatherPath = string.Empty;
             }
             else if (!this.weatherPath.Equals(weatherPath))
             {
