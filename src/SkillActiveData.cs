@@ -324,6 +324,7 @@ public sealed class SkillActiveData : SkillData
 			ComboGauge = rhs.ComboGauge;
 			StrongAttack = rhs.StrongAttack;
 			Rebirth = rhs.Rebirth;
+			Buff = rhs.Buff;
 			Heal = rhs.Heal;
 			Stand = rhs.Stand;
 			StandAndLook = rhs.StandAndLook;
@@ -458,6 +459,7 @@ public sealed class SkillActiveData : SkillData
 			ComboAttack = rhs.ComboAttack;
 			ComboGauge = rhs.ComboGauge;
 			Rebirth = rhs.Rebirth;
+			Buff = rhs.Buff;
 			StrongAttack = rhs.StrongAttack;
 			Heal = rhs.Heal;
 			Stand = rhs.Stand;
@@ -477,13 +479,17 @@ public sealed class SkillActiveData : SkillData
 			SkillStatusData[] array = rhs.statusDataList.ToArray();
 			statusDataList.Clear();
 			SkillStatusData[] array2 = array;
-			// Unlike the copy path, null slots are dropped here, so later status indexes can shift
-			// against targetTypeList.
+			// As in the copy path, null slots are kept so status indexes stay aligned with
+			// targetTypeList.
 			foreach (SkillStatusData skillStatusData in array2)
 			{
 				if (skillStatusData != null)
 				{
 					statusDataList.Add(new SkillStatusData(skillStatusData.TableIndex, rhs.Level, passiveArray));
+				}
+				else
+				{
+					statusDataList.Add(null);
 				}
 			}
 			TargetTypes[] collection = rhs.targetTypeList.ToArray();
