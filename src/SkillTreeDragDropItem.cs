@@ -228,9 +228,10 @@ public class SkillTreeDragDropItem : MonoBehaviour
 			pos.z = 0f;
 			mTrans.localPosition = pos;
 		}
-		else if( backTrans != null )
+		
+		if( backTrans != null )
 		{	
-			// When the drop misses a container the clone is destroyed and the hidden original is
+			// After the drop the clone is destroyed and the hidden original is
 			// shown again.
 			Object.Destroy( mTrans.gameObject );
 			
