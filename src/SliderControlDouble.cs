@@ -49,9 +49,9 @@ public class SliderControlDouble : MonoBehaviour
         Current = current;
         Max = max;
 		
-		// Max of zero makes this infinite or NaN; the clamp below does not catch NaN.
+		// Max of zero makes this infinite or NaN; the clamp below maps NaN to 0.
 		float value = Current / Max;
-        value = (value > 1f) ? 1f : (value < 0f) ? 0f : value;
+        value = (value > 1f) ? 1f : (value >= 0f) ? value : 0f;
         SetPosition(value);
     }
 
