@@ -119,7 +119,7 @@ public sealed class TextAssetReader
 	private string GetString(int size)
 	{
 		// Decodes UTF-8 up to the first zero byte, yet the caller skips all size bytes. No zero
-		// byte within size gives null.
+		// byte within size decodes all size bytes.
 		for (int i = 0; i < size; i++)
 		{
 			if (this.buffer[this.offset + i] == 0)
@@ -129,7 +129,7 @@ public sealed class TextAssetReader
 			}
 		}
 		
-		return null;
+		return size > 0 ? Encoding.UTF8.GetString(this.buffer, this.offset, size) : null;
 	}
 	#endregion
 }
