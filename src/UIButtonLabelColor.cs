@@ -25,6 +25,7 @@ public class UIButtonLabelColor : MonoBehaviour
         }
         set
         {
+            if (!mStarted) Start();
             mColor = value;
         }
     }
