@@ -710,10 +710,10 @@ public sealed class EquipmentSystem
             if (parts.PartsType == ItemEquipmentData.PartsTypes.Underwear)
             {
                 // Removing underwear or a costume succeeds only if the slot is occupied, and
-                // either way the costume layer is then emptied.
+                // the matching group parts layer is then emptied.
                 if (RemovePartsEx(parts) == true)
                 {
-                    ClearGroupParts(layer3);   // 코스튬을 비운다.
+                    ClearGroupParts(layer1);   // 속옷을 비운다.
                     
                     return true;
                 }
@@ -757,7 +757,7 @@ public sealed class EquipmentSystem
     /// <param name="parts"></param>
     public bool ChangeParts(ItemEquipmentData parts)
     {
-		// Items whose UserType is Common or unlisted fail CheckUserType, so this path never equips
+		// Items whose UserType is unlisted fail CheckUserType, so this path never equips
 		// them.
 		if (parts != null && CheckUserType(parts))
 		{
@@ -1047,7 +1047,7 @@ public sealed class EquipmentSystem
         switch (parts.UserType)
         {
             case ItemData.UserTypes.Common:
-                return false;
+                return true;
             case ItemData.UserTypes.Knight:
                     return this.avatarData.Job == AvatarData.JobType.Knight;
             case ItemData.UserTypes.Assassin:
