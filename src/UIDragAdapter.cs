@@ -368,10 +368,10 @@ public class UIDragAdapter : MonoBehaviour
                     float tempZ = itemList[i].transform.localPosition.z;
                     for (int linecount = 0; linecount < ItemMaxPerLine; ++linecount) {
                         if (arrangement == UIGrid.Arrangement.Vertical && grid.arrangement == UIGrid.Arrangement.Horizontal) {
-                            itemList[i].transform.localPosition = new Vector3(grid.cellWidth * linecount, -1 * (grid.cellHeight * i), tempZ);
+                            itemList[i].transform.localPosition = new Vector3(grid.cellWidth * (i % ItemMaxPerLine), -1 * (grid.cellHeight * (i / ItemMaxPerLine)), tempZ);
                         }
                         else {
-                            itemList[i].transform.localPosition = new Vector3(grid.cellWidth * i, -1 * (grid.cellHeight * linecount), tempZ);
+                            itemList[i].transform.localPosition = new Vector3(grid.cellWidth * (i / ItemMaxPerLine), -1 * (grid.cellHeight * (i % ItemMaxPerLine)), tempZ);
                         }
                     }
                 }
@@ -426,28 +426,28 @@ public class UIDragAdapter : MonoBehaviour
                 movingValue = move_linecount * gridValue;
                 // Keeps the invariant that nextItemIndex stays itemList.size ahead of the first
                 // shown index in steady scrolling.
-                nextItemIndex = firstViewIndex + (ItemMaxPerLine * DragItem_ListSize);
+                nextItemIndex = firstViewIndex + DragItem_ListSize;
                 beforePosition = movingPos;
 
                 for (int i = 0; i < DragItem_ListSize; ++i) {
                     int useItem_Index = (firstViewIndex + i) % DragItem_ListSize;
-                    // Positions use the raw line number (firstViewIndex + i) while the slot is
+                    // Positions come from the data index (firstViewIndex + i) while the slot is
                     // chosen by modulo, so each slot lands at the line it will show.
                     int useItem_Z = (firstViewIndex + i);
                     float tempZ = itemList[useItem_Index].transform.localPosition.z;
 
                     for (int linecount = 0; linecount < ItemMaxPerLine; ++linecount) {
                         if (arrangement == UIGrid.Arrangement.Vertical && grid.arrangement == UIGrid.Arrangement.Horizontal) {
-                            itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * linecount, -1 * (grid.cellHeight * useItem_Z), tempZ);
+                            itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * (useItem_Z % ItemMaxPerLine), -1 * (grid.cellHeight * (useItem_Z / ItemMaxPerLine)), tempZ);
                         }
                         else {
-                            itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * useItem_Z, -1 * (grid.cellHeight * linecount), tempZ);
+                            itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * (useItem_Z / ItemMaxPerLine), -1 * (grid.cellHeight * (useItem_Z % ItemMaxPerLine)), tempZ);
                         }
                     }
                 }
 
                 if (OnMoveDragItem != null) {
-                    OnMoveDragItem(firstViewIndex, ItemMaxPerLine * DragItem_ListSize, Direction.UP);
+                    OnMoveDragItem(firstViewIndex, DragItem_ListSize, Direction.UP);
                 }
             }
         }
