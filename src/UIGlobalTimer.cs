@@ -81,6 +81,7 @@ public sealed class UIGlobalTimer : MonoSingleton<UIGlobalTimer>
         if (registerTimer.ContainsKey(name)) {
             // Registering an existing name replaces it, dropping its target and current tick.
             registerTimer.Remove(name);
+            unregisterList.Remove(name);
         }
         registerTimer.Add(name, new TimerStruct(defaultTick, repeat, interval));
     }
@@ -235,12 +236,10 @@ public sealed class UIGlobalTimer : MonoSingleton<UIGlobalTimer>
         if (registerTimer.ContainsKey(timerName)) {
             int returnSec = 0;
             TimerStruct timer = registerTimer[timerName];
-            // This read can step the timer: once an interval has passed it returns the next value
-            // and resets endDate, though tick itself is not changed, so Update then waits a
-            // further full interval.
+            // Once an interval has passed this read returns the next value, leaving tick and
+            // endDate for Update to step.
             if ((DateTime.Now - timer.endDate).TotalSeconds >= timer.interval) {
                 returnSec = timer.tick - timer.interval;
-                timer.endDate = DateTime.Now;
             }
             else {
                 returnSec = timer.tick;
@@ -314,10 +313,13 @@ public sealed class UIGlobalTimer : MonoSingleton<UIGlobalTimer>
             if (timer.Value.isPlaying) {
                 TimeSpan elapsed = DateTime.Now - timer.Value.endDate;
                 if (elapsed.TotalSeconds >= timer.Value.interval) {
-                    // Paused time is rounded up to whole intervals, e.g. 25 s at interval 10
-                    // counts 3; tick is lowered by the count, not by count times interval.
-                    int passCount = Mathf.CeilToInt((float)(elapsed.TotalSeconds / timer.Value.interval));
-                    timer.Value.tick -= passCount;
+                    // Paused time is counted in whole intervals, e.g. 25 s at interval 10
+                    // counts 2; tick is lowered by count times interval.
+                    int passCount = Mathf.FloorToInt((float)(elapsed.TotalSeconds / timer.Value.interval));
+                    timer.Value.tick -= passCount * timer.Value.interval;
+                    // The end time moves on by the intervals counted, so the part of an interval
+                    // left over still counts towards the next step.
+                    timer.Value.endDate = timer.Value.endDate.AddSeconds(passCount * timer.Value.interval);
                     if (timer.Value.target != null) {
                         // Receivers are called by SendMessage with the remaining TimeSpan; a tick
                         // below zero gives a negative span.
@@ -340,10 +342,6 @@ public sealed class UIGlobalTimer : MonoSingleton<UIGlobalTimer>
                             manager.UIGlobalTimerFinish(timer.Key);
                         }
                     }
-
-                    // The end time is reset to now after catching up, so the part of an interval
-                    // left over is dropped.
-                    timer.Value.endDate = DateTime.Now;
                 }
             }
         }
