@@ -12,6 +12,7 @@ public class ComposeExtract : GuiPopupBehaviour
 	private GameObject objRoot;
 	private GameObject objCutScene;
 	private ComposeCutSceneControl compScene;
+	private bool isDestroyRequested;
 
 
 	public ComposeExtract ()
@@ -78,7 +79,9 @@ public class ComposeExtract : GuiPopupBehaviour
 
 	public void OnDelegateScreenTouch ()
 	{
-		if (null != this.compScene && this.compScene.IsActiveFinish ()) {
+		// Only the first touch after finishing plays the destroy clip and closes the popup.
+		if (!this.isDestroyRequested && null != this.compScene && this.compScene.IsActiveFinish ()) {
+			this.isDestroyRequested = true;
 			this.compScene.CmdDiectionDestroy ();
 			// The popup closes at once while the destroy clip plays; Update removes the object
 			// when the clip ends.

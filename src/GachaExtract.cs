@@ -12,6 +12,7 @@ public class GachaExtract : GuiPopupBehaviour
 	private GameObject objCutScene = null;
 	private GachaDirectionTime classDirectionTime = null;
 	private GachaCutSceneControl compControl = null;
+	private bool isDestroyRequested = false;
 	
 	//----------------------------
 	// Data.
@@ -117,8 +118,10 @@ public class GachaExtract : GuiPopupBehaviour
 
 	public void OnDelegateScreenTouch()
 	{
-		if (classDirectionTime.IsActiveFinish() == true)
+		// Only the first touch after finishing plays the destroy clip.
+		if (isDestroyRequested == false && classDirectionTime.IsActiveFinish() == true)
 		{
+			isDestroyRequested = true;
 			classDirectionTime.CmdDiectionDestroy();
 		}
 	}
