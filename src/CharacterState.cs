@@ -760,9 +760,8 @@ public sealed class CharacterState : MonoBehaviour
                 obj.effect = AssetObject.CreateGameObject( obj.statusData.MeshPath, obj.effectPoint.transform, true );
                 if ( obj.effect != null )
                 {
-                    // Moves the new object by the effect point's world position after it is
-                    // parented to that point.
-                    obj.effect.transform.Translate( obj.effectPoint.transform.position );
+                    // Places the new object on the effect point it is parented to.
+                    obj.effect.transform.position = obj.effectPoint.transform.position;
                     break;
                 }
             }
