@@ -85,6 +85,7 @@ public class GuiLobbyBottomEquip : GuiPopupBehaviour
 			if (kvp.Value != null)
 			{
 				GameObject partsObject = lobbyBottomEquipUI.GetUIGameObject(partsName[kvp.Key]);
+				partsObject.SetActive(true);
 				var slotUI = partsObject.transform.FindChild("1.ItemSlotUI(New)").GetComponent<GuiCardDataSet>().AssignItemSlot(kvp.Value);
 				slotUI.SetStateNothing(false);
 				slotUI.SetActiveEquipComment(false);
