@@ -78,7 +78,7 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 			}
 			if(ret == 0)
 			{
-				ret = A.Data.ElementType < B.Data.ElementType ? -1 : 1;
+				ret = A.Data.ElementType == B.Data.ElementType ? ret : A.Data.ElementType < B.Data.ElementType ? -1 : 1;
 			}
 			
 			return ret;
@@ -110,7 +110,7 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 			}
 			if(ret == 0)
 			{
-				ret = A.Data.ElementType < B.Data.ElementType ? -1 : 1;
+				ret = A.Data.ElementType == B.Data.ElementType ? ret : A.Data.ElementType < B.Data.ElementType ? -1 : 1;
 			}
 			return ret;
 		}	
@@ -141,7 +141,7 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 			}
 			if(ret == 0)
 			{
-				ret = A.Data.ElementType < B.Data.ElementType ? -1 : 1;
+				ret = A.Data.ElementType == B.Data.ElementType ? ret : A.Data.ElementType < B.Data.ElementType ? -1 : 1;
 			}
 			return ret;
 		}
@@ -172,7 +172,7 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 			}
 			if(ret == 0)
 			{
-				ret = A.Data.ElementType < B.Data.ElementType ? -1 : 1;
+				ret = A.Data.ElementType == B.Data.ElementType ? ret : A.Data.ElementType < B.Data.ElementType ? -1 : 1;
 			}
 			return ret;
 		}
@@ -203,7 +203,7 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 			}
 			if(ret == 0)
 			{
-				ret = A.Data.ElementType < B.Data.ElementType ? -1 : 1;
+				ret = A.Data.ElementType == B.Data.ElementType ? ret : A.Data.ElementType < B.Data.ElementType ? -1 : 1;
 			}
 			return ret;
 		}
@@ -234,7 +234,7 @@ public class GuiSoulCardUI : GuiPopupBehaviour
 			}
 			if(ret == 0)
 			{
-				ret = A.Data.ElementType < B.Data.ElementType ? -1 : 1;
+				ret = A.Data.ElementType == B.Data.ElementType ? ret : A.Data.ElementType < B.Data.ElementType ? -1 : 1;
 			}
 			return ret;
 		}
