@@ -2474,8 +2474,9 @@ public class PlayerCharacter : BaseCharacter, LogicCharacter
                 DefaultHealth = AvatarData.Ability.health;
             }
 
-            DefaultHealth += maxHealth;
-            CurrentHealth += maxHealth;
+            // The maximum lands on the target, so a change of bonus does not stack on the old one.
+            CurrentHealth += Mathf.Max(defaultHealth - DefaultHealth, 0);
+            DefaultHealth = defaultHealth;
 
             if (CurrentHealth > DefaultHealth)
             {
@@ -2493,8 +2494,8 @@ public class PlayerCharacter : BaseCharacter, LogicCharacter
                 DefaultMana = AvatarData.Ability.mana;
             }
 
-            DefaultMana += maxMana;
-            CurrentMana += maxMana;
+            CurrentMana += Mathf.Max(defaultMana - DefaultMana, 0);
+            DefaultMana = defaultMana;
 
             if (CurrentMana > DefaultMana)
             {
