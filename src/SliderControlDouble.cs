@@ -89,7 +89,7 @@ public class SliderControlDouble : MonoBehaviour
 
         Current += current;
 
-        ChangeValue(Current / Max);
+        ChangeValue(Max > 0f ? Current / Max : 0f);
     }
 
     private void SliderEnd(UITweener tween)
