@@ -389,8 +389,11 @@ public sealed class AvatarData : Data<AvatarData>
         {
             if (card != null)
             {
-                var skill = (SkillActiveData)card.Data.GetSpecialSkill();
-                skill.skillMemory.Clear();
+                var skill = card.Data.GetSpecialSkill() as SkillActiveData;
+                if (skill != null)
+                {
+                    skill.skillMemory.Clear();
+                }
             }
         }
     }
