@@ -6,11 +6,11 @@ using UnityEngine;
 using GameServer;
 using Xunit;
 
-/// <summary>J45: the asset-build helpers called as the build tool calls them (both classes are internal to the game).</summary>
+/// <summary>The asset-build helpers called as the build tool calls them (both classes are internal to the game).</summary>
 public class AssetBuildJobTests
 {
 	[Fact]
-	public void J45_SvnLogBecomesThePatchMakeList_ErrorLogWritesItsFile()
+	public void SvnLogBecomesThePatchMakeList_ErrorLogWritesItsFile()
 	{
 		string dir = Directory.CreateTempSubdirectory("asset-build-").FullName, svnLog = Path.Combine(dir, BADefine.svnLogFilename);
 		string asset = "/trunk/Assets/BattleSword/Resource/AssetFiles/";
@@ -43,7 +43,7 @@ public class AssetBuildJobTests
 	}
 }
 
-/// <summary>J40-J42 from the lobby as a user runs them in the Player; the rivals are accounts of the same server run.</summary>
+/// <summary>Card hunting, the ranking and revenge from the lobby as a user runs them in the Player; the rivals are accounts of the same server run.</summary>
 public class ArenaJobsTests : GameJobs
 {
 	/// <summary>A rival registered on the server as its own client would be: a Knight, bare of gear and soul cards.</summary>
@@ -105,7 +105,7 @@ public class ArenaJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J40_CardHuntingFindsHoldersHuntsAPieceAndCombinesTheCard()
+	public void CardHuntingFindsHoldersHuntsAPieceAndCombinesTheCard()
 	{
 		// Another player wins the first spot on his device: its monsters drop Rock Golem Piece 1.
 		ToLobby("Prey");
@@ -154,7 +154,7 @@ public class ArenaJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J41_RankingShowsStatusListsRewardAndAWonMatch()
+	public void RankingShowsStatusListsRewardAndAWonMatch()
 	{
 		// The rival plays on a device of his own; the hero, stronger, leads the week.
 		string rivalDevice = ToLobby("Rival");
@@ -217,7 +217,7 @@ public class ArenaJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J42_RevengeBeatsTheLastWinner_RealTimeSearchAnswers()
+	public void RevengeBeatsTheLastWinner_RealTimeSearchAnswers()
 	{
 		GameServer.Account bully = Rival("Bully");
 		GameServer.Account me = ToArena("Avenger", a =>

@@ -41,7 +41,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J43_MissionSimulationFightsWithSkillsSummonAndPauseToTheResult()
+	public void MissionSimulationFightsWithSkillsSummonAndPauseToTheResult()
 	{
 		Start("BattleMissionScene");
 		Assert.True(RunUntil(() => Screen().Contains("\"[Normal] Proving Field\"") && Field("isLockTouch") == "False", 20));
@@ -61,7 +61,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J43_BossSimulationDiesRevivesAndWins_TowerSimulationClearsTheFloor()
+	public void BossSimulationDiesRevivesAndWins_TowerSimulationClearsTheFloor()
 	{
 		Start("BattleBossScene");
 		Assert.True(RunUntil(() => Screen().Contains("AUTO\\nPLAY OFF"), 20));
@@ -77,7 +77,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J44_MonsterTestListsMonstersAndFightsThePickedOne()
+	public void MonsterTestListsMonstersAndFightsThePickedOne()
 	{
 		Start("DevelopTestMissionScene");
 		Assert.True(RunUntil(() => Screen().Contains("1201/Stone Golem*"), 20));
@@ -90,7 +90,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J35_J38_WorldMapSpotHelperAndTheSpotsCutscene()
+	public void WorldMapSpotHelperAndTheSpotsCutscene()
 	{
 		ToLobby("Mapper");
 		ToHelperList();
@@ -117,7 +117,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J35_AnAreaOpenedBeforeItsFirstSpotIsCleared_ItsSecondSpotPlaysOnlyAfterTheFirst()
+	public void AnAreaOpenedBeforeItsFirstSpotIsCleared_ItsSecondSpotPlaysOnlyAfterTheFirst()
 	{
 		GameServer.Account me = AsDeveloper();
 		ToWorld1Area(4);
@@ -152,7 +152,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J36_J37_MissionWonToTheResultChestsAndTheNextSpot()
+	public void MissionWonToTheResultChestsAndTheNextSpot()
 	{
 		ToLobby("Fighter");
 		ToHelperList();
@@ -192,7 +192,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J36_ABossFightLost_RevivedForRubiesAndWonToTheResult()
+	public void ABossFightLost_RevivedForRubiesAndWonToTheResult()
 	{
 		// Below the highest level, so that the boss can fell the hero.
 		GameServer.Account me = AsDeveloper(a => { a.Characters[0].Level = 50; a.Add(1, (int)ItemTableData.PresetIndexes.HEALTH_POTION, 3, 0, 0); });
@@ -215,7 +215,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J11_ABattleCutOffResumesOnTheNextStart()
+	public void ABattleCutOffResumesOnTheNextStart()
 	{
 		string device = ToLobby("Quitter");
 		ToHelperList();
@@ -230,7 +230,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J39_TowerFloorsBattleAndReward()
+	public void TowerFloorsBattleAndReward()
 	{
 		AsDeveloper();
 		See("ibtn_MainButton_Tower*\n");
@@ -250,7 +250,7 @@ public class BattleJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J10_TheTutorialAfterTheFirstCharacterThroughItsScenesAndBattles()
+	public void TheTutorialAfterTheFirstCharacterThroughItsScenesAndBattles()
 	{
 		string device = ToCreate();
 		Nickname("Pupil");

@@ -62,7 +62,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J22_EquipReplaceAutoEquipSortAndLiftACostume()
+	public void EquipReplaceAutoEquipSortAndLiftACostume()
 	{
 		// The attack sort compares a growth stone equal to anything, which leaves the order open: the stones are put away.
 		AsDeveloper(a => { a.Items.RemoveAll(i => i.Index == 90001); foreach (int item in new[] { 13001, 11002, 15002 }) a.Add(1, item, 1, 1, 0); }, device = NewDevice());
@@ -105,7 +105,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J23_ReinforceAHelmWithBoots()
+	public void ReinforceAHelmWithBoots()
 	{
 		GameServer.Account account = Owning("Smith", 13001, 1, 18001, 1);
 		Do("click ibtn_MainButton_Inventory");
@@ -123,7 +123,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J24_SellOneItemAndAStack()
+	public void SellOneItemAndAStack()
 	{
 		Owning("Seller", 13001, 1, 18001, 3);
 		Do("click ibtn_MainButton_Inventory");
@@ -143,7 +143,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J25_ExpandTheInventoryThenTheDiamondsAreShort()
+	public void ExpandTheInventoryThenTheDiamondsAreShort()
 	{
 		GameServer.Account account = Owning("Packer", a => a.Dia = 15);
 		Do("click ibtn_MainButton_Inventory");
@@ -161,7 +161,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J26_SoulCardDeckEquipSwapAndAuto()
+	public void SoulCardDeckEquipSwapAndAuto()
 	{
 		GameServer.Account account = Owning("Tamer", a => { a.Add(3, 8004, 1, 1, 0); a.Add(3, 8026, 1, 1, 0); a.Items.Find(i => i.Index == 8003).Slot = 0; });
 		Do("click ibtn_MainButton_MonsterCard");
@@ -193,7 +193,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J27_SoulCardReinforceAndSynthesize()
+	public void SoulCardReinforceAndSynthesize()
 	{
 		GameServer.Account account = AsDeveloper();
 		Do("click ibtn_MainButton_MonsterCard");
@@ -216,7 +216,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J28_SoulCardSellAndBulkSell()
+	public void SoulCardSellAndBulkSell()
 	{
 		Owning("Trader", a => { foreach (int card in new[] { 8001, 8002, 8003, 8004, 8005, 8006 }) a.Add(3, card, 1, 1, 0); });
 		Do("click ibtn_MainButton_MonsterCard");
@@ -242,7 +242,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J29_SkillTreeLearnLevelEquipThreeAndReset()
+	public void SkillTreeLearnLevelEquipThreeAndReset()
 	{
 		GameServer.Account account = Owning("Sage", a => { a.Characters[0].Level = 10; a.Characters[0].SkillPoint = 10; });
 		Do("click ibtn_MainButton_SkillTree");
@@ -279,7 +279,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J30_CollectionBookByElementWithACardsInfo()
+	public void CollectionBookByElementWithACardsInfo()
 	{
 		Owning("Collector", a => a.Add(1, 11002, 1, 2, 0));
 		Do("click ibtn_MainButton_Record");
@@ -307,7 +307,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J31_BuyWithGoldUntilItIsShort()
+	public void BuyWithGoldUntilItIsShort()
 	{
 		GameServer.Account account = Owning("Buyer", a => a.Gold = 700);
 		ToShop();
@@ -345,7 +345,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J32_EachGachaKindWithItsReveal()
+	public void EachGachaKindWithItsReveal()
 	{
 		GameServer.Account account = AsDeveloper();
 		(int ruby, int dia) = (account.Ruby, account.Dia);
@@ -381,7 +381,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J33_AnInAppGoodFromTheShopStaysUnpaid()
+	public void AnInAppGoodFromTheShopStaysUnpaid()
 	{
 		GameServer.Account account = Owning("Spender", a => { });
 		ToShop();
@@ -394,7 +394,7 @@ public class ItemJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J34_TheInstantShopOverlayBuysAndItsInAppGoodStaysUnpaid()
+	public void TheInstantShopOverlayBuysAndItsInAppGoodStaysUnpaid()
 	{
 		GameServer.Account account = Owning("Tired", a => a.Characters[0].Energy = 0);
 		Do("click EnergyButton", "click ibtn_ButtonOk");

@@ -15,7 +15,7 @@ public class SocialJobsTests : GameJobs
 	static int Count(string text) { return Regex.Matches(Screen(), Regex.Escape(text)).Count; }
 
 	[Fact]
-	public void J13_ANewDayShowsTheAttendanceThenTheHelperPoints()
+	public void ANewDayShowsTheAttendanceThenTheHelperPoints()
 	{
 		string device = ToLobby("Daily01");
 		GameServer.Account me = world.Accounts[0];
@@ -46,7 +46,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J14_TheEnergyPotionRefillsWithoutItTheStarterPackageIsOffered()
+	public void TheEnergyPotionRefillsWithoutItTheStarterPackageIsOffered()
 	{
 		string device = ToLobby("Tired01");
 		Do("click EnergyButton");
@@ -67,7 +67,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J15_MailIsListedReadOneByOneAndAllAtOnce()
+	public void MailIsListedReadOneByOneAndAllAtOnce()
 	{
 		ToLobby("Mail01");
 		GameServer.Account me = world.Accounts[0];
@@ -99,7 +99,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J16_FriendsAreAcceptedRefusedInvitedGivenPointsAndRemoved()
+	public void FriendsAreAcceptedRefusedInvitedGivenPointsAndRemoved()
 	{
 		GameServer.Account asker = Player("Asker01"), pest = Player("Pest01"), pal = Player("Pal01"), stranger = Player("Zed01");
 		ToLobby("Friend01");
@@ -151,7 +151,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J17_FacebookLogsInListsInvitesPresentsAndLogsOut()
+	public void FacebookLogsInListsInvitesPresentsAndLogsOut()
 	{
 		// A friend signs in to Facebook on her own device first.
 		ToLobby("Ann01");
@@ -214,7 +214,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J18_ChatJoinsAChannelFiltersAWordShowsAUserAndInvitesFromChat()
+	public void ChatJoinsAChannelFiltersAWordShowsAUserAndInvitesFromChat()
 	{
 		GameServer.Account pal = Player("Talker01");
 		pal.Login = pal.Password = "talker01";
@@ -258,7 +258,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J19_OptionsAreKeptAfterARestart_HelpAndTermsPagesOpen()
+	public void OptionsAreKeptAfterARestart_HelpAndTermsPagesOpen()
 	{
 		string device = ToLobby("Opt01");
 		Do("click ibtn_Option", "click OptionList_1/3.ckb_CheckLow", "click Object_GameOption/OptionList_6/ckb_CheckOff");
@@ -284,7 +284,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J20_CommunityAuthReviewRewardAndEventPages()
+	public void CommunityAuthReviewRewardAndEventPages()
 	{
 		// The review is asked for once the tutorial's first battle is cleared: the tutorial is played to its end.
 		string device = ToCreate();
@@ -340,7 +340,7 @@ public class SocialJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J21_GooglePlayNotSignedIn_TheSavedSignInIsDroppedAndNothingIsUnlocked()
+	public void GooglePlayNotSignedIn_TheSavedSignInIsDroppedAndNothingIsUnlocked()
 	{
 		string device = ToLobby("Gpg01");
 		PlayerPrefs.SetInt("GPG_Service_Login", 1);

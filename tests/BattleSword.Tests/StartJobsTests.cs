@@ -16,7 +16,7 @@ using Xunit;
 public class StartJobsTests : GameJobs
 {
 	[Fact]
-	public void J1_AFirstStartShowsThePrologueALaterOneTheTitle()
+	public void AFirstStartShowsThePrologueALaterOneTheTitle()
 	{
 		Boot(NewDevice(), false);
 		See("\"Long ago, the sword of light sealed the gate between the worlds.\\n\\nNow the seal is breaking, and monsters pour into the land.\"");
@@ -29,7 +29,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J2_PrologueThenTheTermsThenTouchToStart_ALaterPatchBringsNewTermsAndTheFilesAreChecked()
+	public void PrologueThenTheTermsThenTouchToStart_ALaterPatchBringsNewTermsAndTheFilesAreChecked()
 	{
 		string device = NewDevice();
 		Boot(device, false);
@@ -75,7 +75,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J3_TouchLoadsTablesLanguageAndFrameThenLogsIn()
+	public void TouchLoadsTablesLanguageAndFrameThenLogsIn()
 	{
 		Boot(NewDevice(), true);
 		See("\"Touch to start\"");
@@ -88,7 +88,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J4_AGuestAccountIsRegisteredOnceAndLogsInAgain()
+	public void AGuestAccountIsRegisteredOnceAndLogsInAgain()
 	{
 		string device = ToCreate();
 		Assert.Single(world.Accounts);
@@ -102,7 +102,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J5_DeveloperFormCreatesAnAccountAndLogsIn()
+	public void DeveloperFormCreatesAnAccountAndLogsIn()
 	{
 		string device = NewDevice();
 		Boot(device, true, "LoginEditorScene");
@@ -119,7 +119,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J6_ABlockedNicknameIsRefusedAGoodOneTakenWithTheCountry()
+	public void ABlockedNicknameIsRefusedAGoodOneTakenWithTheCountry()
 	{
 		ToCreate();
 		Do("type Input_Nickname gamemaster1", "click Button_Check");
@@ -132,7 +132,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J7_EachJobShowsItsInfoAndTheChosenOneIsCreated()
+	public void EachJobShowsItsInfoAndTheChosenOneIsCreated()
 	{
 		ToCreate();
 		Nickname("Maker01");
@@ -154,7 +154,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J8_TheHeroEntersTheGame_ASlotIsBoughtWithDiamonds()
+	public void TheHeroEntersTheGame_ASlotIsBoughtWithDiamonds()
 	{
 		string device = ToLobby("Buyer01");
 		Assert.Equal("MainLobbyScene", Application.loadedLevelName);
@@ -178,7 +178,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J9_ABackupKeyMovesTheAccountToAnotherDevice()
+	public void ABackupKeyMovesTheAccountToAnotherDevice()
 	{
 		ToLobby("Mover01");
 		Do("click ibtn_Option", "click ckb_DeviceChangeTab", "type txt_Label_Password secret7", "type txt_Label_PasswordConfirm secret7", "click Button_SetPassword");
@@ -204,7 +204,7 @@ public class StartJobsTests : GameJobs
 	}
 
 	[Fact]
-	public void J12_LobbyShowsMoneyEnergyAndInfo_TheMenuJumps_BackAsksToQuit()
+	public void LobbyShowsMoneyEnergyAndInfo_TheMenuJumps_BackAsksToQuit()
 	{
 		ToLobby("Lobby01");
 		See("Label_Character \"Knight Lobby01\"");
