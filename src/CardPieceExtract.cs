@@ -33,26 +33,26 @@ public class CardPieceExtract : GuiPopupBehaviour
 	private void Awake ()
 	{
 		if (MonoSingleton<GuiFrame>.Verify () == true) {
-			Camera component = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
-			NsRenderManager component2 = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
+			Camera guiCamera = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
+			NsRenderManager guiRenderManager = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
 			// The main GUI camera and its renderer stay off until Update sees the destroy finish.
-			component.enabled = false;
-			component2.enabled = false;
+			guiCamera.enabled = false;
+			guiRenderManager.enabled = false;
 		}
-		GameObject gameObject = base.transform.FindChild ("ComposeCameraFront").gameObject;
-		GameObject gameObject2 = base.transform.FindChild ("ComposeCameraBack").gameObject;
-		UICamera component3 = gameObject.GetComponent<UICamera> ();
-		if (null != component3) {
-			component3.eventScreenTouch += this.OnDelegateScreenTouch;
+		GameObject frontObject = base.transform.FindChild ("ComposeCameraFront").gameObject;
+		GameObject backObject = base.transform.FindChild ("ComposeCameraBack").gameObject;
+		UICamera touchCamera = frontObject.GetComponent<UICamera> ();
+		if (null != touchCamera) {
+			touchCamera.eventScreenTouch += this.OnDelegateScreenTouch;
 		}
 		this.objRoot = base.transform.FindChild ("CardPieceRoot").gameObject;
 		this.objCutScene = this.objRoot.transform.FindChild ("CurSceneControl").gameObject;
 		this.compScene = this.objCutScene.GetComponent<CardPieceCutSceneControl> ();
-		Camera component4 = gameObject.GetComponent<Camera> ();
+		Camera frontCamera = frontObject.GetComponent<Camera> ();
 		// Front and back cameras are both adjusted to 4:3.
-		Camera component5 = gameObject2.GetComponent<Camera> ();
-		GlobalUtility.ScreenRateFor4to3 (component4);
-		GlobalUtility.ScreenRateFor4to3 (component5);
+		Camera backCamera = backObject.GetComponent<Camera> ();
+		GlobalUtility.ScreenRateFor4to3 (frontCamera);
+		GlobalUtility.ScreenRateFor4to3 (backCamera);
 	}
 
 
@@ -69,10 +69,10 @@ public class CardPieceExtract : GuiPopupBehaviour
 		if (this.compScene.IsDestroyFinish ()) {
 			UnityEngine.Object.Destroy (base.gameObject);
 			if (MonoSingleton<GuiFrame>.Verify () == true) {
-				Camera component = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
-				NsRenderManager component2 = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
-				component.enabled = true;
-				component2.enabled = true;
+				Camera guiCamera = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
+				NsRenderManager guiRenderManager = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
+				guiCamera.enabled = true;
+				guiRenderManager.enabled = true;
 			}
 			if (null != this.battleScene) {
 				this.battleScene.ActiveMainCameraTag (true);
@@ -126,9 +126,9 @@ public class CardPieceExtract : GuiPopupBehaviour
 	public void PlayCardPiece (BattleScene battleScene, SoulPieceGroup pieceGroup, SoulCardData soulCardData, bool upgrade, bool autosell)
 	{
 		if (this.objCurSceneControl) {
-			CardPieceCutSceneControl component = this.objCurSceneControl.GetComponent<CardPieceCutSceneControl> ();
-			if (null != component) {
-				component.AssignSoulCard (soulCardData, upgrade, autosell);
+			CardPieceCutSceneControl cutSceneControl = this.objCurSceneControl.GetComponent<CardPieceCutSceneControl> ();
+			if (null != cutSceneControl) {
+				cutSceneControl.AssignSoulCard (soulCardData, upgrade, autosell);
 			}
 		}
 		if (null != battleScene) {

@@ -36,25 +36,25 @@ public class ComposeExtract : GuiPopupBehaviour
 	private void Awake ()
 	{
 		if (MonoSingleton<GuiFrame>.Verify () == true) {
-			Camera component = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
-			NsRenderManager component2 = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
-			component.enabled = false;
-			component2.enabled = false;
+			Camera guiCamera = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
+			NsRenderManager guiRenderManager = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
+			guiCamera.enabled = false;
+			guiRenderManager.enabled = false;
 		}
-		GameObject gameObject = base.transform.FindChild ("ComposeCameraFront").gameObject;
-		GameObject gameObject2 = base.transform.FindChild ("ComposeCameraBack").gameObject;
-		UICamera component3 = gameObject.GetComponent<UICamera> ();
-		if (null != component3) {
-			component3.eventScreenTouch += this.OnDelegateScreenTouch;
+		GameObject frontObject = base.transform.FindChild ("ComposeCameraFront").gameObject;
+		GameObject backObject = base.transform.FindChild ("ComposeCameraBack").gameObject;
+		UICamera touchCamera = frontObject.GetComponent<UICamera> ();
+		if (null != touchCamera) {
+			touchCamera.eventScreenTouch += this.OnDelegateScreenTouch;
 		}
 		this.objRoot = base.transform.FindChild ("ComposeRoot").gameObject;
 		this.objCutScene = this.objRoot.transform.FindChild ("CutSceneControl").gameObject;
 		this.compScene = this.objCutScene.GetComponent<ComposeCutSceneControl> ();
-		Camera component4 = gameObject.GetComponent<Camera> ();
+		Camera frontCamera = frontObject.GetComponent<Camera> ();
 		// Each value comes from its own camera object, so both cameras are adjusted.
-		Camera component5 = gameObject2.GetComponent<Camera> ();
-		GlobalUtility.ScreenRateFor4to3 (component4);
-		GlobalUtility.ScreenRateFor4to3 (component5);
+		Camera backCamera = backObject.GetComponent<Camera> ();
+		GlobalUtility.ScreenRateFor4to3 (frontCamera);
+		GlobalUtility.ScreenRateFor4to3 (backCamera);
 	}
 
 
@@ -68,10 +68,10 @@ public class ComposeExtract : GuiPopupBehaviour
 		if (this.compScene.IsDestroyFinish ()) {
 			UnityEngine.Object.Destroy (base.gameObject);
 			if (MonoSingleton<GuiFrame>.Verify () == true) {
-				Camera component = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
-				NsRenderManager component2 = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
-				component.enabled = true;
-				component2.enabled = true;
+				Camera guiCamera = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<Camera> ();
+				NsRenderManager guiRenderManager = MonoSingleton<GuiFrame>.Instant.Camera.gameObject.GetComponent<NsRenderManager> ();
+				guiCamera.enabled = true;
+				guiRenderManager.enabled = true;
 			}
 		}
 	}

@@ -29,13 +29,13 @@ public class GachaCutSceneControl : MonoBehaviour
 	private void Awake ()
 	{
 		this.aniCard = base.GetComponent<Animation> ();
-		GameObject gameObject = base.transform.FindChild ("ItemCardIntro").gameObject;
-		GameObject gameObject2 = base.transform.FindChild ("ItemCardClassMark").gameObject;
-		GameObject gameObject3 = base.transform.FindChild ("ItemCardOpen").gameObject;
-		GameObject gameObject4 = gameObject2.transform.FindChild ("ItemCardClassMark_Star").gameObject;
-		this.classIntro = gameObject.GetComponent<GachaItemCardIntro> ();
-		this.classMark = gameObject2.GetComponent<GachaDirectionTimeClassMark> ();
-		this.classOpen = gameObject3.GetComponent<GachaItemCardOpen> ();
+		GameObject introObject = base.transform.FindChild ("ItemCardIntro").gameObject;
+		GameObject classMarkObject = base.transform.FindChild ("ItemCardClassMark").gameObject;
+		GameObject openObject = base.transform.FindChild ("ItemCardOpen").gameObject;
+		GameObject starObject = classMarkObject.transform.FindChild ("ItemCardClassMark_Star").gameObject;
+		this.classIntro = introObject.GetComponent<GachaItemCardIntro> ();
+		this.classMark = classMarkObject.GetComponent<GachaDirectionTimeClassMark> ();
+		this.classOpen = openObject.GetComponent<GachaItemCardOpen> ();
 		this.classMark.eventFinish += this.OnDelegateActionFinished;
 	}
 

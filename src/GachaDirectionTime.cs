@@ -47,10 +47,10 @@ public class GachaDirectionTime : MonoBehaviour
 		}
 		// objClassMark is used outside the null check above, so CutSceneControl and its children
 		// must exist.
-		GachaDirectionTimeClassMark component = this.objClassMark.GetComponent<GachaDirectionTimeClassMark> ();
-		component.eventFinish += this.OnDelegateActionFinished;
-		GachaCutSceneControl component2 = this.objCutScene.GetComponent<GachaCutSceneControl> ();
-		component2.eventFinish += this.OnDelegateActionFinished;
+		GachaDirectionTimeClassMark classMark = this.objClassMark.GetComponent<GachaDirectionTimeClassMark> ();
+		classMark.eventFinish += this.OnDelegateActionFinished;
+		GachaCutSceneControl cutSceneControl = this.objCutScene.GetComponent<GachaCutSceneControl> ();
+		cutSceneControl.eventFinish += this.OnDelegateActionFinished;
 		// All stages start hidden; Start and the class mark event reveal them one by one.
 		this.objIntro.SetActive (false);
 		this.objClassMark.SetActive (false);
@@ -65,9 +65,9 @@ public class GachaDirectionTime : MonoBehaviour
 		if (this.totalScenePlay) {
 			this.objIntro.SetActive (true);
 		} else {
-            GameObject gameObject = base.transform.FindChild("CutSceneControl").gameObject;
-			if (gameObject != null) {
-				gameObject.transform.FindChild (this.playSceneName).gameObject.SetActive (true);
+            GameObject cutSceneObject = base.transform.FindChild("CutSceneControl").gameObject;
+			if (cutSceneObject != null) {
+				cutSceneObject.transform.FindChild (this.playSceneName).gameObject.SetActive (true);
 			}
 		}
 		MonoSingleton<JukeBox>.Instant.Play ("GA_CARDINTRO", false);
@@ -83,9 +83,9 @@ public class GachaDirectionTime : MonoBehaviour
 	{
 		// In a partial playback the intro stays hidden and the class mark is never shown.
 		if (this.totalScenePlay && this.objIntro != null) {
-			GachaItemCardIntro component = this.objIntro.GetComponent<GachaItemCardIntro> ();
-			if (null != component) {
-				component.SeceneExit ();
+			GachaItemCardIntro intro = this.objIntro.GetComponent<GachaItemCardIntro> ();
+			if (null != intro) {
+				intro.SeceneExit ();
 			}
 		}
 		if (this.totalScenePlay) {
@@ -99,9 +99,9 @@ public class GachaDirectionTime : MonoBehaviour
 		// Scene-end keys from the class mark flip the card; the other keys come from
 		// GachaCutSceneControl.
 		if (actKey == "star_scene_end" || actKey == "level_scene_end") {
-			Animation component = this.objCutScene.GetComponent<Animation> ();
-			if (component != null) {
-				component.Play ("GachaCardScene_SceneControl02");
+			Animation sceneAnimation = this.objCutScene.GetComponent<Animation> ();
+			if (sceneAnimation != null) {
+				sceneAnimation.Play ("GachaCardScene_SceneControl02");
 				MonoSingleton<JukeBox>.Instant.Play ("GA_CARDFLIP", false);
 			}
 		} else if (actKey == "direction_finish") {
@@ -121,9 +121,9 @@ public class GachaDirectionTime : MonoBehaviour
 
 	public void CmdDiectionDestroy ()
 	{
-		Animation component = this.objCutScene.GetComponent<Animation> ();
-		if (component != null) {
-			component.Play ("GachaCardScene_SceneControl03");
+		Animation sceneAnimation = this.objCutScene.GetComponent<Animation> ();
+		if (sceneAnimation != null) {
+			sceneAnimation.Play ("GachaCardScene_SceneControl03");
 			MonoSingleton<JukeBox>.Instant.Play ("GA_CARDFADEOUT", false);
 		}
 		// Tells the open card that the active phase is over as the fade-out starts.
