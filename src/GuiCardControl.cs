@@ -798,15 +798,15 @@ public class GuiCardControl : MonoBehaviour
 	/// </summary>
 	private string GetLabelSpecValue(double currentValue, double compareValue)
 	{
-		double num = currentValue - compareValue;
+		double difference = currentValue - compareValue;
 		string result = string.Empty;
-		if (num > 0.0)
+		if (difference > 0.0)
 		{
-			result = "  [5aff00](+" + GlobalUtility.Add2Comma(num.ToString()) + ")[-]";
+			result = "  [5aff00](+" + GlobalUtility.Add2Comma(difference.ToString()) + ")[-]";
 		}
-		else if (num < 0.0)
+		else if (difference < 0.0)
 		{
-			result = "  [ff3636](-" + GlobalUtility.Add2Comma((-1.0 * num).ToString()) + ")[-]";
+			result = "  [ff3636](-" + GlobalUtility.Add2Comma((-1.0 * difference).ToString()) + ")[-]";
 		}
 		else
 		{

@@ -118,9 +118,9 @@ public class GuiCardHunting : GuiPopupBehaviour
 		pageCheckerDict.Clear();
 
 		string name = SelectTargetPiece.transform.parent.name.Remove(0, SelectTargetPiece.transform.parent.name.LastIndexOf('_') + 1);
-		int num = Convert.ToInt32(name);
+		int panelNumber = Convert.ToInt32(name);
 
-		ScriptSingleton<PlayerSetting>.Instant.SetInt("CardHuntingPanleNumber", num - 1);
+		ScriptSingleton<PlayerSetting>.Instant.SetInt("CardHuntingPanleNumber", panelNumber - 1);
 	}
 	#endregion
 

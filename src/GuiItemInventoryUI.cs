@@ -451,13 +451,13 @@ public class GuiItemInventoryUI : MonoBehaviour
 	public void SetUnEquipSlot(ItemEquipmentData.PartsTypes type)
 	{
 		GameObject equipSlots = itemInventoryUI.GetUIGameObject("Object_EquipSlots");
-		Transform transform = equipSlots.transform.FindChild(equipSlotObjectDict[type]);
-		if (transform != null)
+		Transform slotParent = equipSlots.transform.FindChild(equipSlotObjectDict[type]);
+		if (slotParent != null)
 		{
-			Transform transform2 = transform.FindChild("EquipSlotUI_" + type);
-			if (transform2 != null)
+			Transform slotTransform = slotParent.FindChild("EquipSlotUI_" + type);
+			if (slotTransform != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(slotTransform.gameObject);
 			}
 		}
 	}
@@ -485,9 +485,9 @@ public class GuiItemInventoryUI : MonoBehaviour
 		SetLabelReinforceItemName(data.Name);
 		MonoSingleton<JukeBox>.Instant.Play("UI_16", false);
 		ItemEquipmentData itemEquipmentData = (ItemEquipmentData)(object)data;
-		GuiItemInventoryReinforcePopup component2 = base.transform.FindChild("InventoryEnchantWindow(New)").GetComponent<GuiItemInventoryReinforcePopup>();
-		component2.TargetID = itemEquipmentData.ID;
-		component2.ShowDefaultPopup(itemEquipmentData.Spec.upgradeGold, itemEquipmentData.Spec.expPoint, itemEquipmentData.Spec.expCapacity);
+		GuiItemInventoryReinforcePopup reinforcePopup = base.transform.FindChild("InventoryEnchantWindow(New)").GetComponent<GuiItemInventoryReinforcePopup>();
+		reinforcePopup.TargetID = itemEquipmentData.ID;
+		reinforcePopup.ShowDefaultPopup(itemEquipmentData.Spec.upgradeGold, itemEquipmentData.Spec.expPoint, itemEquipmentData.Spec.expCapacity);
 		// The popup flag is set only after the popup has been filled. From this point, further
 		// selections and auto-equip are blocked.
 		SetReinforcePopupState(true);
@@ -585,8 +585,8 @@ public class GuiItemInventoryUI : MonoBehaviour
 	public void SetLabelReinforceItemName(string text)
 	{
 		// An empty or null name clears the label instead of showing empty brackets.
-		string text2 = ((!string.IsNullOrEmpty(text)) ? ("[" + Localization.instance.Get("10301") + "]\n[ffffff]<" + text + ">[-]") : string.Empty);
-		itemInventoryUI.SetLabel("Label_ReinforceItemName", text2);
+		string label = ((!string.IsNullOrEmpty(text)) ? ("[" + Localization.instance.Get("10301") + "]\n[ffffff]<" + text + ">[-]") : string.Empty);
+		itemInventoryUI.SetLabel("Label_ReinforceItemName", label);
 	}
 
 	public void SetActiveReinforceComment(bool sw)
@@ -729,25 +729,25 @@ public class GuiItemInventoryUI : MonoBehaviour
 	/// </summary>
 	public void CheckIsShowCheckBox(bool checkedOn)
 	{
-		ItemEquipmentData parts = MonoSingleton<NetworkSession>.Instant.Data.Account.AvatarData.EquipmentSystem.GetParts(ItemEquipmentData.PartsTypes.Costume);
-		ItemEquipmentData parts2 = MonoSingleton<NetworkSession>.Instant.Data.Account.AvatarData.EquipmentSystem.GetParts(ItemEquipmentData.PartsTypes.Underwear);
-		Transform transform = itemInventoryUI.GetUIGameObject("Object_ShowBox").transform.FindChild("ckb_Costume");
-		Transform transform2 = itemInventoryUI.GetUIGameObject("Object_ShowBox").transform.FindChild("ckb_Underwear");
-		transform.gameObject.SetActive((parts != null) ? true : false);
-		transform2.gameObject.SetActive((parts2 != null) ? true : false);
-		if (parts != null && transform.gameObject.activeSelf && checkedOn)
+		ItemEquipmentData costume = MonoSingleton<NetworkSession>.Instant.Data.Account.AvatarData.EquipmentSystem.GetParts(ItemEquipmentData.PartsTypes.Costume);
+		ItemEquipmentData underwear = MonoSingleton<NetworkSession>.Instant.Data.Account.AvatarData.EquipmentSystem.GetParts(ItemEquipmentData.PartsTypes.Underwear);
+		Transform costumeCheckbox = itemInventoryUI.GetUIGameObject("Object_ShowBox").transform.FindChild("ckb_Costume");
+		Transform underwearCheckbox = itemInventoryUI.GetUIGameObject("Object_ShowBox").transform.FindChild("ckb_Underwear");
+		costumeCheckbox.gameObject.SetActive(costume != null);
+		underwearCheckbox.gameObject.SetActive(underwear != null);
+		if (costume != null && costumeCheckbox.gameObject.activeSelf && checkedOn)
 		{
-			transform.GetComponent<UICheckbox>().isChecked = true;
+			costumeCheckbox.GetComponent<UICheckbox>().isChecked = true;
 		}
 	}
 
 	public void HideUnderwearCheckBox(bool check)
 	{
-		ItemEquipmentData parts = MonoSingleton<NetworkSession>.Instant.Data.Account.AvatarData.EquipmentSystem.GetParts(ItemEquipmentData.PartsTypes.Underwear);
-		Transform transform = itemInventoryUI.GetUIGameObject("Object_ShowBox").transform.FindChild("ckb_Underwear");
-		if (parts != null && transform.gameObject.activeSelf)
+		ItemEquipmentData underwear = MonoSingleton<NetworkSession>.Instant.Data.Account.AvatarData.EquipmentSystem.GetParts(ItemEquipmentData.PartsTypes.Underwear);
+		Transform underwearCheckbox = itemInventoryUI.GetUIGameObject("Object_ShowBox").transform.FindChild("ckb_Underwear");
+		if (underwear != null && underwearCheckbox.gameObject.activeSelf)
 		{
-			transform.GetComponent<UICheckbox>().isChecked = check;
+			underwearCheckbox.GetComponent<UICheckbox>().isChecked = check;
 		}
 	}
 

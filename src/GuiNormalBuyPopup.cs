@@ -208,16 +208,16 @@ public class GuiNormalBuyPopup : GuiPopupBehaviour
 	{
 		this.leftShortMoney = false;
 		this.rightShortMoney = false;
-		UILabel component = this.normalBuyPopupUI.GetUIGameObject("Button_BuyOK_1").transform.FindChild("txt_Price").GetComponent<UILabel>();
-		UILabel component2 = this.normalBuyPopupUI.GetUIGameObject("Button_BuyOK_2").transform.FindChild("txt_Price").GetComponent<UILabel>();
+		UILabel rightPriceLabel = this.normalBuyPopupUI.GetUIGameObject("Button_BuyOK_1").transform.FindChild("txt_Price").GetComponent<UILabel>();
+		UILabel leftPriceLabel = this.normalBuyPopupUI.GetUIGameObject("Button_BuyOK_2").transform.FindChild("txt_Price").GetComponent<UILabel>();
 		if (this.popupButtonType == GuiNormalBuyPopup.ButtonType.USE_CANCEL)
 		{
-			component.text = this.buttonTextRight;
+			rightPriceLabel.text = this.buttonTextRight;
 		}
 		else
 		{
-			component.text = this.buttonTextRight;
-			component2.text = this.buttonTextLeft;
+			rightPriceLabel.text = this.buttonTextRight;
+			leftPriceLabel.text = this.buttonTextLeft;
 		}
 	}
 
@@ -264,17 +264,17 @@ public class GuiNormalBuyPopup : GuiPopupBehaviour
 		}
 	}
 
-	private void SetContextTypeWithIcon(Transform target, string text1, string text2, string iconPath)
+	private void SetContextTypeWithIcon(Transform target, string product, string comment, string iconPath)
 	{
-		target.FindChild("Label_Product").GetComponent<UILabel>().text = text1;
-		target.FindChild("Label_Comment").GetComponent<UILabel>().text = text2;
+		target.FindChild("Label_Product").GetComponent<UILabel>().text = product;
+		target.FindChild("Label_Comment").GetComponent<UILabel>().text = comment;
 		this.SetTexture(iconPath, target.FindChild("ShopIcon_Texture").GetComponent<UITexture>());
 	}
 
-	private void SetContextTypeNoIcon(Transform target, string text1, string text2)
+	private void SetContextTypeNoIcon(Transform target, string product, string comment)
 	{
-		target.FindChild("Label_Product").GetComponent<UILabel>().text = text1;
-		target.FindChild("Label_Comment").GetComponent<UILabel>().text = text2;
+		target.FindChild("Label_Product").GetComponent<UILabel>().text = product;
+		target.FindChild("Label_Comment").GetComponent<UILabel>().text = comment;
 	}
 
 	private void SetLabelButton(GuiNormalBuyPopup.ButtonType buttonType, ShopPayment.Types rightPaymentType, string buttonTextRight, ShopPayment.Types leftPaymentType, string buttonTextLeft)
@@ -298,20 +298,20 @@ public class GuiNormalBuyPopup : GuiPopupBehaviour
 	/// </summary>
 	private void SetLabelButton(Transform target, ShopPayment.Types paymentType, string text)
 	{
-		UILabel component = target.FindChild("txt_Price").GetComponent<UILabel>();
-		UISprite component2 = target.FindChild("icon_PriceBig ( Sprite )").GetComponent<UISprite>();
+		UILabel priceLabel = target.FindChild("txt_Price").GetComponent<UILabel>();
+		UISprite priceIcon = target.FindChild("icon_PriceBig ( Sprite )").GetComponent<UISprite>();
 		if (paymentType == ShopPayment.Types.None)
 		{
-			component2.enabled = false;
-			component.transform.localPosition = Vector3.zero;
-			component.text = text;
+			priceIcon.enabled = false;
+			priceLabel.transform.localPosition = Vector3.zero;
+			priceLabel.text = text;
 		}
 		else
 		{
-			component2.enabled = true;
-			component2.spriteName = this.GetAssetSpriteName(paymentType);
-			component.transform.localPosition = new Vector3(18f, 0f, 0f);
-			component.text = text;
+			priceIcon.enabled = true;
+			priceIcon.spriteName = this.GetAssetSpriteName(paymentType);
+			priceLabel.transform.localPosition = new Vector3(18f, 0f, 0f);
+			priceLabel.text = text;
 		}
 	}
 

@@ -106,16 +106,16 @@ public class GuiShopGrowthStoneBuyPopup : GuiPopupBehaviour
 			if (currentMoney < cost)
 			{
 				this.DisableButton(this.growthStoneBuyPopupUI.GetImageButton("Button_BuyOK_Right"), true);
-				UILabel component = this.growthStoneBuyPopupUI.GetUIGameObject("Button_BuyOK_Right").transform.FindChild("txt_Price").GetComponent<UILabel>();
-				component.text = GuiNormalBuyPopup.disabledTextColor + component.text + "[-]";
+				UILabel priceLabel = this.growthStoneBuyPopupUI.GetUIGameObject("Button_BuyOK_Right").transform.FindChild("txt_Price").GetComponent<UILabel>();
+				priceLabel.text = GuiNormalBuyPopup.disabledTextColor + priceLabel.text + "[-]";
 			}
 			else
 			{
 				this.DisableButton(this.growthStoneBuyPopupUI.GetImageButton("Button_BuyOK_Right"), true);
-				UILabel component2 = this.growthStoneBuyPopupUI.GetUIGameObject("Button_BuyOK_Right").transform.FindChild("txt_Price").GetComponent<UILabel>();
+				UILabel priceLabel = this.growthStoneBuyPopupUI.GetUIGameObject("Button_BuyOK_Right").transform.FindChild("txt_Price").GetComponent<UILabel>();
 				// This swaps any red tag in the text for black. The label was just rewritten
 				// without tags, so this normally finds nothing to replace.
-				component2.text = component2.text.Replace("[ff0000]", "[000000]");
+				priceLabel.text = priceLabel.text.Replace("[ff0000]", "[000000]");
 			}
 		}
 	}
@@ -173,8 +173,8 @@ public class GuiShopGrowthStoneBuyPopup : GuiPopupBehaviour
 			// This parses the number after the last '_' in the checkbox name, for example
 			// "ckb_WorldChoice_3" gives 3. A name without a numeric suffix makes Convert.ToInt32
 			// throw, and numbers outside 1 to 9 fall back to World_1.
-			int num = Convert.ToInt32(checkbox.name.Remove(0, checkbox.name.LastIndexOf('_') + 1));
-			switch (num)
+			int worldNumber = Convert.ToInt32(checkbox.name.Remove(0, checkbox.name.LastIndexOf('_') + 1));
+			switch (worldNumber)
 			{
 			case 1:
 				worldType = ShopGrowthStoneGachaOption.WorldTypes.World_1;
@@ -222,26 +222,26 @@ public class GuiShopGrowthStoneBuyPopup : GuiPopupBehaviour
 	/// </summary>
 	private void OnGrowthStoneBuyOK()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
+		int paymentType = 0;
+		int shopIndex = 0;
+		int choiceGachaIndex = 0;
 		long param = 0L;
 		ShopGachaItem gachaItem = ScriptSingleton<ShopChoiceGacha>.Instant.GetGachaItem(this.growthStoneOption);
 		if (gachaItem != null)
 		{
-			num2 = 4;
-			num3 = gachaItem.index;
-			param = (long)gachaItem.paymentList[num].cost;
+			shopIndex = 4;
+			choiceGachaIndex = gachaItem.index;
+			param = (long)gachaItem.paymentList[paymentType].cost;
 		}
-		if (num3 > 0)
+		if (choiceGachaIndex > 0)
 		{
 			if (MonoSingleton<Tutorial>.Instant.IsPlaying)
 			{
-				MonoSingleton<Tutorial>.Instant.On_rq_purchase_item(num2, num, num3);
+				MonoSingleton<Tutorial>.Instant.On_rq_purchase_item(shopIndex, paymentType, choiceGachaIndex);
 			}
 			else
 			{
-				MonoSingleton<NetworkSession>.Instant.On_rq_purchase_item(num2, num, num3, 0, param);
+				MonoSingleton<NetworkSession>.Instant.On_rq_purchase_item(shopIndex, paymentType, choiceGachaIndex, 0, param);
 			}
 			// Screen input stays locked after the request, and nothing shown here unlocks it. The
 			// popup also stays open after a purchase.

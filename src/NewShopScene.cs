@@ -503,44 +503,44 @@ public class NewShopScene : NetworkSceneBehaviour, UIGlobalTimerManager, Tutoria
         }
         else
         {
-            GameObject gameObject2 = AssetObject.FindGameObject(shopUI.gameObject, "ShopDragPanelRoot");
-            if (gameObject2 != null)
+            GameObject dragPanelRoot = AssetObject.FindGameObject(shopUI.gameObject, "ShopDragPanelRoot");
+            if (dragPanelRoot != null)
             {
-                GameObject gameObject3 = AssetObject.FindGameObject(gameObject2, targetName);
-                if (gameObject3 != null)
+                GameObject targetObject = AssetObject.FindGameObject(dragPanelRoot, targetName);
+                if (targetObject != null)
                 {
-                    TutorialBox tutorialBox = AssetObject.FindComponent<TutorialBox>(gameObject3);
+                    TutorialBox tutorialBox = AssetObject.FindComponent<TutorialBox>(targetObject);
                     if (tutorialBox == null)
                     {
-                        tutorialBox = AssetObject.InsertComponent<TutorialBox>(gameObject3);
+                        tutorialBox = AssetObject.InsertComponent<TutorialBox>(targetObject);
                         if (tutorialBox != null)
                         {
-                            BoxCollider boxCollider = AssetObject.FindComponent<BoxCollider>(gameObject3);
+                            BoxCollider boxCollider = AssetObject.FindComponent<BoxCollider>(targetObject);
                             if (boxCollider != null)
                             {
                                 // The tutorial box x adds the card, its parent and the panel root
                                 // offsets, so it lines up with the card on screen.
-                                GameObject gameObject4 = gameObject3.transform.parent.gameObject;
-                                if (gameObject4 != null)
+                                GameObject parentObject = targetObject.transform.parent.gameObject;
+                                if (parentObject != null)
                                 {
-                                    float x = gameObject3.transform.localPosition.x + gameObject4.transform.localPosition.x + gameObject2.transform.localPosition.x;
+                                    float x = targetObject.transform.localPosition.x + parentObject.transform.localPosition.x + dragPanelRoot.transform.localPosition.x;
                                     // Box y is half the collider height downward; a 200-high
                                     // collider gives -100.
-                                    float num = boxCollider.size.y * -0.5f;
-                                    tutorialBox.position = new Vector3(x, num, 0f);
+                                    float y = boxCollider.size.y * -0.5f;
+                                    tutorialBox.position = new Vector3(x, y, 0f);
                                     tutorialBox.scale = boxCollider.size;
                                 }
                             }
                         }
                     }
-                    UIDragPanelContents component = AssetObject.FindComponent<UIDragPanelContents>(gameObject3);
-                    if (component != null)
+                    UIDragPanelContents dragContents = AssetObject.FindComponent<UIDragPanelContents>(targetObject);
+                    if (dragContents != null)
                     {
                         // Dragging is turned off on the target card so it cannot scroll away
                         // during the step.
-                        component.enabled = false;
+                        dragContents.enabled = false;
                     }
-                    return gameObject3;
+                    return targetObject;
                 }
             }
         }

@@ -81,18 +81,18 @@ public class NewShopSceneCreateDragItem : UIAdapterManager, UIAdapterInterface
     {
         for (int i = 0; i < size; i++)
         {
-            int num = startIndex + i;
+            int itemIndex = startIndex + i;
             // Slots past the end of the list are hidden rather than filled.
-            if (num < itemList.Count)
+            if (itemIndex < itemList.Count)
             {
-                adapter.GetItemObject(num).SetActive(value: true);
-                ShopItem data = itemList[num];
-                GuiShopSellCard component = adapter.GetItemObject(num).GetComponent<GuiShopSellCard>();
-                component.ApplyData(data);
+                adapter.GetItemObject(itemIndex).SetActive(value: true);
+                ShopItem data = itemList[itemIndex];
+                GuiShopSellCard sellCard = adapter.GetItemObject(itemIndex).GetComponent<GuiShopSellCard>();
+                sellCard.ApplyData(data);
             }
             else
             {
-                adapter.GetItemObject(num).SetActive(value: false);
+                adapter.GetItemObject(itemIndex).SetActive(value: false);
             }
         }
     }
@@ -132,12 +132,12 @@ public class NewShopSceneCreateDragItem : UIAdapterManager, UIAdapterInterface
             }
         }
         itemList.Sort(new CompareByTabOrder());
-        int num = 0;
+        int position = 0;
         for (int i = 0; i < itemList.Count; i++)
         {
             // Add throws on a repeated shop index, so the catalog must not give the same index
             // twice in one tab.
-            itemIDToIndexDict.Add(itemList[i].index, num++);
+            itemIDToIndexDict.Add(itemList[i].index, position++);
         }
         // The adapter's maximum size follows the filtered count, so hidden items take no slot.
         adapter.DragItem_MaxSize = itemList.Count;
