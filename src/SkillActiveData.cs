@@ -476,12 +476,11 @@ public sealed class SkillActiveData : SkillData
 			stateClear = new StateClear(rhs.stateClear);
 			StatusControlType = rhs.StatusControlType;
 			SkillPowerType = rhs.SkillPowerType;
-			SkillStatusData[] array = rhs.statusDataList.ToArray();
+			SkillStatusData[] rhsStatusList = rhs.statusDataList.ToArray();
 			statusDataList.Clear();
-			SkillStatusData[] array2 = array;
 			// As in the copy path, null slots are kept so status indexes stay aligned with
 			// targetTypeList.
-			foreach (SkillStatusData skillStatusData in array2)
+			foreach (SkillStatusData skillStatusData in rhsStatusList)
 			{
 				if (skillStatusData != null)
 				{

@@ -144,8 +144,7 @@ public abstract class SkillData : Data<SkillData>
 	{
 		if (level > 0 && level <= array.Length)
 		{
-			int num = array[level - 1];
-			return (float)num / 1000f;
+			return array[level - 1] / 1000f;
 		}
 		return 1f;
 	}
