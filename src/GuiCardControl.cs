@@ -627,7 +627,7 @@ public class GuiCardControl : MonoBehaviour
 			return;
 		}
 		label.text = ":";
-		if (modifyValue == 1.7976931348623157E+308)
+		if (modifyValue == double.MaxValue)
 		{
 			label.text += GlobalUtility.Add2Comma(currentValue);
 		}
@@ -821,17 +821,17 @@ public class GuiCardControl : MonoBehaviour
 	/// </summary>
 	public void UpdateEquipStatInfo(ItemEquipmentData EquipItem)
 	{
-		this.SetLabelSpecAtk((double)EquipItem.Spec.attackPoint, 1.7976931348623157E+308);
-		this.SetLabelSpecDef((double)EquipItem.Spec.defencePoint, 1.7976931348623157E+308);
-		this.SetLabelSpecHp((double)EquipItem.Spec.healthPoint, 1.7976931348623157E+308);
-		this.SetLabelSpecMp((double)EquipItem.Spec.manaPoint, 1.7976931348623157E+308);
+		this.SetLabelSpecAtk(EquipItem.Spec.attackPoint, double.MaxValue);
+		this.SetLabelSpecDef(EquipItem.Spec.defencePoint, double.MaxValue);
+		this.SetLabelSpecHp(EquipItem.Spec.healthPoint, double.MaxValue);
+		this.SetLabelSpecMp(EquipItem.Spec.manaPoint, double.MaxValue);
 		ItemEquipmentData itemEquipmentData = (ItemEquipmentData)GuiCardInfoPopup.GetNextLevelEquipCardData(EquipItem);
-		if (itemEquipmentData != null && (int)EquipItem.Spec.level <= EquipItem.Spec.levelMaxValue)
+		if (itemEquipmentData != null && EquipItem.Spec.level <= EquipItem.Spec.levelMaxValue)
 		{
-			this.SetLabelSpecAtkNextLevel((double)itemEquipmentData.Spec.attackPoint, (double)(itemEquipmentData.Spec.attackPoint - EquipItem.Spec.attackPoint), (int)(EquipItem.Spec.level + 1));
-			this.SetLabelSpecDefNextLevel((double)itemEquipmentData.Spec.defencePoint, (double)(itemEquipmentData.Spec.defencePoint - EquipItem.Spec.defencePoint), (int)(EquipItem.Spec.level + 1));
-			this.SetLabelSpecHpNextLevel((double)itemEquipmentData.Spec.healthPoint, (double)(itemEquipmentData.Spec.healthPoint - EquipItem.Spec.healthPoint), (int)(EquipItem.Spec.level + 1));
-			this.SetLabelSpecMpNextLevel((double)itemEquipmentData.Spec.manaPoint, (double)(itemEquipmentData.Spec.manaPoint - EquipItem.Spec.manaPoint), (int)(EquipItem.Spec.level + 1));
+			this.SetLabelSpecAtkNextLevel(itemEquipmentData.Spec.attackPoint, itemEquipmentData.Spec.attackPoint - EquipItem.Spec.attackPoint, EquipItem.Spec.level + 1);
+			this.SetLabelSpecDefNextLevel(itemEquipmentData.Spec.defencePoint, itemEquipmentData.Spec.defencePoint - EquipItem.Spec.defencePoint, EquipItem.Spec.level + 1);
+			this.SetLabelSpecHpNextLevel(itemEquipmentData.Spec.healthPoint, itemEquipmentData.Spec.healthPoint - EquipItem.Spec.healthPoint, EquipItem.Spec.level + 1);
+			this.SetLabelSpecMpNextLevel(itemEquipmentData.Spec.manaPoint, itemEquipmentData.Spec.manaPoint - EquipItem.Spec.manaPoint, EquipItem.Spec.level + 1);
 			this.SetActiveNextLevel(true);
 		}
 		else
@@ -846,9 +846,9 @@ public class GuiCardControl : MonoBehaviour
 	/// </summary>
 	public void UpdateSoulCardStatInfo(SoulCardData monsterData)
 	{
-		this.SetLabelSpecAtk(monsterData.Data.Spec.ability.attack, 1.7976931348623157E+308);
-		this.SetLabelSpecDef(monsterData.Data.Spec.ability.defence, 1.7976931348623157E+308);
-		this.SetLabelSpecHp(monsterData.Data.Spec.ability.health, 1.7976931348623157E+308);
+		this.SetLabelSpecAtk(monsterData.Data.Spec.ability.attack, double.MaxValue);
+		this.SetLabelSpecDef(monsterData.Data.Spec.ability.defence, double.MaxValue);
+		this.SetLabelSpecHp(monsterData.Data.Spec.ability.health, double.MaxValue);
 		SoulCardData soulCardData = GuiCardInfoPopup.GetNextLevelSoulCardData(monsterData);
 		if (soulCardData != null && monsterData.Data.Spec.level < monsterData.Spec.maxLevel)
 		{
