@@ -1574,7 +1574,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
         {
             // PvP always uses a fixed pattern length of 7, whatever the gauge holds. The enemy's
             // full-combo check below uses it too.
-            gaugeCount = 7;
+            gaugeCount = ComboData.MaxComboCount;
             touchCombo.ShowAppearPVPMessage(GuiFrame.Instant.Anchor);
         }
         else
@@ -1680,7 +1680,7 @@ public abstract class BattleScene : NetworkSceneBehaviour, BattleGUIManager, Bat
         {
             // 적의 액션 처리.
             int successCount = NetworkSession.Instant.Data.ComboData.GetAutoComboCount();
-            int comboCount = 7;
+            int comboCount = ComboData.MaxComboCount;
 
             float powerRatio = touchCombo.GetStrikingRatio(successCount, comboCount);
 
