@@ -261,10 +261,10 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			{
 				if (this.characterList[i].Verify(this.currentCharacter))
 				{
-					int num = i + 1;
-					if (num < this.characterList.Count)
+					int insertIndex = i + 1;
+					if (insertIndex < this.characterList.Count)
 					{
-						this.characterList.Insert(num, character);
+						this.characterList.Insert(insertIndex, character);
 					}
 					else
 					{
@@ -502,7 +502,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		}
 		else if (this.backupCharacterList.Count > 0)
 		{
-			List<LogicCharacter> list = new List<LogicCharacter>();
+			List<LogicCharacter> restoredOrder = new List<LogicCharacter>();
 			while (this.characterList.Count > 0)
 			{
 				LogicCharacter logicCharacter = this.GetFirstBackupCharacter();
@@ -510,10 +510,10 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				{
 					logicCharacter = this.characterList[0];
 				}
-				list.Add(logicCharacter);
+				restoredOrder.Add(logicCharacter);
 				this.characterList.Remove(logicCharacter);
 			}
-			foreach (LogicCharacter current5 in list)
+			foreach (LogicCharacter current5 in restoredOrder)
 			{
 				this.characterList.Add(current5);
 			}
@@ -536,14 +536,14 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		{
 			// On a first start the turn order is shuffled. The result is recorded in
 			// backupCharacterList so a later retry can reuse the same order.
-			List<LogicCharacter> list2 = new List<LogicCharacter>();
+			List<LogicCharacter> shuffledOrder = new List<LogicCharacter>();
 			while (this.characterList.Count > 0)
 			{
 				int index = UnityEngine.Random.Range(0, this.characterList.Count);
-				list2.Add(this.characterList[index]);
+				shuffledOrder.Add(this.characterList[index]);
 				this.characterList.Remove(this.characterList[index]);
 			}
-			foreach (LogicCharacter current7 in list2)
+			foreach (LogicCharacter current7 in shuffledOrder)
 			{
 				this.characterList.Add(current7);
 				this.backupCharacterList.Add(new BattleLogic.BackupCharacter(current7));
@@ -737,7 +737,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				this.currentCharacter.PlayAttackEffect(skillActiveData, message);
 				if (message.Contains("hit"))
 				{
-					bool flag = false;
+					bool lastHit = false;
 					// Each "hit" event adds its share to hitPoint. The event that brings the
 					// running total to 100 or more is the last hit of the skill and resets the
 					// total. For example, three events worth 30, 30 and 40 make only the third one
@@ -747,30 +747,30 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 					if (this.hitPoint >= 100)
 					{
 						this.hitPoint = 0;
-						flag = true;
+						lastHit = true;
 					}
-					int num = 0;
-					int num2 = 0;
+					int hitCount = 0;
+					int dispelCount = 0;
 					foreach (LogicCharacter current in this.selectedCharacterList)
 					{
-						if (flag && skillActiveData.Rebirth)
+						if (lastHit && skillActiveData.Rebirth)
 						{
 							this.SkillRebirthProcess(this.currentCharacter, current, skillActiveData, message);
 						}
-						if (flag && skillActiveData.stateClear.IsEnable())
+						if (lastHit && skillActiveData.stateClear.IsEnable())
 						{
-							num2 += this.SkillDispelProcess(this.currentCharacter, current, skillActiveData, message);
+							dispelCount += this.SkillDispelProcess(this.currentCharacter, current, skillActiveData, message);
 						}
-						if (this.SkillHitEventProcess(this.currentCharacter, current, skillActiveData, message, num2, flag) && flag)
+						if (this.SkillHitEventProcess(this.currentCharacter, current, skillActiveData, message, dispelCount, lastHit) && lastHit)
 						{
-							num++;
+							hitCount++;
 						}
 					}
-					if (flag)
+					if (lastHit)
 					{
 						if (skillActiveData.StatusControlType == SkillActiveData.StatusControlTypes.None)
 						{
-							if (num != 0)
+							if (hitCount != 0)
 							{
 								this.SkillAttachStatusProcess(this.currentCharacter, skillActiveData, message, -1);
 							}
@@ -781,12 +781,12 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 							// whichever count is higher, hits or dispels. StatusOverlap stacks it
 							// once per effect removed. Normal attaches it with no stack count, and
 							// only if at least one target was hit.
-							int overlapCount = Mathf.Max(num, num2);
+							int overlapCount = Mathf.Max(hitCount, dispelCount);
 							this.SkillAttachStatusProcess(this.currentCharacter, skillActiveData, message, overlapCount);
 						}
 						else if (skillActiveData.StatusControlType == SkillActiveData.StatusControlTypes.StatusOverlap)
 						{
-							this.SkillAttachStatusProcess(this.currentCharacter, skillActiveData, message, num2);
+							this.SkillAttachStatusProcess(this.currentCharacter, skillActiveData, message, dispelCount);
 						}
 						foreach (LogicCharacter current2 in this.selectedCharacterList)
 						{
@@ -998,10 +998,10 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		SkillData currentSkill = this.currentCharacter.CurrentSkill;
 		if (currentSkill != null)
 		{
-			bool flag = false;
+			bool cameraStarted = false;
 			if (this.manager != null)
 			{
-				flag = this.manager.CameraStart(this.currentCharacter, currentSkill);
+				cameraStarted = this.manager.CameraStart(this.currentCharacter, currentSkill);
 			}
 			SkillActiveData skillActiveData = currentSkill as SkillActiveData;
 			if (skillActiveData != null)
@@ -1014,7 +1014,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 					this.motionType = MotionData.MotionTypes.HyperReady1;
 					this.currentCharacter.ReadySkill(this.motionType);
 				}
-				else if (flag)
+				else if (cameraStarted)
 				{
 					base.StartCoroutine(this.PetReadyAfter_Step09_BeginSkill());
 				}
@@ -1172,8 +1172,8 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		{
 			// When EndSkill reports more to do and both sides still have someone standing, the
 			// same fighter attacks again. It begins with a new critical roll.
-			bool flag = this.IsEmptyEnemyTeam() || this.IsEmptyPlayerTeam();
-			if (!flag)
+			bool anyTeamEmpty = this.IsEmptyEnemyTeam() || this.IsEmptyPlayerTeam();
+			if (!anyTeamEmpty)
 			{
 				this.Step07_BeginAttack();
 			}
@@ -1260,8 +1260,8 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		{
 			this.manager.TurnEnd(this.currentCharacter);
 		}
-		int num = 0;
-		int num2 = 0;
+		int livingEnemyCount = 0;
+		int livingPlayerCount = 0;
 		int i = 0;
 		// The index only advances past living characters. Removing a dead one shifts the next
 		// entry into slot i, so that slot is read again.
@@ -1315,29 +1315,29 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			{
 				if (logicCharacter.Type == LogicCharacterType.Player)
 				{
-					num2++;
+					livingPlayerCount++;
 				}
 				else if (logicCharacter.Type == LogicCharacterType.Enemy)
 				{
-					num++;
+					livingEnemyCount++;
 				}
 				else if (logicCharacter.Type == LogicCharacterType.Monster)
 				{
 					if (logicCharacter.Owner == null)
 					{
-						num++;
+						livingEnemyCount++;
 					}
 					else if (logicCharacter.Owner.Type == LogicCharacterType.Player)
 					{
-						num2++;
+						livingPlayerCount++;
 					}
 					else if (logicCharacter.Owner.Type == LogicCharacterType.Enemy)
 					{
-						num++;
+						livingEnemyCount++;
 					}
 					else if (logicCharacter.Owner.Type == LogicCharacterType.Monster)
 					{
-						num++;
+						livingEnemyCount++;
 					}
 				}
 				i++;
@@ -1352,7 +1352,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			// Disabling the component stops Update from driving further steps.
 			base.enabled = false;
 		}
-		else if (num > 0 && num2 > 0)
+		else if (livingEnemyCount > 0 && livingPlayerCount > 0)
 		{
 			this.currentCharacterIndex++;
 			if (this.currentCharacterIndex >= this.characterList.Count)
@@ -1364,8 +1364,8 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		{
 			// One side is empty here. The player side wins if it still has anyone standing; if
 			// both sides are empty, the result is a loss.
-			bool flag = num2 > 0;
-			this.BattleFinish(flag);
+			bool playerWin = livingPlayerCount > 0;
+			this.BattleFinish(playerWin);
 			if (this.dontMove)
 			{
 				foreach (LogicCharacter current2 in this.playerTeamCharacterList)
