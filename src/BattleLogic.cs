@@ -1535,7 +1535,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 	/// </summary>
 	private bool BeginSkillAndCheckTarget(SkillActiveData activeSkill)
 	{
-		bool flag = activeSkill.Stand || activeSkill.StandAndLook || this.dontMove;
+		bool actsInPlace = activeSkill.Stand || activeSkill.StandAndLook || this.dontMove;
 		this.selectedCharacterList.Clear();
 		if (activeSkill.ComboAttack)
 		{
@@ -1572,11 +1572,11 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		}
 		else
 		{
-			LogicCharacter[] array = this.GetTargetCharacters(activeSkill.TargetType, activeSkill.Spec.attackCount);
-			LogicCharacter[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			LogicCharacter[] targetCharacters = this.GetTargetCharacters(activeSkill.TargetType, activeSkill.Spec.attackCount);
+			LogicCharacter[] targets = targetCharacters;
+			for (int i = 0; i < targets.Length; i++)
 			{
-				LogicCharacter logicCharacter = array2[i];
+				LogicCharacter logicCharacter = targets[i];
 				if (logicCharacter != null)
 				{
 					this.selectedCharacterList.Add(logicCharacter);
@@ -1631,22 +1631,22 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				this.selectedCharacterList.Add(this.currentTarget);
 			}
 		}
-		return flag;
+		return actsInPlace;
 	}
 
 	private void SkillConditionProcess(LogicCharacter attacker, LogicCharacter character, SkillActiveData activeSkill, string message, int overlapCount)
 	{
 		if (activeSkill.ConditionType == SkillActiveData.ConditionTypes.SelfManaCheckDown)
 		{
-			float num = (float)attacker.CurrentMana / (float)attacker.DefaultMana;
+			float manaRatio = (float)attacker.CurrentMana / (float)attacker.DefaultMana;
 			float intToPermillage = BattleCalculator.GetIntToPermillage(activeSkill.Spec.conditionParam1);
-			if (num <= intToPermillage)
+			if (manaRatio <= intToPermillage)
 			{
-				int num2 = activeSkill.Spec.conditionParam2;
-				if (character.CheckStatus(num2))
+				int statusIndex = activeSkill.Spec.conditionParam2;
+				if (character.CheckStatus(statusIndex))
 				{
-					character.RemoveStatus(num2);
-					SkillStatusData skillStatusData = new SkillStatusData(num2, activeSkill.Level);
+					character.RemoveStatus(statusIndex);
+					SkillStatusData skillStatusData = new SkillStatusData(statusIndex, activeSkill.Level);
 					if (skillStatusData != null)
 					{
 						character.AttachSkillStatus(attacker, activeSkill, skillStatusData, overlapCount);
@@ -1656,15 +1656,15 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		}
 		else if (activeSkill.ConditionType == SkillActiveData.ConditionTypes.SelfManaCheckUp)
 		{
-			float num3 = (float)attacker.CurrentMana / (float)attacker.DefaultMana;
+			float manaRatio = (float)attacker.CurrentMana / (float)attacker.DefaultMana;
 			float intToPermillage2 = BattleCalculator.GetIntToPermillage(activeSkill.Spec.conditionParam1);
-			if (num3 > intToPermillage2)
+			if (manaRatio > intToPermillage2)
 			{
-				int num4 = activeSkill.Spec.conditionParam2;
-				if (character.CheckStatus(num4))
+				int statusIndex = activeSkill.Spec.conditionParam2;
+				if (character.CheckStatus(statusIndex))
 				{
-					character.RemoveStatus(num4);
-					SkillStatusData skillStatusData2 = new SkillStatusData(num4, activeSkill.Level);
+					character.RemoveStatus(statusIndex);
+					SkillStatusData skillStatusData2 = new SkillStatusData(statusIndex, activeSkill.Level);
 					if (skillStatusData2 != null)
 					{
 						character.AttachSkillStatus(attacker, activeSkill, skillStatusData2, overlapCount);
@@ -1674,12 +1674,12 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 		}
 		else if (activeSkill.ConditionType == SkillActiveData.ConditionTypes.EnemyStateCheckAddStatus)
 		{
-			int num5 = activeSkill.Spec.conditionParam1;
-			SkillStatusData.StateTypes stateType = SkillStatusData.GetStateType(num5);
+			int stateIndex = activeSkill.Spec.conditionParam1;
+			SkillStatusData.StateTypes stateType = SkillStatusData.GetStateType(stateIndex);
 			if (character.CheckStatus(stateType))
 			{
-				int num6 = activeSkill.Spec.conditionParam2;
-				SkillStatusData skillStatusData3 = new SkillStatusData(num6, activeSkill.Level);
+				int statusIndex = activeSkill.Spec.conditionParam2;
+				SkillStatusData skillStatusData3 = new SkillStatusData(statusIndex, activeSkill.Level);
 				if (skillStatusData3 != null)
 				{
 					character.AttachSkillStatus(attacker, activeSkill, skillStatusData3, overlapCount);
@@ -1711,10 +1711,10 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				if (statusData2 != null)
 				{
 					LogicCharacter[] targetCharacters = this.GetTargetCharacters(statusTargetType, activeSkill.Spec.attackCount);
-					LogicCharacter[] array = targetCharacters;
-					for (int j = 0; j < array.Length; j++)
+					LogicCharacter[] targets = targetCharacters;
+					for (int j = 0; j < targets.Length; j++)
 					{
-						LogicCharacter logicCharacter = array[j];
+						LogicCharacter logicCharacter = targets[j];
 						logicCharacter.AttachSkillStatus(attacker, activeSkill, statusData2, overlapCount);
 					}
 				}
@@ -1724,23 +1724,23 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private int SkillDispelProcess(LogicCharacter attacker, LogicCharacter defender, SkillActiveData activeSkill, string message)
 	{
-		int num = 0;
-		bool flag = activeSkill != null && (activeSkill.stateClear.AllDebuff || activeSkill.stateClear.AttDown_DefDown || activeSkill.stateClear.Stun_Sleep_Silence || activeSkill.stateClear.Toxication_Deathblow_Bleeding);
+		int clearedCount = 0;
+		bool clearsDebuffGroup = activeSkill != null && (activeSkill.stateClear.AllDebuff || activeSkill.stateClear.AttDown_DefDown || activeSkill.stateClear.Stun_Sleep_Silence || activeSkill.stateClear.Toxication_Deathblow_Bleeding);
 		// Invincible defenders are dispelled only by skills that clear a named debuff group.
-		if (!defender.IsInvincibility() || (defender.IsInvincibility() && flag))
+		if (!defender.IsInvincibility() || (defender.IsInvincibility() && clearsDebuffGroup))
 		{
-			num = defender.ClearEffect(activeSkill);
+			clearedCount = defender.ClearEffect(activeSkill);
 		}
 		// With TargetOverlap, each target counts at most once, so the running sum becomes the
 		// number of targets that lost an effect. Otherwise it counts every effect removed.
 		if (activeSkill.StatusControlType == SkillActiveData.StatusControlTypes.TargetOverlap)
 		{
-			if (num > 0)
+			if (clearedCount > 0)
 			{
-				num = 1;
+				clearedCount = 1;
 			}
 		}
-		return num;
+		return clearedCount;
 	}
 
 	private bool SkillRebirthProcess(LogicCharacter attacker, LogicCharacter defender, SkillActiveData activeSkill, string message)
@@ -1762,8 +1762,8 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private bool SkillHitEventProcess(LogicCharacter attacker, LogicCharacter defender, SkillActiveData activeSkill, string message, int dispelCount, bool lastHit)
 	{
-		bool flag = this.CheckHitPoint(attacker, defender, activeSkill, lastHit);
-		bool flag2 = activeSkill.Spec.IsDamageZero();
+		bool isHit = this.CheckHitPoint(attacker, defender, activeSkill, lastHit);
+		bool isDamageZero = activeSkill.Spec.IsDamageZero();
 		// Invincibility turns any hit into a miss and loses one charge on the last hit.
 		// Damage-free specs, buffs and heals still go through the effect path below.
 		if (defender.IsInvincibility())
@@ -1772,21 +1772,21 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			{
 				defender.DecreaseStateType(SkillStatusData.StateTypes.Invincibility);
 			}
-			flag = false;
+			isHit = false;
 		}
-		if (flag || flag2 || activeSkill.Buff || activeSkill.Heal)
+		if (isHit || isDamageZero || activeSkill.Buff || activeSkill.Heal)
 		{
 			int attackPoint = attacker.GetAttackPoint(activeSkill, defender);
-			int num = defender.GetDefencePoint(activeSkill);
+			int defencePoint = defender.GetDefencePoint(activeSkill);
 			int bleedDamagePoint = defender.GetBleedDamagePoint();
 			float percentageHitValueFromAnimationEventMessage = BattleCalculator.GetPercentageHitValueFromAnimationEventMessage(message);
 			if (activeSkill.Heal)
 			{
 				// Heals ignore the target's defence.
-				num = 0;
+				defencePoint = 0;
 			}
-			int num2 = BattleCalculator.GetDamageValue(attackPoint, num, percentageHitValueFromAnimationEventMessage);
-			if (MonoSingleton<Tutorial>.Instant.IsPlaying && num2 > 0)
+			int damage = BattleCalculator.GetDamageValue(attackPoint, defencePoint, percentageHitValueFromAnimationEventMessage);
+			if (MonoSingleton<Tutorial>.Instant.IsPlaying && damage > 0)
 			{
 				if (this.IsCurrentCharacterPlayerTeam())
 				{
@@ -1794,32 +1794,32 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 					// health times this event's hit share. Player-side attackers deal 13% and the
 					// other side 8%. For example, 1000 maximum health with a 0.5 hit share gives
 					// 65 from the player side and 40 from the other.
-					num2 = (int)((float)defender.DefaultHealth * 0.13f * percentageHitValueFromAnimationEventMessage);
+					damage = (int)((float)defender.DefaultHealth * 0.13f * percentageHitValueFromAnimationEventMessage);
 				}
 				else
 				{
-					num2 = (int)((float)defender.DefaultHealth * 0.08f * percentageHitValueFromAnimationEventMessage);
+					damage = (int)((float)defender.DefaultHealth * 0.08f * percentageHitValueFromAnimationEventMessage);
 				}
 			}
 			if (!activeSkill.Heal)
 			{
 				if (defender.Type == LogicCharacterType.Monster)
 				{
-					num2 = BattleCalculator.GetElementStepValue(num2, attacker.AttackElementType, defender.DefenceElementType, defender.DefenceElementCount);
+					damage = BattleCalculator.GetElementStepValue(damage, attacker.AttackElementType, defender.DefenceElementType, defender.DefenceElementCount);
 				}
 				else
 				{
 					PassiveAbility passiveAbilityExEx = defender.GetPassiveAbilityExEx();
-					num2 = BattleCalculator.GetElementValue(num2, attacker.AttackElementType, defender.DefenceElementType, defender.DefenceElementCount, passiveAbilityExEx);
+					damage = BattleCalculator.GetElementValue(damage, attacker.AttackElementType, defender.DefenceElementType, defender.DefenceElementCount, passiveAbilityExEx);
 				}
-				num2 = BattleCalculator.GetCriticalValue(num2, this.critialRatio);
+				damage = BattleCalculator.GetCriticalValue(damage, this.critialRatio);
 			}
 			if (attacker.Type == LogicCharacterType.Player && this.manager != null)
 			{
 				float comboValue = this.manager.GetComboValue();
 				if (comboValue != 0f)
 				{
-					num2 = BattleCalculator.GetComboValue(comboValue, num2);
+					damage = BattleCalculator.GetComboValue(comboValue, damage);
 				}
 				if (attacker.IsHyperSkill())
 				{
@@ -1827,11 +1827,11 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 					int hyperDamageValue = attacker.GetHyperDamageValue();
 					if (hyperDamagePropration != 0f)
 					{
-						num2 += (int)((float)num2 * hyperDamagePropration);
+						damage += (int)((float)damage * hyperDamagePropration);
 					}
 					if (hyperDamageValue != 0)
 					{
-						num2 += hyperDamageValue;
+						damage += hyperDamageValue;
 					}
 				}
 			}
@@ -1839,21 +1839,21 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			{
 				if (defender.IsDeathblow())
 				{
-					num2 = BattleCalculator.GetHealValueDeathblow(num2);
+					damage = BattleCalculator.GetHealValueDeathblow(damage);
 				}
 			}
 			else
 			{
 				// From here on a negative value means health loss. Bleed damage is added only when
 				// the hit already does damage.
-				num2 *= -1;
-				if (num2 != 0 && bleedDamagePoint != 0)
+				damage *= -1;
+				if (damage != 0 && bleedDamagePoint != 0)
 				{
 					int dotDamageValue = BattleCalculator.GetDotDamageValue(bleedDamagePoint, percentageHitValueFromAnimationEventMessage);
-					num2 += dotDamageValue;
+					damage += dotDamageValue;
 				}
 			}
-			this.AttackCharacter(attacker, defender, activeSkill, message, num2, lastHit);
+			this.AttackCharacter(attacker, defender, activeSkill, message, damage, lastHit);
 			return true;
 		}
 		// A miss still reports a zero hit, so the screen can show it and the gauge logic still
@@ -1877,15 +1877,15 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				}
 				if (!activeSkill.Buff)
 				{
-					int num = 0;
+					int reflectionDamage = 0;
 					if (defender.IsReflection())
 					{
 						// The reflected amount is the negated status attack of the defender, dealt
 						// back to the attacker. DamageInvalidate cancels the hit entirely.
 						// ReflectionRemove adds the reflected size back, which shrinks the hit or
 						// turns it into a gain.
-						num = defender.GetAttackPointStatus() * -1;
-						if (num != 0)
+						reflectionDamage = defender.GetAttackPointStatus() * -1;
+						if (reflectionDamage != 0)
 						{
 							if (defender.GetReflectionType() != SkillStatusData.ReflectionTypes.DamageValidate)
 							{
@@ -1895,15 +1895,15 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 								}
 								else if (defender.GetReflectionType() == SkillStatusData.ReflectionTypes.ReflectionRemove)
 								{
-									damage += Math.Abs(num);
+									damage += Math.Abs(reflectionDamage);
 								}
 							}
 						}
 					}
-					if (num != 0)
+					if (reflectionDamage != 0)
 					{
-						attacker.SetDamageHealth(num);
-						this.DamageProcess(defender, attacker, activeSkill, num, false);
+						attacker.SetDamageHealth(reflectionDamage);
+						this.DamageProcess(defender, attacker, activeSkill, reflectionDamage, false);
 					}
 					// Sleep loses one charge only when the last hit still does damage after
 					// reflection.
@@ -1920,25 +1920,25 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 					// Drain is a per-mille share of the final damage, always returned to the
 					// attacker as a gain. HealthAndMana applies the same amount to both health and
 					// mana.
-					int num2 = Mathf.Abs((int)(BattleCalculator.GetIntToPermillage(activeSkill.Spec.drainProportion) * (float)damage));
-					if (num2 != 0)
+					int drainAmount = Mathf.Abs((int)(BattleCalculator.GetIntToPermillage(activeSkill.Spec.drainProportion) * (float)damage));
+					if (drainAmount != 0)
 					{
 						if (activeSkill.DrainType == SkillActiveData.DrainTypes.Health)
 						{
-							num2 = attacker.SetDamageHealth(num2);
-							this.DamageProcess(defender, attacker, activeSkill, num2, false);
+							drainAmount = attacker.SetDamageHealth(drainAmount);
+							this.DamageProcess(defender, attacker, activeSkill, drainAmount, false);
 						}
 						else if (activeSkill.DrainType == SkillActiveData.DrainTypes.Mana)
 						{
-							num2 = attacker.SetDamageMana(num2);
-							this.DamageProcess(defender, attacker, activeSkill, num2, false);
+							drainAmount = attacker.SetDamageMana(drainAmount);
+							this.DamageProcess(defender, attacker, activeSkill, drainAmount, false);
 						}
 						else if (activeSkill.DrainType == SkillActiveData.DrainTypes.HealthAndMana)
 						{
-							int num3 = attacker.SetDamageHealth(num2);
-							this.DamageProcess(defender, attacker, activeSkill, num3, false);
-							int num4 = attacker.SetDamageMana(num2);
-							this.DamageProcess(defender, attacker, activeSkill, num4, false);
+							int healthDrained = attacker.SetDamageHealth(drainAmount);
+							this.DamageProcess(defender, attacker, activeSkill, healthDrained, false);
+							int manaDrained = attacker.SetDamageMana(drainAmount);
+							this.DamageProcess(defender, attacker, activeSkill, manaDrained, false);
 						}
 					}
 				}
@@ -1974,20 +1974,20 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private bool CheckHitPoint(LogicCharacter attacker, LogicCharacter defender, SkillActiveData activeSkill, bool lastHit)
 	{
-		bool flag = false;
+		bool isHit = false;
 		// A defender's hit-or-miss result is rolled once and cached, so every hit event of one
 		// skill agrees on it. The cache entry is dropped on the last hit, so the next skill rolls
 		// again.
 		if (this.hitValues.ContainsKey(defender))
 		{
-			flag = this.hitValues[defender];
+			isHit = this.hitValues[defender];
 		}
 		else
 		{
 			int hitPoint = attacker.GetHitPoint();
 			int avoidPoint = defender.GetAvoidPoint();
-			flag = BattleCalculator.IsHit(hitPoint, avoidPoint);
-			this.hitValues.Add(defender, flag);
+			isHit = BattleCalculator.IsHit(hitPoint, avoidPoint);
+			this.hitValues.Add(defender, isHit);
 		}
 		if (lastHit)
 		{
@@ -1997,7 +1997,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			}
 			this.hitValues.Remove(defender);
 		}
-		return flag;
+		return isHit;
 	}
 
 	private void CheckCriticalDamage()
