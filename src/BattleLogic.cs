@@ -1413,13 +1413,13 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			float healthRatio = this.GetHealthRatio(CharacterPatternTargetTypes.Self);
 			if (healthRatio >= 0.4f)
 			{
-				int num = int.MinValue;
+				int highestAttackPoint = int.MinValue;
 				LogicCharacter result = null;
 				foreach (LogicCharacter current in targetGroup)
 				{
-					if (num < current.GetAttackPointPure())
+					if (highestAttackPoint < current.GetAttackPointPure())
 					{
-						num = current.GetAttackPointPure();
+						highestAttackPoint = current.GetAttackPointPure();
 						result = current;
 					}
 				}
@@ -1432,43 +1432,43 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			// chosen. If several qualify, the lowest current health in the whole group is chosen,
 			// not only among those below 70%, and ties are broken at random. If none qualify, the
 			// result is null.
-			List<LogicCharacter> list = new List<LogicCharacter>();
+			List<LogicCharacter> weakTargets = new List<LogicCharacter>();
 			foreach (LogicCharacter current2 in targetGroup)
 			{
 				float healthRatioOne = this.GetHealthRatioOne(current2);
 				if (healthRatioOne < 0.7f)
 				{
-					list.Add(current2);
+					weakTargets.Add(current2);
 				}
 			}
-			if (list.Count == 1)
+			if (weakTargets.Count == 1)
 			{
-				return list[0];
+				return weakTargets[0];
 			}
-			if (list.Count > 0)
+			if (weakTargets.Count > 0)
 			{
-				int num2 = int.MaxValue;
-				List<LogicCharacter> list2 = new List<LogicCharacter>();
+				int lowestHealth = int.MaxValue;
+				List<LogicCharacter> lowestHealthTargets = new List<LogicCharacter>();
 				foreach (LogicCharacter current3 in targetGroup)
 				{
-					if (current3.CurrentHealth < num2)
+					if (current3.CurrentHealth < lowestHealth)
 					{
-						num2 = current3.CurrentHealth;
-						list2.Clear();
-						list2.Add(current3);
+						lowestHealth = current3.CurrentHealth;
+						lowestHealthTargets.Clear();
+						lowestHealthTargets.Add(current3);
 					}
-					else if (current3.CurrentHealth == num2)
+					else if (current3.CurrentHealth == lowestHealth)
 					{
-						list2.Add(current3);
+						lowestHealthTargets.Add(current3);
 					}
 				}
-				if (list2.Count == 1)
+				if (lowestHealthTargets.Count == 1)
 				{
-					return list2[0];
+					return lowestHealthTargets[0];
 				}
-				if (list2.Count > 1)
+				if (lowestHealthTargets.Count > 1)
 				{
-					return list2[UnityEngine.Random.Range(0, list2.Count)];
+					return lowestHealthTargets[UnityEngine.Random.Range(0, lowestHealthTargets.Count)];
 				}
 			}
 		}
@@ -2107,17 +2107,17 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 	{
 		if (characterList.Count > 0)
 		{
-			List<LogicCharacter> list = new List<LogicCharacter>();
+			List<LogicCharacter> livingCharacters = new List<LogicCharacter>();
 			foreach (LogicCharacter current in characterList)
 			{
 				if (current.CurrentHealth > 0)
 				{
-					list.Add(current);
+					livingCharacters.Add(current);
 				}
 			}
-			if (list.Count > 0)
+			if (livingCharacters.Count > 0)
 			{
-				return list[UnityEngine.Random.Range(0, list.Count)];
+				return livingCharacters[UnityEngine.Random.Range(0, livingCharacters.Count)];
 			}
 		}
 		return null;
@@ -2125,24 +2125,24 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private LogicCharacter GetRandomCharacterNoSelf(List<LogicCharacter> characterList)
 	{
-		List<LogicCharacter> list = new List<LogicCharacter>();
+		List<LogicCharacter> otherCharacters = new List<LogicCharacter>();
 		foreach (LogicCharacter current in characterList)
 		{
 			if (current != this.currentCharacter)
 			{
-				list.Add(current);
+				otherCharacters.Add(current);
 			}
 		}
-		if (list.Count > 0)
+		if (otherCharacters.Count > 0)
 		{
-			return list[UnityEngine.Random.Range(0, list.Count)];
+			return otherCharacters[UnityEngine.Random.Range(0, otherCharacters.Count)];
 		}
 		return null;
 	}
 
 	private LogicCharacter GetRandomCharacterNoTankerNoKnight(List<LogicCharacter> characterList)
 	{
-		List<LogicCharacter> list = new List<LogicCharacter>();
+		List<LogicCharacter> candidates = new List<LogicCharacter>();
 		foreach (LogicCharacter current in characterList)
 		{
 			PlayerCharacter playerCharacter = current as PlayerCharacter;
@@ -2151,17 +2151,17 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 			{
 				if (playerCharacter.AvatarData.Job != AvatarData.JobType.Knight)
 				{
-					list.Add(current);
+					candidates.Add(current);
 				}
 			}
 			else if (monsterCharacter != null && monsterCharacter.RoleType != MonsterCharacter.RoleTypes.Tanker)
 			{
-				list.Add(current);
+				candidates.Add(current);
 			}
 		}
-		if (list.Count > 0)
+		if (candidates.Count > 0)
 		{
-			return list[UnityEngine.Random.Range(0, list.Count)];
+			return candidates[UnityEngine.Random.Range(0, candidates.Count)];
 		}
 		return null;
 	}
@@ -2193,36 +2193,36 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private LogicCharacter[] GetTargetCharacters(SkillActiveData.TargetTypes targetType, int attackCount)
 	{
-		List<LogicCharacter> list = new List<LogicCharacter>();
+		List<LogicCharacter> targetList = new List<LogicCharacter>();
 		if (targetType == SkillActiveData.TargetTypes.None)
 		{
-			list.Add(this.currentTarget);
+			targetList.Add(this.currentTarget);
 		}
 		else if (targetType == SkillActiveData.TargetTypes.SelectedEnemy)
 		{
-			list.Add(this.currentTarget);
+			targetList.Add(this.currentTarget);
 		}
 		else if (targetType == SkillActiveData.TargetTypes.AllEnemy)
 		{
 			// Team-relative targets depend on which side the acting fighter is on, not on its
 			// type.
-			list = new List<LogicCharacter>((!this.IsCurrentCharacterPlayerTeam()) ? this.playerTeamCharacterList : this.enemyTeamCharacterList);
+			targetList = new List<LogicCharacter>((!this.IsCurrentCharacterPlayerTeam()) ? this.playerTeamCharacterList : this.enemyTeamCharacterList);
 		}
 		else if (targetType == SkillActiveData.TargetTypes.RandomEnemy)
 		{
-			list.Add(this.GetRandomCharacter((!this.IsCurrentCharacterPlayerTeam()) ? this.playerTeamCharacterList : this.enemyTeamCharacterList));
+			targetList.Add(this.GetRandomCharacter((!this.IsCurrentCharacterPlayerTeam()) ? this.playerTeamCharacterList : this.enemyTeamCharacterList));
 		}
 		else if (targetType == SkillActiveData.TargetTypes.Self)
 		{
-			list.Add(this.currentCharacter);
+			targetList.Add(this.currentCharacter);
 		}
 		else if (targetType == SkillActiveData.TargetTypes.AllAlly)
 		{
-			list = new List<LogicCharacter>((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList);
+			targetList = new List<LogicCharacter>((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList);
 		}
 		else if (targetType == SkillActiveData.TargetTypes.RandomAlly)
 		{
-			list.Add(this.GetRandomCharacter((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList));
+			targetList.Add(this.GetRandomCharacter((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList));
 		}
 		else if (targetType == SkillActiveData.TargetTypes.DeBuffEnemy)
 		{
@@ -2232,7 +2232,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				{
 					if (current.IsDebuff())
 					{
-						list.Add(current);
+						targetList.Add(current);
 					}
 				}
 			}
@@ -2242,7 +2242,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				{
 					if (current2.IsDebuff())
 					{
-						list.Add(current2);
+						targetList.Add(current2);
 					}
 				}
 			}
@@ -2254,11 +2254,11 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				LogicCharacter playerTeamOwner = this.GetPlayerTeamOwner();
 				if (playerTeamOwner != null)
 				{
-					list.Add(playerTeamOwner);
+					targetList.Add(playerTeamOwner);
 				}
 				else
 				{
-					list.Add(this.GetRandomCharacter(this.playerTeamCharacterList));
+					targetList.Add(this.GetRandomCharacter(this.playerTeamCharacterList));
 				}
 			}
 			else
@@ -2266,11 +2266,11 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				LogicCharacter enemyTeamOwner = this.GetEnemyTeamOwner();
 				if (enemyTeamOwner != null)
 				{
-					list.Add(enemyTeamOwner);
+					targetList.Add(enemyTeamOwner);
 				}
 				else
 				{
-					list.Add(this.GetRandomCharacter(this.enemyTeamCharacterList));
+					targetList.Add(this.GetRandomCharacter(this.enemyTeamCharacterList));
 				}
 			}
 		}
@@ -2281,11 +2281,11 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				LogicCharacter enemyTeamOwner2 = this.GetEnemyTeamOwner();
 				if (enemyTeamOwner2 != null)
 				{
-					list.Add(enemyTeamOwner2);
+					targetList.Add(enemyTeamOwner2);
 				}
 				else
 				{
-					list.Add(this.GetRandomCharacter(this.enemyTeamCharacterList));
+					targetList.Add(this.GetRandomCharacter(this.enemyTeamCharacterList));
 				}
 			}
 			else
@@ -2293,21 +2293,21 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				LogicCharacter playerTeamOwner2 = this.GetPlayerTeamOwner();
 				if (playerTeamOwner2 != null)
 				{
-					list.Add(playerTeamOwner2);
+					targetList.Add(playerTeamOwner2);
 				}
 				else
 				{
-					list.Add(this.GetRandomCharacter(this.playerTeamCharacterList));
+					targetList.Add(this.GetRandomCharacter(this.playerTeamCharacterList));
 				}
 			}
 		}
 		else if (targetType == SkillActiveData.TargetTypes.WeakAllyNoSelf)
 		{
-			list.Add(this.GetWeakHealthCharacterNoSelf((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList));
+			targetList.Add(this.GetWeakHealthCharacterNoSelf((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList));
 		}
 		else if (targetType == SkillActiveData.TargetTypes.RandomAllyNoSelf)
 		{
-			list.Add(this.GetRandomCharacterNoSelf((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList));
+			targetList.Add(this.GetRandomCharacterNoSelf((!this.IsCurrentCharacterPlayerTeam()) ? this.enemyTeamCharacterList : this.playerTeamCharacterList));
 		}
 		else if (targetType == SkillActiveData.TargetTypes.AllAllyNoSelf)
 		{
@@ -2317,7 +2317,7 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				{
 					if (current3 != this.currentCharacter)
 					{
-						list.Add(current3);
+						targetList.Add(current3);
 					}
 				}
 			}
@@ -2327,49 +2327,49 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 				{
 					if (current4 != this.currentCharacter)
 					{
-						list.Add(current4);
+						targetList.Add(current4);
 					}
 				}
 			}
 		}
 		else if (targetType == SkillActiveData.TargetTypes.DiedAllAlly)
 		{
-			list = new List<LogicCharacter>((!this.IsCurrentCharacterPlayerTeam()) ? this.deadEnemyTeamCharacterList : this.deadPlayerTeamCharacterList);
+			targetList = new List<LogicCharacter>((!this.IsCurrentCharacterPlayerTeam()) ? this.deadEnemyTeamCharacterList : this.deadPlayerTeamCharacterList);
 		}
 		else if (targetType == SkillActiveData.TargetTypes.DiedAllAllyRandom)
 		{
 			// Picks up to attackCount distinct fallen allies, capped at the number available. For
 			// example, three requested from two dead gives both.
-			int num = attackCount;
-			List<LogicCharacter> list2 = null;
+			int pickCount = attackCount;
+			List<LogicCharacter> deadCandidates = null;
 			if (this.IsCurrentCharacterPlayerTeam())
 			{
-				if (num > this.deadPlayerTeamCharacterList.Count)
+				if (pickCount > this.deadPlayerTeamCharacterList.Count)
 				{
-					num = this.deadPlayerTeamCharacterList.Count;
+					pickCount = this.deadPlayerTeamCharacterList.Count;
 				}
-				list2 = new List<LogicCharacter>(this.deadPlayerTeamCharacterList);
+				deadCandidates = new List<LogicCharacter>(this.deadPlayerTeamCharacterList);
 			}
 			else
 			{
-				if (num > this.deadEnemyTeamCharacterList.Count)
+				if (pickCount > this.deadEnemyTeamCharacterList.Count)
 				{
-					num = this.deadEnemyTeamCharacterList.Count;
+					pickCount = this.deadEnemyTeamCharacterList.Count;
 				}
-				list2 = new List<LogicCharacter>(this.deadEnemyTeamCharacterList);
+				deadCandidates = new List<LogicCharacter>(this.deadEnemyTeamCharacterList);
 			}
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < pickCount; i++)
 			{
-				int index = UnityEngine.Random.Range(0, list2.Count);
-				list.Add(list2[index]);
-				list2.Remove(list2[index]);
+				int index = UnityEngine.Random.Range(0, deadCandidates.Count);
+				targetList.Add(deadCandidates[index]);
+				deadCandidates.Remove(deadCandidates[index]);
 			}
 		}
 		else if (targetType == SkillActiveData.TargetTypes.RandomEnemyNoTankerNoKnight)
 		{
-			list.Add(this.GetRandomCharacterNoTankerNoKnight((!this.IsCurrentCharacterPlayerTeam()) ? this.playerTeamCharacterList : this.enemyTeamCharacterList));
+			targetList.Add(this.GetRandomCharacterNoTankerNoKnight((!this.IsCurrentCharacterPlayerTeam()) ? this.playerTeamCharacterList : this.enemyTeamCharacterList));
 		}
-		return list.ToArray();
+		return targetList.ToArray();
 	}
 
 	public int GetManaPoint(CharacterPatternTargetTypes targetType)
@@ -2727,13 +2727,13 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private float GetHealthRatioTeam(List<LogicCharacter> list)
 	{
-		float num = 0f;
+		float healthRatioSum = 0f;
 		foreach (LogicCharacter current in list)
 		{
-			num += this.GetHealthRatioOne(current);
+			healthRatioSum += this.GetHealthRatioOne(current);
 		}
 		// An empty list gives 0/0, which is NaN in float arithmetic.
-		float result = num / (float)list.Count;
+		float result = healthRatioSum / (float)list.Count;
 		return result;
 	}
 
@@ -2745,12 +2745,12 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private int GetStateTypeCountTeam(List<LogicCharacter> list, SkillStatusData.StateTypes stateType)
 	{
-		int num = 0;
+		int stateCount = 0;
 		foreach (LogicCharacter current in list)
 		{
-			num += this.GetStateTypeCountOne(current, stateType);
+			stateCount += this.GetStateTypeCountOne(current, stateType);
 		}
-		return num;
+		return stateCount;
 	}
 
 	private int GetStateTypeCountOne(LogicCharacter character, SkillStatusData.StateTypes stateType)
@@ -2760,12 +2760,12 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private int GetStatusTypeCountTeam(List<LogicCharacter> list, SkillStatusData.StatusTypes statusType)
 	{
-		int num = 0;
+		int statusCount = 0;
 		foreach (LogicCharacter current in list)
 		{
-			num += this.GetStatusTypeCountOne(current, statusType);
+			statusCount += this.GetStatusTypeCountOne(current, statusType);
 		}
-		return num;
+		return statusCount;
 	}
 
 	private int GetStatusTypeCountOne(LogicCharacter character, SkillStatusData.StatusTypes statusType)
@@ -2775,27 +2775,27 @@ public sealed class BattleLogic : MonoBehaviour, CharacterPatternManager, Monste
 
 	private int GetStateTypeCharacterCountTeam(List<LogicCharacter> list, SkillStatusData.StateTypes stateType)
 	{
-		int num = 0;
+		int characterCount = 0;
 		foreach (LogicCharacter current in list)
 		{
 			if (this.GetStateTypeCountOne(current, stateType) > 0)
 			{
-				num++;
+				characterCount++;
 			}
 		}
-		return num;
+		return characterCount;
 	}
 
 	private int GetStatusTypeCharacterCountTeam(List<LogicCharacter> list, SkillStatusData.StatusTypes statusType)
 	{
-		int num = 0;
+		int characterCount = 0;
 		foreach (LogicCharacter current in list)
 		{
 			if (this.GetStatusTypeCountOne(current, statusType) > 0)
 			{
-				num++;
+				characterCount++;
 			}
 		}
-		return num;
+		return characterCount;
 	}
 }
