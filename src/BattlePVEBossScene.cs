@@ -30,7 +30,6 @@ public sealed class BattlePVEBossScene : BattlePVEScene
     private GameObject skillShakingCamera = null;
     private GameObject normalShakingCamera = null;
     private Quaternion quatLight;
-    private bool quatLightSaved = false;
 
     private Vector3 skillCameraPosition = new Vector3(0.0f, 0.0f, 0.0f);
     #endregion
@@ -524,15 +523,14 @@ public sealed class BattlePVEBossScene : BattlePVEScene
                 skillCamera = AssetObject.CreateGameObject(activeSkillData.SkillResource.bossCameraPath);
                 if (skillCamera != null)
                 {
+                    // The light rotation is saved whenever the skill camera is created, so
+                    // CameraEnd always restores the rotation held before the skill.
+                    quatLight = lighting.lightObject.transform.localRotation;
                     SkillDirectionCamera skillDirectioncamera = skillCamera.GetComponent<SkillDirectionCamera>();
                     if (skillDirectioncamera != null)
                     {
                         if (skillDirectioncamera.changeDirectionLight)
                         {
-                            // The current light rotation is saved before it is overridden, because
-                            // CameraEnd puts it back.
-                            quatLight = lighting.lightObject.transform.localRotation;
-                            quatLightSaved = true;
                             lighting.lightObject.transform.localRotation = Quaternion.Euler(skillDirectioncamera.rotateAngle);
                         }
                     }
@@ -584,11 +582,7 @@ public sealed class BattlePVEBossScene : BattlePVEScene
             cameraWork.Show(true);
             ui.ShowHealthGauge(true);
 
-            if (quatLightSaved)
-            {
-                lighting.lightObject.transform.localRotation = quatLight;
-                quatLightSaved = false;
-            }
+            lighting.lightObject.transform.localRotation = quatLight;
         }
 
         if (skillShakingCamera != null)
