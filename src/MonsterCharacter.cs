@@ -1092,14 +1092,9 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 		int newDefaultHealth = MonsterSpec.ability.health + healthMaxRise;
 		if(DefaultHealth != newDefaultHealth)
 		{
-			// With no rise, the maximum is first reset to base health, so a removed passive brings
-			// it back down. The maximum is then set to newDefaultHealth, so repeated changes land
-			// on the target rather than stacking on the previous value.
+			// The maximum is set to newDefaultHealth, so a removed passive brings it back down and
+			// repeated changes land on the target rather than stacking on the previous value.
 			int healthMaxGrowth = newDefaultHealth - DefaultHealth;
-			if(healthMaxRise == 0)
-			{
-				DefaultHealth = MonsterSpec.ability.health;
-			}
 			DefaultHealth = newDefaultHealth;
 			// Current health is raised by the growth of the maximum so the unit gains the new
 			// headroom, then clamped to the maximum. Current health is never lowered here except
@@ -1120,10 +1115,6 @@ public class MonsterCharacter : BaseCharacter, LogicCharacter
 		if(DefaultMana != newDefaultMana)
 		{
 			int manaMaxGrowth = newDefaultMana - DefaultMana;
-			if(manaMaxRise == 0)
-			{
-            	DefaultMana = MonsterSpec.ability.mana;
-			}
 			DefaultMana = newDefaultMana;
 			CurrentMana += Mathf.Max(manaMaxGrowth, 0);
 			if(CurrentMana > DefaultMana)
