@@ -366,13 +366,11 @@ public class UIDragAdapter : MonoBehaviour
 
                 for (int i = 0; i < itemList.size; ++i) {
                     float tempZ = itemList[i].transform.localPosition.z;
-                    for (int linecount = 0; linecount < ItemMaxPerLine; ++linecount) {
-                        if (arrangement == UIGrid.Arrangement.Vertical && grid.arrangement == UIGrid.Arrangement.Horizontal) {
-                            itemList[i].transform.localPosition = new Vector3(grid.cellWidth * (i % ItemMaxPerLine), -1 * (grid.cellHeight * (i / ItemMaxPerLine)), tempZ);
-                        }
-                        else {
-                            itemList[i].transform.localPosition = new Vector3(grid.cellWidth * (i / ItemMaxPerLine), -1 * (grid.cellHeight * (i % ItemMaxPerLine)), tempZ);
-                        }
+                    if (arrangement == UIGrid.Arrangement.Vertical && grid.arrangement == UIGrid.Arrangement.Horizontal) {
+                        itemList[i].transform.localPosition = new Vector3(grid.cellWidth * (i % ItemMaxPerLine), -1 * (grid.cellHeight * (i / ItemMaxPerLine)), tempZ);
+                    }
+                    else {
+                        itemList[i].transform.localPosition = new Vector3(grid.cellWidth * (i / ItemMaxPerLine), -1 * (grid.cellHeight * (i % ItemMaxPerLine)), tempZ);
                     }
                 }
             }
@@ -436,13 +434,11 @@ public class UIDragAdapter : MonoBehaviour
                     int useItem_Z = (firstViewIndex + i);
                     float tempZ = itemList[useItem_Index].transform.localPosition.z;
 
-                    for (int linecount = 0; linecount < ItemMaxPerLine; ++linecount) {
-                        if (arrangement == UIGrid.Arrangement.Vertical && grid.arrangement == UIGrid.Arrangement.Horizontal) {
-                            itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * (useItem_Z % ItemMaxPerLine), -1 * (grid.cellHeight * (useItem_Z / ItemMaxPerLine)), tempZ);
-                        }
-                        else {
-                            itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * (useItem_Z / ItemMaxPerLine), -1 * (grid.cellHeight * (useItem_Z % ItemMaxPerLine)), tempZ);
-                        }
+                    if (arrangement == UIGrid.Arrangement.Vertical && grid.arrangement == UIGrid.Arrangement.Horizontal) {
+                        itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * (useItem_Z % ItemMaxPerLine), -1 * (grid.cellHeight * (useItem_Z / ItemMaxPerLine)), tempZ);
+                    }
+                    else {
+                        itemList[useItem_Index].transform.localPosition = new Vector3(grid.cellWidth * (useItem_Z / ItemMaxPerLine), -1 * (grid.cellHeight * (useItem_Z % ItemMaxPerLine)), tempZ);
                     }
                 }
 
