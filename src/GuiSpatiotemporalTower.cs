@@ -502,13 +502,11 @@ public class GuiSpatiotemporalTower : MonoBehaviour
 
          // The bonus button is disabled for floor 1 and below, and enabled again when a higher
          // floor is selected.
+         GameObject endlessBtn = detailInfoPopup.transform.FindChild("InfoPopupOffest").transform.FindChild("ibtn_GameStart2").gameObject;
+         if (endlessBtn)
          {
-             GameObject endlessBtn = detailInfoPopup.transform.FindChild("InfoPopupOffest").transform.FindChild("ibtn_GameStart2").gameObject;
-             if (endlessBtn)
-             {
-                 UIImageButton imgBtn = endlessBtn.GetComponent<UIImageButton>();
-                 imgBtn.isEnabled = idx > 1;
-             }
+             UIImageButton imgBtn = endlessBtn.GetComponent<UIImageButton>();
+             imgBtn.isEnabled = idx > 1;
          }
 
          for (int index = 0; index < BS_DATA.MAX_TOWERSET_LOOP_POST_COUNT; ++index )
