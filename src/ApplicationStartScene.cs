@@ -186,10 +186,10 @@ public sealed class ApplicationStartScene : NormalSceneBehaviour, GuiDialogBoxCo
                 string[] spilitedVersion = spilitedPatchAddress[0].Split(new[] { "." }, System.StringSplitOptions.None);
                 if (spilitedVersion.Length > 0)
                 {
-                    // Convert.ToInt32 throws on a part that is not a number, for example "2a" or
-                    // an empty part in "2..3". The exception ends the coroutine and neither dialog
-                    // nor scene change follows.
-                    int majorVersion = System.Convert.ToInt32(spilitedVersion[0]);
+                    // A part that is not a number, for example "2a" or an empty part in "2..3",
+                    // reads as 0.
+                    int majorVersion;
+                    int.TryParse(spilitedVersion[0], out majorVersion);
                     // The major number decides alone; the build number is compared only when the
                     // majors are equal. Example: with the app at 2.15, a reply of 3.0 or 2.16
                     // prompts an update, and 2.14 or 1.99 does not.
@@ -201,7 +201,8 @@ public sealed class ApplicationStartScene : NormalSceneBehaviour, GuiDialogBoxCo
                     }
                     else if(majorVersion == ScriptSingleton<PlayerSetting>.Instant.MajorVersion && spilitedVersion.Length > 1)
                     {
-                        int buildVersion = System.Convert.ToInt32(spilitedVersion[1]);
+                        int buildVersion;
+                        int.TryParse(spilitedVersion[1], out buildVersion);
 
                         if (buildVersion > ScriptSingleton<PlayerSetting>.Instant.BuildVersion)
                         {

@@ -26,6 +26,14 @@ public class StartJobsTests : GameJobs
 		Boot(NewDevice(), true);
 		See("Label_EnterComment \"Touch to start\"");
 		Assert.DoesNotContain("Label_Content", Screen());
+
+		// A version reply whose number does not read counts as no update, and the start goes on.
+		string device = NewDevice();
+		Boot(device, true);
+		PlayerPrefs.SetString("VersionAddress", SocialJobsTests.Site(path => "1a.0|"));
+		PlayerPrefs.Save();
+		Boot(device, true);
+		Assert.True(Until(() => Application.loadedLevelName == "ApplicationPatchScene"));
 	}
 
 	[Fact]
