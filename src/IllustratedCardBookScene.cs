@@ -35,9 +35,9 @@ public class IllustratedCardBookScene : NetworkSceneBehaviour
 	//	도감 카드 수집 리스트 받아오기 끝
 	void On_rs_collection_end( rs_collection_list_end Protocol )
 	{
-		// Cleared on the first end event, so a reconnect after that point no longer re-requests
-		// the list.
-		isRefreshDashboard = false;
+		// Stays set after the view type 1 end event, so a reconnect before the second list ends
+		// re-requests from the start.
+		isRefreshDashboard = ( Protocol.viewType == 1 );
 
 		// The view type 1 response only chains the next request; loading starts only after a
 		// response of another type arrives.
@@ -54,7 +54,7 @@ public class IllustratedCardBookScene : NetworkSceneBehaviour
 
 	protected override void NetworkReconnected()
 	{
-		// Re-requests from the start only while the first list has not finished arriving.
+		// Re-requests from the start only while the lists have not finished arriving.
 		if ( true == isRefreshDashboard ) {
 
 			MonoSingleton<NetworkSession>.Instant.On_rq_collection_list( 1 );
