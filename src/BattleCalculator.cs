@@ -289,8 +289,7 @@ public static class BattleCalculator
 	{
 		if (ratio != 0)
 		{
-			// The scaled point is truncated to a whole number before the value is added.
-			point = (int)((float)point * ratio);
+			point = (float)point * ratio;
 		}
 		
 		if (value != 0)

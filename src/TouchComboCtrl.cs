@@ -205,13 +205,13 @@ public sealed class TouchComboCtrl : MonoBehaviour
     public float GetStrikingRatio(int successCount, int comboCount)
     {
         float StrikingRatio = 0f;
-        if (this.SucessCount == fullComboLimit)
+        if (successCount == comboCount)
         {
-            StrikingRatio = Mathf.Pow(1.09f, fullComboLimit);
+            StrikingRatio = Mathf.Pow(1.09f, comboCount);
         }
         else
         {
-            StrikingRatio = SucessCount * 0.24f + 1.1f;
+            StrikingRatio = successCount * 0.24f + 1.1f;
         }
         return StrikingRatio;
     }
@@ -317,11 +317,11 @@ public sealed class TouchComboCtrl : MonoBehaviour
         {
             point = ratio * 5.88f * 100f;
         }
-        else if (ratio >= 0.25)
+        else if (ratio >= 0.3)
         {
             point = ratio * 5.52f * 100f;
         }
-        else if (ratio >= 0.3)
+        else if (ratio >= 0.25)
         {
             point = ratio * 5.16f * 100f;
         }

@@ -87,6 +87,15 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void GaugePointsOfAHitTakenRiseWithItsShareOfHealthAndKeepTheirFraction()
+	{
+		TouchComboCtrl touchCombo = new GameObject().AddComponent<TouchComboCtrl>();
+		Assert.Equal(0.32f * 5.52f * 100f, touchCombo.GetABPointPlayerDamaged(320, 1000), 2);
+		Assert.Equal(0.28f * 5.16f * 100f, touchCombo.GetABPointPlayerDamaged(280, 1000), 2);
+		Assert.Equal(66.6f * 1.5f + 2, BattleCalculator.GetHyperPoint(66.6f, 1.5f, 2), 2);
+	}
+
+	[Fact]
 	public void CutsceneCharactersSurviveSaveAndLoad()
 	{
 		DirectionCharacterGroup group = new DirectionCharacterGroup();
