@@ -506,9 +506,9 @@ public sealed class CharacterState : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the first reducing entry counts. The result is 0 or negative, used as a change to
-    /// damage: 100 damage with 0.3 and 10 gives (int)(100-30)-10 = 60, which becomes 0; with 0.5
-    /// and 80 it gives -30.
+    /// Only the first reducing entry counts. Damage comes in negative, as a loss of health, and the
+    /// result replaces it: -100 with 0.3 and 10 gives (int)(-100+30)-10 = -80. A result of 0 or
+    /// more becomes 0, so a hit never turns into a heal.
     /// </summary>
     public int GetReduceDamage( int damage )
     {
