@@ -289,7 +289,7 @@ public static class BattleCalculator
 	{
 		if (ratio != 0)
 		{
-			point = (float)point * ratio;
+			point = point * ratio;
 		}
 		
 		if (value != 0)

@@ -23,13 +23,12 @@ public class StartJobsTests : GameJobs
 		See("Button_Next* \"Next\"", 0);
 		Assert.DoesNotContain("TitlePage", Screen());
 
-		Boot(NewDevice(), true);
+		string device = NewDevice();
+		Boot(device, true);
 		See("Label_EnterComment \"Touch to start\"");
 		Assert.DoesNotContain("Label_Content", Screen());
 
 		// A version reply whose number does not read counts as no update, and the start goes on.
-		string device = NewDevice();
-		Boot(device, true);
 		PlayerPrefs.SetString("VersionAddress", SocialJobsTests.Site(path => "1a.0|"));
 		PlayerPrefs.Save();
 		Boot(device, true);
